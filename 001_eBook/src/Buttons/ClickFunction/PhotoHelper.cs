@@ -1,0 +1,17 @@
+using eBook.Control;
+using eBook.Model;
+using eBook.Wizards;
+
+
+namespace eBook.Buttons.ClickFunction
+{
+    public class PhotoHelper : ButtonClick
+    {
+        public void click()
+        {
+            // Each click creates and shows a new viewer.
+            PhotoHelperViewer h = new PhotoHelperViewer();
+            h.Show();
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+using System.Collections.Generic;
+
+namespace eBook.Model.Object.Animation
+{
+    public class AnimationList
+    {
+        public Dictionary<String, Object> attributes;
+
+        public List<Object> animationArray;
+
+        /// <summary>
+        /// Throws if attributes has no WhiteboardObjectIdentifier key.
+        /// </summary>
+        public String getWhiteboardObjectIdentifier()
+        {
+            return attributes["WhiteboardObjectIdentifier"].ToString();
+        }
+    }
+}

@@ -1,0 +1,726 @@
+using System;
+using System.Linq;
+using System.Xml.Linq;
+using System.IO;
+using System.Xml.Serialization;
+using System.Windows;
+using System.Windows.Browser;
+using System.Windows.Resources;
+using eBook.Model;
+using eBook.Control;
+
+namespace eBook.Utility
+{
+    /// <summary>
+    /// Global reader settings, read once from GlobalSetting.xml, plus helpers for book paths and
+    /// URIs.
+    /// </summary>
+    public class Config
+    {
+        /// <summary>
+        /// 書本的XmlFile的檔名 
+        /// </summary>
+        static string bookXMLFileName = "index.xml";
+
+        /// <summary>
+        /// 書本資料的目錄路徑
+        /// </summary>
+        public static string bookPathName = "Book";
+
+        /// <summary>
+        /// 圖片資源檔的目錄路徑
+        /// </summary>
+        static string bookSourcePathName = "Resource";
+
+        /// <summary>
+        /// 圖片縮小圖資源檔的目錄路徑
+        /// </summary>
+        static string bookThumbPathName = "Thumb";
+
+        /// <summary>
+        /// These are the starting values; LoadDefaultValue sets them again, and its defaults can
+        /// differ (noticeLoadLastReadingIndex, InitialModeForNormal, showExamButton).
+        /// </summary>
+        static string styleVersion = "cy";
+
+        static string versionControl = "";
+
+        static string tbbgc = "";
+
+        static string showExamButton = "";
+
+        static string backgroundImageSelection = "";
+
+        /// <summary>
+        /// 觸發事件為 0滑鼠放開 1滑鼠按下 2滑鼠於上方 3滑鼠離開 4滑鼠拖拉
+        /// </summary>
+        static string interactiveProcedureSliceEventTrigger = "";
+
+        static string lastReadingIndex = "0";
+
+        static string noticeLoadLastReadingIndex = "2";
+
+        public static string RemoteWebAddress = "";
+
+        /// <summary>
+        /// Kept as a string, like most settings here; callers parse it.
+        /// </summary>
+        static string ThumbScale = "2";
+
+        /// <summary>
+        /// 本XML設定裡的值為1者 才有參數之 Attribute 與 值
+        /// </summary>
+        public static int RightTopButton = 1;
+
+        /// <summary>
+        /// Empty here; the static constructor sets it, and it is forced to "0" in Learning and
+        /// Operating launch modes.
+        /// </summary>
+        static string singlePageTurn = "";
+
+        static string userLoginIn = "0";
+
+        static string differentSetting = "0";    //0-一般 1-個別
+
+        public static string ToolbarLayout = "1";   //1-預設 2-學習 3-導覽
+
+        public static string AutoLoadLastSetting = "1";
+
+        public static string SaveToExternal = "1";
+
+        public static string LoadFromExternal = "1";
+
+        public static bool UsingTransform = false;
+
+        public static string ProjectVersion = "0";
+
+        public static bool OverPage = false;
+        
+        public static string IntroFileName = "aaaaaaaaa.aaa";
+        
+        public static string CanShowOperationModeInTitle = "1";
+        
+        public static string InitialModeForNormal = "1";
+        
+        public static string Language = "zh-TW";
+        
+        public static string AutoPlayAtStar = "0";
+
+        /// <summary>
+        /// Nothing shown here changes this, so on the web thumbnails come from the dynamic
+        /// thumbnail URL by default.
+        /// </summary>
+        private static LoadingThumbMethod makeThumbMethod = LoadingThumbMethod.LoadThumbDynamicUsingAshx;
+
+        public static bool TransparentInteractiveTouchRectangle = false;
+        public static bool AskLoginBeforeOperation = false;
+        public static bool ReportScoreAfterOperation = false;
+
+        /// <summary>
+        /// 動態生成縮圖URL (*.ashx) 亦可為 IIS增益模組URL
+        /// </summary>
+        public static string MakeThumbDynamicallyURL { get; set; }
+
+        /// <summary>
+        /// Webservice的URL
+        /// </summary>
+        public static string WebserviceURL { get; set; }
+       
+        public static bool SaftyTransfer = false;
+
+        /// <summary>
+        /// 取得圖片的資料夾
+        /// </summary>
+        public static string BookSourcePathName
+        {
+            get
+            {
+                return bookSourcePathName;
+            }
+        }
+
+        /// <summary>
+        /// 取得檔案資源絕對路徑
+        /// </summary>
+        /// <param name="resFileName">檔案名稱</param>
+        public static string GetResourceFilePathByName(string resFileName)
+        {
+            // Stays empty when the launch source is neither file nor web.
+            string s = string.Empty;
+
+            // 讀取不同來源的資料, 而有不同的path組合
+
+            // 來源為本機檔案
+            if (ApplicationRunningOn == LaunchFrom.LocalFile)
+            {
+                // Local launch: the folder of the .xap, then the resource folder and the file, for
+                // example C:\Reader\Resource\a.png.
+                s = System.IO.Path.GetDirectoryName(Application.Current.Host.Source.LocalPath) + "\\" + bookSourcePathName + "\\" + resFileName;
+            }
+            // 來源為Web
+            else if (ApplicationRunningOn == LaunchFrom.Platform)
+            {
+                // Web launch: RemoteWebAddress is prepended as it is, so it must end with a
+                // separator.
+                s = RemoteWebAddress + bookSourcePathName + "\\" + resFileName;
+            }
+            return s;
+        }
+
+        /// <summary>
+        /// 取得圖片縮圖的絕對路徑
+        /// </summary>
+        /// <param name="resFileName">檔案名稱</param>
+        public static string GetThumbFilePathByName(string resFileName)
+        {
+            // Empty result means no thumbnail path could be built.
+            string s = string.Empty;
+
+            // 讀取不同來源的資料, 而有不同的path組合
+            // 來源為本機檔案
+            if (ApplicationRunningOn == LaunchFrom.LocalFile)
+            {
+                s = System.IO.Path.GetDirectoryName(Application.Current.Host.Source.LocalPath) + "\\" + bookThumbPathName + "\\" + resFileName;
+            }
+            // 來源為Web
+            else if (ApplicationRunningOn == LaunchFrom.Platform)
+            {
+                if (makeThumbMethod == LoadingThumbMethod.LoadFromExistThumb)
+                {
+                    s = RemoteWebAddress + bookThumbPathName + "\\" + resFileName;
+                }
+                else if (makeThumbMethod == LoadingThumbMethod.LoadThumbDynamicUsingAshx)
+                {
+                    if (!string.IsNullOrEmpty(MakeThumbDynamicallyURL))
+                    {
+                        // Passes the full resource path with backslashes changed to slashes as the
+                        // p query value of the thumbnail handler; for example, Resource\a.png
+                        // becomes ?p=Resource/a.png after the address.
+                        s = string.Format(MakeThumbDynamicallyURL + "?p={0}", GetResourceFilePathByName(resFileName).Replace("\\", "/"));
+                    }
+                }
+            }
+
+            return s;
+        }
+
+        /// <summary>
+        /// 取得程式從何處啟動
+        /// </summary>
+        /// <returns>LaunchFrom 列舉型別</returns>
+        public static LaunchFrom ApplicationRunningOn
+        {
+            get
+            {
+                // Anything that is neither a file nor an http(s) URI counts as LocalFile.
+                LaunchFrom t = LaunchFrom.LocalFile;
+                // The check is against the hosting HTML page, not the .xap source.
+                string source = HtmlPage.Document.DocumentUri.AbsoluteUri;
+                if (source.ToLower().Contains("file:///"))
+                {
+                    t = LaunchFrom.LocalFile;
+                }
+                else if (source.ToLower().Contains("http://") || source.ToLower().Contains("https://"))
+                {
+                    t = LaunchFrom.Platform;
+                }
+                return t;
+            }
+        }
+
+        static bool isLoadThumbFirst = false;
+        public static bool IsLoadThumbFirst
+        {
+            get
+            {
+                // Loading thumbnails first only makes sense when a dynamic thumbnail URL exists,
+                // so without one this is always false.
+                if (String.IsNullOrEmpty(MakeThumbDynamicallyURL))
+                    return false;
+                else
+                    return isLoadThumbFirst;
+            }
+            set
+            {
+                isLoadThumbFirst = value;
+            }
+        }
+
+        static SilverlightExecutingMode applicationExecutingMode;
+        /// <summary>
+        /// Silverlight目前是處於"線上"或"離線"狀態
+        /// </summary>
+        public static SilverlightExecutingMode ApplicationExecutingMode
+        {
+            get { return applicationExecutingMode; }
+            set { applicationExecutingMode = value; }
+        }
+
+        /// <summary>
+        /// 靜態建構子
+        /// </summary>
+        static Config()
+        {
+            // Runs on first use of Config, so PlayFunction.DocConfig must be loaded before then or
+            // the built-in defaults are used.
+            LoadDefaultValue();
+        }
+
+        /// <summary>
+        /// 由GlobalSetting.xml設定值
+        /// </summary>
+        private static void LoadDefaultValue()
+        {
+            // 先由 GlobalSetting.xml 來讀取一些設定
+            XDocument xdoc = PlayFunction.DocConfig;
+            if (xdoc != null)
+            {
+                // set values in GlobalSetting
+                XElement xel = xdoc.Element("GlobalSetting").Element("Setting");
+                if (xel != null)
+                {
+                    // Each setting falls back to its default when the attribute is missing.
+                    bookXMLFileName = xel.Attribute("BookXMLFileName") == null ? "index.xml" : xel.Attribute("BookXMLFileName").Value;                            
+                    bookPathName = xel.Attribute("BookPathName") != null ? xel.Attribute("BookPathName").Value : "Book" ;
+                    bookSourcePathName = xel.Attribute("BookSourcePathName") != null ? xel.Attribute("BookSourcePathName").Value : "Resource";
+                    showExamButton = xel.Attribute("ShowExamButton") != null ? xel.Attribute("ShowExamButton").Value : "1";
+                    styleVersion = xel.Attribute("StyleVersion") != null ? xel.Attribute("StyleVersion").Value : "cy";
+
+                    backgroundImageSelection = xel.Attribute("BackgroundImageSelection") != null ? xel.Attribute("BackgroundImageSelection").Value : "0";   // 預設為0 則使用原有的圖片大小
+                    interactiveProcedureSliceEventTrigger = xel.Attribute("InteractiveProcedureSliceEventTrigger") != null ? xel.Attribute("InteractiveProcedureSliceEventTrigger").Value : "1";
+                    singlePageTurn = xel.Attribute("SinglePageTurn") != null ? xel.Attribute("SinglePageTurn").Value : "1";
+                    tbbgc = xel.Attribute("Tbbgc") != null ? xel.Attribute("Tbbgc").Value : "Q";
+                    versionControl = xel.Attribute("VersionControl") != null ? xel.Attribute("VersionControl").Value : "1";
+                    lastReadingIndex = xel.Attribute("LastReadingIndex") != null ? xel.Attribute("LastReadingIndex").Value : "0";
+                    noticeLoadLastReadingIndex = xel.Attribute("NoticeLoadLastReadingIndex") != null ? xel.Attribute("NoticeLoadLastReadingIndex").Value : "0";
+                    userLoginIn = xel.Attribute("UserLoginIn") != null ? xel.Attribute("UserLoginIn").Value : "0";
+                    differentSetting = xel.Attribute("DifferentSetting") != null ? xel.Attribute("DifferentSetting").Value : "0";
+                    ToolbarLayout = xel.Attribute("ToolbarLayout") != null ? xel.Attribute("ToolbarLayout").Value : "1";
+                    SaveToExternal = xel.Attribute("SaveToExternal") != null ? xel.Attribute("SaveToExternal").Value : "1";
+                    LoadFromExternal = xel.Attribute("LoadFromExternal") != null ? xel.Attribute("LoadFromExternal").Value : "1";
+                    // bool.Parse throws on anything but "true" or "false", and an exception here
+                    // makes the type initializer fail.
+                    UsingTransform = xel.Attribute("UsingTransform") != null ? bool.Parse(xel.Attribute("UsingTransform").Value) : false;
+                    ProjectVersion = xel.Attribute("ProjectVersion") != null ? xel.Attribute("ProjectVersion").Value : "0";
+                    OverPage = xel.Attribute("OverPage") != null ? bool.Parse(xel.Attribute("OverPage").Value) : false;
+                    IntroFileName = xel.Attribute("OperationIntroFileName") != null ? xel.Attribute("OperationIntroFileName").Value : "aaaaaaaaa.aaa";
+                    // The attribute name is matched exactly as spelled here, so the XML must use
+                    // the same spelling.
+                    CanShowOperationModeInTitle = xel.Attribute("showOperationModeInTiltle") != null ? xel.Attribute("showOperationModeInTiltle").Value : "1";
+                    InitialModeForNormal = xel.Attribute("InitialModeForNormal") != null ? xel.Attribute("InitialModeForNormal").Value : "2";
+                    // Maps the configured language to a culture name; values not listed pass
+                    // through unchanged.
+                    if (xel.Attribute("Lang") != null)
+                    {
+                        String lang = xel.Attribute("Lang").Value;
+                        switch (lang){
+                            case "zh-TW":
+                                Language = "zh-TW";
+                                break;
+                            case "zh-CHS":
+                                Language = "zh-CN";
+                                break;
+                            case "en":
+                                Language = "en";
+                                break;
+                            case "ja":
+                                Language = "ja-JP";
+                                break;
+                            default :
+                                Language = lang;
+                                break;
+                         
+                        }
+                    }
+                    else
+                    {
+                        Language = "zh-TW";
+                    }
+                    // Defaults to true when the XML exists; only a web launch may turn it off
+                    // below.
+                    isLoadThumbFirst = true;
+                    AutoPlayAtStar = xel.Attribute("AutoPlayAtStar") != null ? xel.Attribute("AutoPlayAtStar").Value : "0";
+                    RightTopButton = xel.Attribute("RightTopButton") != null ? int.Parse(xel.Attribute("RightTopButton").Value) : 1;
+
+                    SaftyTransfer = xel.Attribute("SaftyTransfer") != null ? bool.Parse(xel.Attribute("SaftyTransfer").Value) : false;
+
+                    // 載入順序
+                    if (ApplicationRunningOn == LaunchFrom.Platform)
+                    {
+                          // Only "1" or "0" changes the value; any other value keeps the default.
+                          if (xel.Attribute("IsLoadThumbFirst") != null)
+                          {
+                              if (xel.Attribute("IsLoadThumbFirst").Value == "1")
+                                  isLoadThumbFirst = true;
+                              if(xel.Attribute("IsLoadThumbFirst").Value == "0")
+                                  isLoadThumbFirst = false;
+                          }
+                    }
+
+                    ReportScoreAfterOperation = xel.Attribute("ReportScoreAfterOperation") != null ? bool.Parse(xel.Attribute("ReportScoreAfterOperation").Value) : false;
+
+                    if (xel.Attribute("AskLoginBeforeOperation") != null)
+                    {
+                        // Anything other than "0" turns this on.
+                        AskLoginBeforeOperation = xel.Attribute("AskLoginBeforeOperation").Value == "0" ? false : true;
+                    }
+                    else
+                    {
+                        AskLoginBeforeOperation = false;
+                    }
+
+
+                    if (xel.Attribute("TransparentInteractiveTouchRectangle") != null)
+                    {
+                        TransparentInteractiveTouchRectangle = bool.Parse(xel.Attribute("TransparentInteractiveTouchRectangle").Value);
+                    }
+
+                    // Hints are shown unless the value is exactly "0".
+                    if (xel.Attribute("ShowClueDefault") != null)
+                    {
+                        if (xel.Attribute("ShowClueDefault").Value == "0")
+                        {
+                            PlayFunction.AnswerHintSwitch = AnswerHint.Hidden;
+                        }
+                        else
+                        {
+                            PlayFunction.AnswerHintSwitch = AnswerHint.Show;
+                        }
+                    }
+                    else
+                    {
+                        PlayFunction.AnswerHintSwitch = AnswerHint.Show;
+                    }
+
+                    if (xel.Attribute("ThumbScale") != null)
+                    {
+                        // An empty value keeps the earlier scale.
+                        if (!String.IsNullOrEmpty(xel.Attribute("ThumbScale").Value))
+                            ThumbScale = xel.Attribute("ThumbScale").Value;
+                    }
+
+                    // 單頁自訂版面配置 1 - 1 ...
+                    CustomizeSinglePageLayoutState = xel.Attribute("SinglePageLayoutState") != null ? int.Parse(xel.Attribute("SinglePageLayoutState").Value) : 0;
+                    // int.Parse throws on a value that is not a number.
+                    CustomizeDoublePageLayoutState = xel.Attribute("DoublePageLayoutState") != null ? int.Parse(xel.Attribute("DoublePageLayoutState").Value) : 0;
+                    HandCursorOnAction = xel.Attribute("HandCursorOnAction") != null ? bool.Parse(xel.Attribute("HandCursorOnAction").Value) : false;
+                }
+            }
+
+            // 沒有GlobalSetting.xml, 則給定值
+            if (xdoc == null)
+            {                
+                // set values which we will use 
+                bookXMLFileName = "index.xml";
+                bookPathName = "Book";
+                bookSourcePathName = "Resource";
+                showExamButton = "1";
+                styleVersion = "cy";
+                backgroundImageSelection = "0";   // 預設為0 則使用原有的圖片大小
+                interactiveProcedureSliceEventTrigger = "1";
+                singlePageTurn = "1";
+                // Kept if it was already set, for example through TBBGC before this ran.
+                if(tbbgc == "")
+                {
+                    tbbgc = "Q";
+                }
+
+                versionControl = GlobalSetting.VersionControl.ToString();
+                lastReadingIndex = "0";
+                noticeLoadLastReadingIndex = "0";
+                userLoginIn = "0";
+                differentSetting = "0";
+                AutoLoadLastSetting = "1";
+                SaveToExternal = "1";
+                LoadFromExternal = "1";
+                ProjectVersion = "0";
+                IntroFileName = "aaaaaaaaa.aaa";
+                InitialModeForNormal = "2";
+                isLoadThumbFirst = false;
+                ThumbScale = "2";
+            }
+
+            // Learning and Operating modes always turn single page turn off, whatever the XML
+            // says; SelectedLaunchMode must be set before Config is first used for this to apply.
+            if (SelectedLaunchMode == LaunchMode.Learning || SelectedLaunchMode == LaunchMode.Operating)
+            {   
+                SinglePageTurn = "0"; 
+            }
+        }
+
+        public static string BookXML
+        {
+            get
+            {
+                // For example, Book/index.xml with the default names.
+                return bookPathName + "/" + bookXMLFileName;
+            }
+        }
+
+        public static string BookPath
+        {
+            get
+            {
+                return bookPathName + "/";
+            }
+        }
+
+        public static string BookResourcePath 
+        {
+            get
+            {
+                return bookPathName + "/" + bookSourcePathName + "/";
+            }
+        }
+
+        public static string BookThumbPath
+        {
+            get
+            {
+                return bookPathName + "/" + bookThumbPathName + "/";
+            }
+        }
+
+        public static string ResourcePathURI
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// 取得檔案資源路徑
+        /// </summary>
+        /// <param name="resFileName">檔案名稱</param>
+        public static Uri GetResourceURI(string resFileName)
+        {
+            Uri uri = null;
+            // Files in the package are tried first; an external path is used only when no package
+            // resource is found.
+            string s = BookResourcePath + resFileName;
+            // 於專案中 找到檔案
+            StreamResourceInfo sri = Application.GetResourceStream(new Uri(s, UriKind.Relative));
+            if (sri != null)
+            {
+                // The leading slash makes the relative URI resolve from the root of the
+                // application package.
+                uri = new Uri("/" + s, UriKind.Relative);
+            }
+            // 非於專案中, 為外部檔案
+            else
+            {
+                // Throws UriFormatException when the path comes back empty, which happens for an
+                // unknown launch source.
+                uri = new Uri(GetResourceFilePathByName(resFileName), UriKind.Absolute);
+            }
+
+            return uri;
+        }
+
+        /// <summary>
+        /// 取得縮圖URI
+        /// </summary>
+        /// <param name="resFileName"></param>
+        /// <returns></returns>
+        public static Uri GetThumbURI(string resFileName)
+        {
+            Uri uri = null;
+            string s = BookThumbPath + resFileName;
+            // 於專案中 找到檔案
+            StreamResourceInfo sri = Application.GetResourceStream(new Uri(s, UriKind.Relative));
+            if (sri != null)
+            {
+                uri = new Uri("/" + s, UriKind.Relative);
+            }
+            // 非於專案中, 為外部檔案
+            else
+            {
+                // Also throws when the thumbnail path is empty, for example when no dynamic
+                // thumbnail URL is configured.
+                uri = new Uri(GetThumbFilePathByName(resFileName), UriKind.Absolute);
+            }
+
+            return uri;
+        }
+
+        /// <summary>
+        /// 取得檔案資源Stream
+        /// </summary>
+        /// <param name="resFileName">檔案名稱</param>
+        public static Stream GetResourceStream(string resFileName)
+        {
+            // The file comes from the isolated store under the book name; a missing file or any
+            // other failure returns null.
+            try
+            {
+                string s = CalvaVo.BookName + "/" + bookSourcePathName + "/" + resFileName;
+                return CalvaVo.store.OpenFile(s, FileMode.Open);
+            }
+            catch (Exception ex)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Unlike GetResourceStream, a failure here throws to the caller.
+        /// </summary>
+        public static Stream GetXmlResourceStream(string resFileName)        {
+            string s = CalvaVo.BookName + "/"  + resFileName;
+            return CalvaVo.store.OpenFile(s, FileMode.Open);
+        }
+
+
+        public static string GetBookIndexXML()
+        {
+            string s = String.Empty;
+            // Always reads the packaged Book/index.xml, not the BookXML setting; it fails if that
+            // resource does not exist.
+            StreamResourceInfo sri = Application.GetResourceStream(new Uri("Book/index.xml", UriKind.Relative));
+            StreamReader sr = new StreamReader(sri.Stream);
+            s = sr.ReadToEnd();
+
+            return s;
+        }
+
+        public static string VersionControl
+        {
+            get
+            {
+                return versionControl;
+            }
+            set
+            {
+                versionControl = value;
+            }            
+        }
+
+        public static string StyleVersion
+        {
+            get
+            {
+                return styleVersion;
+            }
+            set
+            {
+                styleVersion = value;
+            }
+        }
+
+        public static string TBBGC
+        {
+            get
+            {
+                return tbbgc;
+            }
+            set
+            {
+                tbbgc = value;
+            }
+        }
+
+        public static string ShowExamButton
+        {
+            get
+            {
+                return showExamButton;
+            }
+            set
+            {
+                showExamButton = value;
+            }
+        }
+
+        public static string BackgroundImageSelection
+        {
+            get
+            {
+                return backgroundImageSelection;
+            }
+            set
+            {
+                backgroundImageSelection = value;
+            }
+        }
+
+        public static string SinglePageTurn
+        {
+            get
+            {
+                return singlePageTurn;
+            }
+            set
+            {
+                singlePageTurn = value;
+            }
+        }
+
+        public static string NoticeLoadLastReadingIndex
+        {
+            get
+            {
+                return noticeLoadLastReadingIndex;
+            }
+            set
+            {
+                noticeLoadLastReadingIndex = value;
+            }
+        }
+
+        public static string LastReadingIndex
+        {
+            get
+            {
+                return lastReadingIndex;
+            }
+            set
+            {
+                lastReadingIndex = value;
+            }
+        }
+
+        public static string InteractiveProcedureSliceEventTrigger
+        {
+            get
+            {
+                return interactiveProcedureSliceEventTrigger;
+            }
+            set
+            {
+                interactiveProcedureSliceEventTrigger = value;
+            }
+        }        
+
+        // 自訂版面配置之狀態
+        public static int CustomizeSinglePageLayoutState = 0;
+        public static int CustomizeDoublePageLayoutState = 0;
+
+        public static bool HandCursorOnAction = false;
+        public static bool PrintUsingTransform = false;
+
+
+        public static LaunchMode SelectedLaunchMode
+        {
+            get;
+            set;
+        }
+
+        public static string LocalStartupFolderPath
+        {
+            get
+            {
+                string ss = "";
+                string source = HtmlPage.Document.DocumentUri.AbsoluteUri;
+                if (source.ToLower().Contains("file:///"))
+                {
+                    Uri u = new Uri(source);
+
+                    // Keeps everything up to the last backslash, including it, so the result is
+                    // the folder of the hosting page; it is empty when the page is not a local
+                    // file.
+                    ss = u.LocalPath.Substring(0, u.LocalPath.LastIndexOf("\\")) + "\\";
+                }
+                return ss;
+            }
+        }
+    }
+}

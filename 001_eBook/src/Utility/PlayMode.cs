@@ -1,0 +1,11 @@
+namespace eBook.Utility
+{
+    /// <summary>
+    /// Automatic or manual slice advance.
+    /// </summary>
+    public enum PlayMode
+    {
+        Auto,
+        Manual
+    }
+}

@@ -1,0 +1,11 @@
+namespace eBook.Utility
+{
+    /// <summary>
+    /// Open or closed state of the text toolbox.
+    /// </summary>
+    public enum TextToolBoxState
+    {
+        TextToolBoxOpen,
+        TextToolBoxClose
+    }
+}
