@@ -2,8 +2,7 @@ using System.Runtime.Serialization;
 using SilverlightLearningRecord.Utility;
 namespace SilverlightLearningRecord.Actions
 {
-    [DataContract]
-    class BookOpenAction : BaseAction
+    partial class BookOpenAction
     {
         /// <summary>
         /// No shown code assigns this field, so book records carry 0.
@@ -13,9 +12,7 @@ namespace SilverlightLearningRecord.Actions
     }
 
     [DataContract]
-    class BookReadAction : BookOpenAction
+    partial class BookReadAction
     {
-        [DataMember]
-        public int result_readAction { get; set; }
     }
 }

@@ -11,7 +11,7 @@ namespace SilverlightLearningRecord.Actions
     /// fields are serialized alongside the members here.
     /// </summary>
     [DataContract]
-    public class BookOpenAction : BaseAction
+    public partial class BookOpenAction : BaseAction
     {
         #region Fileds
         int _book_page;

@@ -11,7 +11,7 @@ namespace SilverlightLearningRecord.Actions
     /// its own, although its members are marked DataMember. Any change here should be checked
     /// against how the serializer treats this class.
     /// </summary>
-    public class BookReadAction:BaseAction
+    public partial class BookReadAction:BaseAction
         {
         #region Fileds
         int _book_page;

@@ -23,13 +23,6 @@ namespace SilverlightLearningRecord.Actions
         [DataMember]
         public new DateTime result_startTime { get; set; }
 
-        /// <summary>
-        /// BaseAction's constructor fills only the hidden result_endTime, so this stays default
-        /// until UploadAnswer or SendNoAnswerRecord sets it.
-        /// </summary>
-        [DataMember]
-        public new DateTime result_endTime { get; set; }
-
         [DataMember]
         public int result_actionTimes { get; set; }
 

@@ -9,7 +9,7 @@ namespace SilverlightLearningRecord.Utility
     /// are serialized. Derived classes may add their own members.
     /// </summary>
     [DataContract]
-    public class BaseAction
+    public partial class BaseAction
     {
         #region Fields
         string _actor_name;
