@@ -75,7 +75,7 @@ namespace eBook.Tests
         public void TheQuizAnswerIsKeptFromStartQuizUntilUploadAnswer()
         {
             var r = Recorder("http://host/");
-            r.StartQuiz(Enums.InteractionType.Choice, "q5", "2+2?", 4, new List<string> { "3", "4" }, 1);
+            r.StartQuiz(Enums.InteractionType.Choice, "q5", "2+2?", 4, new List<string> { "3", "4" }, Enums.QuizType.Objective);
             Assert.Empty(Sent());
 
             r.UploadAnswer("4");

@@ -1,3 +1,4 @@
+using LearningRecord.Actions;
 using SilverlightLearningRecord.Actions;
 using SilverlightLearningRecord.Utility;
 using System;
@@ -48,6 +49,8 @@ namespace SilverlightLearningRecord
 
         public string LoginID { get; set; }
 
+        public string LoginEmail { get; set; }
+
         public string HostUrl { get; set; }
 
         public string BookId { get; set; }
@@ -70,15 +73,24 @@ namespace SilverlightLearningRecord
             BookOperation(pageId, pageIdx, Utility.Enums.BookOpenVerb.Open);
         }
 
-        public void CloseBook( string pageId, int pageIdx)
+        public void CloseBook( string pageId, int pageIdx, string pageTitle = null)
         {
-            BookOperation(pageId, pageIdx, Utility.Enums.BookOpenVerb.Close);
+            BookOperation(pageId, pageIdx, Utility.Enums.BookOpenVerb.Close, pageTitle);
+        }
+
+        /// <summary>
+        /// Queued by the eBook once the login and book properties are set: reports the book itself
+        /// as opened, with no page.
+        /// </summary>
+        public void InitializeRecord()
+        {
+            OpenBook(null, 0);
         }
 
         /// <summary>
         /// Open and Close share one record shape; only object_description and the route differ.
         /// </summary>
-        public void BookOperation(string pageId, int pageIdx, Utility.Enums.BookOpenVerb verb)
+        public void BookOperation(string pageId, int pageIdx, Utility.Enums.BookOpenVerb verb, string pageTitle = null)
         {
             
             try
@@ -97,8 +109,8 @@ namespace SilverlightLearningRecord
                     timestamp = DateTime.UtcNow,
                     object_totalPages = PageCount,
                     book_ID = BookId,
-                    page_ID = pageId
-                    
+                    page_ID = pageId,
+                    page_title = pageTitle
                 };
 
                 // Open goes to "books/open", Close to "books/close".
@@ -114,7 +126,7 @@ namespace SilverlightLearningRecord
         /// <summary>
         /// result_readAction carries the enum number: Next 1, Previous 2, Jump 3.
         /// </summary>
-        public void BookRead(string pageId, int pageIdx, Utility.Enums.BookReadAction readAction)
+        public void BookRead(string pageId, int pageIdx, Utility.Enums.BookReadAction readAction, string pageTitle = null)
         {
 
             try
@@ -134,6 +146,7 @@ namespace SilverlightLearningRecord
                     object_totalPages = PageCount,
                     book_ID = BookId,
                     page_ID = pageId,
+                    page_title = pageTitle,
                     result_readAction = (int)readAction
                 };
 
@@ -146,10 +159,79 @@ namespace SilverlightLearningRecord
 
         }
         /// <summary>
+        /// An attachment opened on a page: a Click record on "books/click" that carries the
+        /// attachment and the class it was opened in.
+        /// </summary>
+        public void BookClick(string pageId, int pageIdx, Utility.Enums.MediaType mediaType, string objectId, string pageTitle, string classId, string actionDescription)
+        {
+            try
+            {
+                BookOpenAction act = new BookOpenAction()
+                {
+                    actor_name = LoginUserName,
+                    actor_idType = 1,
+                    actor_idValue = LoginID + "@" + HostUrl.Replace("http://", "").TrimEnd('/'),
+                    object_id = string.IsNullOrEmpty(HostUrl) ? null : new Uri(HostUrl + BookId),
+                    object_name = BookName,
+                    book_page = pageIdx,
+                    object_description = Utility.Enums.BookOpenVerb.Click.ToString(),
+                    result_startTime = DateTime.UtcNow,
+                    timestamp = DateTime.UtcNow,
+                    object_totalPages = PageCount,
+                    book_ID = BookId,
+                    page_ID = pageId,
+                    page_title = pageTitle,
+                    parent_lectureID = classId,
+                    attachments = new List<Attachment>()
+                    {
+                        new Attachment() { display = objectId, contentType = mediaType.ToString(), description = actionDescription }
+                    }
+                };
+
+                SendRecord(act, "books/click");
+            }
+            catch (Exception ex)
+            {
+                Utility.Utility.silverlightWirteLog(ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// A note erased from a page: a Delete record on "books/delete" whose description is the
+        /// note's type.
+        /// </summary>
+        public void NoteDelete(Utility.Enums.NoteType noteType, int pageIdx)
+        {
+            try
+            {
+                BookOpenAction act = new BookOpenAction()
+                {
+                    actor_name = LoginUserName,
+                    actor_idType = 1,
+                    actor_idValue = LoginID + "@" + HostUrl.Replace("http://", "").TrimEnd('/'),
+                    object_id = string.IsNullOrEmpty(HostUrl) ? null : new Uri(HostUrl + BookId),
+                    object_name = BookName,
+                    book_page = pageIdx,
+                    object_description = noteType.ToString(),
+                    result_startTime = DateTime.UtcNow,
+                    timestamp = DateTime.UtcNow,
+                    object_totalPages = PageCount,
+                    book_ID = BookId
+                };
+
+                SendRecord(act, "books/" + Utility.Enums.BookOpenVerb.Delete.ToString().ToLower());
+            }
+            catch (Exception ex)
+            {
+                Utility.Utility.silverlightWirteLog(ex.Message);
+            }
+        }
+
+        /// <summary>
         /// Only prepares the answer record; nothing is sent until UploadAnswer. The start time is
         /// taken here, so the duration runs from when the question started.
         /// </summary>
-        public void StartQuiz(Utility.Enums.InteractionType quizInteractionType, string quizId, string questionDescription, int pageIdx, List<string> answerOption, int quizType)
+        public void StartQuiz(Utility.Enums.InteractionType quizInteractionType, string quizId, string questionDescription, int pageIdx, List<string> answerOption, Utility.Enums.QuizType quizType)
         {
             _quizAnswerAction = new QuizAnswerAction()
             {
@@ -164,7 +246,7 @@ namespace SilverlightLearningRecord
                 book_page = pageIdx,
                 book_ID = BookId,
                 object_source = answerOption,
-                object_quizType = quizType
+                object_quizType = (int)quizType
             };
             // With a null HostUrl the record keeps a null actor_idValue and object_id instead of
             // failing. An empty HostUrl yields "u1@" and a null object_id.
@@ -174,6 +256,64 @@ namespace SilverlightLearningRecord
                 _quizAnswerAction.object_id = string.IsNullOrEmpty(HostUrl) ? null : new Uri(HostUrl + BookId);
             }
         }
+        /// <summary>
+        /// A question on a page that the reader works on (tap, drag-drop, sequencing): prepared as
+        /// StartQuiz prepares it, with the slice as the quiz and no options.
+        /// </summary>
+        public void QuizAttemptStart(string sliceId, string description, int pageIdx, Utility.Enums.InteractionType quizInteractionType)
+        {
+            StartQuiz(quizInteractionType, sliceId, description, pageIdx, null, default(Utility.Enums.QuizType));
+        }
+
+        /// <summary>
+        /// Sends the record of the latest QuizAttemptStart with the number of wrong tries.
+        /// </summary>
+        public void QuizAttemptEnd(int errorTimeCount)
+        {
+            try
+            {
+                _quizAnswerAction.result_actionTimes = errorTimeCount;
+                _quizAnswerAction.success = errorTimeCount == 0;
+                UploadAnswer(_quizAnswerAction.user_response);
+            }
+            catch (Exception ex)
+            {
+                Utility.Utility.silverlightWirteLog(ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// The end of an exam: its times and score on "exams/finish"; it succeeds when no error
+        /// group is left.
+        /// </summary>
+        public void ExamFinish(DateTime examStartTime, DateTime examEndTime, double score, int totalScore, Dictionary<int, string> errorGroups)
+        {
+            try
+            {
+                QuizAnswerAction act = new QuizAnswerAction()
+                {
+                    actor_name = LoginUserName,
+                    actor_idType = 1,
+                    actor_idValue = LoginID + "@" + HostUrl.Replace("http://", "").TrimEnd('/'),
+                    object_id = string.IsNullOrEmpty(HostUrl) ? null : new Uri(HostUrl + BookId),
+                    object_name = BookName,
+                    book_ID = BookId,
+                    exam_startTime = examStartTime,
+                    exam_endTime = examEndTime,
+                    scoreRaw = (int)score,
+                    scoreMax = totalScore,
+                    success = errorGroups.Count == 0,
+                    timestamp = DateTime.UtcNow
+                };
+
+                SendRecord(act, "exams/finish");
+            }
+            catch (Exception ex)
+            {
+                Utility.Utility.silverlightWirteLog(ex.Message);
+            }
+        }
+
         /// <summary>
         /// Sends the record from the latest StartQuiz or SendNoAnswerRecord; before either, the
         /// null record throws and is only logged. A repeat call resends the same record with the
@@ -229,7 +369,7 @@ namespace SilverlightLearningRecord
         /// Uses the given UserName as actor_name, while actor_idValue still comes from LoginID.
         /// Replaces the pending answer record, so a later UploadAnswer resends this question.
         /// </summary>
-        public void SendNoAnswerRecord(string UserName, Utility.Enums.InteractionType quizInteractionType, string quizId, string questionDescription, int pageIdx, List<string> answerOption, int quizType)
+        public void SendNoAnswerRecord(string UserName, Utility.Enums.InteractionType quizInteractionType, string quizId, string questionDescription, int pageIdx, List<string> answerOption, Utility.Enums.QuizType quizType)
         {
             _quizAnswerAction = new QuizAnswerAction()
             {
@@ -243,7 +383,7 @@ namespace SilverlightLearningRecord
                 book_page = pageIdx,
                 book_ID = BookId,
                 object_source = answerOption,
-                object_quizType = quizType,
+                object_quizType = (int)quizType,
                 user_response = ""
             };
             if (HostUrl != null)

@@ -17,6 +17,9 @@ namespace SilverlightLearningRecord.Utility
         [DataMember]
         public DateTime result_endTime { get; set; }
 
+        [DataMember]
+        public string page_title { get; set; }
+
     }
   
 }

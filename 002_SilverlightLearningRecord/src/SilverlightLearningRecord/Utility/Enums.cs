@@ -14,7 +14,10 @@ namespace SilverlightLearningRecord.Utility
             FillIn = 4,
             LongFillIn = 5,
             Numeric = 6,
-            Oother = 7
+            Oother = 7,
+            Sequencing = 8,
+            likert = 9,
+            DragDrop = 10
         }
 
      
@@ -36,14 +39,50 @@ namespace SilverlightLearningRecord.Utility
             Mark,
             Unmark,
             Highlight,
-            Download
-            
+            Download,
+            BookOpenVerb_Goto,
+            ExitThumbnailPage
         }
         public enum BookReadAction
         {
             Next = 1,
             Previous,
-            Jump
+            Jump,
+            BookReadAction_Page,
+            ClickedTurnPageButton,
+            Close
+        }
+
+        /// <summary>
+        /// Sent as its int value in object_quizType.
+        /// </summary>
+        public enum QuizType
+        {
+            Objective = 1,
+            question_bank,
+            image
+        }
+
+        /// <summary>
+        /// None is the default, which the eBook does not report.
+        /// </summary>
+        public enum NoteType
+        {
+            None,
+            Undefine,
+            Draw,
+            Text,
+            Brush,
+            Mark,
+            Picture
+        }
+
+        public enum MediaType
+        {
+            ACTIVITY = 1,
+            PICTURE,
+            VEDIO,
+            AUDIO
         }
     }
 }
