@@ -21,7 +21,7 @@ namespace eBook.Control
     /// Shared playback logic for slices; subclasses override navigation, video, slice loading and
     /// the button handlers, while playback state and volumes live in PlayFunction.
     /// </summary>
-    public class PlayControlBase
+    public partial class PlayControlBase
     {
         public IProject project;
 
