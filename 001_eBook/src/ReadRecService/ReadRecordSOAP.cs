@@ -87,6 +87,7 @@ namespace eBook.ReadRecService {
         public ReadRecordSoapClient() {
         }
         
+#if SILVERLIGHT
         public ReadRecordSoapClient(string endpointConfigurationName) : 
                 base(endpointConfigurationName) {
         }
@@ -98,6 +99,7 @@ namespace eBook.ReadRecService {
         public ReadRecordSoapClient(string endpointConfigurationName, System.ServiceModel.EndpointAddress remoteAddress) : 
                 base(endpointConfigurationName, remoteAddress) {
         }
+#endif
         
         public ReadRecordSoapClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : 
                 base(binding, remoteAddress) {

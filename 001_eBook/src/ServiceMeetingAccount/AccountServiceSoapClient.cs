@@ -53,6 +53,7 @@ namespace eBook.ServiceMeetingAccount {
         public AccountServiceSoapClient() {
         }
         
+#if SILVERLIGHT
         public AccountServiceSoapClient(string endpointConfigurationName) : 
                 base(endpointConfigurationName) {
         }
@@ -64,6 +65,7 @@ namespace eBook.ServiceMeetingAccount {
         public AccountServiceSoapClient(string endpointConfigurationName, System.ServiceModel.EndpointAddress remoteAddress) : 
                 base(endpointConfigurationName, remoteAddress) {
         }
+#endif
         
         public AccountServiceSoapClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : 
                 base(binding, remoteAddress) {

@@ -51,6 +51,7 @@ namespace eBook.ServiceMeetingUploadNote {
         public NoteUploadServiceSoapClient() {
         }
         
+#if SILVERLIGHT
         public NoteUploadServiceSoapClient(string endpointConfigurationName) : 
                 base(endpointConfigurationName) {
         }
@@ -62,6 +63,7 @@ namespace eBook.ServiceMeetingUploadNote {
         public NoteUploadServiceSoapClient(string endpointConfigurationName, System.ServiceModel.EndpointAddress remoteAddress) : 
                 base(endpointConfigurationName, remoteAddress) {
         }
+#endif
         
         public NoteUploadServiceSoapClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : 
                 base(binding, remoteAddress) {

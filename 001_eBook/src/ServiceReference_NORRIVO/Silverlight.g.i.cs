@@ -74,6 +74,7 @@ namespace eBook.ServiceReference_NORRIVO
         {
         }
         
+#if SILVERLIGHT
         /// <summary>
         /// Implements the constructor of the client class.
         /// </summary>
@@ -112,6 +113,7 @@ namespace eBook.ServiceReference_NORRIVO
                 base(endpointConfigurationName, remoteAddress)
         {
         }
+#endif
         
         /// <summary>
         /// Implements the constructor of the client class.
