@@ -505,16 +505,6 @@ namespace eBook
             PlayFunction.DocIndex = null;
         }
 
-        private void EnvironmentSetting_PropertyChanged(object sender, PropertyChangedEventArgs e)
-        {
-            TransformGroup tg = new TransformGroup();
-            ScaleTransform st = new ScaleTransform();
-            st.ScaleX = EnvironmentSetting.ScaleX;
-            st.ScaleY = EnvironmentSetting.ScaleY;
-            tg.Children.Add(st);
-            ContentGrid.RenderTransform = tg;
-        }
-
         private void Motherboard_KeyDown(object sender, KeyEventArgs e)
         {
             IProject project = GetCurrentProject();

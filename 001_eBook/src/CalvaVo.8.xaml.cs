@@ -229,8 +229,6 @@ namespace eBook
             }
         }
 
-        private void CanvasBase_MouseLeave(object sender, MouseEventArgs e) { }
-
         public int getSheetindex()
         {
             // In Presentation2 the book's sheet index is returned as it is.

@@ -60,6 +60,9 @@ namespace eBook
         internal Grid gridExit;
         internal ListBox ExitItem;
         internal TextBlock lbTitle;
+        internal Border dsCapturepicBlock;
+        internal Image dsCapturepic;
+        internal TextBlock dsCapturepicText;
         internal Grid gridLoadingWindow;
         internal Grid SyncExamButtonGrid1;
         internal eBook.Control.TeacherExamBoard TeacherExamBoardControl;
@@ -150,6 +153,13 @@ namespace eBook
 
             lbTitle = new TextBlock();
             LayoutRoot.Children.Add(lbTitle);
+
+            dsCapturepicBlock = new Border();
+            dsCapturepic = new Image();
+            dsCapturepicText = new TextBlock();
+            gridHeader.Children.Add(dsCapturepicBlock);
+            gridHeader.Children.Add(dsCapturepic);
+            gridHeader.Children.Add(dsCapturepicText);
 
             gridLoadingWindow = new Grid();
             LayoutRoot.Children.Add(gridLoadingWindow);
@@ -314,7 +324,6 @@ namespace eBook
         public static string ApplicationName;
         public static bool initialComplete = false;
         public bool _isDirty = false;
-        public static IsolatedStorageFile store;
         #endregion
 
         #region ToolBar
@@ -339,12 +348,6 @@ namespace eBook
         bool isWordColorPickerFloatWindowOpened = false;
 
         public static ButtonImageControl buttonImageControl;
-
-        /// <summary>
-        /// Field initializers run before the constructor body, so the launch mode is read at
-        /// construction. Practice mode gives 1 and every other mode gives 2.
-        /// </summary>
-        private int clickCount = (eBook.Utility.Config.SelectedLaunchMode == eBook.Utility.Config.LaunchMode.Practice ? 1 : 2);
 
         /// <summary>
         /// This is captured once, when the page is created. Later host resizes do not update it.
