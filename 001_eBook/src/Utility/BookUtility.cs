@@ -5,7 +5,6 @@ using eBook.Model;
 using System.Collections.Generic;
 using System.Xml.Linq;
 using System.Linq;
-using eBook.Persistence.Storage;
 using eBook;
 using System.Windows.Browser;
 

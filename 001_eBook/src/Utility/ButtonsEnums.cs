@@ -5,6 +5,7 @@ namespace eBook.Utility
         Normal,
         Learning,
         Operating,
+        AuthorMode,
     }
 
     public enum LaunchFrom
@@ -22,7 +23,15 @@ namespace eBook.Utility
         Presentation,
         Practice,
         Practice2,
-        SinglePageTurn
+        SinglePageTurn,
+        UnLoaded,
+        DrawingBoard,
+        ForegroundVolume,
+        Printer,
+        StartDiscuss,
+        UploadDiscussResult,
+        UploadDiscussionSubject,
+        ZoomIO
     }
 
     /// <summary>

@@ -697,6 +697,136 @@ namespace eBook.Utility
         public static bool HandCursorOnAction = false;
         public static bool PrintUsingTransform = false;
 
+        // 由網頁參數或外部資訊設定的值
+        public static string BaseUrl { get; set; }
+        public static string BaseUrlBase64 { get; set; }
+        public static string CustomizeBookXMLPath { get; set; }
+        public static string CustomizeResourcePath { get; set; }
+        public static string CustomizeBookMarkXMLPath { get; set; }
+        public static string ReadRecWebserviceURL { get; set; }
+        public static string ExamWebserviceURL { get; set; }
+        public static string NoteListSourceService { get; set; }
+        public static string NoteUploadWebserviceURL { get; set; }
+        public static string AccountCheckingService { get; set; }
+        public static LoadNotesListWindow.noteListType NoteType = LoadNotesListWindow.noteListType.ebook;
+        public static string externalHostURL = "";
+        public static string currentBookName = "";
+        public static string LoginID = "";
+        public static string Password = "";
+        public static string LoginUserName = "";
+        public static string LoginUserEMail = "";
+        public static string RoomID = "";
+        public static string IPAddress = "";
+        public static string departmentName = "";
+        public static string examUID = "";
+        public static string Identifier = "";
+        public static string ButtonGroup = "";
+        public static string WaterMarkURL = "";
+        public static string watermarkString = "";
+        public static double WatermarkOpacity = 0.4;
+        public static bool LanguageAlreadySet = false;
+        public static bool UseExternalInformation = false;
+        public static bool useExternalIndexXML = false;
+        public static bool meetingHubOnlineResource = false;
+        public static bool IsRecordByExternal = false;
+        public static bool DefaultEnableSync = false;
+        public static bool EnableNoteSave = false;
+        public static bool EnableIRS = false;
+        public static System.Collections.Generic.Dictionary<string, string> Localization = null;
+
+        // 載入書本後記錄的值
+        public static XDocument indexXDocument = null;
+        public static XDocument bookmarkXDocument = null;
+        public static string IndexXMLVersion = "";
+        public static double OperationRecordVersion = 0;
+        public static string LayoutDirection = "LeftToRight";
+        public static string printTimeString = "";
+        public static System.Collections.Generic.Dictionary<int, string> printedDic = null;
+        public static System.Collections.Generic.Dictionary<string, string> exportImgDic = null;
+
+        /// <summary>
+        /// 書籤檔的路徑, 與 BookXML 同一目錄
+        /// </summary>
+        public static string BookMarkXML
+        {
+            get
+            {
+                return bookPathName + "/bookmark.xml";
+            }
+        }
+
+        // 解鎖用的金鑰
+        public static string DecryptKey = "YOUR_KEY_HERE";
+
+        // 功能開關
+        public static bool IsExpireEnable = true;
+        public static bool DebugMessageBoxEnable = false;
+        public static bool IsUsingiPadStyle = false;
+        public static bool rightSideiPadToolBar = false;
+        public static bool defaultShowLeftToolBar = false;
+        public static bool IsShowReturnButton = false;
+        public static bool IsTecherAlsoShow = false;
+        public static bool ToolBarDefaultShow = false;
+        public static VerticalAlignment ToolBarDefaultAlignment = VerticalAlignment.Top;
+        public static bool IsButtonTextEnable = false;
+        public static bool threeColorButton = false;
+        public static bool IsUseDrawBoxV2 = false;
+        public static bool IsUsingExpressMode = false;
+        public static bool IsUsingKinect = false;
+        public static bool IsFurGallanex = false;
+        public static bool isBelmetor = false;
+        public static bool IsWatermarkEnable = false;
+        public static string WallBackgroundSetting = "";
+        public static bool PrintWatermark = false;
+        public static string PrinterMode = "";
+        public static bool IsAutoSaveBookMark = false;
+        public static bool IsSaveNoteWhenCloseBook = false;
+        public static bool saveNoteToExternal = false;
+        public static bool LoadExternalNoteAfterLoadBookContent = false;
+        public static bool AlwaysSinglePage = false;
+        public static bool ExtendCoverInSinglePage = false;
+        public static bool pdfsinglePageShow = false;
+        public static bool singlePageDefaultFullScreen = false;
+        public static bool singlePageStartAtZoomUp = false;
+        public static bool singlePageStartAtZoomUpFillWidth = false;
+        public static bool SinglePageButtonSameAsSelectionZoomRefresh = false;
+        public static bool DefaultFullScreen = false;
+        public static bool StartAtZoomUp = false;
+        public static bool ZoomUpDownHotKeyEnable = false;
+        public static bool turnPageKeepScaleEnable = false;
+        public static double defaultScaleSize = 1;
+        public static bool ExitEbookButtonToToolBar = false;
+        public static bool RemoveExportButton = false;
+        public static bool nextButtonPlayAnimation = false;
+        public static bool newJumpScrollView = false;
+        public static string JumpViewDefaultMode = "normal";
+        public static int indexPage = 0;
+        public static int PreloadImages = 0;
+        public static LayoutState FlashRatioStyle = LayoutState.Proportional;
+        public static bool HandCursorOnActionInSwitchprocedureslice = false;
+        public static bool testLeftPage = false;
+        public static bool AddObjSingalSelectDefault = false;
+        public static bool ShowAttachmentInside = false;
+        public static bool whiteBoardObjectLayerIndexEnable = false;
+        public static bool loadReleaseWhiteBoardObjectV2 = false;
+        public static bool brushObjectMoveable = false;
+        public static bool classRoomXML = false;
+        public static bool backgroundVolumnPlusTen = false;
+        public static bool meetingHubSaveFinalState = false;
+        public static bool meetingHubSinglePageNote = false;
+        public static bool syncVersion15withPage = false;
+        public static double scrrenSyncVersion = 0;
+        public static double WPFCommunicationVersion = 0;
+        public static Enums.AnswerMode CurrentAnswerMode = Enums.AnswerMode.Normal;
+        public static double IntroductionContentFontSize = 12;
+        public static bool TranslucentBackgroundOnAction = false;
+        public static string DefaultTranslucentBackgroundColor = "80FFFFFF";
+        public static double DefaultTranslucentBackgroundRadius = 0;
+        public static double DefaultTranslucentUnderlineHeight = 0;
+        public static int BookmarkExternalDoneHintInterval = 0;
+        public static int BookmarkExternalDoneHighlightInterval = 0;
+        public static Size DefaultTextobjectV3Size = new Size(400, 286);
+
 
         public static LaunchMode SelectedLaunchMode
         {

@@ -65,7 +65,7 @@ namespace eBook.Utility
         /// 添加Control到当前Slice的Cavas
         /// </summary>
         /// <param name="ctrl"></param>
-        public void AddControlToCurrentSlice(Control ctrl)
+        public void AddControlToCurrentSlice(System.Windows.Controls.Control ctrl)
         {
             CurrentMotherboard.Children.Add(ctrl);
         }
@@ -73,7 +73,7 @@ namespace eBook.Utility
         /// 从当前Slice的Cavas删除Control
         /// </summary>
         /// <param name="ctrl"></param>
-        public void RemoveControlToCurrentSlice(Control ctrl)
+        public void RemoveControlToCurrentSlice(System.Windows.Controls.Control ctrl)
         {
             CurrentMotherboard.Children.Remove(ctrl);
         }
