@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
 using eBook.Utility;
-using eBook.Utility.Enums;
+using static eBook.Utility.Enums;
 
 namespace eBook.Control
 {

@@ -4,7 +4,6 @@ using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
-using eBook.Service;
 using System.Windows.Browser;
 namespace eBook.Control
 {

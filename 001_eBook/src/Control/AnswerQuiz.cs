@@ -6,7 +6,7 @@ using System.Windows.Media;
 using eBook.Model;
 using eBook.Resources;
 using eBook.Utility;
-using eBook.Utility.Enums;
+using static eBook.Utility.Enums;
 using eBook.WebService;
 
 

@@ -11,7 +11,7 @@ using System.Windows.Media;
 using System.Collections.Generic;
 using eBook.Model;
 using eBook.Utility;
-using eBook.Utility.Enums;
+using static eBook.Utility.Enums;
 using eBook.WebService;
 
 namespace eBook.Control

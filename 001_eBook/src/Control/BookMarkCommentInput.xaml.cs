@@ -5,7 +5,6 @@ using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using eBook.Model;
 using eBook.Resources;
-using eBook.Service;
 
 namespace eBook.Control
 {

@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using eBook.Model;
 using eBook.Utility;
-using eBook.Utility.Enums;
+using static eBook.Utility.Enums;
 using eBook.Buttons;
 using eBook.WebService;
 

@@ -4,7 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
-using eBook.Model.PlayFunction;
+using static eBook.Model.PlayFunction;
 using eBook.Utility;
 
 namespace eBook.Control

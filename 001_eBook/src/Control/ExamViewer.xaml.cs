@@ -7,9 +7,8 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using eBook.Model;
 using System.Windows.Controls.Primitives;
-using eBook.Model.PlayFunction;
+using static eBook.Model.PlayFunction;
 using System.Windows.Browser;
-using eBook.Command;
 using eBook.WebService;
 using System.Windows.Threading;
 

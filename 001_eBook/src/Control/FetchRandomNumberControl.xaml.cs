@@ -6,8 +6,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Controls.Primitives;
-using eBook.EPubChapterView;
-using eBook.Model.PlayFunction;
+using static eBook.Model.PlayFunction;
 using eBook.Utility;
 
 namespace eBook.Control

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using eBook.Model;
-using eBook.Model.CustomEvent;
 using SLMitsuControls;
 using eBook.Utility;
 

@@ -8,7 +8,7 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Xml.Linq;
 using eBook.Resources;
-using eBook.Model.PlayFunction;
+using static eBook.Model.PlayFunction;
 using System.Windows.Media.Imaging;
 using ImageTools.IO;
 using ImageTools;

@@ -6,12 +6,10 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using eBook.Model;
-using eBook.Pages;
 using eBook.Utility;
 using eBook.Model.ObjectV2;
 using System.Xml.Linq;
 using System.Windows.Browser;
-using eBook.Utility.Connection.Actions;
 using System.Windows.Threading;
 namespace eBook.Control
 {

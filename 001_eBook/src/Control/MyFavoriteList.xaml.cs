@@ -12,7 +12,6 @@ using System.Windows.Browser;
 using eBook.Utility;
 using eBook.Resources;
 using eBook.Model;
-using eBook.Service;
 using System.Net.Browser;
 using eBook.Buttons;
 

@@ -9,7 +9,6 @@ using System.Xml.Linq;
 
 using System.Windows.Browser;
 using System.ServiceModel;
-using eBook.Service;
 
 using SilverlightLearningRecord;
 using System.Windows.Markup;

@@ -13,7 +13,6 @@ namespace eBook.Control
     using eBook.Model;
     using eBook.Model.Object;
     using eBook.Model.ObjectV2;
-    using eBook.Model.Stream;
     using eBook.Utility;
     using System.Xml.Linq;
 

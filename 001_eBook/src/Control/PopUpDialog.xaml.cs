@@ -8,7 +8,7 @@ using System.Windows.Media.Animation;
 using System.Windows.Interactivity;
 using System.Windows.Media.Imaging;
 using System.Threading;
-using eBook.Model.PlayFunction;
+using static eBook.Model.PlayFunction;
 
 namespace eBook.Control
 {

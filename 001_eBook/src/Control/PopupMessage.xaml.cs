@@ -7,7 +7,7 @@ using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using System.Resources;
 using System.Windows.Threading;
-using eBook.Model.PlayFunction;
+using static eBook.Model.PlayFunction;
 
 namespace eBook.Control
 {

@@ -8,7 +8,7 @@ using System.Xml.Serialization;
 using eBook.Control;
 using eBook.Model;
 using eBook.Utility;
-using eBook.Utility.Enums;
+using static eBook.Utility.Enums;
 using eBook.WebService;
 
 namespace eBook.Control

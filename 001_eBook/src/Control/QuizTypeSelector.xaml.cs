@@ -9,7 +9,7 @@ using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
 using eBook.Utility;
 using eBook.Resources;
-using eBook.Utility.Enums;
+using static eBook.Utility.Enums;
 using eBook.WebService;
 
 namespace eBook.Control

@@ -8,7 +8,6 @@ using eBook.Resources;
 using eBook.Utility;
 using System.Runtime.Serialization.Json;
 using SLMitsuControls.Controls;
-using eBook.TGMS;
 using eBook;
 using eBook.Model;
 using System.Windows.Browser;

@@ -14,7 +14,7 @@ using System.Xml.Linq;
 using System.Resources;
 using eBook.WebService;
 using SilverlightLearningRecord;
-using eBook.Utility.Enums;
+using static eBook.Utility.Enums;
 
 namespace eBook.Control
 {

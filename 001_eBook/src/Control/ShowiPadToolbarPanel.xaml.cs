@@ -7,7 +7,6 @@ using System.Windows.Media.Animation;
 using System.Windows.Interactivity;
 using Microsoft.Expression.Interactivity.Core;
 using eBook.Model;
-using eBook.Service;
 using eBook.Buttons;
 
 namespace eBook.Control

@@ -11,18 +11,13 @@ using System.Windows.Threading;
 using GifLibrarySLverlight;
 using Object;
 using SLMitsuControls;
-using eBook.Code.Data;
 using eBook.Model;
-using eBook.SettingMenu;
 using eBook.Utility;
-using eBook.Utility.SQLite;
 using eBook.Resources;
 using System.ServiceModel.Web;
 using System.Xml.Linq;
 using eBook.Utility.Book;
-using eBook.Policy;
 using eBook.Sync;
-using eBook.Services;
 
 namespace eBook.Control
 {

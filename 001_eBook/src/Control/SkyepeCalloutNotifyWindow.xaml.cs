@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
-using eBook.Pages;
 using eBook.Model;
 using System.Diagnostics;
 using eBook.Utility;

@@ -7,16 +7,12 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using eBook.Model;
 using System.Windows.Resources;
-using eBook.Events;
 using eBook.Utility;
 using eBook.Resources;
 using System.Windows.Controls.Primitives;
 using GifImageLib;
-using eBook.Views;
 using eBook.Buttons;
 using ePubUtility;
-using eBook.Service;
-using eBook.Events.Helper;
 namespace eBook.Control
 {
     public partial class iPadToolbarPanelRightSide : UserControl
