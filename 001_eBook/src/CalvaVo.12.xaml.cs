@@ -37,7 +37,6 @@ using System.Text.RegularExpressions;
 using eBook.Buttons;
 using eBook.Buttons.ClickFunction;
 using eBook.Control;
-using SLMitsuControls.Input;
 using eBook.Utility;
 using eBook.Utility.Book;
 
@@ -608,10 +607,10 @@ namespace eBook
             }
         }
 
-        public TextObjectV3 SelectedTextObjectV3
+        public Model.ObjectV2.TextObjectV3 SelectedTextObjectV3
         {
-            get { return qe; }
-            set { qe = value; }
+            get { return activeTextObject; }
+            set { activeTextObject = value; }
         }
 
         public void resumeScreenShot()

@@ -28,7 +28,6 @@ using System.Windows.Media.Animation;
 using eBook.LoadingWindow;
 using eBook.Control.ScreenShot;
 using System.Diagnostics;
-using eBook.Model.BookInfoList;
 using System.Windows.Browser;
 
 namespace eBook
@@ -806,7 +805,7 @@ namespace eBook
             Canvas.SetZIndex(screenShotGridView, 1000000);
 
             // Exam books enter exam mode. Other books start in the Initial operation state.
-            if (BookInfo.ExamInfo.IsExam)
+            if (BookInfoList.BookInfo.ExamInfo.IsExam)
             {
                 BookUtility.Instance.EnterExamMode();
             }

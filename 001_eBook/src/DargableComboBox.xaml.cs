@@ -7,8 +7,6 @@ using System.Windows.Threading;
 using System.Windows.Controls.Primitives;
 
 using System.Windows.Media.Animation;
-using SLMitsuControls.Animation;
-using SLMitsuControls.Animation.Extension;
 using System.Windows.Media.Effects;
 #endregion
 

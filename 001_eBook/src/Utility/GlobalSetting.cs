@@ -6,8 +6,7 @@ using System.IO.IsolatedStorage;
 using System.Resources;
 using System.Threading;
 using System.Xml.Linq;
-using eBook.Model.PlayFunction;
-using Enums = eBook.Utility.Enums.Enums;
+using Enums = eBook.Utility.Enums;
 using System.Windows;
 using eBook.Model;
 
@@ -85,8 +84,8 @@ namespace eBook.Utility
                 // Animations resume only at exactly 1, so a scale that rounds near 1 after
                 // repeated steps keeps them hidden.
                 FlashSolution.TempStoppedFlashGo(1);    //flash继续执行
-                CalvaVo.FlashRefreshMethod(false);
-                CalvaVo.MakeBookFlipShift(0, 0);
+                PlayFunction.CalvaVo.FlashRefreshMethod(false);
+                PlayFunction.CalvaVo.MakeBookFlipShift(0, 0);
             }
     
         }
