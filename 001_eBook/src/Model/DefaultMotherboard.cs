@@ -34,7 +34,7 @@ namespace eBook.Model
     /// loads and releases its media, turns pages from edge clicks, restores saved notes, and hosts
     /// full-screen popups.
     /// </summary>
-    public class DefaultMotherboard : Canvas
+    public partial class DefaultMotherboard : Canvas
     {
 
 
@@ -435,11 +435,6 @@ namespace eBook.Model
 
             }
         }
-        private void initialScaling(double width, double height, double borderWidth)
-        {
-
-        }
-
         /// <summary>
         /// FormatterType, Type, BackgroundImage, Name, Comment, both locations and both Bounds.Size
         /// attributes are required. A missing one throws NullReferenceException at .Value.
@@ -1760,13 +1755,6 @@ namespace eBook.Model
             this.initialScaling(this._Bounds.Width, this._Bounds.Height, 0);
         }
 
-        public virtual void ChangeObjectPriority(object sender, EventArgs e)
-        {
-            WhiteboardObjectBase selected = sender as WhiteboardObjectBase;
-            if (selected != null)
-            {
-            }
-        }
         /// <summary>
         /// The handler is removed before it is added, so calling with true repeatedly keeps a
         /// single subscription.

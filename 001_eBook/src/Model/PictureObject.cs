@@ -22,7 +22,7 @@ namespace eBook.Model
     /// _BoundaryPoint, which holds position and size in page coordinates. Drag moves live in
     /// RenderTransform, apart from _BoundaryPoint.
     /// </summary>
-    public class PictureObject : WhiteboardObjectBase, IDeleteable, ISyncAbleObject
+    public partial class PictureObject : WhiteboardObjectBase, IDeleteable, ISyncAbleObject
     {
         protected System.Windows.Interactivity.Behavior<FrameworkElement> behavior;     
 

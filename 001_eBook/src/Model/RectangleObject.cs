@@ -12,7 +12,7 @@ using eBook.Utility;
 
 namespace eBook.Model
 {
-    public class RectangleObject : WhiteboardObjectBase, ISaveable, ICloneable, IDeleteable
+    public partial class RectangleObject : WhiteboardObjectBase, ISaveable, ICloneable, IDeleteable
     {
         Rectangle obj;
 
@@ -532,22 +532,6 @@ namespace eBook.Model
             base.MouseLeave -= new MouseEventHandler(OnMouseLeave);
             base.MouseLeave += new MouseEventHandler(OnMouseLeave);
 
-        }
-
-        private void OnMouseEnter(object sender, MouseEventArgs e)
-        {
-            if (GetPriorityEvent != null)
-            {
-
-            }
-        }
-
-        private void OnMouseLeave(object sender, MouseEventArgs e)
-        {
-            if (GetPriorityEvent != null)
-            {
-
-            }
         }
 
         /// <summary>

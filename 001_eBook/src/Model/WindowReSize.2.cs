@@ -11,89 +11,8 @@ namespace eBook.Model
     /// to addUI. A drag always resizes PlayFunction.DrawingBoard and its LayoutRoot, whichever
     /// element was hovered.
     /// </summary>
-    public class WindowReSize
+    public partial class WindowReSize
     {
-        public List<UIElement> UIList;
-        public FrameworkElement Child;
-        private List<double> oW, oH,    //原本元件的W,H
-                             oX, oY;    //原本元件的X,L
-        public Utility.PositionCorner px, py; //Position X Y，是設定 - -*碰到 上 下 時要出現那些cursor
-
-        public Rect origin;
-
-        public bool isMouseCaptured;//mouse目前是否被擷取 (按下左鍵時才會被擷取，放開左鍵後結束擷取)
-        public double mouseVerticalPosition;    //上次擷取時滑鼠Y的位置
-        public double mouseHorizontalPosition;  //滑鼠X的位置
-
-        public WindowReSize()
-        {
-            UIList = new List<UIElement>();
-            origin = new Rect();
-            oW = new List<double>();
-            oH = new List<double>();
-            oX = new List<double>();
-            oY = new List<double>();
-            this.isMouseCaptured = false;
-        }
-        public void addUI(UIElement ui)
-        {
-            this.UIList.Add(ui);
-            ui.MouseEnter += new MouseEventHandler(MouseEnter);
-            ui.MouseLeave += new MouseEventHandler(MouseLeave);
-        }
-        private void MouseEnter(object sender, MouseEventArgs args)
-        {
-            // Handlers are hooked only while no drag is running, so a drag that started on one
-            // element is not picked up by another.
-            if (!this.isMouseCaptured)
-            {
-                (sender as UIElement).MouseLeftButtonDown += new MouseButtonEventHandler(MouseLeftButtonDown);
-                (sender as UIElement).MouseMove += new MouseEventHandler(MouseMove);
-                (sender as UIElement).MouseLeftButtonUp += new MouseButtonEventHandler(MouseLeftButtonUp);
-
-                // Refreshes the bounds on entry so the edge zones in MouseMove match the element's
-                // current size.
-                origin.X = (double)(sender as FrameworkElement).GetValue(Canvas.LeftProperty);
-                origin.Y = (double)(sender as FrameworkElement).GetValue(Canvas.TopProperty);
-                origin.Width = (sender as FrameworkElement).Width;
-                origin.Height = (sender as FrameworkElement).Height;
-            }
-        }
-        private void MouseLeave(object sender, MouseEventArgs args)
-        {
-            // During a drag the handlers stay attached, so leaving the element mid-drag does not
-            // stop the resize.
-            if (!this.isMouseCaptured)
-            {
-                (sender as UIElement).MouseLeftButtonDown -= new MouseButtonEventHandler(MouseLeftButtonDown);
-                (sender as UIElement).MouseMove -= new MouseEventHandler(MouseMove);
-                (sender as UIElement).MouseLeftButtonUp -= new MouseButtonEventHandler(MouseLeftButtonUp);
-            }
-            // The cursor is reset even during a drag; MouseMove sets it again on the next move.
-            PlayFunction.resizeCursor = ResizeCursor.None;
-        }
-        void MouseLeftButtonDown(object sender, MouseEventArgs args)
-        {
-            // Snapshot of the bounds at press time; every drag offset is applied to these values,
-            // not to the live size.
-            this.origin.X = (double)(sender as FrameworkElement).GetValue(Canvas.LeftProperty);
-            this.origin.Y = (double)(sender as FrameworkElement).GetValue(Canvas.TopProperty);
-            this.origin.Width = (sender as FrameworkElement).ActualWidth;
-            this.origin.Height = (sender as FrameworkElement).ActualHeight;
-            // A drag starts only if the last MouseMove put the pointer in an edge zone.
-            if (this.px != PositionCorner.None || this.py != PositionCorner.None)
-            {
-                this.saveChildSize();   //storage UIs before changed size.
-                this.isMouseCaptured = true;
-                // Root coordinates (null) are used because the element itself moves while it is
-                // dragged.
-                this.mouseVerticalPosition = args.GetPosition(null).Y;
-                this.mouseHorizontalPosition = args.GetPosition(null).X;
-                // A Canvas is not captured; any other sender is cast to UserControl for capture.
-                if (!(sender is Canvas))
-                    (sender as UserControl).CaptureMouse();
-            }
-        }
         void MouseMove(object sender, MouseEventArgs args)
         {
             //show different cursor when mouse on the corner.
@@ -213,40 +132,6 @@ namespace eBook.Model
                         PlayFunction.DrawingBoard.LayoutRoot.Height = height;
                     }
                 }
-            }
-        }
-        /// <summary>
-        /// Records each LayoutRoot child's size and position; index i in every list belongs to
-        /// child i. Every child is assumed to be a FrameworkElement.
-        /// </summary>
-        void saveChildSize()
-        {
-            #region storing
-
-            oW.Clear();
-            oH.Clear();
-            oX.Clear();
-            oY.Clear();
-            foreach (UIElement ui in (PlayFunction.DrawingBoard.LayoutRoot).Children)
-            {
-                FrameworkElement fe = ui as FrameworkElement;
-                oW.Add(fe.Width);
-                oH.Add(fe.Height);
-                oX.Add((double)fe.GetValue(Canvas.LeftProperty));
-                oY.Add((double)fe.GetValue(Canvas.TopProperty));
-            }
-
-            #endregion
-        }
-        void MouseLeftButtonUp(object sender, MouseEventArgs args)
-        {
-            if (this.isMouseCaptured)
-            {
-                this.isMouseCaptured = false;
-                (sender as UIElement).ReleaseMouseCapture();
-                // -1 marks that no drag is in progress.
-                this.mouseVerticalPosition = -1;
-                this.mouseHorizontalPosition = -1;
             }
         }
     }

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 
 namespace eBook.Model
 {
-    public class WindowReSize
+    public partial class WindowReSize
     {
         private List<double> oW = new List<double>();
         private List<double> oH = new List<double>();
@@ -90,10 +90,6 @@ namespace eBook.Model
             }
 		}
 
-        private void MouseMove(Object sender, MouseEventArgs args)
-        {
-        }
-     
         private void saveChildSize()
         {
             this.oW.Clear();
