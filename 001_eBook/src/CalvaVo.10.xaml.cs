@@ -5,7 +5,6 @@ using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
-using eBook.Service;
 using eBook.Model;
 using System.Linq;
 using ImageTools.IO.Gif;
@@ -19,11 +18,8 @@ using eBook.Utility;
 using eBook.Buttons.ClickFunction;
 using IT = ImageTools.IO.Png;
 using eBook.Model.ObjectV2;
-using eBook.Model.objectV2;
 using System.Windows.Media.Effects;
 using System.Windows.Resources;
-using eBook.Model.PlaybackObject;
-using eBook.Model.ObjectV2.ObjectV2Design;
 namespace eBook
 {
     public partial class CalvaVo : UserControl

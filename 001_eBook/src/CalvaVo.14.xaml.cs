@@ -20,7 +20,6 @@ using ExpressionBlendHelpCollection;
 using WMMS;
 using System.Windows.Automation;
 using System.ServiceModel;
-using eBook.Settings;
 using System.Xml.Serialization;
 using eBook.Resources;
 using eBook.Buttons;

@@ -18,6 +18,7 @@ using System.Windows.Resources;
 
 using eBook.SerializeUtility;
 using eBook.Model;
+using ICloneable = eBook.Model.ICloneable;
 using eBook.Control;
 using eBook.Buttons;
 using eBook.Controls;

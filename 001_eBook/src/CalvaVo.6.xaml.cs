@@ -6,22 +6,15 @@ using System.Windows.Media.Animation;
 using System.Resources;
 using System.Windows.Browser;
 using System.Windows.Controls.Primitives;
-using eBook.Controls;
 using eBook.Utility;
-using eBook.Common;
 using System.IO.IsolatedStorage;
 using GifImageLib;
 using System.Net.NetworkInformation;
-using eBook.KeyData;
 using System.Windows.Interop;
-using eBook.Adapter;
-using eBook.Student;
 using System.Windows.Resources;
-using eBook.WPFAdapter;
 
 using eBook.Control;
 using eBook.Model;
-using eBook.ReadingPage;
 
 
 namespace eBook

@@ -258,8 +258,8 @@ namespace eBook
                 WaterMarkIMGLeft.Source = (ImageSource)new ImageSourceConverter().ConvertFromString(string.Format("/eBook;component/Images/TrialBG_{0}.png", Config.WallBackgroundSetting));
                 WaterMarkIMGRight.Source = (ImageSource)new ImageSourceConverter().ConvertFromString(string.Format("/eBook;component/Images/TrialBG_{0}.png", Config.WallBackgroundSetting));
 
-                WaterMarkIMGLeft.Opacity = Config.WaterMarkOpacity;
-                WaterMarkIMGRight.Opacity = Config.WaterMarkOpacity;
+                WaterMarkIMGLeft.Opacity = Config.WatermarkOpacity;
+                WaterMarkIMGRight.Opacity = Config.WatermarkOpacity;
 
                 WaterMarkIMGLeft.Visibility = Visibility.Collapsed;
                 WaterMarkIMGRight.Visibility = Visibility.Collapsed;
@@ -338,8 +338,8 @@ namespace eBook
                     WaterMarkIMGLeft.Source = (ImageSource)new ImageSourceConverter().ConvertFromString(string.Format("/eBook;component/Images/TrialBG_{0}.png", Config.Language));
                     WaterMarkIMGRight.Source = (ImageSource)new ImageSourceConverter().ConvertFromString(string.Format("/eBook;component/Images/TrialBG_{0}.png", Config.Language));
 
-                    WaterMarkIMGLeft.Opacity = Config.WaterMarkOpacity;
-                    WaterMarkIMGRight.Opacity = Config.WaterMarkOpacity;
+                    WaterMarkIMGLeft.Opacity = Config.WatermarkOpacity;
+                    WaterMarkIMGRight.Opacity = Config.WatermarkOpacity;
 
                     WaterMarkIMGLeft.Visibility = Visibility.Collapsed;
                     WaterMarkIMGRight.Visibility = Visibility.Collapsed;
