@@ -265,7 +265,7 @@ namespace eBook
             CheckAndCorrectCurrentShifValue();
         }
 
-        public void FlashRefreshMethod(bool isSourceChanged)
+        public void FlashRefreshMethod(bool isSourceChanged = false)
         {
             // Nothing is refreshed while PlayFunction is still initialising.
             if (!PlayFunction.IsInitialing)

@@ -50,7 +50,7 @@ namespace eBook
             {
                 case Utility.OperationMode.Presentation2:
                     Control.DoublePagePlayControl dppc = Model.PlayFunction.PlayController as Control.DoublePagePlayControl;
-                    if ((this.presentationProject as Model.DefaultProject).PageTurnMode == "left")
+                    if ((presentationProject as Model.DefaultProject).PageTurnMode == "left")
                     {
                         if (dppc.Flip != null)
                         {
@@ -75,7 +75,7 @@ namespace eBook
 
                     if (Utility.Config.SinglePageTurn == "1")//如果是动画翻页，则让动画翻页层进到需要的页码
                     {
-                        if ((this.presentationProject as Model.DefaultProject).PageTurnMode == "left")
+                        if ((presentationProject as Model.DefaultProject).PageTurnMode == "left")
                         {
                             if ((Model.PlayFunction.PlayController as Control.PresentationPlayFunctionsControl1).Flip != null)
                             {
@@ -99,9 +99,9 @@ namespace eBook
                                 // LastSliceIndex 9 and index 7, the target is (9-7)*2-1 = 3. The
                                 // last slice itself would give -1, so it goes straight to flip
                                 // page 0.
-                                if (this.presentationProject.LastSliceIndex != index)
+                                if (presentationProject.LastSliceIndex != index)
                                 {
-                                    (Model.PlayFunction.PlayController as Control.PresentationPlayFunctionsControl1).Flip.JumpTo_SelectedPage((this.presentationProject.LastSliceIndex - index) * 2 - 1);
+                                    (Model.PlayFunction.PlayController as Control.PresentationPlayFunctionsControl1).Flip.JumpTo_SelectedPage((presentationProject.LastSliceIndex - index) * 2 - 1);
                                 }
                                 else
                                 {
@@ -151,7 +151,7 @@ namespace eBook
             if (Model.PlayFunction.OpMode == Utility.OperationMode.Presentation || Model.PlayFunction.OpMode == Utility.OperationMode.Practice)
             {
                 Model.DefaultProject project = null;
-                project = this.presentationProject as Model.DefaultProject;
+                project = presentationProject as Model.DefaultProject;
                 if (project != null)
                 {
                     Model.DefaultMotherboard board = project.CurrentProcedure.Motherboard as Model.DefaultMotherboard;
@@ -164,7 +164,7 @@ namespace eBook
             else if (Model.PlayFunction.OpMode == Utility.OperationMode.Presentation2)
             {
                 Model.DefaultProject project = null;
-                project = this.presentationProject as Model.DefaultProject;
+                project = presentationProject as Model.DefaultProject;
                 if (project != null)
                 {
                     Model.DefaultMotherboard board = project.CurrentProcedure.Motherboard as Model.DefaultMotherboard;
@@ -682,7 +682,7 @@ namespace eBook
             #region reset presentationProject and display
             // A UIElement can have only one parent. Every motherboard is detached here before
             // AddMotherboardIntoCanvas attaches them to the new controller.
-            foreach (Model.IProcedureSlice item in this.presentationProject.ProcedureList.ProcedureSlice)
+            foreach (Model.IProcedureSlice item in presentationProject.ProcedureList.ProcedureSlice)
             {
                 if (((item.Motherboard as Canvas).Parent as UIElement) != null)
                     if (((item.Motherboard as Canvas).Parent as UIElement)== this.CanvasLeft)
@@ -724,15 +724,15 @@ namespace eBook
             #endregion
 
             Model.PlayFunction.PlayController = new Control.PresentationPlayFunctionsControl1();
-            (this.presentationProject as Model.DefaultProject).RemoveLastPage();
-            if (this.presentationProject.CurrentSliceIndex > this.presentationProject.LastSliceIndex)
+            (presentationProject as Model.DefaultProject).RemoveLastPage();
+            if (presentationProject.CurrentSliceIndex > presentationProject.LastSliceIndex)
             {
-                this.presentationProject.CurrentSliceIndex = this.presentationProject.LastSliceIndex;
+                presentationProject.CurrentSliceIndex = presentationProject.LastSliceIndex;
             }
             Model.PlayFunction.PlayController.MediaElement1 = this.MediaElement1;
             Model.PlayFunction.PlayController.BgMusicMediaElement = BgMusicMediaElement;
 
-            this.presentationProject.CurrentSliceIndex = this.PreviousReadingSliceIndex;
+            presentationProject.CurrentSliceIndex = this.PreviousReadingSliceIndex;
 
             #region presentationControl
             Model.PlayFunction.PlayController.Project = this.CurrentProject;
@@ -751,9 +751,9 @@ namespace eBook
             #endregion
 
             int tempCPCSI = this.CurrentProjectSliceIndex;
-            if ((this.presentationProject as Model.DefaultProject).PageTurnMode == "right")
+            if ((presentationProject as Model.DefaultProject).PageTurnMode == "right")
             {
-                tempCPCSI = this.presentationProject.LastSliceIndex - this.CurrentProjectSliceIndex;
+                tempCPCSI = presentationProject.LastSliceIndex - this.CurrentProjectSliceIndex;
             }
 
             if (Utility.Config.SinglePageTurn == "1" && Model.PlayFunction.PlayController as Control.PresentationPlayFunctionsControl1 != null)
@@ -780,7 +780,7 @@ namespace eBook
                 (Model.PlayFunction.PlayController as Control.PresentationPlayFunctionsControl1).Flip.SetData(this.CurrentProject as Model.PresentationProject, "all");
                 (Model.PlayFunction.PlayController as Control.PresentationPlayFunctionsControl1).Flip.book.SetData(flipContent);
                 (Model.PlayFunction.PlayController as Control.PresentationPlayFunctionsControl1).CombinePageChangedEvent(true);
-                if ((this.presentationProject as Model.DefaultProject).PageTurnMode == "left")
+                if ((presentationProject as Model.DefaultProject).PageTurnMode == "left")
                 {
                     int tempIndex = tempCurrentProjectSliceIndex * 2 - 1;
                     if (tempIndex < 0)
