@@ -16,7 +16,7 @@ namespace eBook.Buttons
     /// the state. It also changes which pen-colour buttons are visible, and it writes
     /// currnetPanState.
     /// </summary>
-    public class ButtonImageControl
+    public partial class ButtonImageControl
     {
         public Dictionary<string, ButtonBase> Buttons;
         public Dictionary<string, ButtonBase> Buttons2;

@@ -4,7 +4,6 @@ using eBook.Buttons.ClickFunction;
 using System.Windows.Data;
 using eBook.Resources;
 using eBook.Model;
-using eBook.Model.ObjectV2;
 using eBook.Utility;
 
 namespace eBook.Buttons

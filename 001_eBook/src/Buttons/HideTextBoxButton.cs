@@ -19,7 +19,7 @@ namespace eBook.Buttons
     /// <summary>
     /// 隐藏文本框按钮
     /// </summary>
-    public class HideTextBoxButton:ButtonBase
+    public partial class HideTextBoxButton:ButtonBase
     {
         /// <summary>
         /// There is one constructor per note type. All three share the same tooltip, image and

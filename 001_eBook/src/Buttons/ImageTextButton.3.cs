@@ -28,30 +28,6 @@ namespace eBook.Buttons
         }
     }
 
-    public class LineNoteButton : ButtonBase
-    {
-        public LineNoteButton(ButtonMove bm)
-        {
-            Button = new System.Windows.Controls.Image();
-            System.Windows.Data.Binding binding = new System.Windows.Data.Binding();
-            binding.Source = eBook.Resources.Localization.LineNoteButton;
-            binding.Mode = System.Windows.Data.BindingMode.OneWay;
-            Button.SetBinding(System.Windows.Controls.ToolTipService.ToolTipProperty, binding);
-            // ImageFileName is assigned before setUnPressImage is called.
-            ImageFileName = "btnExam";
-            this.setUnPressImage();
-            ((System.Windows.Controls.Image)Button).Stretch = System.Windows.Media.Stretch.Uniform;
-            behavior.Attach(Button);
-            buttonClick = new ClickFunction.LineNote();
-            buttonMove = bm;
-            state = "LineNotes";
-            // Only this button sets IsImageChangeable here. It also keeps the ButtonMove it is
-            // given, while PaintButton is fixed with IsMoveable false.
-            IsImageChangeable = true;
-            this.addMouseEvent();
-        }
-    }
-
     public class InsertPictureButton : ImageTextButton
     {
         /// <summary>

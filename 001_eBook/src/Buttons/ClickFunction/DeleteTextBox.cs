@@ -1,6 +1,5 @@
 using eBook.Model;
 using System.Windows.Controls;
-using eBook.Model.ObjectV2;
 using eBook.Control;
 
 

@@ -26,7 +26,7 @@ namespace eBook.Buttons.ClickFunction
     /// <summary>
     /// 隐藏TextBox
     /// </summary>
-    public class HideTextBox : ButtonClick
+    public partial class HideTextBox : ButtonClick
     {
         /// <summary>
         /// Each constructor fills only one of the last three fields. The click collapses whichever
@@ -59,6 +59,8 @@ namespace eBook.Buttons.ClickFunction
                 this.textObject3o.Visibility = Visibility.Collapsed;
             else if (this.noteSticky != null)
                 this.noteSticky.Visibility = Visibility.Collapsed;
+            else if (this.modelTextObject3 != null)
+                this.modelTextObject3.Visibility = Visibility.Collapsed;
         }
     }
 }

@@ -5,10 +5,10 @@ using eBook.Resources;
 
 namespace eBook.Buttons.ClickFunction
 {
-    public class TextBoxBorder : ButtonClick
+    public partial class TextBoxBorder : ButtonClick
     {
         private TextObjectV2 textObject2;
-        private ObjectV2.TextObjectV3 textObject3;
+        private Model.ObjectV2.TextObjectV3 textObject3;
         private TextObjectV3O textObject3o;
         private NoteSticky noteSticky;
 
@@ -17,7 +17,7 @@ namespace eBook.Buttons.ClickFunction
             this.textObject2 = textObject;
         }
 
-        public TextBoxBorder(ObjectV2.TextObjectV3 textObject)
+        public TextBoxBorder(Model.ObjectV2.TextObjectV3 textObject)
         {
             this.textObject3 = textObject;
         }
@@ -84,6 +84,19 @@ namespace eBook.Buttons.ClickFunction
                 {
                     noteSticky.rtf.BorderBrush.Opacity = 0;
                     ((PlayFunction.PlayController.Project as eBook.Model.DefaultProject) as DefaultProject).IsDirty = true;
+                }
+            }
+            else if (modelTextObject3 != null)
+            {
+                if (modelTextObject3.rtf.BorderBrush.Opacity == 0)
+                {
+                    modelTextObject3.rtf.BorderBrush.Opacity = 1;
+                    (PlayFunction.PlayController.Project as DefaultProject).IsDirty = true;
+                }
+                else
+                {
+                    modelTextObject3.rtf.BorderBrush.Opacity = 0;
+                    (PlayFunction.PlayController.Project as DefaultProject).IsDirty = true;
                 }
             }
         }

@@ -10,7 +10,6 @@ using eBook.Model;
 using eBook.Utility;
 using FJ.Core.Log;
 using eBook.Ink;
-using System.Runtime.InteropServices.Automation;
 
 namespace eBook.Buttons.ClickFunction
 {
@@ -29,33 +28,6 @@ namespace eBook.Buttons.ClickFunction
             else
             {
                 PlayFunction.PlayController.AriseApplicationSyncMessage("WEB_OPENBROWSER");
-            }
-        }
-    }
-
-    public class ExecuteExplorer : ButtonClick
-    {
-        public void click()
-        {
-            try
-            {
-                OpenFileDialog ofd = new OpenFileDialog();
-                ofd.Filter = "Text Files (.txt)|*.txt|All Files (*.*)|*.*";
-                ofd.Multiselect = false;
-
-                if (ofd.ShowDialog() == true)
-                {
-                    // COM automation is only available with elevated trust. Otherwise the call
-                    // throws, and the catch shows a message.
-                    dynamic shell = AutomationFactory.CreateObject("WScript.Shell");
-                    // The name is wrapped in quotes so names with spaces stay one argument.
-                    shell.Run("\"" + ofd.File.Name + "\"");
-                }
-            }
-            catch (Exception)
-            {
-                MessageBox.Show(Resources.Localization.NotAllowSecurityAction);
-                return;
             }
         }
     }
