@@ -8,15 +8,13 @@ using System.Windows.Media.Animation;
 using System.Windows.Input;
 using eBook.Utility;
 using System.Collections.Generic;
-using eBook.SQLExpress;
 using System.Linq;
 using eBook.Model.Interface;
-using eBook.SQLExpress.SQLHelper;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using System.Windows.Browser;
 using SilverlightLearningRecord;
-using SilverlightLearningRecord.Utility.Enums;
+using static SilverlightLearningRecord.Utility.Enums;
 using System.Windows.Threading;
 
 namespace eBook.Model

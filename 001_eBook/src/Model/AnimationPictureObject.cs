@@ -8,8 +8,6 @@ using System.Windows.Resources;
 
 using System.Xml.Linq;
 using eBook.Utility;
-using eBook.SlidesPane;
-using eBook.ResourceProject;
 using System.IO;
 
 namespace eBook.Model

@@ -11,7 +11,6 @@ using System.Windows.Media.Imaging;
 using System.Windows.Shapes;
 using System.Xml.Linq;
 using System.Windows.Browser;
-using eBook.Utility.Interface;
 using eBook.Utility;
 
 namespace eBook.Model

@@ -15,16 +15,11 @@ using eBook.Model;
 using eBook.Utility;
 using eBook.Utility.EventArgsTypes;
 using Microsoft.Expression.Shapes;
-using WAVMss;
 using eBook.Control;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media.Effects;
 using System.Windows.Media.Imaging;
-using eBook.Utility.DataStruct;
 using SilverlightLearningRecord;
-using eBook.VideoRecordPlayer;
-using eBook.Service;
-using eBook.LStudent;
 using SLMitsuControls; 
 
 namespace eBook.Model

@@ -11,8 +11,6 @@ using System.Windows.Interactivity;
 
 using System.Diagnostics;
 using Microsoft.Expression.Interactivity.Core;
-using eBook.SubWindow;
-using eBook.Extensions;
 using eBook.Utility;
 using System.Xml.Linq;
 using System.Windows.Media.Effects;

@@ -42,7 +42,7 @@ namespace eBook.Model
 
         #region Override
 
-        protected override void CopyObjectsToList()
+        public override void CopyObjectsToList()
         {
             base.CopyObjectsToList();
         }

@@ -10,7 +10,7 @@ using System.Windows.Media.Imaging;
 using System.Xml.Linq;
 using GifImageLib;
 using eBook.Utility;
-using eBook.PlayFunction;
+using static eBook.Model.PlayFunction;
 using System.Windows.Resources;
 
 namespace eBook.Model

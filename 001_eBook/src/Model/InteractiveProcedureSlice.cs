@@ -7,15 +7,11 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
 using System.Xml.Linq;
-using eBook.Control.Interactive;
 using eBook.Utility;
 using eBook.Model.Object;
 using eBook.Control;
-using eBook.Utility.FileLoader;
-using PlayControler;
-using LearningObjectivesAPI;
 using SilverlightLearningRecord;
-using SilverlightLearningRecord.Utility.Enums;
+using static SilverlightLearningRecord.Utility.Enums;
 using System.Windows.Threading;
 
 namespace eBook.Model

@@ -772,7 +772,7 @@ namespace eBook.Model
         /// Field 2 orders by RectangleOrderIndex, and every other value orders by z-index. A
         /// non-matching object returns 999, so this object sorts after it.
         /// </summary>
-        public override int CompareTo(Object objt)
+        public override int CompareTo(object objt)
         {
             InteractiveTouchRectangleObject comparedObject = objt as InteractiveTouchRectangleObject;
             if (comparedObject != null)

@@ -19,7 +19,6 @@ using eBook.Utility;
 using eBook.Model.Interface;
 using eBook.Control;
 using eBook.Model.Object;
-using eBook.Series;
 
 namespace eBook.Model {    
     /// <summary>

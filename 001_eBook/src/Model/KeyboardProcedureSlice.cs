@@ -1,13 +1,11 @@
 using System;
 using System.Xml.Linq;
-using eBook.Interface;
 using eBook.Model;
 using eBook.Utility;
 using System.Windows.Controls;
 using System.Windows;
 using System.Windows.Browser;
 using eBook.Resources;
-using eBook.WhiteBoard;
 
 namespace eBook.Model
 {
@@ -29,7 +27,7 @@ namespace eBook.Model
             StepInfoOfThisSlice.hasCorelationItem = this.CorelationItems.Count > 0;
   
         }
-        protected override void CopyObjectsToList()
+        public override void CopyObjectsToList()
         {
    
         }

@@ -2,18 +2,13 @@ using System;
 using System.Linq;
 using System.Windows.Controls;
 using System.Xml.Linq;
-using FJ.Utility;
 using eBook.Utility;
 using eBook.Resources;
 using System.Windows.Media.Animation;
 using System.Windows;
-using eBook.Controls;
 using System.Windows.Ink;
 using eBook.Control;
-using eBook.Utility.Shapes;
 using System.Windows.Browser;
-using eBook.Utility.ControlSlice;
-using eBook.SignalR.Needle;
 
 namespace eBook.Model
 {
@@ -53,7 +48,7 @@ namespace eBook.Model
 
         WhiteboardObjectBase _targetAnswerObject = null;
 
-        protected override void CopyObjectsToList()
+        public override void CopyObjectsToList()
         {
 
         }

@@ -8,9 +8,7 @@ using System.Windows.Shapes;
 using System.Windows.Ink;
 using System.Windows;
 using System.Windows.Resources;
-using eBook.WBPageEventArgs;
 using System.Windows.Input;
-using SunFlower;
 using System.Windows.Media.Imaging;
 using GifImageLib;
 namespace eBook.Model

@@ -1,7 +1,6 @@
 using eBook.Control;
 using eBook.ServiceReference_NORRIVO;
 using eBook.Utility;
-using eBook.Utility.XML;
 using FJ.Core;
 using SocketLibrary;
 using System;

@@ -7,9 +7,7 @@ using System.Windows.Input;
 using System.Windows.Shapes;
 using System.Windows.Media;
 using System.Collections.Generic;
-using eBook.SilverlightBase;
 using eBook;
-using eBook.Publishing;
 using eBook.Utility;
 using System.Windows.Media.Animation;
 

@@ -9,7 +9,6 @@ using System.Windows.Media.Imaging;
 using Microsoft.Expression.Interactivity;
 using Microsoft.Expression.Interactivity.Layout;
 
-using eBook.EBook.SCORMHandler;
 using eBook.Utility;
 using eBook.Model.Interface;
 using System.Diagnostics;

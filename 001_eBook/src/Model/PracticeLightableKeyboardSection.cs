@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using eBook.Utility;
-using PlayControl;
 using System.Windows.Media.Animation;
 using Microsoft.Expression.Interactivity.Media;
 

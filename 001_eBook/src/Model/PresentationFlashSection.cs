@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Xml.Linq;
-using SMTLibrary;
 
 namespace eBook.Model
 {

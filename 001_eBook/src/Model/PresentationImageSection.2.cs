@@ -3,8 +3,6 @@ using System.Windows.Controls;
 using System.IO.IsolatedStorage;
 using System.Windows;
 using System.Windows.Input;
-using eBook.DataAccess;
-using eBook.Cache.Business;
 using eBook.Utility;
 using eBook.WebService;
 using System.Windows.Ink;

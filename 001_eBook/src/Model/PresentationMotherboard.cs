@@ -8,8 +8,6 @@ using System.Windows.Media;
 using System.Xml.Linq;
 using eBook.Utility;
 
-using SoundEffectLabary;
-using eBook.DataProvider;
 
 namespace eBook.Model
 {

@@ -1,7 +1,5 @@
 using System.Xml.Linq;
-using Usr;
 using System.Xml.Serialization;
-using FJ.NLP;
 
 namespace eBook.Model
 {

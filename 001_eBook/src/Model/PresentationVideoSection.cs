@@ -4,7 +4,7 @@ using System.Xml.Linq;
 using System.Windows.Media.Animation;
 using System.Windows.Browser;
 using System.Windows.Threading;
-using eBook.Model.PlayFunction;
+using static eBook.Model.PlayFunction;
 using eBook.Utility;
 namespace eBook.Model
 {

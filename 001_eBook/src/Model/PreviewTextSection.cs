@@ -2,7 +2,6 @@ using System.Xml.Linq;
 using System.Windows.Controls;
 using System.Windows;
 using eBook.Utility;
-using eBook.WhiteBoardDataBase;
 
 namespace eBook.Model
 {

@@ -8,7 +8,6 @@ using System.Windows.Controls;
 using System.Windows;
 using eBook.Control;
 using System.Collections.Generic;
-using eBook.SubtitleControll;
 namespace eBook.Model
 {
     public sealed class SingletonOperationRecorder

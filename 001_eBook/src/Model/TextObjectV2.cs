@@ -325,7 +325,7 @@ namespace eBook.Model
             Debug.WriteLine("a");
         }
 
-        private void DragingBar_MouseLeave(Object sender, MouseEventArgs e)
+        private void DragingBar_MouseLeave(object sender, MouseEventArgs e)
         {
             this.mouseInDragingBar = false;
             Debug.WriteLine("leave");
@@ -337,7 +337,7 @@ namespace eBook.Model
             }
         }
 
-        private void DragingBar_MouseEnter(Object sender, MouseEventArgs e)
+        private void DragingBar_MouseEnter(object sender, MouseEventArgs e)
         {
             this.mouseInDragingBar = true;
             this.DragingBar.Visibility = Visibility.Visible;
@@ -397,7 +397,7 @@ namespace eBook.Model
         #endregion
 
         #region 拖移工具
-        public void DargingBar_MouseLeftButtonDown(Object sender, System.Windows.Input.MouseEventArgs args)
+        public void DargingBar_MouseLeftButtonDown(object sender, System.Windows.Input.MouseEventArgs args)
         {
             Grid circle = sender as Grid;
             this.isMouseCaptured = true;
@@ -406,7 +406,7 @@ namespace eBook.Model
             circle.CaptureMouse();
         }
 
-        public void DargingBar_MouseMove(Object sender, System.Windows.Input.MouseEventArgs args)
+        public void DargingBar_MouseMove(object sender, System.Windows.Input.MouseEventArgs args)
         {
             Grid circle = sender as Grid;
             if (this.isMouseCaptured == true)
@@ -429,7 +429,7 @@ namespace eBook.Model
             }
         }
 
-        public void DargingBar_MouseLeftButtonUp(Object sender, System.Windows.Input.MouseEventArgs args)
+        public void DargingBar_MouseLeftButtonUp(object sender, System.Windows.Input.MouseEventArgs args)
         {
             Grid circle = sender as Grid;
             this.isMouseCaptured = false;

@@ -6,15 +6,10 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Xml.Linq;
 using System.IO;
-using eBook.EPubReader;
 using eBook.Control;
 using eBook.Utility;
 using System.Collections.Generic;
-using eBook.WindowManagement;
-using eBook.Resources.Tables;
 using System.Windows.Media.Animation;
-using eBook.Trigger;
-using eBook.Control.FroalaEditor;
 
 namespace eBook.Model
 {

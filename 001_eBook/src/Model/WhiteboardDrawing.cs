@@ -114,7 +114,7 @@ namespace eBook.Model
         /// </summary>
         /// <param name="sender">繪圖板</param>
         /// <param name="e">event類別</param>
-        public void btnInsertObject(Object sender, RoutedEventArgs e)
+        public void btnInsertObject(object sender, RoutedEventArgs e)
         {
             (PlayFunction.PlayController.Project as DefaultProject).IsDirty = true;
         }
@@ -124,7 +124,7 @@ namespace eBook.Model
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        public void DrawTargetMouseLeave(Object sender, MouseEventArgs e)
+        public void DrawTargetMouseLeave(object sender, MouseEventArgs e)
         {
             isMouseLeave = true;
         }
@@ -134,7 +134,7 @@ namespace eBook.Model
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void objDrawTarget_MouseEnter(Object sender, MouseEventArgs e)
+        private void objDrawTarget_MouseEnter(object sender, MouseEventArgs e)
         {
             isMouseLeave = false;
         }
@@ -334,7 +334,7 @@ namespace eBook.Model
         /// </summary>
         /// <param name="sender">繪圖板</param>
         /// <param name="e">mouse相關事件</param>
-        private void DrawTargetMouseLeftButtonDown(Object sender, MouseEventArgs e)
+        private void DrawTargetMouseLeftButtonDown(object sender, MouseEventArgs e)
         {
             #region (敘述)預判：預設物件不會因為滑鼠點擊而移動、縮放，根據操作模式判斷是否點到物件。若點到物件，初始化各旗標。
             if (Config.OverPage) return;
@@ -755,7 +755,7 @@ namespace eBook.Model
         /// </summary>
         /// <param name="sender">繪圖板</param>
         /// <param name="e">mouse相關事件</param>
-        private void DrawTargetMouseMove(Object sender, MouseEventArgs e)
+        private void DrawTargetMouseMove(object sender, MouseEventArgs e)
         {
             #region (敘述)預判操作模式、滑鼠資訊，依畫板：滑鼠移出、按筆刷工具去處理該次的滑鼠移動動作以外的情況。
             if (Config.OverPage)
@@ -1186,7 +1186,7 @@ namespace eBook.Model
         /// </summary>
         /// <param name="sender">繪圖板</param>
         /// <param name="e">mouse相關事件</param>
-        private void DrawTargetMouseUp(Object sender, MouseEventArgs e)
+        private void DrawTargetMouseUp(object sender, MouseEventArgs e)
         {
             if (Config.OverPage)
                 return;
@@ -1451,7 +1451,7 @@ namespace eBook.Model
         /// </summary>
         /// <param name="sender">事件來源</param>
         /// <param name="e">事件</param>
-        private void btnInsertPicture(Object sender, EventArgs e)
+        private void btnInsertPicture(object sender, EventArgs e)
         {
             BitmapImage bItemSource = (BitmapImage)sender;
             Image imItemTarget = new Image();
@@ -1486,7 +1486,7 @@ namespace eBook.Model
         /// </summary>
         /// <param name="sender">事件來源,若為檔案類type為FileStream、影片類type為VideoObject、上傳檔案類type為OpenFileDialog</param>
         /// <param name="e">事件</param>
-        private void btnInsertVideo(Object sender, EventArgs e)
+        private void btnInsertVideo(object sender, EventArgs e)
         {
             if (sender is System.IO.FileStream)
             {
@@ -1553,7 +1553,7 @@ namespace eBook.Model
         /// </summary>
         /// <param name="sender">事件來源，此為OpenFileDialog類別</param>
         /// <param name="e">事件</param>
-        private void btnInsertGif(Object sender, EventArgs e)
+        private void btnInsertGif(object sender, EventArgs e)
         {
             OpenFileDialog ofd = sender as OpenFileDialog;
 
@@ -1593,7 +1593,7 @@ namespace eBook.Model
         /// </summary>
         /// <param name="sender">事件來源</param>
         /// <param name="e">事件</param>
-        private void btnDelete_Click(Object sender, EventArgs e)
+        private void btnDelete_Click(object sender, EventArgs e)
         {
             PlayFunction.DeleteSelectedObject(selectedItem, objDrawTarget);
             PlayFunction.DrawingType = DrawingType.None;
@@ -1606,7 +1606,7 @@ namespace eBook.Model
         /// </summary>
         /// <param name="sender">事件來源，此為double類別</param>
         /// <param name="e">事件</param>
-        public void OnBorderWidthChanged(Object sender, EventArgs e)
+        public void OnBorderWidthChanged(object sender, EventArgs e)
         {
             WhiteboardObjectBase wbObj = selectedItem as WhiteboardObjectBase;
             if (wbObj != null && IsObjectSelected)
@@ -1631,7 +1631,7 @@ namespace eBook.Model
         /// </summary>
         /// <param name="sender">事件來源，此為string類別</param>
         /// <param name="e">事件</param>
-        public void OnBorderStyleChanged(Object sender, EventArgs e)
+        public void OnBorderStyleChanged(object sender, EventArgs e)
         {
             WhiteboardObjectBase wbObj = selectedItem as WhiteboardObjectBase;
             if (wbObj != null && IsObjectSelected)
@@ -1655,7 +1655,7 @@ namespace eBook.Model
         /// </summary>
         /// <param name="sender">事件來源，此為SolidColorBrush類別</param>
         /// <param name="e">事件</param>
-        public void BorderColorChanged(Object sender, EventArgs e)
+        public void BorderColorChanged(object sender, EventArgs e)
         {
             SolidColorBrush colorBrush = (SolidColorBrush)sender;
             PlayFunction.SelectedBorderColor = colorBrush;
@@ -1679,7 +1679,7 @@ namespace eBook.Model
         /// </summary>
         /// <param name="sender">事件來源，此為SolidColorBrush類別</param>
         /// <param name="e">事件</param>
-        private void OnTextColorChanged(Object sender, EventArgs e)
+        private void OnTextColorChanged(object sender, EventArgs e)
         {
             SolidColorBrush textColor = (SolidColorBrush)sender;
             TextObject textObj = selectedItem as TextObject;
@@ -1747,7 +1747,7 @@ namespace eBook.Model
         /// </summary>
         /// <param name="sender">事件來源，此為double類別</param>
         /// <param name="e">事件</param>
-        private void FontSizeChanged(Object sender, EventArgs e)
+        private void FontSizeChanged(object sender, EventArgs e)
         {
             double fontSize = double.Parse(sender.ToString());
             TextObject textObj = selectedItem as TextObject;
@@ -1827,7 +1827,7 @@ namespace eBook.Model
         /// </summary>
         /// <param name="sender">事件來源</param>
         /// <param name="e">事件</param>
-        private void btnDeleteAll_Click(Object sender, EventArgs e)
+        private void btnDeleteAll_Click(object sender, EventArgs e)
         {
             // In two-page mode this overload does nothing. The parameterless overload below passes
             // that mode to the double-page controller instead, without asking first.

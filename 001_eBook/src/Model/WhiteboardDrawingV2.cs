@@ -7,11 +7,10 @@ using System.Windows.Shapes;
 using System.Windows.Input;
 using eBook.Model.ObjectV2;
 using eBook.Utility;
-using eBook.Model.ObjectV2.WhiteBoardObject;
 using Microsoft.Expression.Controls;
 using eBook.Resources;
 using SilverlightLearningRecord;
-using SilverlightLearningRecord.Utility.Enums;
+using static SilverlightLearningRecord.Utility.Enums;
 
 namespace eBook.Model
 {

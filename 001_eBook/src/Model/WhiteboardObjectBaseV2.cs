@@ -4,20 +4,15 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using eBook.Database;
-using eBook.Playback;
-using eBook.Service;
 using eBook.Utility;
 using eBook.Model.ObjectV2;
 using System.Windows.Media.Animation;
 using System.Windows.Input;
-using eBook.ExamService;
 using System.Xml.Linq;
 using ImageTools;
 using ImageTools.IO.Gif;
 using ImageTools.Controls;
 using System.Windows.Resources;
-using eBook.SubtitleEmbossed;
 using eBook.Buttons;
 
 

@@ -36,7 +36,7 @@ namespace eBook.Model
             ui.MouseLeave += new MouseEventHandler(MouseLeave);
         }
 
-        private void MouseEnter(Object sender, MouseEventArgs args)
+        private void MouseEnter(object sender, MouseEventArgs args)
         {
             // The button and move handlers are attached only while no drag is in progress. During
             // a drag the element under the pointer does not change.
@@ -54,7 +54,7 @@ namespace eBook.Model
             }
         }
 
-        private void MouseLeave(Object sender, MouseEventArgs args)
+        private void MouseLeave(object sender, MouseEventArgs args)
         {
             // While the mouse is captured the handlers stay attached, so the drag continues after
             // the pointer leaves the element.
@@ -68,7 +68,7 @@ namespace eBook.Model
             PlayFunction.resizeCursor = ResizeCursor.None;
         }
 
-        private void MouseLeftButtonDown(Object sender, MouseEventArgs args)
+        private void MouseLeftButtonDown(object sender, MouseEventArgs args)
         {
             this.origin.X = (double)(sender as FrameworkElement).GetValue(Canvas.LeftProperty);
             this.origin.Y = (double)(sender as FrameworkElement).GetValue(Canvas.TopProperty);
@@ -108,7 +108,7 @@ namespace eBook.Model
             }
         }
 
-        private void MouseLeftButtonUp(Object sender, MouseEventArgs args)
+        private void MouseLeftButtonUp(object sender, MouseEventArgs args)
         {
             if (this.isMouseCaptured)
             {

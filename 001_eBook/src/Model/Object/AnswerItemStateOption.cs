@@ -4,9 +4,7 @@ using System.IO.IsolatedStorage;
 using System;
 using System.Windows.Media.Animation;
 using System.Windows.Controls.Primitives;
-using eBook.Service.IOC;
 using eBook.Utility;
-using eBook.Service.IOCImpl;
 
 namespace eBook.Model.Object
 {

@@ -9,7 +9,6 @@ using System.Windows.Media.Animation;
 
 using System.Windows.Browser;
 
-using eBook.Interface;
 using eBook.Utility;
 using System.Windows.Input;
 

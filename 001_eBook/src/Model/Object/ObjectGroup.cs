@@ -12,7 +12,6 @@ using System.Windows.Media.Animation;
 
 using eBook;
 using eBook.Utility;
-using eBook.UserControls.Drawing;
 
 namespace eBook.Model.Object
 {

@@ -8,13 +8,8 @@ using System.Xml.Linq;
 using System.Linq;
 using System.Collections.Generic;
 using eBook.Utility;
-using eBook.Model.ProcedureUnit;
 using eBook.Model.Interface;
-using eBook.Model.Project_Files.Develop_IDE;
-using eBook.Model.MediaPlayer;
 using eBook.Control;
-using eBook.Database.Model;
-using eBook.Model.Project_Files;
 namespace eBook.Model.Object
 {
     /// <summary>

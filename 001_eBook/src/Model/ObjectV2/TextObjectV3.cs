@@ -12,10 +12,8 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using System.Windows.Threading;
-using eBook.Model.Persist;
 using eBook.Utility;
 using System.Xml.Linq;
-using eBook.FunctionExtend;
 using eBook.Resources;
 using eBook.Buttons.ClickFunction;
 #endregion

@@ -5,9 +5,9 @@ namespace eBook.Model.Object.Animation
 {
     public class AnimationList
     {
-        public Dictionary<String, Object> attributes;
+        public Dictionary<String, object> attributes;
 
-        public List<Object> animationArray;
+        public List<object> animationArray;
 
         /// <summary>
         /// Throws if attributes has no WhiteboardObjectIdentifier key.
