@@ -104,7 +104,7 @@ namespace eBook.Buttons
         /// cases; for any other name nothing is added and the final lookup throws
         /// KeyNotFoundException.
         /// </summary>
-        public ButtonBase CreateButton(String buttonName, String buttonImageName)
+        public ButtonBase CreateButton(String buttonName, String buttonImageName = null)
         {
             if (!Buttons.ContainsKey(buttonName))
             {

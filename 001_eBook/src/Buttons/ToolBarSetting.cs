@@ -524,6 +524,7 @@ namespace eBook.Buttons
                         break;
                     //課件頁面---GroupD----11.手寫上色筆
                     case "LineNotes":
+                    case "LineNote":
                         btn = new LineNoteButton(buttonMove);
                         if (Config.rightSideiPadToolBar)
                             btn2 = new LineNoteButton(buttonMove);
