@@ -119,14 +119,14 @@ namespace eBook.Sync
         {
             // When this string is not empty, ToBytes sends it on its own, and no command, Uid,
             // version or screenshot frame follows it.
-            this.MessageDataType = (int)EnumData.MessageDataType.MsgBookInfo;
+            this.MessageDataType = (int)EnumData.MessageDataType.messageDataTypeBookSyncMessage;
             this.BookSyncMessageStr = Params;
         }
 
         public DataPackageFormat(string Params, bool isApplicationMsg)
         {
             // ToBytes only uses this string when BookSyncMessageStr is empty.
-            this.MessageDataType = (int)EnumData.MessageDataType.MsgApplicationInfo;
+            this.MessageDataType = (int)EnumData.MessageDataType.messageDataTypeApplicationSyncMessage;
             ApplicationSyncMessageStr = Params;
         }
 
@@ -153,8 +153,8 @@ namespace eBook.Sync
                 if (packages.Length < 8) //剩余数据不足一个消息头
                     break;
 
-                cmdLength = IPAddress.NetworkToHostOrder(Text.GetIntegerValue(packages, 0, 4));//命令按照字节读出长度
-                cmdPackageType = IPAddress.NetworkToHostOrder(Text.GetIntegerValue(packages, 4, 4));//命令的类型
+                cmdLength = IPAddress.NetworkToHostOrder(Utility.Text.GetIntegerValue(packages, 0, 4));//命令按照字节读出长度
+                cmdPackageType = IPAddress.NetworkToHostOrder(Utility.Text.GetIntegerValue(packages, 4, 4));//命令的类型
 
                 // This check also stops a zero length from skipping nothing and looping forever.
                 if (cmdLength < 8 || cmdLength > packages.Length) //长度必须包含消息头且不超过剩余数据
@@ -175,13 +175,13 @@ namespace eBook.Sync
 
                 switch (cmdPackageType)
                 {
-                    case (int)EnumData.MessageDataType.MsgSyncScreenCmd: //包装后的一个屏幕同步指令
+                    case (int)EnumData.MessageDataType.messageDataTypeScreenSyncMessage: //包装后的一个屏幕同步指令
                         // The payload is itself a frame: the inner length is at 0, the command
                         // type at 4, and the command data starts at 8.
                         byte[] tempaa = cmdData.Skip(8).ToArray(); //去掉消息头
                         //1.1防止数据格式时处理.SyncScreenCmd
-                        this.syncScreenCommandType = IPAddress.NetworkToHostOrder(Text.GetIntegerValue(tempaa, 4, 4));
-                        int tempiaa = IPAddress.NetworkToHostOrder(Text.GetIntegerValue(tempaa, 0, 4));
+                        this.syncScreenCommandType = IPAddress.NetworkToHostOrder(Utility.Text.GetIntegerValue(tempaa, 4, 4));
+                        int tempiaa = IPAddress.NetworkToHostOrder(Utility.Text.GetIntegerValue(tempaa, 0, 4));
                         // An inner length of exactly 8 means a command without data. Otherwise
                         // every payload byte after the inner header is taken as the data.
                         this.syncScreenCommandData = (tempiaa == 8) ? new byte[] { } : tempaa.Skip(8).ToArray();
@@ -190,105 +190,105 @@ namespace eBook.Sync
                         // Makes ToBytes send this package as a command again.
                         this.isContainSynCommand = true;
                         break;
-                    case (int)EnumData.MessageDataType.MsgBookName:
+                    case (int)EnumData.MessageDataType.messageDataTypeBookName:
                         this.bookname = Text.ConvertToString(cmdData.Skip(8).ToArray());
                         break;
-                    case (int)EnumData.MessageDataType.MsgSetuid :
+                    case (int)EnumData.MessageDataType.messageDataTypeSetUID :
                         this.setuid = Text.ConvertToString(cmdData.Skip(8).ToArray());
                         break;
-                    case (int)EnumData.MessageDataType.MsgError :
+                    case (int)EnumData.MessageDataType.messageDataTypeErrorCode :
                         byte[] tempbb = cmdData.Skip(8).ToArray();
-                        errorCode = IPAddress.NetworkToHostOrder(Text.GetIntegerValue(tempbb, 0, 4));
+                        errorCode = IPAddress.NetworkToHostOrder(Utility.Text.GetIntegerValue(tempbb, 0, 4));
                         break;
-                    case (int)EnumData.MessageDataType.MsgDataTypeInstruction :
+                    case (int)EnumData.MessageDataType.messageDataTypeInstructionSerialNumber :
                         byte[] tempcc = cmdData.Skip(8).ToArray();
-                        this.incWaterflowNumber = IPAddress.NetworkToHostOrder(Text.GetIntegerValue(tempcc, 0, 4));
+                        this.incWaterflowNumber = IPAddress.NetworkToHostOrder(Utility.Text.GetIntegerValue(tempcc, 0, 4));
 
                         System.Diagnostics.Debug.WriteLine("DataTypeInstructionSerialNumber:" + incWaterflowNumber);
 
                         break;
-                    case (int)EnumData.MessageDataType.MsgBookInfo :
+                    case (int)EnumData.MessageDataType.messageDataTypeBookSyncMessage :
                         byte[] tempdd = cmdData.Skip(8).ToArray();
                         this.BookSyncMessageStr = Text.ConvertToString(tempdd);
                         break;
-                    case (int)EnumData.MessageDataType.MsgApplicationInfo:
+                    case (int)EnumData.MessageDataType.messageDataTypeApplicationSyncMessage:
                         byte[] tempff = cmdData.Skip(8).ToArray();
                         ApplicationSyncMessageStr = Text.ConvertToString(tempff);
                         break;
-                    case (int)EnumData.MessageDataType.MsgNickName :
+                    case (int)EnumData.MessageDataType.messageDataTypeUID :
                         // Nickname frames fill Uid, and ToBytes writes Uid back out as a
                         // MsgNickName frame.
                         this.Uid = Text.ConvertToString(cmdData.Skip(8).ToArray());
                         break;
-                    case (int)EnumData.MessageDataType.MsgBookPage :
+                    case (int)EnumData.MessageDataType.messageDataTypeBookPageIndex :
                         // For each of these text frames, both the decoded string and the raw
                         // payload bytes are kept.
                         this.BookPage = Text.ConvertToString(cmdData.Skip(8).ToArray());
                         this.BookPageByte = cmdData.Skip(8).ToArray();
                         break;
-                    case (int)EnumData.MessageDataType.MsgSynScreenCommand :
+                    case (int)EnumData.MessageDataType.messageDataTypeBrowserSyncMessage :
                         byte[] tempee = cmdData.Skip(8).ToArray();
-                        this.syncScreenCommandType = IPAddress.NetworkToHostOrder(Text.GetIntegerValue(tempee, 4, 4));
-                        int tempie = IPAddress.NetworkToHostOrder(Text.GetIntegerValue(tempee, 0, 4));
+                        this.syncScreenCommandType = IPAddress.NetworkToHostOrder(Utility.Text.GetIntegerValue(tempee, 4, 4));
+                        int tempie = IPAddress.NetworkToHostOrder(Utility.Text.GetIntegerValue(tempee, 0, 4));
                         this.syncScreenCommandData = (tempie == 8) ? new byte[] { } : tempee.Skip(8).ToArray();
 
                         
                         this.isContainSynCommand = true;
                         break;
-                    case (int)EnumData.MessageDataType.MsgAnimationsString:
+                    case (int)EnumData.MessageDataType.messageDataTypePlayedAnimations:
                         this.AnimationsString = Text.ConvertToString(cmdData.Skip(8).ToArray());
                         this.AnimationsStringByte = cmdData.Skip(8).ToArray();
                         break;
-                    case (int)EnumData.MessageDataType.MsgScalAndScrollMotherBoardString:
+                    case (int)EnumData.MessageDataType.messageDataTypeScalAndScrollMotherBoard:
                         this.ScalAndScrollMotherBoardString = Text.ConvertToString(cmdData.Skip(8).ToArray());
                         this.ScalAndScrollMotherBoardStringByte = cmdData.Skip(8).ToArray();
                         break;
-                    case (int)EnumData.MessageDataType.MsgPageNoteString:
+                    case (int)EnumData.MessageDataType.messageDataTypePageNote:
                         this.PageNoteString = Text.ConvertToString(cmdData.Skip(8).ToArray());
                         this.PageNoteStringByte = cmdData.Skip(8).ToArray();
                         break;
-                    case (int)EnumData.MessageDataType.MsgBookNoteString:
+                    case (int)EnumData.MessageDataType.messageDataTypeBookNote:
                         this.BookNoteString = Text.ConvertToString(cmdData.Skip(8).ToArray());
                         this.BookNoteStringByte = cmdData.Skip(8).ToArray();
                         break;
-                    case (int)EnumData.MessageDataType.MsgBrowserURLString:
+                    case (int)EnumData.MessageDataType.messageDataTypeBrowserURL:
                         this.BrowserURLString = Text.ConvertToString(cmdData.Skip(8).ToArray());
                         this.BrowserURLStringByte = cmdData.Skip(8).ToArray();
                         break;
-                    case (int)EnumData.MessageDataType.MsgBrowserScrollString:
+                    case (int)EnumData.MessageDataType.messageDataTypeBrowserScroll:
                         this.BrowserScrollString = Text.ConvertToString(cmdData.Skip(8).ToArray());
                         this.BrowserScrollStringByte = cmdData.Skip(8).ToArray();
                         break;
-                    case (int)EnumData.MessageDataType.MsgBookVersionString :
+                    case (int)EnumData.MessageDataType.messageDataTypeBookVersion :
                         this.BookVersionString = Text.ConvertToString(cmdData.Skip(8).ToArray());
                         this.BookVersionStringByte = cmdData.Skip(8).ToArray();
                         break;
-                    case (int)EnumData.MessageDataType.MsgScreenshotImageString :
+                    case (int)EnumData.MessageDataType.messageDataTypeScreenshotImage :
                         this.ScreenshotImageString = Text.ConvertToString(cmdData.Skip(8).ToArray());
                         this.ScreenshotImageStringByte = cmdData.Skip(8).ToArray();
                         break;
                     // Both target variants decode the same nested command layout as
                     // MsgSyncScreenCmd.
-                    case (int)EnumData.MessageDataType.MsgSynScreenCommandBooknameAsTarget:
-                    case (int)EnumData.MessageDataType.MsgSynScreenCommandUidAsTarget:
+                    case (int)EnumData.MessageDataType.messageDataTypeSynScreenCommandBooknameAsTarget:
+                    case (int)EnumData.MessageDataType.messageDataTypeSynScreenCommandUidAsTarget:
                         byte[] tempff1 = cmdData.Skip(8).ToArray();
-                        this.syncScreenCommandType = IPAddress.NetworkToHostOrder(Text.GetIntegerValue(tempff1, 4, 4));
-                        int tempif = IPAddress.NetworkToHostOrder(Text.GetIntegerValue(tempff1, 0, 4));
+                        this.syncScreenCommandType = IPAddress.NetworkToHostOrder(Utility.Text.GetIntegerValue(tempff1, 4, 4));
+                        int tempif = IPAddress.NetworkToHostOrder(Utility.Text.GetIntegerValue(tempff1, 0, 4));
                         this.syncScreenCommandData = (tempif == 8) ? new byte[] { } : tempff1.Skip(8).ToArray();
 
                         isContainSynCommand = true;
                         break;
-                    case (int)EnumData.MessageDataType.MsgSynScreenCommandCongestion:
+                    case (int)EnumData.MessageDataType.messageDataTypeSynScreenCommandCongestion:
                         byte[] tempgg = cmdData.Skip(8).ToArray();
-                        this.syncScreenCommandType = IPAddress.NetworkToHostOrder(Text.GetIntegerValue(tempgg, 4, 4));
-                        int tempig = IPAddress.NetworkToHostOrder(Text.GetIntegerValue(tempgg, 0, 4));
+                        this.syncScreenCommandType = IPAddress.NetworkToHostOrder(Utility.Text.GetIntegerValue(tempgg, 4, 4));
+                        int tempig = IPAddress.NetworkToHostOrder(Utility.Text.GetIntegerValue(tempgg, 0, 4));
                         this.syncScreenCommandData = (tempig == 8) ? new byte[] { } : tempgg.Skip(8).ToArray();
 
                         isContainSynCommand = true;
                         break;
 
                     // A heartbeat stores nothing beyond the MessageDataType already set above.
-                    case (int)EnumData.MessageDataType.MsgSynScreenHeart:
+                    case (int)EnumData.MessageDataType.messageDataTypeSynScreenHeart:
                         break;
 
                     default :
@@ -407,7 +407,7 @@ namespace eBook.Sync
             if ((this.Uid != null) && (!string.IsNullOrEmpty(this.Uid)))
             {
                 byte[] temp6a = Text.ConvertIntToByteArray(IPAddress.HostToNetworkOrder(8 + Text.ToByteArray(this.Uid).Length));
-                byte[] temp7a = Text.ConvertIntToByteArray(IPAddress.HostToNetworkOrder((int)EnumData.MessageDataType.MsgNickName));
+                byte[] temp7a = Text.ConvertIntToByteArray(IPAddress.HostToNetworkOrder((int)EnumData.MessageDataType.messageDataTypeUID));
                 byte[] temp8a = Text.CombineByteArrays(temp6a, temp7a, Text.ToByteArray(this.Uid));
                 eachData = Text.CombineByteArrays(eachData, temp8a);
             }
@@ -418,7 +418,7 @@ namespace eBook.Sync
             if ((this.bookVersionString != null) && (!string.IsNullOrEmpty(this.bookVersionString)))
             {
                 byte[] temp6a = Text.ConvertIntToByteArray(IPAddress.HostToNetworkOrder(8 + this.BookVersionStringByte.Length));
-                byte[] temp7a = Text.ConvertIntToByteArray(IPAddress.HostToNetworkOrder((int)EnumData.MessageDataType.MsgBookVersionString));
+                byte[] temp7a = Text.ConvertIntToByteArray(IPAddress.HostToNetworkOrder((int)EnumData.MessageDataType.messageDataTypeBookVersion));
                 byte[] temp8a = Text.CombineByteArrays(temp6a, temp7a, this.BookVersionStringByte);
                 eachData = Text.CombineByteArrays(eachData, temp8a);
             }
@@ -429,7 +429,7 @@ namespace eBook.Sync
             if ((this.screenshotImageString != null) && (!string.IsNullOrEmpty(this.screenshotImageString)))
             {
                 byte[] temp6a = Text.ConvertIntToByteArray(IPAddress.HostToNetworkOrder(8 + this.ScreenshotImageStringByte.Length));
-                byte[] temp7a = Text.ConvertIntToByteArray(IPAddress.HostToNetworkOrder((int)EnumData.MessageDataType.MsgScreenshotImageString));
+                byte[] temp7a = Text.ConvertIntToByteArray(IPAddress.HostToNetworkOrder((int)EnumData.MessageDataType.messageDataTypeScreenshotImage));
                 byte[] temp8a = Text.CombineByteArrays(temp6a, temp7a, this.ScreenshotImageStringByte);
                 eachData = Text.CombineByteArrays(eachData, temp8a);
             }

@@ -192,7 +192,7 @@ namespace eBook.Sync
         public enum MessageDataType
         {
             /// <summary>
-            /// Payload kinds fall into groups: 0 to 17, 100, 1000 to 1003 and 10000. A new member
+            /// Payload kinds fall into groups: 0 to 21, 100, 1000 to 1003 and 10000. A new member
             /// needs an unused id, or it will alias an existing kind.
             /// </summary>
             messageDataTypeScreenSyncMessage = 0,
@@ -213,6 +213,10 @@ namespace eBook.Sync
             messageDataTypeBrowserScroll = 15,
             messageDataTypeBookVersion = 16,
             messageDataTypeScreenshotImage = 17,
+            messageDataTypeSynScreenCommandBooknameAsTarget = 18,
+            messageDataTypeSynScreenCommandUidAsTarget = 19,
+            messageDataTypeSynScreenCommandCongestion = 20,
+            messageDataTypeSynScreenHeart = 21,
             messageDataTypeUserReportMessage = 100,
             messageDataTypeMediaStreamMessage = 1000,
             messageDataTypeHolePunching = 1001,
