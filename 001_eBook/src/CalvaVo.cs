@@ -25,8 +25,6 @@ using System.ComponentModel;
 
 using System.Windows.Media.Animation;
 
-using eBook.LoadingWindow;
-using eBook.Control.ScreenShot;
 using System.Diagnostics;
 using System.Windows.Browser;
 
