@@ -1,0 +1,79 @@
+// Replacement for FloatableWindow (System.Windows.Controls, assembly FloatableWindow in XAML), a
+// child window that floats over the page at an offset of its own, modal (ShowDialog) or not
+// (Show). Kept plain, nothing is drawn: it opens and closes as the program asks, and setting
+// DialogResult closes it, Closing first (which may cancel), then Closed.
+using System.ComponentModel;
+
+namespace System.Windows.Controls
+{
+    public enum ResizeMode
+    {
+        NoResize,
+        CanResize
+    }
+
+    public class FloatableWindow : ContentControl
+    {
+        bool? _dialogResult;
+
+        public FloatableWindow()
+        {
+            ResizeMode = ResizeMode.CanResize;
+        }
+
+        public object Title { get; set; }
+
+        /// <summary>Where the window stands over the page, from its left and top.</summary>
+        public double HorizontalOffset { get; set; }
+
+        public double VerticalOffset { get; set; }
+
+        public ResizeMode ResizeMode { get; set; }
+
+        public bool IsOpen { get; private set; }
+
+        public bool? DialogResult
+        {
+            get { return _dialogResult; }
+            set
+            {
+                if (_dialogResult == value)
+                    return;
+                _dialogResult = value;
+                Close();
+            }
+        }
+
+        public event EventHandler<CancelEventArgs> Closing;
+
+        public event EventHandler Closed;
+
+        public void Show()
+        {
+            IsOpen = true;
+        }
+
+        /// <summary>Opens the window modally: the page under it takes no input until it closes.</summary>
+        public void ShowDialog()
+        {
+            IsOpen = true;
+        }
+
+        public void Close()
+        {
+            if (!IsOpen)
+                return;
+            CancelEventArgs e = new CancelEventArgs();
+            if (Closing != null)
+                Closing(this, e);
+            if (e.Cancel)
+            {
+                _dialogResult = null;
+                return;
+            }
+            IsOpen = false;
+            if (Closed != null)
+                Closed(this, EventArgs.Empty);
+        }
+    }
+}
