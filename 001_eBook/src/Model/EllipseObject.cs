@@ -8,7 +8,6 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Input;
 using System.Windows.Controls.Primitives;
-using System.Windows.Controls.Navigation;
 
 namespace eBook.Model
 {
