@@ -14,7 +14,7 @@ using eBook.Utility;
 using static eBook.Utility.Enums;
 using eBook.WebService;
 using SilverlightLearningRecord;
-using SilverlightLearningRecord.Utility.Enums;
+using static SilverlightLearningRecord.Utility.Enums;
 using QuizType = eBook.Utility.Enums.QuizType;
 
 namespace eBook.Control

@@ -18,7 +18,7 @@ using eBook.Buttons;
 using eBook.Model;
 using eBook.Resources;
 using eBook.Utility;
-using SilverlightLearningRecord.Utility.Enums;
+using static SilverlightLearningRecord.Utility.Enums;
 
 namespace eBook.Control
 {

@@ -8,7 +8,6 @@ using System.Windows.Markup;
 
 using System.Windows.Controls.Primitives;
 
-using MitsuControls;
 using SLMitsuControls;
 using System.IO.IsolatedStorage;
 using eBook.Utility;

@@ -4,9 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
-using FJ.Navigation;
-using FJ.Widgets;
-using FluidKit.Controls;
 
 namespace eBook.Control
 {

@@ -12,7 +12,6 @@ using eBook.Resources;
 using System.Windows.Controls.Primitives;
 using GifImageLib;
 using eBook.Buttons;
-using ePubUtility;
 namespace eBook.Control
 {
     public partial class iPadToolbarPanelRightSide : UserControl
