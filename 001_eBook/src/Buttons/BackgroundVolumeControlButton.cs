@@ -4,7 +4,6 @@ using System.Windows.Media;
 using System.Windows;
 using System.Windows.Media.Animation;
 using System.Windows.Resources;
-using System.Windows.Controls.ImageAction;
 using eBook.Buttons.ClickFunction;
 using eBook.Utility;
 

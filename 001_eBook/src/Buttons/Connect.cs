@@ -4,8 +4,6 @@ using System.Windows.Interactivity;
 using eBook.Model;
 using eBook.Utility;
 using eBook.WebService;
-using FJ.Mobile.UI.Services.Model;
-using FJ.Mobile.UI.Services.Utility;
 using eBook.Buttons.ClickFunction;
 
 namespace eBook.Buttons

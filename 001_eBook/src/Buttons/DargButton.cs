@@ -2,7 +2,6 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Media;
 using eBook.Buttons.ClickFunction;
-using eBook.Properties;
 using eBook.Resources;
 using eBook.Utility;
 

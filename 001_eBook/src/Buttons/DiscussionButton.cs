@@ -1,6 +1,5 @@
 using System.Windows.Controls;
 using eBook.Buttons.ClickFunction;
-using eBook.Properties;
 using eBook.Resources;
 using eBook.Utility;
 

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using eBook.Buttons.ClickFunction;
 using eBook.Control;
 using eBook.Model;
-using eBook.Properties;
 using eBook.Resources;
 using eBook.Utility;
 

@@ -5,7 +5,6 @@ using System.Windows.Data;
 using System.Windows;
 using eBook.Utility;
 using SocketLibrary;
-using eBook.WBEventInterface;
 using System.Windows.Controls.Primitives;
 
 namespace eBook.Buttons

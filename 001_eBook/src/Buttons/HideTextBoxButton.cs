@@ -4,7 +4,6 @@ using System.Windows.Media;
 
 using eBook.Control;
 using eBook.Utility;
-using eBook.BLL;
 
 
 using System.Xml.Serialization;

@@ -2,15 +2,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using System.Windows.Resources;
-using eBook.Properties;
-using eBook.States;
-using eBook.SL;
-using eBook.SystemProcess;
-using eBook.UnlockingSystem.SL;
 using eBook.Utility;
 using eBook.Buttons;
 using System.Windows.Browser;
-using eBook.Buttons.Sample;
 using eBook.Buttons.ClickFunction;
 using eBook.Resources;
 

@@ -3,17 +3,10 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Resources;
-using eBook.Buttons.Sample;
-using eBook.Properties;
-using eBook.States;
-using eBook.SL;
-using eBook.SystemProcess;
-using eBook.UnlockingSystem.SL;
 using eBook.Utility;
 using System.Windows.Browser;
 using eBook.Buttons.ClickFunction;
 using eBook.Resources;
-using eBook.Database.Publisher;
 using System.Windows.Controls.Primitives;
 
 

@@ -1,6 +1,6 @@
 using eBook.Resources;
 using System.Windows.Controls;
-using eBook.Model.PlayFunction;
+using static eBook.Model.PlayFunction;
 using eBook.Utility;
 
 

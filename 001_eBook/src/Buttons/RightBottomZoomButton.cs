@@ -1,7 +1,6 @@
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Interactivity;
-using eBook.Properties;
 using eBook.Resources;
 using eBook.Buttons.ClickFunction;
 

@@ -3,7 +3,7 @@ using eBook.Resources;
 using System.Windows.Data;
 using System.Windows;
 using eBook.Utility;
-using eBook.Model.PlayFunction;
+using static eBook.Model.PlayFunction;
 using System.Windows.Media;
 using eBook.Model.ObjectV2;
 

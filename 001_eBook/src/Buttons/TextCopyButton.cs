@@ -2,7 +2,7 @@ using System.Windows.Data;
 using eBook.Buttons.ClickFunction;
 using eBook.Resources;
 using eBook.Utility;
-using eBook.Utility.Enums;
+using static eBook.Utility.Enums;
 
 namespace eBook.Buttons
 {

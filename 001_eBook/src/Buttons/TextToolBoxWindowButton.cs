@@ -5,7 +5,6 @@ using System.Windows.Media;
 using eBook.Buttons.ClickFunction;
 using eBook.Control;
 using eBook.Model;
-using eBook.Properties;
 using eBook.Resources;
 using eBook.Utility;
 

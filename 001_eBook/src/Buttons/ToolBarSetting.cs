@@ -8,7 +8,6 @@ using System.Windows.Controls.Primitives;
 using eBook.Control;
 using eBook.Buttons.ClickFunction;
 using eBook.Model;
-using eBook.ViewModel;
 using eBook.Utility;
 using Microsoft.Expression.Media.Effects;
 using System.Windows.Media;

@@ -1,7 +1,6 @@
 using eBook.Buttons.ClickFunction;
-using eBook.Utility.Enums;
+using static eBook.Utility.Enums;
 using System.Windows;
-using eBook.Extensions;
 using System.Windows.Controls;
 namespace eBook.Buttons
 {

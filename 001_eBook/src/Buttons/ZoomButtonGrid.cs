@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Interactivity;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using eBook.CustomControl;
 using eBook.Utility;
 using eBook.Buttons.ClickFunction;
 

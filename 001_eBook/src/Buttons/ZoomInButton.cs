@@ -4,7 +4,6 @@ using System.Windows.Media;
 using eBook.Buttons.ClickFunction;
 using eBook.Resources;
 using eBook.Utility;
-using eBook.Chat;
 using System.Json;
 
 namespace eBook.Buttons

@@ -5,8 +5,6 @@ using System.Windows.Interactivity;
 using System.Windows.Media;
 using eBook.Model;
 using eBook.Resources;
-using FJ.Mobile.UI.Services.Model;
-using FJ.Mobile.UI.Services.Utility;
 using eBook.Utility;
 using eBook.Buttons.ClickFunction;
 

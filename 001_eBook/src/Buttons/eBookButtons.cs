@@ -3,11 +3,9 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Ink;
 using System.Windows.Resources;
-using System.Windows.Controls.ImageAction;
 using eBook.Buttons.ClickFunction;
 using eBook.Utility;
 using System.Windows.Media.Animation;
-using SilverlightMitsuControls.FAJImage;
 
 namespace eBook.Buttons
 {

@@ -8,7 +8,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
 using eBook.Control;
-using eBook.Utility.Enums;
+using static eBook.Utility.Enums;
 using System.Xml.Linq;
 using System.Resources;
 using eBook.Resources;

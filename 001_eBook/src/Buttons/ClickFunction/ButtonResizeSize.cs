@@ -1,4 +1,3 @@
-using eBook.Wizards;
 
 
 namespace eBook.Buttons.ClickFunction

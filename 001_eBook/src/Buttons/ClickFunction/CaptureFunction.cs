@@ -2,8 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using eBook.Model;
-using eBook.Properties;
-using eBook.View.Library;
 using eBook.Utility;
 
 namespace eBook.Buttons.ClickFunction {

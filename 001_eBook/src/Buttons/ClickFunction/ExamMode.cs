@@ -1,5 +1,5 @@
 using System.Windows.Controls;
-using eBook.Model.PlayFunction;
+using static eBook.Model.PlayFunction;
 using System.Windows;
 using eBook.Utility;
 

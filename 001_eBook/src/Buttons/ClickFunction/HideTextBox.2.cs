@@ -1,4 +1,3 @@
-using eBook.Manager;
 using eBook.Control;
 using System.Windows.Media.Animation;
 using eBook.Resources;

@@ -6,18 +6,13 @@ using ImageTools;
 using ImageTools.IO.Png;
 using Microsoft.Expression.Interactivity;
 using Microsoft.Expression.Interactivity.Core;
-using Microsoft.Expression.Interactions.Core;
 using eBook.WebService;
 using eBook.Sync;
-using eBook.EnumData;
 using eBook.Control;
 
 using eBook.Utility;
-using eBook.BLL;
 using System.Xml.Serialization;
-using eBook.WebControl;
 using Microsoft.Xna.Framework;
-using eBook.Common;
 using eBook.Model.ObjectV2;
 #endregion
     

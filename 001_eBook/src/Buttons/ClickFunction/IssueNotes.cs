@@ -1,13 +1,11 @@
 using System.Text;
 using eBook.Control;
-using eBook.Buttons.Interfaces;
 using eBook.Model;
 using System.Windows;
 using System.Resources;
 using eBook.Resources;
 using eBook;
 using eBook.Utility;
-using eBook.WebClass;
 
 namespace eBook.Buttons.ClickFunction
 {

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using eBook.Model;
-using eBook.Model.Properties;
 using eBook.Utility;
 
 namespace eBook.Buttons.ClickFunction

@@ -3,9 +3,7 @@ using eBook.Buttons.ClickFunction;
 using eBook.Control;
 using eBook.Model;
 using eBook.Utility;
-using FJ.Core.Interaction;
 using System.Windows.Controls;
-using SilverlightLearningRecord.WebsiteTool.Interface;
 using eBook;
 using eBook.Resources;
 

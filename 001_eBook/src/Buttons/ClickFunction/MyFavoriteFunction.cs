@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Interactivity;
 using eBook.Utility;
 using eBook.Control;
-using eBook.Math_ToolBar;
 using eBook.Model;
 
 namespace eBook.Buttons.ClickFunction

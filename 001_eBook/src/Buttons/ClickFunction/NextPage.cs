@@ -1,15 +1,12 @@
 using System;
 using eBook.Control;
-using eBook.Buttons.Interfaces;
 using eBook.Model;
 using eBook.Resources;
 using eBook.Utility;
-using eBook.WebClass;
 using System.Windows.Browser;
 using SilverlightLearningRecord;
-using SilverlightLearningRecord.Utility.Enums;
+using static SilverlightLearningRecord.Utility.Enums;
 using System.Windows;
-using eBook.Sound;
 using System.Xml.Linq;
 
 namespace eBook.Buttons.ClickFunction

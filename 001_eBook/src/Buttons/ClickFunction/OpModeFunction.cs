@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using System.IO.IsolatedStorage;
-using eBook.Function.LearningRecordService;
 using System.Json;
 using eBook;
 using eBook.Model;

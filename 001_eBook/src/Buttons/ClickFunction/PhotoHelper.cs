@@ -1,6 +1,5 @@
 using eBook.Control;
 using eBook.Model;
-using eBook.Wizards;
 
 
 namespace eBook.Buttons.ClickFunction

@@ -4,7 +4,7 @@ using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using eBook.Model;
 using eBook.Control;
-using SilverlightLearningRecord.Utility.Enums;
+using static SilverlightLearningRecord.Utility.Enums;
 using System.Xml.Linq;
 using eBook.Utility;
 

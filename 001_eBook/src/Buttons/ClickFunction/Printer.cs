@@ -7,7 +7,7 @@ using eBook.Model;
 using System.Windows;
 using System.Windows.Printing;
 using System.Windows.Media;
-using eBook.Model.PlayFunction;
+using static eBook.Model.PlayFunction;
 using System.Windows.Media.Imaging;
 using eBook.Utility;
 using System.Diagnostics;

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Ink;
-using eBook.Buttons.States;
 using eBook.Control;
 using eBook.Model;
 using eBook.Resources;
@@ -9,7 +8,7 @@ using System.Windows.Controls;
 using eBook.Utility;
 using System.Windows;
 using eBook.WebService;
-using eBook.Utility.Enums;
+using static eBook.Utility.Enums;
 using eBook.Model.IRS;
 
 namespace eBook.Buttons.ClickFunction

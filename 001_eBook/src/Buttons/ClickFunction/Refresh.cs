@@ -1,4 +1,4 @@
-using eBook.Model.PlayFunction;
+using static eBook.Model.PlayFunction;
 using System.Windows.Controls;
 using System.Windows;
 using eBook.Utility;

@@ -1,4 +1,4 @@
-using eBook.Model.PlayFunction;
+using static eBook.Model.PlayFunction;
 using eBook.Utility;
 
 namespace eBook.Buttons.ClickFunction

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using eBook.Buttons;
 using eBook.Model;
-using eBook.Speech;
 using eBook.Utility;
 using System.Xml.Linq;
 using System.Windows.Controls;

@@ -1,6 +1,5 @@
 using eBook.Buttons;
 using eBook.Model;
-using eBook.Speech;
 using eBook.Utility;
 using System.Windows.Controls;
 using eBook.Control;

@@ -1,5 +1,4 @@
 using System.Windows.Ink;
-using eBook.Buttons.States;
 using eBook.Model;
 using eBook.Resources;
 

@@ -1,8 +1,6 @@
 using eBook.Control;
-using eBook.Buttons.Interfaces;
 using eBook.Model;
 using eBook.Utility;
-using eBook.Sound;
 using eBook.WebService;
 using System.Windows;
 using SilverlightLearningRecord;

@@ -6,14 +6,11 @@ using ImageTools;
 using ImageTools.IO.Png;
 using Microsoft.Expression.Interactivity;
 using Microsoft.Expression.Interactivity.Core;
-using Microsoft.Expression.Interactions.Core;
 using eBook.WebService;
 using eBook.Sync;
-using eBook.EnumData;
 using eBook.Control;
 
 using eBook.Utility;
-using eBook.BLL;
 using System.Xml.Serialization;
 #endregion
 

@@ -8,8 +8,6 @@ using System.Windows.Resources;
 using eBook.Control;
 using eBook.Model;
 using eBook.Utility;
-using FJ.Core.Log;
-using eBook.Ink;
 
 namespace eBook.Buttons.ClickFunction
 {
