@@ -28,14 +28,14 @@ namespace eBook.Control
             this.SetValue(Canvas.LeftProperty, (Application.Current.Host.Content.ActualWidth - this.Width) / 2);
             this.SetValue(Canvas.TopProperty, (Application.Current.Host.Content.ActualHeight - this.Height) / 2 - 50);
             //加入國際語言api
-            this.Title = Resources.Localization.UserOperationRecord;
-            this.lbUserAccount.Text = Resources.Localization.UserAccount;
-            this.tbAccountPlz.Text = Resources.Localization.EnterAccountPlz;
-            this.tbUserName.Text = Resources.Localization.UserName;
-            this.tbNamePlz.Text = Resources.Localization.EnterUserNamePlz;
-            this.tbProceed.Text = Resources.Localization.ClickToEnterCourse;
-            this.OKButton.Content = Resources.Localization.OK;
-            this.CancelButton.Content = Resources.Localization.Cancel;
+            this.Title = eBook.Resources.Localization.UserOperationRecord;
+            this.lbUserAccount.Text = eBook.Resources.Localization.UserAccount;
+            this.tbAccountPlz.Text = eBook.Resources.Localization.EnterAccountPlz;
+            this.tbUserName.Text = eBook.Resources.Localization.UserName;
+            this.tbNamePlz.Text = eBook.Resources.Localization.EnterUserNamePlz;
+            this.tbProceed.Text = eBook.Resources.Localization.ClickToEnterCourse;
+            this.OKButton.Content = eBook.Resources.Localization.OK;
+            this.CancelButton.Content = eBook.Resources.Localization.Cancel;
         }
 
         private void OKButton_Click(object sender, RoutedEventArgs e)
@@ -225,15 +225,15 @@ namespace eBook.Control
                         uploaded = true;
                         if (ee.Result)
                         {
-                            MessageBox.Show(Resources.Localization.UploadRecordIsSuccessed);
+                            MessageBox.Show(eBook.Resources.Localization.UploadRecordIsSuccessed);
                             SingletonOperationRecorder.Instance.SingleOperationRecord = new SingleOperationRecord();
                         }
                         else
-                            MessageBox.Show(Resources.Localization.UploadRecordFailed);
+                            MessageBox.Show(eBook.Resources.Localization.UploadRecordFailed);
                     }
                     catch (Exception ex)
                     {
-                        MessageBox.Show(Resources.Localization.UploadRecordFailed);
+                        MessageBox.Show(eBook.Resources.Localization.UploadRecordFailed);
                         Utility.Utilities.Log("InsertEbookExamCompleted occur error" + ex.StackTrace + ex.InnerException);
                     }
                     this.Close();
@@ -256,13 +256,13 @@ namespace eBook.Control
                     if (ee.Result)
                     {
                         uploaded = true;
-                        MessageBox.Show(Resources.Localization.UploadRecordIsSuccessed);
+                        MessageBox.Show(eBook.Resources.Localization.UploadRecordIsSuccessed);
                         SingletonOperationRecorder.Instance.SingleOperationRecord = new SingleOperationRecord();
                     }
                     else
                     {
                         uploaded = false;
-                        MessageBox.Show(Resources.Localization.UploadRecordFailed);
+                        MessageBox.Show(eBook.Resources.Localization.UploadRecordFailed);
                     }
                     Utility.Utilities.Log(string.Format("Result:{0}", ee.Result));
                     Utility.Utilities.Log(string.Format("Error:{0}", ee.Error));                    
@@ -277,8 +277,8 @@ namespace eBook.Control
             }
             catch (Exception ex)
             {
-                MessageBox.Show(Resources.Localization.FailsToCommunicateWitThePlatform + ex.Message);
-                Utility.Utilities.Log(Resources.Localization.FailsToCommunicateWitThePlatform + ex.Message);
+                MessageBox.Show(eBook.Resources.Localization.FailsToCommunicateWitThePlatform + ex.Message);
+                Utility.Utilities.Log(eBook.Resources.Localization.FailsToCommunicateWitThePlatform + ex.Message);
             }
         }
 

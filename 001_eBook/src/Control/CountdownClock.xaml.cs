@@ -93,9 +93,9 @@ namespace eBook.Control
             var hasClock = false;
             // The page keeps at most one clock. An existing clock is restarted with the new
             // settings instead of this instance being added.
-            for (int i = 0; i < CalvaVo.CanvasBase.Children.Count; i++)
+            for (int i = 0; i < Model.PlayFunction.CalvaVo.CanvasBase.Children.Count; i++)
             {
-                var item = CalvaVo.CanvasBase.Children[i];
+                var item = Model.PlayFunction.CalvaVo.CanvasBase.Children[i];
 
                 if (item is CountdownClock)
                 {
@@ -109,7 +109,7 @@ namespace eBook.Control
             {
                 // This is the first show: the clock is placed at 100,100 and bound for moving by
                 // LeftImage only once.
-                CalvaVo.CanvasBase.Children.Add(this);
+                Model.PlayFunction.CalvaVo.CanvasBase.Children.Add(this);
                 SetCountdownSecond(seconds, isDesc);
                 Canvas.SetLeft(this, 100);
                 Canvas.SetTop(this, 100);
@@ -120,13 +120,13 @@ namespace eBook.Control
         public void Close()
         {
             // Each clock's timer is stopped along with its removal, so ticks end with it.
-            for (int i = 0; i < CalvaVo.CanvasBase.Children.Count; i++)
+            for (int i = 0; i < Model.PlayFunction.CalvaVo.CanvasBase.Children.Count; i++)
             {
-                var item = CalvaVo.CanvasBase.Children[i];
+                var item = Model.PlayFunction.CalvaVo.CanvasBase.Children[i];
 
                 if (item is CountdownClock)
                 {
-                    CalvaVo.CanvasBase.Children.RemoveAt(i);
+                    Model.PlayFunction.CalvaVo.CanvasBase.Children.RemoveAt(i);
                     ((CountdownClock) item).dispatcherTimer.Stop();
                 }
             }

@@ -190,7 +190,7 @@ namespace eBook.Control
         /// </summary>
         public void SetData()
         {
-            flip.SetData(project);
+            flip.SetData(project as PresentationProject);
         }
 
         #region ----- PlayMode -----

@@ -38,11 +38,11 @@ namespace eBook.Control
 
         public void Show()
         {
-            this.Width = CalvaVo.ConatinerOfContentGrid.RenderSize.Width;
-            this.Height = CalvaVo.ConatinerOfContentGrid.RenderSize.Height;
+            this.Width = Model.PlayFunction.CalvaVo.ConatinerOfContentGrid.RenderSize.Width;
+            this.Height = Model.PlayFunction.CalvaVo.ConatinerOfContentGrid.RenderSize.Height;
             // Spanning three rows makes the panel cover the whole page grid instead of one row.
             Grid.SetRowSpan(this, 3);
-            CalvaVo.LayoutRoot.Children.Add(this);
+            Model.PlayFunction.CalvaVo.LayoutRoot.Children.Add(this);
         }
 
         /// <summary>
@@ -72,14 +72,14 @@ namespace eBook.Control
             {
                 answerSelector = new AnswerSelector();
                 Grid.SetRowSpan(answerSelector, 3);
-                answerSelector.Width = CalvaVo.LayoutRoot.RenderSize.Width;
-                answerSelector.Height = CalvaVo.LayoutRoot.RenderSize.Height;
+                answerSelector.Width = Model.PlayFunction.CalvaVo.LayoutRoot.RenderSize.Width;
+                answerSelector.Height = Model.PlayFunction.CalvaVo.LayoutRoot.RenderSize.Height;
                 answerSelector.AnswerSelected += AnswerSelected;
-                CalvaVo.LayoutRoot.Children.Add(answerSelector);
+                Model.PlayFunction.CalvaVo.LayoutRoot.Children.Add(answerSelector);
             }
             else
             {
-                CalvaVo.LayoutRoot.Children.Add(answerSelector);
+                Model.PlayFunction.CalvaVo.LayoutRoot.Children.Add(answerSelector);
                 answerSelector.Visibility = Visibility.Visible;
             }
         }
@@ -107,10 +107,10 @@ namespace eBook.Control
                 answerSelector.AnswerSelected -= AnswerSelected;
                 // Removal is queued on the page's dispatcher so the visual tree changes on its UI
                 // thread.
-                CalvaVo.Dispatcher.BeginInvoke(() =>
+                Model.PlayFunction.CalvaVo.Dispatcher.BeginInvoke(() =>
                 {
-                    CalvaVo.LayoutRoot.Children.Remove(answerSelector);
-                    CalvaVo.LayoutRoot.Children.Remove(this);
+                    Model.PlayFunction.CalvaVo.LayoutRoot.Children.Remove(answerSelector);
+                    Model.PlayFunction.CalvaVo.LayoutRoot.Children.Remove(this);
                 });
             }
         }
@@ -118,7 +118,7 @@ namespace eBook.Control
         private void Cancel_Click(object sender, RoutedEventArgs e)
         {
             // Only the panel is removed; an open picker stays.
-            CalvaVo.LayoutRoot.Children.Remove(this);
+            Model.PlayFunction.CalvaVo.LayoutRoot.Children.Remove(this);
         }
 
     }

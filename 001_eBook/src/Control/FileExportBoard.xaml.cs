@@ -166,11 +166,11 @@ namespace eBook.Control
 
 
 			#region progress
-			if (CalvaVo.progressControl == null)
+			if (Model.PlayFunction.CalvaVo.progressControl == null)
 			{
-				CalvaVo.progressControl = new ProgressControl();
+				Model.PlayFunction.CalvaVo.progressControl = new ProgressControl();
 			}
-			CalvaVo.progressControl.Show();
+			Model.PlayFunction.CalvaVo.progressControl.Show();
 			#endregion
 			#region send email
 			try
@@ -192,7 +192,7 @@ namespace eBook.Control
 			totalNotePages = 0;
 			currentConvertPageCount = 0;
 		
-			CalvaVo.progressControl.setProgress("壓縮檔案中", 0);
+			Model.PlayFunction.CalvaVo.progressControl.setProgress("壓縮檔案中", 0);
 			foreach (Image img in eBook.Model.PlayFunction.CalvaVo.NoteMarskOnThumb)
 			{
 				// Visible markers give the denominator for the progress percentage.
@@ -252,7 +252,7 @@ namespace eBook.Control
 				eBook.Model.IProcedureSlice procedureSlice = currentProject.ProcedureList.ProcedureSlice[currentSlice];
 				// SliceIndex picks this slice's thumbnail marker; only slices with a visible
 				// marker are exported.
-				if (CalvaVo.NoteMarskOnThumb[((eBook.Model.GeneralProcedureSlice)procedureSlice).SliceIndex].Visibility == System.Windows.Visibility.Visible)
+				if (Model.PlayFunction.CalvaVo.NoteMarskOnThumb[((eBook.Model.GeneralProcedureSlice)procedureSlice).SliceIndex].Visibility == System.Windows.Visibility.Visible)
 				{
 
 					eBook.Model.DefaultMotherboard defaultMotherboard = procedureSlice.Motherboard as eBook.Model.DefaultMotherboard;
@@ -363,7 +363,7 @@ namespace eBook.Control
 			currentConvertPageCount+=1;
 			// Percentage of marked pages done, e.g. 3 of 4 pages gives 75.
 			int progressValue = (int)((float)currentConvertPageCount/(float)totalNotePages*100);
-			CalvaVo.progressControl.setProgress("壓縮檔案中", progressValue);
+			Model.PlayFunction.CalvaVo.progressControl.setProgress("壓縮檔案中", progressValue);
 			try
 			{
 				System.Windows.Browser.HtmlPage.Window.Invoke("fileExportImageStr", new object[] { fileName, strResult });

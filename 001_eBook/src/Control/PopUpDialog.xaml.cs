@@ -269,17 +269,17 @@ namespace eBook.Control
             this.HorizontalAlignment = System.Windows.HorizontalAlignment.Center;
 
             // Removes PopUpDialog children found in CalvaVo.LayoutRoot before this one is added.
-            for (int i = 0; i < CalvaVo.LayoutRoot.Children.Count; i++)
+            for (int i = 0; i < Model.PlayFunction.CalvaVo.LayoutRoot.Children.Count; i++)
             {
-                Object child = CalvaVo.LayoutRoot.Children[i];  //定位到要刪除的項目  
+                Object child = Model.PlayFunction.CalvaVo.LayoutRoot.Children[i];  //定位到要刪除的項目  
 
                 if (child is PopUpDialog) 
                 {
-                    CalvaVo.LayoutRoot.Children.Remove(child as UIElement);  
+                    Model.PlayFunction.CalvaVo.LayoutRoot.Children.Remove(child as UIElement);  
                 }
             }
 
-            CalvaVo.LayoutRoot.Children.Add(this);
+            Model.PlayFunction.CalvaVo.LayoutRoot.Children.Add(this);
         }
 
         /// <summary>
@@ -319,7 +319,7 @@ namespace eBook.Control
                 );
             }
 
-            CalvaVo.LayoutRoot.Children.Remove(this);
+            Model.PlayFunction.CalvaVo.LayoutRoot.Children.Remove(this);
         }
 
         /// <summary>

@@ -54,9 +54,9 @@ namespace eBook.Control
                 lbMessage.Content = !string.IsNullOrEmpty(_rm.GetString(messsage)) ? _rm.GetString(messsage) : messsage;
             }
             // Show message
-            if (!CalvaVo.CanvasBase.Children.Contains(this))
+            if (!Model.PlayFunction.CalvaVo.CanvasBase.Children.Contains(this))
             {
-                CalvaVo.CanvasBase.Children.Add(this);
+                Model.PlayFunction.CalvaVo.CanvasBase.Children.Add(this);
             }
 
             // Clear message
@@ -69,7 +69,7 @@ namespace eBook.Control
 
         private void TimerOnTick(object sender, EventArgs eventArgs)
         {
-            CalvaVo.CanvasBase.Children.Remove(this);
+            Model.PlayFunction.CalvaVo.CanvasBase.Children.Remove(this);
             // Unsubscribes so this removal runs once per Show subscription.
             timer.Tick -= TimerOnTick;
         }

@@ -7,7 +7,6 @@ using System.Windows.Media.Animation;
 using eBook.Resources;
 using eBook.Utility;
 using System.Runtime.Serialization.Json;
-using SLMitsuControls.Controls;
 using eBook;
 using eBook.Model;
 using System.Windows.Browser;

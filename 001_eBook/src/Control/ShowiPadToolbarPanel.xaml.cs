@@ -5,7 +5,6 @@ using System.Windows.Ink;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Interactivity;
-using Microsoft.Expression.Interactivity.Core;
 using eBook.Model;
 using eBook.Buttons;
 

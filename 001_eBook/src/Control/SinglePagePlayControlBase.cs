@@ -1271,7 +1271,7 @@ namespace eBook.Control
                         VideoObject imgVideoObj = childElement as VideoObject;
                         if (imgVideoObj != null)
                         {
-                            imgVideoObj.LoadVideo();
+                            imgVideoObj.LoadVideo(false, "uri");
                         }
                     }
                 }
