@@ -1,31 +1,291 @@
-// Stand-in for Silverlight's System.Windows core: the application object and the element tree's
-// base classes, as plain objects with no rendering or XAML parsing.
+// Stand-in for Silverlight's application object and its host (System.Windows): Application,
+// the plug-in's SilverlightHost and Content, Deployment, Window, MessageBox and Clipboard. Nothing
+// hosts the program here: a message box answers OK and keeps its text in Shown; the package's
+// files (GetResourceStream) are read from the program's base directory.
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Windows.Resources;
+using System.Windows.Threading;
+
 namespace System.Windows
 {
-    public class DependencyObject
-    {
-    }
-
-    public class UIElement : DependencyObject
-    {
-    }
-
-    public class FrameworkElement : UIElement
-    {
-        public string Name { get; set; }
-
-        /// <summary>No XAML is parsed here, so no named element is found.</summary>
-        public object FindName(string name)
-        {
-            return null;
-        }
-    }
-
     public class Application
     {
+        static Application _current;
+        readonly ResourceDictionary _resources = new ResourceDictionary();
+        readonly SilverlightHost _host = new SilverlightHost();
+        readonly Window _mainWindow = new Window();
+
+        public Application()
+        {
+            _current = this;
+        }
+
+        public static Application Current
+        {
+            get { return _current; }
+        }
+
+        public SilverlightHost Host
+        {
+            get { return _host; }
+        }
+
+        public UIElement RootVisual { get; set; }
+
+        public ResourceDictionary Resources
+        {
+            get { return _resources; }
+        }
+
+        public bool IsRunningOutOfBrowser
+        {
+            get { return false; }
+        }
+
+        public bool HasElevatedPermissions
+        {
+            get { return false; }
+        }
+
+        public Window MainWindow
+        {
+            get { return _mainWindow; }
+        }
+
+        public event StartupEventHandler Startup;
+        public event EventHandler Exit;
+        public event EventHandler<ApplicationUnhandledExceptionEventArgs> UnhandledException;
+
         /// <summary>Silverlight parses the XAML at the Uri into the component; the stand-in does not.</summary>
         public static void LoadComponent(object component, Uri resourceLocator)
         {
+        }
+
+        /// <summary>A file of the application's package, read from the program's base directory; null when missing.</summary>
+        public static StreamResourceInfo GetResourceStream(Uri uriResource)
+        {
+            string path = uriResource.IsAbsoluteUri ? uriResource.LocalPath : uriResource.OriginalString;
+            int component = path.IndexOf(";component/", StringComparison.Ordinal);
+            if (component >= 0)
+                path = path.Substring(component + ";component/".Length);
+            path = Path.Combine(AppContext.BaseDirectory, path.TrimStart('/'));
+            if (!File.Exists(path))
+                return null;
+            return new StreamResourceInfo(File.OpenRead(path), null);
+        }
+    }
+
+    public sealed class StartupEventArgs : EventArgs
+    {
+        public StartupEventArgs(IDictionary<string, string> initParams)
+        {
+            InitParams = initParams;
+        }
+
+        public IDictionary<string, string> InitParams { get; private set; }
+    }
+
+    public delegate void StartupEventHandler(object sender, StartupEventArgs e);
+
+    public class ApplicationUnhandledExceptionEventArgs : EventArgs
+    {
+        public ApplicationUnhandledExceptionEventArgs(Exception ex, bool handled)
+        {
+            ExceptionObject = ex;
+            Handled = handled;
+        }
+
+        public Exception ExceptionObject { get; set; }
+
+        public bool Handled { get; set; }
+    }
+
+    /// <summary>The plug-in that hosts the application in the web page.</summary>
+    public class SilverlightHost
+    {
+        readonly Content _content = new Content();
+
+        public Content Content
+        {
+            get { return _content; }
+        }
+
+        public Uri Source { get; set; }
+    }
+
+    /// <summary>The plug-in's content area: its size and full-screen state.</summary>
+    public class Content
+    {
+        bool _isFullScreen;
+
+        public double ActualWidth { get; set; }
+
+        public double ActualHeight { get; set; }
+
+        public bool IsFullScreen
+        {
+            get { return _isFullScreen; }
+            set
+            {
+                if (_isFullScreen == value)
+                    return;
+                _isFullScreen = value;
+                if (FullScreenChanged != null)
+                    FullScreenChanged(this, EventArgs.Empty);
+            }
+        }
+
+        public event EventHandler FullScreenChanged;
+        public event EventHandler Resized;
+    }
+
+    /// <summary>The out-of-browser window; nothing runs out of the browser here.</summary>
+    public sealed class Window : DependencyObject
+    {
+        public event EventHandler<ClosingEventArgs> Closing;
+    }
+
+    public sealed class ClosingEventArgs : CancelEventArgs
+    {
+        public bool IsCancelable
+        {
+            get { return true; }
+        }
+    }
+
+    public class Deployment : DependencyObject
+    {
+        static readonly Deployment _current = new Deployment();
+
+        public static Deployment Current
+        {
+            get { return _current; }
+        }
+    }
+
+    public enum MessageBoxButton
+    {
+        OK = 0,
+        OKCancel = 1
+    }
+
+    public enum MessageBoxResult
+    {
+        None = 0,
+        OK = 1,
+        Cancel = 2,
+        Yes = 6,
+        No = 7
+    }
+
+    public static class MessageBox
+    {
+        /// <summary>Each message shown to the user, with its caption (empty when none).</summary>
+        public static readonly List<KeyValuePair<string, string>> Shown = new List<KeyValuePair<string, string>>();
+
+        public static MessageBoxResult Show(string messageBoxText)
+        {
+            return Show(messageBoxText, "", MessageBoxButton.OK);
+        }
+
+        /// <summary>Nobody answers here: the message is kept in Shown and answered OK.</summary>
+        public static MessageBoxResult Show(string messageBoxText, string caption, MessageBoxButton button)
+        {
+            Shown.Add(new KeyValuePair<string, string>(messageBoxText, caption));
+            return MessageBoxResult.OK;
+        }
+    }
+
+    public static class Clipboard
+    {
+        static string _text = "";
+
+        public static void SetText(string text)
+        {
+            _text = text;
+        }
+
+        public static string GetText()
+        {
+            return _text;
+        }
+
+        public static bool ContainsText()
+        {
+            return _text.Length > 0;
+        }
+    }
+}
+
+namespace System.Windows.Resources
+{
+    public class StreamResourceInfo
+    {
+        public StreamResourceInfo(Stream stream, string contentType)
+        {
+            Stream = stream;
+            ContentType = contentType;
+        }
+
+        public Stream Stream { get; private set; }
+
+        public string ContentType { get; private set; }
+    }
+}
+
+namespace System.Windows.Threading
+{
+    /// <summary>There is one thread here: a delegate handed to the dispatcher runs at once.</summary>
+    public class Dispatcher
+    {
+        static readonly Dispatcher _current = new Dispatcher();
+
+        internal static Dispatcher Current
+        {
+            get { return _current; }
+        }
+
+        public bool CheckAccess()
+        {
+            return true;
+        }
+
+        public DispatcherOperation BeginInvoke(Action a)
+        {
+            a();
+            return new DispatcherOperation();
+        }
+
+        public DispatcherOperation BeginInvoke(Delegate d, params object[] args)
+        {
+            d.DynamicInvoke(args);
+            return new DispatcherOperation();
+        }
+    }
+
+    public sealed class DispatcherOperation
+    {
+    }
+
+    /// <summary>No clock runs here: Start and Stop only set IsEnabled; Tick is raised by nobody.</summary>
+    public class DispatcherTimer
+    {
+        public TimeSpan Interval { get; set; }
+
+        public bool IsEnabled { get; private set; }
+
+        public event EventHandler Tick;
+
+        public void Start()
+        {
+            IsEnabled = true;
+        }
+
+        public void Stop()
+        {
+            IsEnabled = false;
         }
     }
 }

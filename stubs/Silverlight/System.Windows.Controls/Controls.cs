@@ -1,0 +1,698 @@
+// Stand-in for Silverlight's controls (System.Windows.Controls and .Primitives): Control,
+// ContentControl, UserControl, the buttons, text and image controls, MediaElement, the items
+// controls, Slider, ScrollViewer, Popup and ToolTipService. Properties are plain values, events
+// are declared; what a user would do (click, type, pick) is done by nobody here.
+using System.Collections;
+using System.Collections.Generic;
+using System.Windows.Controls.Primitives;
+using System.Windows.Documents;
+using System.Windows.Input;
+using System.Windows.Media;
+
+namespace System.Windows.Controls
+{
+    public abstract class Control : FrameworkElement
+    {
+        public static readonly DependencyProperty IsEnabledProperty =
+            DependencyProperty.Register("IsEnabled", typeof(bool), typeof(Control), new PropertyMetadata(true));
+
+        public static readonly DependencyProperty BackgroundProperty =
+            DependencyProperty.Register("Background", typeof(Brush), typeof(Control), null);
+
+        public static readonly DependencyProperty ForegroundProperty =
+            DependencyProperty.Register("Foreground", typeof(Brush), typeof(Control), null);
+
+        public static readonly DependencyProperty FontSizeProperty =
+            DependencyProperty.Register("FontSize", typeof(double), typeof(Control), new PropertyMetadata(11.0));
+
+        protected Control()
+        {
+            IsTabStop = true;
+        }
+
+        public bool IsEnabled
+        {
+            get { return (bool)GetValue(IsEnabledProperty); }
+            set { SetValue(IsEnabledProperty, value); }
+        }
+
+        public Brush Background
+        {
+            get { return (Brush)GetValue(BackgroundProperty); }
+            set { SetValue(BackgroundProperty, value); }
+        }
+
+        public Brush Foreground
+        {
+            get { return (Brush)GetValue(ForegroundProperty); }
+            set { SetValue(ForegroundProperty, value); }
+        }
+
+        public double FontSize
+        {
+            get { return (double)GetValue(FontSizeProperty); }
+            set { SetValue(FontSizeProperty, value); }
+        }
+
+        public FontFamily FontFamily { get; set; }
+
+        public FontWeight FontWeight { get; set; }
+
+        public FontStyle FontStyle { get; set; }
+
+        public Brush BorderBrush { get; set; }
+
+        public Thickness BorderThickness { get; set; }
+
+        public Thickness Padding { get; set; }
+
+        public HorizontalAlignment HorizontalContentAlignment { get; set; }
+
+        public VerticalAlignment VerticalContentAlignment { get; set; }
+
+        public bool IsTabStop { get; set; }
+
+        public ControlTemplate Template { get; set; }
+
+        /// <summary>Nothing has the focus here; the control takes it when it can.</summary>
+        public bool Focus()
+        {
+            return IsEnabled && Visibility == Visibility.Visible;
+        }
+    }
+
+    public class ContentControl : Control
+    {
+        object _content;
+
+        public object Content
+        {
+            get { return _content; }
+            set
+            {
+                FrameworkElement old = _content as FrameworkElement;
+                if (old != null && old.Parent == this)
+                    old.Parent = null;
+                _content = value;
+                FrameworkElement element = value as FrameworkElement;
+                if (element != null)
+                    element.Parent = this;
+            }
+        }
+    }
+
+    public class UserControl : Control
+    {
+        UIElement _content;
+
+        public UIElement Content
+        {
+            get { return _content; }
+            set
+            {
+                FrameworkElement old = _content as FrameworkElement;
+                if (old != null && old.Parent == this)
+                    old.Parent = null;
+                _content = value;
+                FrameworkElement element = value as FrameworkElement;
+                if (element != null)
+                    element.Parent = this;
+            }
+        }
+    }
+
+    public class Button : ButtonBase
+    {
+    }
+
+    public class RadioButton : ToggleButton
+    {
+        public string GroupName { get; set; }
+    }
+
+    public class CheckBox : ToggleButton
+    {
+    }
+
+    public class Image : FrameworkElement
+    {
+        public static readonly DependencyProperty SourceProperty =
+            DependencyProperty.Register("Source", typeof(ImageSource), typeof(Image), null);
+
+        public Image()
+        {
+            Stretch = Stretch.Uniform;
+        }
+
+        public ImageSource Source
+        {
+            get { return (ImageSource)GetValue(SourceProperty); }
+            set { SetValue(SourceProperty, value); }
+        }
+
+        public Stretch Stretch { get; set; }
+
+        public event EventHandler<ExceptionRoutedEventArgs> ImageFailed;
+
+        public event EventHandler<RoutedEventArgs> ImageOpened;
+    }
+
+    public sealed class TextBlock : FrameworkElement
+    {
+        public static readonly DependencyProperty TextProperty =
+            DependencyProperty.Register("Text", typeof(string), typeof(TextBlock), new PropertyMetadata(""));
+
+        public static readonly DependencyProperty ForegroundProperty =
+            DependencyProperty.Register("Foreground", typeof(Brush), typeof(TextBlock), null);
+
+        readonly InlineCollection _inlines = new InlineCollection();
+
+        public TextBlock()
+        {
+            FontSize = 11;
+        }
+
+        public string Text
+        {
+            get { return (string)GetValue(TextProperty); }
+            set { SetValue(TextProperty, value ?? ""); }
+        }
+
+        public Brush Foreground
+        {
+            get { return (Brush)GetValue(ForegroundProperty); }
+            set { SetValue(ForegroundProperty, value); }
+        }
+
+        public InlineCollection Inlines
+        {
+            get { return _inlines; }
+        }
+
+        public double FontSize { get; set; }
+
+        public FontFamily FontFamily { get; set; }
+
+        public FontWeight FontWeight { get; set; }
+
+        public FontStyle FontStyle { get; set; }
+
+        public TextWrapping TextWrapping { get; set; }
+
+        public TextAlignment TextAlignment { get; set; }
+
+        public TextTrimming TextTrimming { get; set; }
+
+        public TextDecorationCollection TextDecorations { get; set; }
+
+        public double LineHeight { get; set; }
+
+        public Thickness Padding { get; set; }
+    }
+
+    public class TextChangedEventArgs : RoutedEventArgs
+    {
+    }
+
+    public delegate void TextChangedEventHandler(object sender, TextChangedEventArgs e);
+
+    public class TextBox : Control
+    {
+        public static readonly DependencyProperty TextProperty =
+            DependencyProperty.Register("Text", typeof(string), typeof(TextBox), new PropertyMetadata("", OnTextChanged));
+
+        public string Text
+        {
+            get { return (string)GetValue(TextProperty); }
+            set { SetValue(TextProperty, value ?? ""); }
+        }
+
+        public int SelectionStart { get; set; }
+
+        public int SelectionLength { get; set; }
+
+        public string SelectedText
+        {
+            get { return Text.Substring(Math.Min(SelectionStart, Text.Length), Math.Min(SelectionLength, Math.Max(0, Text.Length - SelectionStart))); }
+        }
+
+        public bool AcceptsReturn { get; set; }
+
+        public bool IsReadOnly { get; set; }
+
+        public int MaxLength { get; set; }
+
+        public TextWrapping TextWrapping { get; set; }
+
+        public TextAlignment TextAlignment { get; set; }
+
+        public ScrollBarVisibility VerticalScrollBarVisibility { get; set; }
+
+        public ScrollBarVisibility HorizontalScrollBarVisibility { get; set; }
+
+        public event TextChangedEventHandler TextChanged;
+
+        public event RoutedEventHandler SelectionChanged;
+
+        public void Select(int start, int length)
+        {
+            SelectionStart = start;
+            SelectionLength = length;
+        }
+
+        public void SelectAll()
+        {
+            Select(0, Text.Length);
+        }
+
+        static void OnTextChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            TextBox textBox = (TextBox)d;
+            if (textBox.TextChanged != null)
+                textBox.TextChanged(textBox, new TextChangedEventArgs());
+        }
+    }
+
+    public sealed class PasswordBox : Control
+    {
+        string _password = "";
+
+        public string Password
+        {
+            get { return _password; }
+            set
+            {
+                _password = value ?? "";
+                if (PasswordChanged != null)
+                    PasswordChanged(this, new RoutedEventArgs());
+            }
+        }
+
+        public char PasswordChar { get; set; }
+
+        public int MaxLength { get; set; }
+
+        public event RoutedEventHandler PasswordChanged;
+    }
+
+    public enum ScrollBarVisibility
+    {
+        Disabled,
+        Auto,
+        Hidden,
+        Visible
+    }
+
+    public sealed class ScrollViewer : ContentControl
+    {
+        public double HorizontalOffset { get; private set; }
+
+        public double VerticalOffset { get; private set; }
+
+        public double ViewportWidth
+        {
+            get { return ActualWidth; }
+        }
+
+        public double ViewportHeight
+        {
+            get { return ActualHeight; }
+        }
+
+        public double ScrollableWidth { get; private set; }
+
+        public double ScrollableHeight { get; private set; }
+
+        public ScrollBarVisibility HorizontalScrollBarVisibility { get; set; }
+
+        public ScrollBarVisibility VerticalScrollBarVisibility { get; set; }
+
+        public void ScrollToHorizontalOffset(double offset)
+        {
+            HorizontalOffset = offset;
+        }
+
+        public void ScrollToVerticalOffset(double offset)
+        {
+            VerticalOffset = offset;
+        }
+    }
+
+    public class SelectionChangedEventArgs : RoutedEventArgs
+    {
+        public SelectionChangedEventArgs(IList removedItems, IList addedItems)
+        {
+            RemovedItems = removedItems;
+            AddedItems = addedItems;
+        }
+
+        public IList AddedItems { get; private set; }
+
+        public IList RemovedItems { get; private set; }
+    }
+
+    public delegate void SelectionChangedEventHandler(object sender, SelectionChangedEventArgs e);
+
+    public sealed class ItemCollection : PresentationFrameworkCollection<object>
+    {
+    }
+
+    public class ItemsControl : Control
+    {
+        readonly ItemCollection _items = new ItemCollection();
+        IEnumerable _itemsSource;
+
+        public ItemCollection Items
+        {
+            get { return _items; }
+        }
+
+        /// <summary>The source's items are copied into Items when the source is set.</summary>
+        public IEnumerable ItemsSource
+        {
+            get { return _itemsSource; }
+            set
+            {
+                _itemsSource = value;
+                _items.Clear();
+                if (value != null)
+                    foreach (object item in value)
+                        _items.Add(item);
+            }
+        }
+
+        public DataTemplate ItemTemplate { get; set; }
+
+        public ItemsPanelTemplate ItemsPanel { get; set; }
+
+        public string DisplayMemberPath { get; set; }
+    }
+
+    public sealed class ItemsPanelTemplate : FrameworkTemplate
+    {
+    }
+
+    public sealed class ControlTemplate : FrameworkTemplate
+    {
+        public Type TargetType { get; set; }
+    }
+
+    public class ListBoxItem : ContentControl
+    {
+        public bool IsSelected { get; set; }
+    }
+
+    public enum SelectionMode
+    {
+        Single,
+        Multiple,
+        Extended
+    }
+
+    public class ListBox : Selector
+    {
+        public SelectionMode SelectionMode { get; set; }
+
+        public void ScrollIntoView(object item)
+        {
+        }
+    }
+
+    public class ComboBoxItem : ListBoxItem
+    {
+    }
+
+    public class ComboBox : Selector
+    {
+        public bool IsDropDownOpen { get; set; }
+
+        public double MaxDropDownHeight { get; set; }
+
+        public event EventHandler DropDownOpened;
+
+        public event EventHandler DropDownClosed;
+    }
+
+    public class Slider : RangeBase
+    {
+        public Orientation Orientation { get; set; }
+
+        public bool IsDirectionReversed { get; set; }
+    }
+
+    public class ProgressBar : RangeBase
+    {
+        public bool IsIndeterminate { get; set; }
+    }
+
+    public static class ToolTipService
+    {
+        public static readonly DependencyProperty ToolTipProperty =
+            DependencyProperty.RegisterAttached("ToolTip", typeof(object), typeof(ToolTipService), null);
+
+        public static object GetToolTip(DependencyObject element)
+        {
+            return element.GetValue(ToolTipProperty);
+        }
+
+        public static void SetToolTip(DependencyObject element, object value)
+        {
+            element.SetValue(ToolTipProperty, value);
+        }
+    }
+
+    public class ToolTip : ContentControl
+    {
+        public bool IsOpen { get; set; }
+    }
+}
+
+namespace System.Windows.Controls.Primitives
+{
+    public enum ClickMode
+    {
+        Release,
+        Press,
+        Hover
+    }
+
+    public abstract class ButtonBase : ContentControl
+    {
+        public ClickMode ClickMode { get; set; }
+
+        public System.Windows.Input.ICommand Command { get; set; }
+
+        public object CommandParameter { get; set; }
+
+        public bool IsPressed { get; protected set; }
+
+        public event RoutedEventHandler Click;
+
+        /// <summary>Raises Click (and runs the Command), as Silverlight does when the button is clicked.</summary>
+        protected virtual void OnClick()
+        {
+            if (Click != null)
+                Click(this, new RoutedEventArgs { OriginalSource = this });
+            if (Command != null && Command.CanExecute(CommandParameter))
+                Command.Execute(CommandParameter);
+        }
+    }
+
+    public class ToggleButton : ButtonBase
+    {
+        bool? _isChecked = false;
+
+        public bool? IsChecked
+        {
+            get { return _isChecked; }
+            set
+            {
+                if (_isChecked == value)
+                    return;
+                _isChecked = value;
+                RoutedEventHandler handler = value == true ? Checked : value == false ? Unchecked : Indeterminate;
+                if (handler != null)
+                    handler(this, new RoutedEventArgs { OriginalSource = this });
+            }
+        }
+
+        public bool IsThreeState { get; set; }
+
+        public event RoutedEventHandler Checked;
+
+        public event RoutedEventHandler Unchecked;
+
+        public event RoutedEventHandler Indeterminate;
+    }
+
+    /// <summary>No XAML is loaded here, so an index may be chosen before its item is added.</summary>
+    public abstract class Selector : ItemsControl
+    {
+        int _selectedIndex = -1;
+
+        public int SelectedIndex
+        {
+            get { return _selectedIndex; }
+            set
+            {
+                if (value == _selectedIndex)
+                    return;
+                object old = SelectedItem;
+                _selectedIndex = value;
+                object now = SelectedItem;
+                if (SelectionChanged != null)
+                    SelectionChanged(this, new SelectionChangedEventArgs(old == null ? new object[0] : new[] { old }, now == null ? new object[0] : new[] { now }));
+            }
+        }
+
+        public object SelectedItem
+        {
+            get { return _selectedIndex < 0 || _selectedIndex >= Items.Count ? null : Items[_selectedIndex]; }
+            set { SelectedIndex = Items.IndexOf(value); }
+        }
+
+        /// <summary>The selected item's value at SelectedValuePath (the item itself when there is no path).</summary>
+        public object SelectedValue
+        {
+            get { return ValueOf(SelectedItem); }
+            set
+            {
+                for (int i = 0; i < Items.Count; i++)
+                    if (Equals(ValueOf(Items[i]), value))
+                    {
+                        SelectedIndex = i;
+                        return;
+                    }
+                SelectedIndex = -1;
+            }
+        }
+
+        object ValueOf(object item)
+        {
+            if (item == null || string.IsNullOrEmpty(SelectedValuePath))
+                return item;
+            System.Reflection.PropertyInfo property = item.GetType().GetProperty(SelectedValuePath);
+            return property == null ? null : property.GetValue(item, null);
+        }
+
+        public string SelectedValuePath { get; set; }
+
+        public event SelectionChangedEventHandler SelectionChanged;
+    }
+
+    public abstract class RangeBase : Control
+    {
+        public static readonly DependencyProperty ValueProperty =
+            DependencyProperty.Register("Value", typeof(double), typeof(RangeBase), new PropertyMetadata(0.0, OnValueChanged));
+
+        protected RangeBase()
+        {
+            Maximum = 1;
+            SmallChange = 0.1;
+            LargeChange = 1;
+        }
+
+        public double Value
+        {
+            get { return (double)GetValue(ValueProperty); }
+            set { SetValue(ValueProperty, Math.Max(Minimum, Math.Min(Maximum, value))); }
+        }
+
+        public double Minimum { get; set; }
+
+        public double Maximum { get; set; }
+
+        public double SmallChange { get; set; }
+
+        public double LargeChange { get; set; }
+
+        public event RoutedPropertyChangedEventHandler<double> ValueChanged;
+
+        static void OnValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            RangeBase range = (RangeBase)d;
+            if (range.ValueChanged != null)
+                range.ValueChanged(range, new RoutedPropertyChangedEventArgs<double>((double)e.OldValue, (double)e.NewValue));
+        }
+    }
+
+    public sealed class ScrollBar : RangeBase
+    {
+        public Orientation Orientation { get; set; }
+
+        public double ViewportSize { get; set; }
+
+        public event ScrollEventHandler Scroll;
+    }
+
+    public enum ScrollEventType
+    {
+        SmallDecrement,
+        SmallIncrement,
+        LargeDecrement,
+        LargeIncrement,
+        ThumbPosition,
+        ThumbTrack,
+        First,
+        Last,
+        EndScroll
+    }
+
+    public sealed class ScrollEventArgs : RoutedEventArgs
+    {
+        public ScrollEventArgs(ScrollEventType scrollEventType, double newValue)
+        {
+            ScrollEventType = scrollEventType;
+            NewValue = newValue;
+        }
+
+        public double NewValue { get; private set; }
+
+        public ScrollEventType ScrollEventType { get; private set; }
+    }
+
+    public delegate void ScrollEventHandler(object sender, ScrollEventArgs e);
+
+    public sealed class Popup : FrameworkElement
+    {
+        UIElement _child;
+        bool _isOpen;
+
+        public UIElement Child
+        {
+            get { return _child; }
+            set
+            {
+                FrameworkElement old = _child as FrameworkElement;
+                if (old != null && old.Parent == this)
+                    old.Parent = null;
+                _child = value;
+                FrameworkElement element = value as FrameworkElement;
+                if (element != null)
+                    element.Parent = this;
+            }
+        }
+
+        public bool IsOpen
+        {
+            get { return _isOpen; }
+            set
+            {
+                if (_isOpen == value)
+                    return;
+                _isOpen = value;
+                EventHandler handler = value ? Opened : Closed;
+                if (handler != null)
+                    handler(this, EventArgs.Empty);
+            }
+        }
+
+        public double HorizontalOffset { get; set; }
+
+        public double VerticalOffset { get; set; }
+
+        public event EventHandler Opened;
+
+        public event EventHandler Closed;
+    }
+}

@@ -1,0 +1,255 @@
+// Stand-in for Silverlight's panels and element containers (System.Windows.Controls): Panel with
+// its Children, Canvas, Grid, StackPanel, the Toolkit's WrapPanel, Border and InkPresenter. The
+// attached layout properties are kept as dependency properties; nothing is measured or arranged.
+using System.Windows.Ink;
+using System.Windows.Media;
+
+namespace System.Windows.Controls
+{
+    /// <summary>The children of a panel: adding one makes the panel its Parent, removing it clears that.</summary>
+    public sealed class UIElementCollection : PresentationFrameworkCollection<UIElement>
+    {
+        readonly DependencyObject _owner;
+
+        internal UIElementCollection(DependencyObject owner)
+        {
+            _owner = owner;
+        }
+
+        internal override void OnAdding(UIElement item)
+        {
+            FrameworkElement element = item as FrameworkElement;
+            if (element == null)
+                return;
+            element.Parent = _owner;
+        }
+
+        internal override void OnRemoving(UIElement item)
+        {
+            FrameworkElement element = item as FrameworkElement;
+            if (element != null && element.Parent == _owner)
+                element.Parent = null;
+        }
+    }
+
+    public abstract class Panel : FrameworkElement
+    {
+        public static readonly DependencyProperty BackgroundProperty =
+            DependencyProperty.Register("Background", typeof(Brush), typeof(Panel), null);
+
+        readonly UIElementCollection _children;
+
+        protected Panel()
+        {
+            _children = new UIElementCollection(this);
+        }
+
+        public UIElementCollection Children
+        {
+            get { return _children; }
+        }
+
+        public Brush Background
+        {
+            get { return (Brush)GetValue(BackgroundProperty); }
+            set { SetValue(BackgroundProperty, value); }
+        }
+    }
+
+    public class Canvas : Panel
+    {
+        public static readonly DependencyProperty LeftProperty =
+            DependencyProperty.RegisterAttached("Left", typeof(double), typeof(Canvas), null);
+
+        public static readonly DependencyProperty TopProperty =
+            DependencyProperty.RegisterAttached("Top", typeof(double), typeof(Canvas), null);
+
+        public static readonly DependencyProperty ZIndexProperty =
+            DependencyProperty.RegisterAttached("ZIndex", typeof(int), typeof(Canvas), null);
+
+        public static double GetLeft(UIElement element)
+        {
+            return (double)element.GetValue(LeftProperty);
+        }
+
+        public static void SetLeft(UIElement element, double length)
+        {
+            element.SetValue(LeftProperty, length);
+        }
+
+        public static double GetTop(UIElement element)
+        {
+            return (double)element.GetValue(TopProperty);
+        }
+
+        public static void SetTop(UIElement element, double length)
+        {
+            element.SetValue(TopProperty, length);
+        }
+
+        public static int GetZIndex(UIElement element)
+        {
+            return (int)element.GetValue(ZIndexProperty);
+        }
+
+        public static void SetZIndex(UIElement element, int value)
+        {
+            element.SetValue(ZIndexProperty, value);
+        }
+    }
+
+    public class ColumnDefinition : DependencyObject
+    {
+        public ColumnDefinition()
+        {
+            Width = new GridLength(1.0, GridUnitType.Star);
+        }
+
+        public GridLength Width { get; set; }
+    }
+
+    public class RowDefinition : DependencyObject
+    {
+        public RowDefinition()
+        {
+            Height = new GridLength(1.0, GridUnitType.Star);
+        }
+
+        public GridLength Height { get; set; }
+    }
+
+    public sealed class ColumnDefinitionCollection : PresentationFrameworkCollection<ColumnDefinition>
+    {
+    }
+
+    public sealed class RowDefinitionCollection : PresentationFrameworkCollection<RowDefinition>
+    {
+    }
+
+    public class Grid : Panel
+    {
+        public static readonly DependencyProperty RowProperty =
+            DependencyProperty.RegisterAttached("Row", typeof(int), typeof(Grid), null);
+
+        public static readonly DependencyProperty ColumnProperty =
+            DependencyProperty.RegisterAttached("Column", typeof(int), typeof(Grid), null);
+
+        public static readonly DependencyProperty RowSpanProperty =
+            DependencyProperty.RegisterAttached("RowSpan", typeof(int), typeof(Grid), new PropertyMetadata(1));
+
+        public static readonly DependencyProperty ColumnSpanProperty =
+            DependencyProperty.RegisterAttached("ColumnSpan", typeof(int), typeof(Grid), new PropertyMetadata(1));
+
+        readonly ColumnDefinitionCollection _columnDefinitions = new ColumnDefinitionCollection();
+        readonly RowDefinitionCollection _rowDefinitions = new RowDefinitionCollection();
+
+        public ColumnDefinitionCollection ColumnDefinitions
+        {
+            get { return _columnDefinitions; }
+        }
+
+        public RowDefinitionCollection RowDefinitions
+        {
+            get { return _rowDefinitions; }
+        }
+
+        public static int GetRow(FrameworkElement element)
+        {
+            return (int)element.GetValue(RowProperty);
+        }
+
+        public static void SetRow(FrameworkElement element, int value)
+        {
+            element.SetValue(RowProperty, value);
+        }
+
+        public static int GetColumn(FrameworkElement element)
+        {
+            return (int)element.GetValue(ColumnProperty);
+        }
+
+        public static void SetColumn(FrameworkElement element, int value)
+        {
+            element.SetValue(ColumnProperty, value);
+        }
+
+        public static void SetRowSpan(FrameworkElement element, int value)
+        {
+            element.SetValue(RowSpanProperty, value);
+        }
+
+        public static void SetColumnSpan(FrameworkElement element, int value)
+        {
+            element.SetValue(ColumnSpanProperty, value);
+        }
+    }
+
+    public enum Orientation
+    {
+        Vertical,
+        Horizontal
+    }
+
+    public class StackPanel : Panel
+    {
+        public Orientation Orientation { get; set; }
+    }
+
+    /// <summary>The Silverlight Toolkit's WrapPanel.</summary>
+    public class WrapPanel : Panel
+    {
+        public WrapPanel()
+        {
+            ItemWidth = double.NaN;
+            ItemHeight = double.NaN;
+            Orientation = Orientation.Horizontal;
+        }
+
+        public Orientation Orientation { get; set; }
+
+        public double ItemWidth { get; set; }
+
+        public double ItemHeight { get; set; }
+    }
+
+    public sealed class Border : FrameworkElement
+    {
+        UIElement _child;
+
+        public UIElement Child
+        {
+            get { return _child; }
+            set
+            {
+                FrameworkElement old = _child as FrameworkElement;
+                if (old != null && old.Parent == this)
+                    old.Parent = null;
+                _child = value;
+                FrameworkElement element = value as FrameworkElement;
+                if (element != null)
+                    element.Parent = this;
+            }
+        }
+
+        public Brush Background { get; set; }
+
+        public Brush BorderBrush { get; set; }
+
+        public Thickness BorderThickness { get; set; }
+
+        public CornerRadius CornerRadius { get; set; }
+
+        public Thickness Padding { get; set; }
+    }
+
+    public class InkPresenter : Canvas
+    {
+        StrokeCollection _strokes = new StrokeCollection();
+
+        public StrokeCollection Strokes
+        {
+            get { return _strokes; }
+            set { _strokes = value; }
+        }
+    }
+}

@@ -1,0 +1,385 @@
+// Stand-in for Silverlight's media element, the SDK's ChildWindow, Label, DataGrid, DataPager,
+// Page and file dialogs, the Toolkit's BusyIndicator and ContextMenu, and WebBrowser
+// (System.Windows.Controls, System.Windows.Navigation). Nothing plays or is shown: a media
+// element only keeps its state; a child window opens and closes as the program asks; a file
+// dialog is answered by nobody (ShowDialog gives false).
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Windows.Controls.Primitives;
+using System.Windows.Media;
+
+namespace System.Windows.Controls
+{
+    public sealed class MediaElement : FrameworkElement
+    {
+        MediaElementState _currentState = MediaElementState.Closed;
+
+        public MediaElement()
+        {
+            AutoPlay = true;
+            Volume = 0.5;
+            Stretch = Stretch.Uniform;
+        }
+
+        public Uri Source { get; set; }
+
+        public bool AutoPlay { get; set; }
+
+        public double Volume { get; set; }
+
+        public bool IsMuted { get; set; }
+
+        public TimeSpan Position { get; set; }
+
+        public Duration NaturalDuration { get; private set; }
+
+        public int NaturalVideoWidth { get; private set; }
+
+        public int NaturalVideoHeight { get; private set; }
+
+        public double DownloadProgress { get; private set; }
+
+        public Stretch Stretch { get; set; }
+
+        public MediaElementState CurrentState
+        {
+            get { return _currentState; }
+        }
+
+        public event RoutedEventHandler MediaOpened;
+        public event RoutedEventHandler MediaEnded;
+        public event EventHandler<ExceptionRoutedEventArgs> MediaFailed;
+        public event RoutedEventHandler CurrentStateChanged;
+        public event RoutedEventHandler DownloadProgressChanged;
+
+        public void SetSource(Stream stream)
+        {
+            SetState(MediaElementState.Opening);
+        }
+
+        public void SetSource(MediaStreamSource mediaStreamSource)
+        {
+            SetState(MediaElementState.Opening);
+        }
+
+        public void Play()
+        {
+            SetState(MediaElementState.Playing);
+        }
+
+        public void Pause()
+        {
+            SetState(MediaElementState.Paused);
+        }
+
+        public void Stop()
+        {
+            Position = TimeSpan.Zero;
+            SetState(MediaElementState.Stopped);
+        }
+
+        void SetState(MediaElementState state)
+        {
+            if (_currentState == state)
+                return;
+            _currentState = state;
+            if (CurrentStateChanged != null)
+                CurrentStateChanged(this, new RoutedEventArgs { OriginalSource = this });
+        }
+    }
+
+    /// <summary>The SDK's modal window: Show opens it; Close (or setting DialogResult) raises Closing, then Closed.</summary>
+    public class ChildWindow : ContentControl
+    {
+        bool? _dialogResult;
+
+        public ChildWindow()
+        {
+            HasCloseButton = true;
+            OverlayOpacity = 1.0;
+        }
+
+        public object Title { get; set; }
+
+        public bool HasCloseButton { get; set; }
+
+        public Brush OverlayBrush { get; set; }
+
+        public double OverlayOpacity { get; set; }
+
+        public bool IsOpen { get; private set; }
+
+        public bool? DialogResult
+        {
+            get { return _dialogResult; }
+            set
+            {
+                if (_dialogResult == value)
+                    return;
+                _dialogResult = value;
+                Close();
+            }
+        }
+
+        public event EventHandler Closed;
+
+        public event EventHandler<CancelEventArgs> Closing;
+
+        public void Show()
+        {
+            if (IsOpen)
+                return;
+            IsOpen = true;
+            OnOpened();
+        }
+
+        public void Close()
+        {
+            if (!IsOpen)
+                return;
+            CancelEventArgs e = new CancelEventArgs();
+            OnClosing(e);
+            if (e.Cancel)
+            {
+                _dialogResult = null;
+                return;
+            }
+            IsOpen = false;
+            OnClosed(EventArgs.Empty);
+        }
+
+        protected virtual void OnOpened()
+        {
+        }
+
+        protected virtual void OnClosing(CancelEventArgs e)
+        {
+            if (Closing != null)
+                Closing(this, e);
+        }
+
+        protected virtual void OnClosed(EventArgs e)
+        {
+            if (Closed != null)
+                Closed(this, e);
+        }
+    }
+
+    /// <summary>The SDK's Label.</summary>
+    public class Label : ContentControl
+    {
+        public void Refresh()
+        {
+        }
+    }
+
+    public sealed class DataGridRow : Control
+    {
+        public object DataContextItem
+        {
+            get { return DataContext; }
+        }
+
+        public int GetIndex()
+        {
+            return Index;
+        }
+
+        internal int Index { get; set; }
+    }
+
+    public class DataGridRowEventArgs : EventArgs
+    {
+        public DataGridRowEventArgs(DataGridRow dataGridRow)
+        {
+            Row = dataGridRow;
+        }
+
+        public DataGridRow Row { get; private set; }
+    }
+
+    public abstract class DataGridColumn : DependencyObject
+    {
+        public object Header { get; set; }
+
+        public Visibility Visibility { get; set; }
+    }
+
+    public class DataGridTextColumn : DataGridColumn
+    {
+        public System.Windows.Data.Binding Binding { get; set; }
+    }
+
+    /// <summary>The SDK's DataGrid: the items are held; no rows are made or shown.</summary>
+    public class DataGrid : Control
+    {
+        readonly List<DataGridColumn> _columns = new List<DataGridColumn>();
+
+        public IEnumerable ItemsSource { get; set; }
+
+        public object SelectedItem { get; set; }
+
+        public int SelectedIndex { get; set; }
+
+        public IList<DataGridColumn> Columns
+        {
+            get { return _columns; }
+        }
+
+        public bool IsReadOnly { get; set; }
+
+        public bool AutoGenerateColumns { get; set; }
+
+        public event EventHandler<DataGridRowEventArgs> LoadingRow;
+
+        public event SelectionChangedEventHandler SelectionChanged;
+    }
+
+    /// <summary>The SDK's DataPager over a paged view.</summary>
+    public class DataPager : Control
+    {
+        public IEnumerable Source { get; set; }
+
+        public int PageSize { get; set; }
+
+        public int PageIndex { get; set; }
+    }
+
+    /// <summary>The Toolkit's BusyIndicator.</summary>
+    public class BusyIndicator : ContentControl
+    {
+        public bool IsBusy { get; set; }
+
+        public object BusyContent { get; set; }
+    }
+
+    /// <summary>The Toolkit's ContextMenu: it opens and closes as the program asks.</summary>
+    public class ContextMenu : ItemsControl
+    {
+        public bool IsOpen { get; set; }
+
+        public double HorizontalOffset { get; set; }
+
+        public double VerticalOffset { get; set; }
+
+        public event RoutedEventHandler Opened;
+
+        public event RoutedEventHandler Closed;
+    }
+
+    /// <summary>The Toolkit's MenuItem.</summary>
+    public class MenuItem : ButtonBase
+    {
+        public object Header { get; set; }
+
+        public object Icon { get; set; }
+    }
+
+    public static class ContextMenuService
+    {
+        public static readonly DependencyProperty ContextMenuProperty =
+            DependencyProperty.RegisterAttached("ContextMenu", typeof(ContextMenu), typeof(ContextMenuService), null);
+
+        public static ContextMenu GetContextMenu(DependencyObject element)
+        {
+            return (ContextMenu)element.GetValue(ContextMenuProperty);
+        }
+
+        public static void SetContextMenu(DependencyObject element, ContextMenu value)
+        {
+            element.SetValue(ContextMenuProperty, value);
+        }
+    }
+
+    /// <summary>The out-of-browser HTML host; nothing is browsed here.</summary>
+    public sealed class WebBrowser : FrameworkElement
+    {
+        public Uri Source { get; private set; }
+
+        public void Navigate(Uri uri)
+        {
+            Source = uri;
+        }
+
+        public void NavigateToString(string html)
+        {
+        }
+    }
+
+    /// <summary>The SDK's navigation page.</summary>
+    public class Page : UserControl
+    {
+        public string Title { get; set; }
+
+        protected virtual void OnNavigatedTo(System.Windows.Navigation.NavigationEventArgs e)
+        {
+        }
+    }
+
+    /// <summary>Nobody picks a file here: ShowDialog answers false and File stays null.</summary>
+    public sealed class OpenFileDialog
+    {
+        public string Filter { get; set; }
+
+        public int FilterIndex { get; set; }
+
+        public bool Multiselect { get; set; }
+
+        public FileInfo File { get; private set; }
+
+        public IEnumerable<FileInfo> Files
+        {
+            get { return File == null ? new FileInfo[0] : new[] { File }; }
+        }
+
+        public bool? ShowDialog()
+        {
+            return false;
+        }
+    }
+
+    /// <summary>Nobody picks a file here: ShowDialog answers false and OpenFile has nothing to open.</summary>
+    public sealed class SaveFileDialog
+    {
+        public string Filter { get; set; }
+
+        public int FilterIndex { get; set; }
+
+        public string DefaultExt { get; set; }
+
+        public string DefaultFileName { get; set; }
+
+        public string SafeFileName
+        {
+            get { return null; }
+        }
+
+        public bool? ShowDialog()
+        {
+            return false;
+        }
+
+        public Stream OpenFile()
+        {
+            throw new InvalidOperationException("No file was chosen.");
+        }
+    }
+}
+
+namespace System.Windows.Navigation
+{
+    public sealed class NavigationEventArgs : EventArgs
+    {
+        public NavigationEventArgs(object content, Uri uri)
+        {
+            Content = content;
+            Uri = uri;
+        }
+
+        public object Content { get; private set; }
+
+        public Uri Uri { get; private set; }
+    }
+}

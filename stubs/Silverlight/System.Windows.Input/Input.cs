@@ -1,0 +1,196 @@
+// Stand-in for Silverlight's System.Windows.Input: the mouse, key, text and touch event arguments,
+// keys, cursors and the keyboard state. Nothing raises input here; an event's arguments carry the
+// position they were made with.
+namespace System.Windows.Input
+{
+    public enum Key
+    {
+        None = 0,
+        Back = 1,
+        Tab = 2,
+        Enter = 3,
+        Shift = 4,
+        Ctrl = 5,
+        Alt = 6,
+        CapsLock = 7,
+        Escape = 8,
+        Space = 9,
+        PageUp = 10,
+        PageDown = 11,
+        End = 12,
+        Home = 13,
+        Left = 14,
+        Up = 15,
+        Right = 16,
+        Down = 17,
+        Insert = 18,
+        Delete = 19,
+        Unknown = 255
+    }
+
+    [Flags]
+    public enum ModifierKeys
+    {
+        None = 0,
+        Alt = 1,
+        Control = 2,
+        Shift = 4,
+        Windows = 8,
+        Apple = 8
+    }
+
+    public static class Keyboard
+    {
+        public static ModifierKeys Modifiers
+        {
+            get { return ModifierKeys.None; }
+        }
+    }
+
+    public sealed class Cursor
+    {
+        internal Cursor(string name)
+        {
+            Name = name;
+        }
+
+        internal string Name { get; private set; }
+
+        public override string ToString()
+        {
+            return Name;
+        }
+    }
+
+    public static class Cursors
+    {
+        public static readonly Cursor Arrow = new Cursor("Arrow");
+        public static readonly Cursor Hand = new Cursor("Hand");
+        public static readonly Cursor None = new Cursor("None");
+        public static readonly Cursor SizeNESW = new Cursor("SizeNESW");
+        public static readonly Cursor SizeNS = new Cursor("SizeNS");
+        public static readonly Cursor SizeNWSE = new Cursor("SizeNWSE");
+        public static readonly Cursor SizeWE = new Cursor("SizeWE");
+    }
+
+    public class MouseEventArgs : RoutedEventArgs
+    {
+        readonly Point _position;
+
+        public MouseEventArgs()
+        {
+        }
+
+        public MouseEventArgs(Point position)
+        {
+            _position = position;
+        }
+
+        /// <summary>No layout is done here: the position is the one the event was made with.</summary>
+        public Point GetPosition(UIElement relativeTo)
+        {
+            return _position;
+        }
+
+        public StylusDevice StylusDevice
+        {
+            get { return new StylusDevice(); }
+        }
+    }
+
+    public delegate void MouseEventHandler(object sender, MouseEventArgs e);
+
+    public class MouseButtonEventArgs : MouseEventArgs
+    {
+        public MouseButtonEventArgs()
+        {
+        }
+
+        public MouseButtonEventArgs(Point position)
+            : base(position)
+        {
+            ClickCount = 1;
+        }
+
+        public bool Handled { get; set; }
+
+        public int ClickCount { get; internal set; }
+    }
+
+    public delegate void MouseButtonEventHandler(object sender, MouseButtonEventArgs e);
+
+    public sealed class MouseWheelEventArgs : MouseEventArgs
+    {
+        public MouseWheelEventArgs(int delta)
+        {
+            Delta = delta;
+        }
+
+        public int Delta { get; private set; }
+
+        public bool Handled { get; set; }
+    }
+
+    public delegate void MouseWheelEventHandler(object sender, MouseWheelEventArgs e);
+
+    public class StylusDevice
+    {
+        public bool Inverted
+        {
+            get { return false; }
+        }
+
+        public System.Windows.Ink.StylusPointCollection GetStylusPoints(UIElement relativeTo)
+        {
+            return new System.Windows.Ink.StylusPointCollection();
+        }
+    }
+
+    public sealed class KeyEventArgs : RoutedEventArgs
+    {
+        public KeyEventArgs(Key key)
+        {
+            Key = key;
+        }
+
+        public Key Key { get; private set; }
+
+        public int PlatformKeyCode { get; set; }
+
+        public bool Handled { get; set; }
+    }
+
+    public delegate void KeyEventHandler(object sender, KeyEventArgs e);
+
+    public sealed class TextCompositionEventArgs : RoutedEventArgs
+    {
+        public TextCompositionEventArgs(string text)
+        {
+            Text = text;
+        }
+
+        public string Text { get; private set; }
+
+        public bool Handled { get; set; }
+    }
+
+    public delegate void TextCompositionEventHandler(object sender, TextCompositionEventArgs e);
+
+    public sealed class TouchDevice
+    {
+        public int Id { get; set; }
+    }
+
+    public sealed class TouchPoint
+    {
+        public TouchPoint(TouchDevice touchDevice, Point position)
+        {
+            TouchDevice = touchDevice;
+            Position = position;
+        }
+
+        public TouchDevice TouchDevice { get; private set; }
+
+        public Point Position { get; private set; }
+    }
+}

@@ -1,0 +1,78 @@
+// Stand-in for Silverlight's System.Windows.Shapes: the shapes with their geometry and stroke
+// kept as plain values; nothing is drawn.
+using System.Windows.Media;
+
+namespace System.Windows.Shapes
+{
+    public abstract class Shape : FrameworkElement
+    {
+        public static readonly DependencyProperty FillProperty =
+            DependencyProperty.Register("Fill", typeof(Brush), typeof(Shape), null);
+
+        public static readonly DependencyProperty StrokeProperty =
+            DependencyProperty.Register("Stroke", typeof(Brush), typeof(Shape), null);
+
+        public static readonly DependencyProperty StrokeThicknessProperty =
+            DependencyProperty.Register("StrokeThickness", typeof(double), typeof(Shape), new PropertyMetadata(1.0));
+
+        public Brush Fill
+        {
+            get { return (Brush)GetValue(FillProperty); }
+            set { SetValue(FillProperty, value); }
+        }
+
+        public Brush Stroke
+        {
+            get { return (Brush)GetValue(StrokeProperty); }
+            set { SetValue(StrokeProperty, value); }
+        }
+
+        public double StrokeThickness
+        {
+            get { return (double)GetValue(StrokeThicknessProperty); }
+            set { SetValue(StrokeThicknessProperty, value); }
+        }
+
+        public DoubleCollection StrokeDashArray { get; set; }
+
+        public Stretch Stretch { get; set; }
+    }
+
+    public sealed class Rectangle : Shape
+    {
+        public double RadiusX { get; set; }
+
+        public double RadiusY { get; set; }
+    }
+
+    public sealed class Ellipse : Shape
+    {
+    }
+
+    public sealed class Line : Shape
+    {
+        public double X1 { get; set; }
+
+        public double Y1 { get; set; }
+
+        public double X2 { get; set; }
+
+        public double Y2 { get; set; }
+    }
+
+    public sealed class Polyline : Shape
+    {
+        PointCollection _points = new PointCollection();
+
+        public PointCollection Points
+        {
+            get { return _points; }
+            set { _points = value; }
+        }
+    }
+
+    public sealed class Path : Shape
+    {
+        public Geometry Data { get; set; }
+    }
+}

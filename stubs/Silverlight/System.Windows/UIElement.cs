@@ -1,0 +1,596 @@
+// Stand-in for Silverlight's element base classes (System.Windows): UIElement and FrameworkElement
+// with their properties kept as dependency properties, the routed events declared, and the
+// element tree held by Parent. No rendering or layout: the actual size is the size that was set.
+using System.Collections.Generic;
+using System.Windows.Data;
+using System.Windows.Input;
+using System.Windows.Media;
+using System.Windows.Media.Animation;
+
+namespace System.Windows
+{
+    public sealed class RoutedEvent
+    {
+        internal RoutedEvent(string name)
+        {
+            Name = name;
+        }
+
+        internal string Name { get; private set; }
+    }
+
+    public class RoutedEventArgs : EventArgs
+    {
+        public object OriginalSource { get; set; }
+    }
+
+    public delegate void RoutedEventHandler(object sender, RoutedEventArgs e);
+
+    public class ExceptionRoutedEventArgs : RoutedEventArgs
+    {
+        public ExceptionRoutedEventArgs(Exception errorException)
+        {
+            ErrorException = errorException;
+        }
+
+        public Exception ErrorException { get; private set; }
+    }
+
+    public class RoutedPropertyChangedEventArgs<T> : RoutedEventArgs
+    {
+        public RoutedPropertyChangedEventArgs(T oldValue, T newValue)
+        {
+            OldValue = oldValue;
+            NewValue = newValue;
+        }
+
+        public T OldValue { get; private set; }
+
+        public T NewValue { get; private set; }
+    }
+
+    public delegate void RoutedPropertyChangedEventHandler<T>(object sender, RoutedPropertyChangedEventArgs<T> e);
+
+    public class SizeChangedEventArgs : RoutedEventArgs
+    {
+        public SizeChangedEventArgs(Size previousSize, Size newSize)
+        {
+            PreviousSize = previousSize;
+            NewSize = newSize;
+        }
+
+        public Size PreviousSize { get; private set; }
+
+        public Size NewSize { get; private set; }
+    }
+
+    public delegate void SizeChangedEventHandler(object sender, SizeChangedEventArgs e);
+
+    public abstract class UIElement : DependencyObject
+    {
+        public static readonly DependencyProperty OpacityProperty =
+            DependencyProperty.Register("Opacity", typeof(double), typeof(UIElement), new PropertyMetadata(1.0));
+
+        public static readonly DependencyProperty VisibilityProperty =
+            DependencyProperty.Register("Visibility", typeof(Visibility), typeof(UIElement), new PropertyMetadata(Visibility.Visible));
+
+        public static readonly DependencyProperty RenderTransformProperty =
+            DependencyProperty.Register("RenderTransform", typeof(Transform), typeof(UIElement), null);
+
+        public static readonly DependencyProperty IsHitTestVisibleProperty =
+            DependencyProperty.Register("IsHitTestVisible", typeof(bool), typeof(UIElement), new PropertyMetadata(true));
+
+        public static readonly RoutedEvent MouseLeftButtonDownEvent = new RoutedEvent("MouseLeftButtonDown");
+        public static readonly RoutedEvent MouseLeftButtonUpEvent = new RoutedEvent("MouseLeftButtonUp");
+        public static readonly RoutedEvent KeyDownEvent = new RoutedEvent("KeyDown");
+
+        public double Opacity
+        {
+            get { return (double)GetValue(OpacityProperty); }
+            set { SetValue(OpacityProperty, value); }
+        }
+
+        public Visibility Visibility
+        {
+            get { return (Visibility)GetValue(VisibilityProperty); }
+            set { SetValue(VisibilityProperty, value); }
+        }
+
+        public Transform RenderTransform
+        {
+            get { return (Transform)GetValue(RenderTransformProperty); }
+            set { SetValue(RenderTransformProperty, value); }
+        }
+
+        public bool IsHitTestVisible
+        {
+            get { return (bool)GetValue(IsHitTestVisibleProperty); }
+            set { SetValue(IsHitTestVisibleProperty, value); }
+        }
+
+        public Point RenderTransformOrigin { get; set; }
+
+        public Projection Projection { get; set; }
+
+        public Geometry Clip { get; set; }
+
+        public System.Windows.Media.Effects.Effect Effect { get; set; }
+
+        public bool UseLayoutRounding { get; set; }
+
+        public Size RenderSize
+        {
+            get { return LayoutSize; }
+        }
+
+        internal virtual Size LayoutSize
+        {
+            get { return new Size(); }
+        }
+
+        public event MouseEventHandler MouseEnter;
+        public event MouseEventHandler MouseLeave;
+        public event MouseEventHandler MouseMove;
+        public event MouseButtonEventHandler MouseLeftButtonDown;
+        public event MouseButtonEventHandler MouseLeftButtonUp;
+        public event MouseButtonEventHandler MouseRightButtonDown;
+        public event MouseButtonEventHandler MouseRightButtonUp;
+        public event MouseWheelEventHandler MouseWheel;
+        public event KeyEventHandler KeyDown;
+        public event KeyEventHandler KeyUp;
+        public event RoutedEventHandler GotFocus;
+        public event RoutedEventHandler LostFocus;
+        public event TextCompositionEventHandler TextInput;
+
+        public bool CaptureMouse()
+        {
+            return true;
+        }
+
+        public void ReleaseMouseCapture()
+        {
+        }
+
+        /// <summary>No layout is done here: the transform between two elements is the identity.</summary>
+        public GeneralTransform TransformToVisual(UIElement visual)
+        {
+            return new MatrixTransform();
+        }
+
+        public void UpdateLayout()
+        {
+        }
+
+        public void AddHandler(RoutedEvent routedEvent, Delegate handler, bool handledEventsToo)
+        {
+        }
+
+        public void RemoveHandler(RoutedEvent routedEvent, Delegate handler)
+        {
+        }
+    }
+
+    public abstract class FrameworkElement : UIElement
+    {
+        public static readonly DependencyProperty WidthProperty =
+            DependencyProperty.Register("Width", typeof(double), typeof(FrameworkElement), new PropertyMetadata(double.NaN));
+
+        public static readonly DependencyProperty HeightProperty =
+            DependencyProperty.Register("Height", typeof(double), typeof(FrameworkElement), new PropertyMetadata(double.NaN));
+
+        public static readonly DependencyProperty MarginProperty =
+            DependencyProperty.Register("Margin", typeof(Thickness), typeof(FrameworkElement), null);
+
+        public static readonly DependencyProperty HorizontalAlignmentProperty =
+            DependencyProperty.Register("HorizontalAlignment", typeof(HorizontalAlignment), typeof(FrameworkElement), new PropertyMetadata(HorizontalAlignment.Stretch));
+
+        public static readonly DependencyProperty VerticalAlignmentProperty =
+            DependencyProperty.Register("VerticalAlignment", typeof(VerticalAlignment), typeof(FrameworkElement), new PropertyMetadata(VerticalAlignment.Stretch));
+
+        public static readonly DependencyProperty StyleProperty =
+            DependencyProperty.Register("Style", typeof(Style), typeof(FrameworkElement), null);
+
+        public static readonly DependencyProperty DataContextProperty =
+            DependencyProperty.Register("DataContext", typeof(object), typeof(FrameworkElement), null);
+
+        public static readonly DependencyProperty ActualWidthProperty =
+            DependencyProperty.Register("ActualWidth", typeof(double), typeof(FrameworkElement), null);
+
+        public static readonly DependencyProperty ActualHeightProperty =
+            DependencyProperty.Register("ActualHeight", typeof(double), typeof(FrameworkElement), null);
+
+        readonly ResourceDictionary _resources = new ResourceDictionary();
+        readonly Dictionary<DependencyProperty, BindingExpression> _bindings = new Dictionary<DependencyProperty, BindingExpression>();
+
+        public double Width
+        {
+            get { return (double)GetValue(WidthProperty); }
+            set { SetValue(WidthProperty, value); }
+        }
+
+        public double Height
+        {
+            get { return (double)GetValue(HeightProperty); }
+            set { SetValue(HeightProperty, value); }
+        }
+
+        /// <summary>No layout is done here: the actual size is the size that was set, else 0.</summary>
+        public double ActualWidth
+        {
+            get { return double.IsNaN(Width) ? 0 : Width; }
+        }
+
+        public double ActualHeight
+        {
+            get { return double.IsNaN(Height) ? 0 : Height; }
+        }
+
+        internal override Size LayoutSize
+        {
+            get { return new Size(ActualWidth, ActualHeight); }
+        }
+
+        public double MaxWidth { get; set; }
+
+        public double MaxHeight { get; set; }
+
+        public Thickness Margin
+        {
+            get { return (Thickness)GetValue(MarginProperty); }
+            set { SetValue(MarginProperty, value); }
+        }
+
+        public HorizontalAlignment HorizontalAlignment
+        {
+            get { return (HorizontalAlignment)GetValue(HorizontalAlignmentProperty); }
+            set { SetValue(HorizontalAlignmentProperty, value); }
+        }
+
+        public VerticalAlignment VerticalAlignment
+        {
+            get { return (VerticalAlignment)GetValue(VerticalAlignmentProperty); }
+            set { SetValue(VerticalAlignmentProperty, value); }
+        }
+
+        public Style Style
+        {
+            get { return (Style)GetValue(StyleProperty); }
+            set { SetValue(StyleProperty, value); }
+        }
+
+        public object DataContext
+        {
+            get
+            {
+                object local = ReadLocalValue(DataContextProperty);
+                if (local != DependencyProperty.UnsetValue)
+                    return local;
+                FrameworkElement parent = Parent as FrameworkElement;
+                return parent == null ? null : parent.DataContext;
+            }
+            set { SetValue(DataContextProperty, value); }
+        }
+
+        public string Name { get; set; }
+
+        public object Tag { get; set; }
+
+        public DependencyObject Parent { get; internal set; }
+
+        public Cursor Cursor { get; set; }
+
+        public ResourceDictionary Resources
+        {
+            get { return _resources; }
+        }
+
+        public FlowDirection FlowDirection { get; set; }
+
+        public event RoutedEventHandler Loaded;
+        public event RoutedEventHandler Unloaded;
+        public event SizeChangedEventHandler SizeChanged;
+        public event EventHandler LayoutUpdated;
+
+        /// <summary>No XAML is parsed here: finds a named element among those added to this one's tree.</summary>
+        public object FindName(string name)
+        {
+            if (Name == name)
+                return this;
+            foreach (DependencyObject child in VisualTreeHelper.Children(this))
+            {
+                FrameworkElement element = child as FrameworkElement;
+                object found = element == null ? null : element.FindName(name);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        /// <summary>The binding is kept; its source's value is read once, through the path, into the property.</summary>
+        public BindingExpression SetBinding(DependencyProperty dp, Binding binding)
+        {
+            BindingExpression expression = new BindingExpression(binding, this, dp);
+            _bindings[dp] = expression;
+            expression.UpdateTarget();
+            return expression;
+        }
+
+        public BindingExpression GetBindingExpression(DependencyProperty dp)
+        {
+            BindingExpression expression;
+            return _bindings.TryGetValue(dp, out expression) ? expression : null;
+        }
+    }
+
+    public sealed class ResourceDictionary : DependencyObject, IEnumerable<KeyValuePair<object, object>>
+    {
+        readonly Dictionary<object, object> _items = new Dictionary<object, object>();
+
+        public object this[object key]
+        {
+            get
+            {
+                object value;
+                return _items.TryGetValue(key, out value) ? value : null;
+            }
+            set { _items[key] = value; }
+        }
+
+        public int Count
+        {
+            get { return _items.Count; }
+        }
+
+        public void Add(object key, object value)
+        {
+            _items.Add(key, value);
+        }
+
+        public bool Contains(object key)
+        {
+            return _items.ContainsKey(key);
+        }
+
+        public void Remove(object key)
+        {
+            _items.Remove(key);
+        }
+
+        public IEnumerator<KeyValuePair<object, object>> GetEnumerator()
+        {
+            return _items.GetEnumerator();
+        }
+
+        Collections.IEnumerator Collections.IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+    }
+
+    public sealed class Style : DependencyObject
+    {
+        readonly SetterBaseCollection _setters = new SetterBaseCollection();
+
+        public Style()
+        {
+        }
+
+        public Style(Type targetType)
+        {
+            TargetType = targetType;
+        }
+
+        public Type TargetType { get; set; }
+
+        public Style BasedOn { get; set; }
+
+        public SetterBaseCollection Setters
+        {
+            get { return _setters; }
+        }
+    }
+
+    public abstract class SetterBase : DependencyObject
+    {
+    }
+
+    public sealed class Setter : SetterBase
+    {
+        public Setter()
+        {
+        }
+
+        public Setter(DependencyProperty property, object value)
+        {
+            Property = property;
+            Value = value;
+        }
+
+        public DependencyProperty Property { get; set; }
+
+        public object Value { get; set; }
+    }
+
+    public sealed class SetterBaseCollection : PresentationFrameworkCollection<SetterBase>
+    {
+    }
+
+    public abstract class FrameworkTemplate : DependencyObject
+    {
+    }
+
+    public class DataTemplate : FrameworkTemplate
+    {
+        public DependencyObject LoadContent()
+        {
+            return null;
+        }
+    }
+
+    public sealed class PropertyPath : DependencyObject
+    {
+        public PropertyPath(string path, params object[] pathParameters)
+        {
+            Path = path;
+            PathParameters = pathParameters;
+        }
+
+        public PropertyPath(object parameter)
+        {
+            DependencyProperty dp = parameter as DependencyProperty;
+            Path = dp != null ? dp.Name : Convert.ToString(parameter);
+            PathParameters = new[] { parameter };
+        }
+
+        public string Path { get; private set; }
+
+        internal object[] PathParameters { get; private set; }
+    }
+
+    /// <summary>Base of Silverlight's collections of elements and parts: holds what is added.</summary>
+    public abstract class PresentationFrameworkCollection<T> : DependencyObject, IList<T>, Collections.IList
+    {
+        readonly List<T> _items = new List<T>();
+
+        public int Count
+        {
+            get { return _items.Count; }
+        }
+
+        public bool IsReadOnly
+        {
+            get { return false; }
+        }
+
+        public T this[int index]
+        {
+            get { return _items[index]; }
+            set
+            {
+                OnRemoving(_items[index]);
+                OnAdding(value);
+                _items[index] = value;
+            }
+        }
+
+        internal virtual void OnAdding(T item)
+        {
+        }
+
+        internal virtual void OnRemoving(T item)
+        {
+        }
+
+        public void Add(T value)
+        {
+            OnAdding(value);
+            _items.Add(value);
+        }
+
+        public void Insert(int index, T value)
+        {
+            OnAdding(value);
+            _items.Insert(index, value);
+        }
+
+        public bool Remove(T value)
+        {
+            if (!_items.Remove(value))
+                return false;
+            OnRemoving(value);
+            return true;
+        }
+
+        public void RemoveAt(int index)
+        {
+            T item = _items[index];
+            _items.RemoveAt(index);
+            OnRemoving(item);
+        }
+
+        public void Clear()
+        {
+            foreach (T item in _items.ToArray())
+                OnRemoving(item);
+            _items.Clear();
+        }
+
+        public bool Contains(T value)
+        {
+            return _items.Contains(value);
+        }
+
+        public int IndexOf(T value)
+        {
+            return _items.IndexOf(value);
+        }
+
+        public void CopyTo(T[] array, int index)
+        {
+            _items.CopyTo(array, index);
+        }
+
+        public IEnumerator<T> GetEnumerator()
+        {
+            return _items.GetEnumerator();
+        }
+
+        Collections.IEnumerator Collections.IEnumerable.GetEnumerator()
+        {
+            return _items.GetEnumerator();
+        }
+
+        object Collections.IList.this[int index]
+        {
+            get { return this[index]; }
+            set { this[index] = (T)value; }
+        }
+
+        bool Collections.IList.IsFixedSize
+        {
+            get { return false; }
+        }
+
+        bool Collections.ICollection.IsSynchronized
+        {
+            get { return false; }
+        }
+
+        object Collections.ICollection.SyncRoot
+        {
+            get { return _items; }
+        }
+
+        int Collections.IList.Add(object value)
+        {
+            Add((T)value);
+            return Count - 1;
+        }
+
+        bool Collections.IList.Contains(object value)
+        {
+            return value is T && Contains((T)value);
+        }
+
+        int Collections.IList.IndexOf(object value)
+        {
+            return value is T ? IndexOf((T)value) : -1;
+        }
+
+        void Collections.IList.Insert(int index, object value)
+        {
+            Insert(index, (T)value);
+        }
+
+        void Collections.IList.Remove(object value)
+        {
+            if (value is T)
+                Remove((T)value);
+        }
+
+        void Collections.ICollection.CopyTo(Array array, int index)
+        {
+            ((Collections.ICollection)_items).CopyTo(array, index);
+        }
+    }
+}
