@@ -702,6 +702,11 @@ namespace System.Windows.Media
             return new List<UIElement>();
         }
 
+        public static IEnumerable<UIElement> FindElementsInHostCoordinates(Rect intersectingRect, UIElement subtree)
+        {
+            return new List<UIElement>();
+        }
+
         public static IEnumerable<Popup> GetOpenPopups()
         {
             return new List<Popup>();
