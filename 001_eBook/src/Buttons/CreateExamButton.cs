@@ -1,6 +1,5 @@
 using eBook.Resources;
 using System.Windows.Controls;
-using static eBook.Model.PlayFunction;
 using eBook.Utility;
 using SocketLibrary;
 using System.Windows;

@@ -120,20 +120,20 @@ namespace eBook.Buttons.ClickFunction
                     #region add for LearningRecord
                     if (Config.IsRecordByExternal)
                     {
-                        // fill_in is the default for any quiz type not listed below.
-                        this.interactionType = SilverlightLearningRecord.Utility.Enums.InteractionType.fill_in;
+                        // FillIn is the default for any quiz type not listed below.
+                        this.interactionType = SilverlightLearningRecord.Utility.Enums.InteractionType.FillIn;
                         switch (GlobalSetting.CurrentQuizType)
                         {
                             case QuizType.OX:
-                                this.interactionType = SilverlightLearningRecord.Utility.Enums.InteractionType.true_false;
+                                this.interactionType = SilverlightLearningRecord.Utility.Enums.InteractionType.TrueOrFalse;
                                 break;
 
                             case QuizType.SingleChoice:
-                                this.interactionType = SilverlightLearningRecord.Utility.Enums.InteractionType.choice;
+                                this.interactionType = SilverlightLearningRecord.Utility.Enums.InteractionType.Choice;
                                 break;
 
                             case QuizType.MultipleChoice:
-                                this.interactionType = SilverlightLearningRecord.Utility.Enums.InteractionType.choice;
+                                this.interactionType = SilverlightLearningRecord.Utility.Enums.InteractionType.Choice;
                                 break;
 
                             case QuizType.ShortAnswer:
@@ -141,7 +141,7 @@ namespace eBook.Buttons.ClickFunction
                                 break;
                                 
                             case QuizType.OriginalView:
-                                this.interactionType = SilverlightLearningRecord.Utility.Enums.InteractionType.fill_in;
+                                this.interactionType = SilverlightLearningRecord.Utility.Enums.InteractionType.FillIn;
                                 break;
                         }
                     }
@@ -254,11 +254,11 @@ namespace eBook.Buttons.ClickFunction
                     // options. Other interaction types pass an empty list.
                     switch (this.interactionType)
                     {
-                        case SilverlightLearningRecord.Utility.Enums.InteractionType.true_false:
+                        case SilverlightLearningRecord.Utility.Enums.InteractionType.TrueOrFalse:
                             _choices.Add("1.True");
                             _choices.Add("2.False");
                             break;
-                        case SilverlightLearningRecord.Utility.Enums.InteractionType.choice:
+                        case SilverlightLearningRecord.Utility.Enums.InteractionType.Choice:
                             _choices.Add("1.A");
                             _choices.Add("2.B");
                             _choices.Add("3.C");

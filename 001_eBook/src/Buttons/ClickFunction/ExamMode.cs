@@ -1,5 +1,5 @@
 using System.Windows.Controls;
-using static eBook.Model.PlayFunction;
+using eBook.Model;
 using System.Windows;
 using eBook.Utility;
 
@@ -9,7 +9,7 @@ namespace eBook.Buttons.ClickFunction
     {
         public void clickaction()
         {
-            CalvaVo.ExamMode();
+            PlayFunction.CalvaVo.ExamMode();
         }
 
         public void click()

@@ -1,4 +1,4 @@
-using static eBook.Model.PlayFunction;
+using eBook.Model;
 using System.Windows.Controls;
 using System.Windows;
 using eBook.Utility;
@@ -11,7 +11,7 @@ namespace eBook.Buttons.ClickFunction
         public void click()
         {
             // The same refresh SinglePage runs when its config flag is set.
-            CalvaVo.btnRefresh_Click();
+            PlayFunction.CalvaVo.btnRefresh_Click();
         }
     }
 }

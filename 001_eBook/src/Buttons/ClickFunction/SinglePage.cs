@@ -1,4 +1,4 @@
-using static eBook.Model.PlayFunction;
+using eBook.Model;
 using eBook.Utility;
 
 namespace eBook.Buttons.ClickFunction
@@ -7,7 +7,7 @@ namespace eBook.Buttons.ClickFunction
     {
         public void clickaction()
         {
-            CalvaVo.SinglePagePlay(); 
+            PlayFunction.CalvaVo.SinglePagePlay(); 
            
         }
 
@@ -16,7 +16,7 @@ namespace eBook.Buttons.ClickFunction
         {
             // When this config flag is set, the button acts as refresh and skips the mode switch
             // entirely.
-            if (Config.SinglePageButtonSameAsSelectionZoomRefresh) { CalvaVo.btnRefresh_Click(); return; }
+            if (Config.SinglePageButtonSameAsSelectionZoomRefresh) { PlayFunction.CalvaVo.btnRefresh_Click(); return; }
             // InForcingModeSwitch is raised only for the Presentation switch done in clickaction.
             PlayFunction.InForcingModeSwitch = true;
             PlayFunction.OPModeWithExpressMode = OperationMode.Presentation;
