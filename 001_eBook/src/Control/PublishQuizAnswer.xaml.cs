@@ -275,7 +275,7 @@ namespace eBook.Control
                         switch (GlobalSetting.CurrentQuizType)
                         {
                             case QuizType.OX:
-                                type = InteractionType.TrueFalse;
+                                type = InteractionType.TrueOrFalse;
                                 answerOption.Add("True");
                                 answerOption.Add("False");
                                 break;
@@ -348,7 +348,7 @@ namespace eBook.Control
                         switch (GlobalSetting.CurrentQuizType)
                         {
                             case QuizType.OX:
-                                type = InteractionType.TrueFalse;
+                                type = InteractionType.TrueOrFalse;
                                 answerOption.Add("True"); answerOption.Add("False");
                                 break;
                             case QuizType.SingleChoice:

@@ -250,7 +250,7 @@ namespace eBook.Control
                 // example index 4 is logged as page 5.
                 PlayFunction.CalvaVo.Dispatcher.BeginInvoke(() =>
                 {
-                    LearningRecoder.Instance.BookOperation(PlayFunction.CurrentSilceIdentifier, index + 1, BookOpenVerb.BookOpen, pageTitle);
+                    LearningRecoder.Instance.BookOperation(PlayFunction.CurrentSilceIdentifier, index + 1, BookOpenVerb.Open, pageTitle);
                     LearningRecoder.Instance.BookRead(PlayFunction.CurrentSilceIdentifier, index + 1, BookReadAction.Close, pageTitle);
                 });
             }
