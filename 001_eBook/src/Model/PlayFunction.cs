@@ -79,7 +79,11 @@ namespace eBook.Model
         public static DrawBoxV2 DrawBoxV2;
         public static TextToolBox textToolBox;
         public static DrawingBoard DrawingBoard;
-        public static DrawingBoardCollection DrawingBoardCollection = new DrawingBoardCollection();
+
+        /// <summary>
+        /// The drawing boards of the pages; made by the reading screen once DrawingBoard is there.
+        /// </summary>
+        public static DrawingBoardCollection DrawingBoardCollection;
         public static SearchTextEngine SearchEngine;
         public static TextEngine.TextController TextController;
         public static LoadNotesActivity NotesListLoadingEngine;
