@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Media.Imaging;
 using FluxJpeg.Core;
 using FluxJpeg.Core.Encoder;
+using Image = System.Windows.Controls.Image;
 
 namespace eBook.Utility
 {

@@ -6,6 +6,7 @@ namespace eBook.Utility
         Learning,
         Operating,
         AuthorMode,
+        Cloud,
     }
 
     public enum LaunchFrom
@@ -31,7 +32,8 @@ namespace eBook.Utility
         StartDiscuss,
         UploadDiscussResult,
         UploadDiscussionSubject,
-        ZoomIO
+        ZoomIO,
+        Summary
     }
 
     /// <summary>
