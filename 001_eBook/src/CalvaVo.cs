@@ -828,7 +828,7 @@ namespace eBook
 
                 SilverlightLearningRecord.LearningRecoder.Instance.LoginUserName = Config.LoginUserName;
                 SilverlightLearningRecord.LearningRecoder.Instance.LoginEmail = Config.LoginUserEMail;
-                SilverlightLearningRecord.LearningRecoder.Instance.LoginId = Config.LoginID;
+                SilverlightLearningRecord.LearningRecoder.Instance.LoginID = Config.LoginID;
                 SilverlightLearningRecord.LearningRecoder.Instance.HostUrl = Config.externalHostURL;
                 // BookId takes Config.currentBookName, and BookName takes the project metadata
                 // name held in bookId.
