@@ -4,6 +4,7 @@ using eBook.Buttons.ClickFunction;
 using System.Windows.Data;
 using eBook.Resources;
 using eBook.Model;
+using eBook.Model.ObjectV2;
 using eBook.Utility;
 
 namespace eBook.Buttons

@@ -20,7 +20,7 @@ namespace eBook.Buttons
     /// <summary>
     /// 隱藏NoteBook
     /// </summary>
-    public partial class HideTextBoxButton : ButtonBase
+    public class HideTextBoxButton : ButtonBase
     {
         /// <summary>
         /// Toolbar button that runs HideTextBox on the given text object. It is fixed in place and

@@ -18,7 +18,7 @@ namespace eBook.Buttons
     /// <summary>
     /// 隐藏文本框按钮
     /// </summary>
-    public partial class HideTextBoxButton:ButtonBase
+    public class HideTextBoxButton:ButtonBase
     {
         /// <summary>
         /// There is one constructor per note type. All three share the same tooltip, image and

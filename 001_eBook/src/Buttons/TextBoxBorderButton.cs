@@ -9,7 +9,7 @@ using eBook.Model.ObjectV2;
 
 namespace eBook.Buttons
 {
-    public partial class TextBoxBorderButton : ButtonBase
+    public class TextBoxBorderButton : ButtonBase
     {
         public TextBoxBorderButton()
         {
@@ -35,7 +35,7 @@ namespace eBook.Buttons
             buttonClick = new Buttons.ClickFunction.TextBoxBorder(textObject);
         }
 
-        public void setTarget(Model.ObjectV2.TextObjectV3 textObject)
+        public void setTarget(TextObjectV3 textObject)
         {
             buttonClick = new Buttons.ClickFunction.TextBoxBorder(textObject);
         }

@@ -1,5 +1,6 @@
 using eBook.Model;
 using System.Windows.Controls;
+using eBook.Model.ObjectV2;
 using eBook.Control;
 
 

@@ -21,7 +21,7 @@ namespace eBook.Buttons.ClickFunction
     /// <summary>
     /// 隐藏TextBox
     /// </summary>
-    public partial class HideTextBox : ButtonClick
+    public class HideTextBox : ButtonClick
     {
         /// <summary>
         /// Each constructor fills only one of the last three fields. The click collapses whichever
@@ -54,8 +54,6 @@ namespace eBook.Buttons.ClickFunction
                 this.textObject3o.Visibility = Visibility.Collapsed;
             else if (this.noteSticky != null)
                 this.noteSticky.Visibility = Visibility.Collapsed;
-            else if (this.modelTextObject3 != null)
-                this.modelTextObject3.Visibility = Visibility.Collapsed;
         }
     }
 }

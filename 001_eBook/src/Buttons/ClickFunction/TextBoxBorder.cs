@@ -4,7 +4,7 @@ using eBook.Resources;
 
 namespace eBook.Buttons.ClickFunction
 {
-    public partial class TextBoxBorder : ButtonClick
+    public class TextBoxBorder : ButtonClick
     {
         private TextObjectV2 textObject2;
         private Model.ObjectV2.TextObjectV3 textObject3;
@@ -83,19 +83,6 @@ namespace eBook.Buttons.ClickFunction
                 {
                     noteSticky.rtf.BorderBrush.Opacity = 0;
                     ((PlayFunction.PlayController.Project as eBook.Model.DefaultProject) as DefaultProject).IsDirty = true;
-                }
-            }
-            else if (modelTextObject3 != null)
-            {
-                if (modelTextObject3.rtf.BorderBrush.Opacity == 0)
-                {
-                    modelTextObject3.rtf.BorderBrush.Opacity = 1;
-                    (PlayFunction.PlayController.Project as DefaultProject).IsDirty = true;
-                }
-                else
-                {
-                    modelTextObject3.rtf.BorderBrush.Opacity = 0;
-                    (PlayFunction.PlayController.Project as DefaultProject).IsDirty = true;
                 }
             }
         }
