@@ -35,6 +35,15 @@ namespace eBook.Utility
             return attrib;
         }
         /// <summary>
+        /// 取得XML中的整數值，無法解析時為0
+        /// </summary>
+        public static int GetValueAsInt(this XElement xml, string target)
+        {
+            int value;
+            int.TryParse(xml.GetSpecifiedXMLnodeValue(target), out value);
+            return value;
+        }
+        /// <summary>
         /// 若無該參數則新增，有則覆蓋
         /// </summary>
         /// <param name="source"></param>

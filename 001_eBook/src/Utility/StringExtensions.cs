@@ -15,7 +15,7 @@ namespace eBook.Utility
 {
     public static class StringExtensions
     {
-        internal static string ScaleFontValue(string pSource, double FontScale)
+        internal static string ScaleFontValue(this string pSource, double FontScale)
         {
             string strResult = pSource;
             string item = @"(?ix:FontSize=(([""'\s]+(?<Src>([^<>""']+))[""'\s]+)))";
@@ -99,7 +99,7 @@ namespace eBook.Utility
             return result;
         }
 
-        public static string MarginFilter(string sSource)
+        public static string MarginFilter(this string sSource)
         {
             string sNew = StringExtensions.SubstitudeString(sSource, @"Margin\s*=\s*\{\s*\d+.*\d*\s*,\s*\d+.*\d*\s*,\s*\d+.*\d*\s*,\s*\d+.*\d*\s*\}", " ");
             sNew = StringExtensions.SubstitudeString(sNew, @"Margin\s*=\s*\""\s*\d+.*\d*\s*,\s*\d+.*\d*\s*,\s*\d+.*\d*\s*,\s*\d+.*\d*\s*\""", " ");
