@@ -1,5 +1,5 @@
 // Stand-in for the Blend SDK's drawing and effects parts: Microsoft.Expression.Controls.LineArrow,
-// Microsoft.Expression.Shapes.Arc, Microsoft.Expression.Media (ArrowType, UnitType) and
+// Microsoft.Expression.Shapes.Arc, Microsoft.Expression.Media.ArrowType and
 // Microsoft.Expression.Media.Effects.ColorToneEffect, as plain values; nothing is drawn.
 using System.Windows;
 using System.Windows.Controls;
@@ -17,20 +17,6 @@ namespace Microsoft.Expression.Media
         OvalArrow,
         StealthArrow,
         OpenArrow
-    }
-
-    public enum UnitType
-    {
-        Pixel,
-        Percent
-    }
-
-    public enum CornerType
-    {
-        TopLeft,
-        TopRight,
-        BottomRight,
-        BottomLeft
     }
 }
 
@@ -70,8 +56,6 @@ namespace Microsoft.Expression.Controls
         public ArrowType StartArrow { get; set; }
 
         public ArrowType EndArrow { get; set; }
-
-        public CornerType StartCorner { get; set; }
     }
 }
 
@@ -91,10 +75,6 @@ namespace Microsoft.Expression.Shapes
         public double StartAngle { get; set; }
 
         public double EndAngle { get; set; }
-
-        public double ArcThickness { get; set; }
-
-        public UnitType ArcThicknessUnit { get; set; }
     }
 }
 

@@ -5,16 +5,7 @@ using System.Windows.Input;
 
 namespace System.Windows.Interactivity
 {
-    public interface IAttachedObject
-    {
-        DependencyObject AssociatedObject { get; }
-
-        void Attach(DependencyObject dependencyObject);
-
-        void Detach();
-    }
-
-    public abstract class Behavior : DependencyObject, IAttachedObject
+    public abstract class Behavior : DependencyObject
     {
         DependencyObject _associatedObject;
 
@@ -50,10 +41,6 @@ namespace System.Windows.Interactivity
 
     public abstract class Behavior<T> : Behavior where T : DependencyObject
     {
-        protected new T AssociatedObject
-        {
-            get { return (T)base.AssociatedObject; }
-        }
     }
 
     /// <summary>The behaviors of an element: adding one attaches it to the element, removing detaches it.</summary>
@@ -106,10 +93,6 @@ namespace Microsoft.Expression.Interactivity.Layout
         public double X { get; set; }
 
         public double Y { get; set; }
-
-        public bool ConstrainToParentBounds { get; set; }
-
-        public event MouseEventHandler DragBegun;
 
         public event MouseEventHandler Dragging;
 

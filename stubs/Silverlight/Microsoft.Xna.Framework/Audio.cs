@@ -1,26 +1,17 @@
-// Stand-in for Silverlight 5's XNA audio (Microsoft.Xna.Framework, .Audio). Nothing is heard
-// here: a sound effect keeps the wave data it was read from, and an instance keeps its state.
+// Stand-in for Silverlight 5's XNA audio (Microsoft.Xna.Framework.Audio; the files also name
+// Microsoft.Xna.Framework in a using, which an internal marker makes exist). Nothing is heard
+// here: a sound effect keeps the wave data it was read from, and an instance whether it plays.
 using System.IO;
 
 namespace Microsoft.Xna.Framework
 {
-    public static class FrameworkDispatcher
+    internal static class NamespaceMarker
     {
-        public static void Update()
-        {
-        }
     }
 }
 
 namespace Microsoft.Xna.Framework.Audio
 {
-    public enum SoundState
-    {
-        Playing,
-        Paused,
-        Stopped
-    }
-
     public sealed class SoundEffect
     {
         SoundEffect(byte[] data)
@@ -41,45 +32,24 @@ namespace Microsoft.Xna.Framework.Audio
         {
             return new SoundEffectInstance();
         }
-
-        public bool Play()
-        {
-            return true;
-        }
     }
 
     public sealed class SoundEffectInstance
     {
         internal SoundEffectInstance()
         {
-            State = SoundState.Stopped;
-            Volume = 1;
         }
 
-        public SoundState State { get; private set; }
-
-        public float Volume { get; set; }
-
-        public bool IsLooped { get; set; }
+        internal bool IsPlaying { get; private set; }
 
         public void Play()
         {
-            State = SoundState.Playing;
-        }
-
-        public void Pause()
-        {
-            State = SoundState.Paused;
-        }
-
-        public void Resume()
-        {
-            State = SoundState.Playing;
+            IsPlaying = true;
         }
 
         public void Stop()
         {
-            State = SoundState.Stopped;
+            IsPlaying = false;
         }
     }
 }

@@ -1,24 +1,12 @@
 // Stand-in for Silverlight's System.Json (no registry serves it): JSON values as the program uses
 // them. A JsonObject holds its members in order and writes itself as JSON text.
 using System.Collections.Generic;
-using System.Globalization;
 using System.Text;
 
 namespace System.Json
 {
-    public enum JsonType
-    {
-        String,
-        Number,
-        Object,
-        Array,
-        Boolean
-    }
-
     public abstract class JsonValue
     {
-        public abstract JsonType JsonType { get; }
-
         internal abstract void Write(StringBuilder builder);
 
         public override string ToString()
@@ -30,33 +18,29 @@ namespace System.Json
 
         public static implicit operator JsonValue(string value)
         {
-            return new JsonPrimitive(value);
+            return new JsonString(value);
+        }
+    }
+
+    /// <summary>A JSON string (Silverlight's JsonPrimitive holding a string).</summary>
+    internal sealed class JsonString : JsonValue
+    {
+        readonly string _value;
+
+        internal JsonString(string value)
+        {
+            _value = value;
         }
 
-        public static implicit operator JsonValue(int value)
+        internal override void Write(StringBuilder builder)
         {
-            return new JsonPrimitive(value);
-        }
-
-        public static implicit operator JsonValue(long value)
-        {
-            return new JsonPrimitive(value);
-        }
-
-        public static implicit operator JsonValue(double value)
-        {
-            return new JsonPrimitive(value);
-        }
-
-        public static implicit operator JsonValue(bool value)
-        {
-            return new JsonPrimitive(value);
-        }
-
-        internal static void WriteString(StringBuilder builder, string value)
-        {
+            if (_value == null)
+            {
+                builder.Append("null");
+                return;
+            }
             builder.Append('"');
-            foreach (char c in value)
+            foreach (char c in _value)
             {
                 switch (c)
                 {
@@ -77,106 +61,15 @@ namespace System.Json
         }
     }
 
-    public class JsonPrimitive : JsonValue
-    {
-        readonly object _value;
-
-        public JsonPrimitive(string value)
-        {
-            _value = value;
-        }
-
-        public JsonPrimitive(int value)
-        {
-            _value = value;
-        }
-
-        public JsonPrimitive(long value)
-        {
-            _value = value;
-        }
-
-        public JsonPrimitive(double value)
-        {
-            _value = value;
-        }
-
-        public JsonPrimitive(bool value)
-        {
-            _value = value;
-        }
-
-        public override JsonType JsonType
-        {
-            get
-            {
-                if (_value is string)
-                    return JsonType.String;
-                return _value is bool ? JsonType.Boolean : JsonType.Number;
-            }
-        }
-
-        internal override void Write(StringBuilder builder)
-        {
-            if (_value == null)
-                builder.Append("null");
-            else if (_value is string)
-                WriteString(builder, (string)_value);
-            else if (_value is bool)
-                builder.Append((bool)_value ? "true" : "false");
-            else
-                builder.Append(Convert.ToString(_value, CultureInfo.InvariantCulture));
-        }
-    }
-
     public class JsonObject : JsonValue
     {
         readonly List<KeyValuePair<string, JsonValue>> _members = new List<KeyValuePair<string, JsonValue>>();
 
-        public override JsonType JsonType
-        {
-            get { return JsonType.Object; }
-        }
-
-        public int Count
-        {
-            get { return _members.Count; }
-        }
-
-        public JsonValue this[string key]
-        {
-            get
-            {
-                int index = IndexOf(key);
-                if (index < 0)
-                    throw new KeyNotFoundException(key);
-                return _members[index].Value;
-            }
-            set
-            {
-                int index = IndexOf(key);
-                if (index < 0)
-                    _members.Add(new KeyValuePair<string, JsonValue>(key, value));
-                else
-                    _members[index] = new KeyValuePair<string, JsonValue>(key, value);
-            }
-        }
-
         public void Add(string key, JsonValue value)
         {
-            if (IndexOf(key) >= 0)
+            if (_members.Exists(m => m.Key == key))
                 throw new ArgumentException("An item with the same key has already been added: " + key);
             _members.Add(new KeyValuePair<string, JsonValue>(key, value));
-        }
-
-        public bool ContainsKey(string key)
-        {
-            return IndexOf(key) >= 0;
-        }
-
-        int IndexOf(string key)
-        {
-            return _members.FindIndex(m => m.Key == key);
         }
 
         internal override void Write(StringBuilder builder)
@@ -186,7 +79,7 @@ namespace System.Json
             {
                 if (i > 0)
                     builder.Append(',');
-                WriteString(builder, _members[i].Key);
+                new JsonString(_members[i].Key).Write(builder);
                 builder.Append(':');
                 if (_members[i].Value == null)
                     builder.Append("null");

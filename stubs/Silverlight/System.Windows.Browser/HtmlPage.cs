@@ -1,7 +1,7 @@
 // Stand-in for Silverlight's System.Windows.Browser (the bridge to the hosting web page). Nothing
 // hosts the program here: the page is a plain object. Each script call, evaluation and navigation
-// handed to it is kept in the window's Invocations (a script call answers null); the page's
-// address (DocumentUri, and so its QueryString) is set by whoever stands in for the page.
+// handed to it is kept in the window's Invocations; a script call answers what the page's function
+// of that name (in Functions, set by whoever stands in for the page) returns, else null.
 using System.Collections.Generic;
 using System.Net;
 
@@ -44,13 +44,17 @@ namespace System.Windows.Browser
         /// <summary>Each script call handed to the host: the function's name and its arguments.</summary>
         public readonly List<KeyValuePair<string, object[]>> Invocations = new List<KeyValuePair<string, object[]>>();
 
+        /// <summary>The page's script functions, by name, as the host defines them.</summary>
+        public readonly Dictionary<string, Func<object[], object>> Functions = new Dictionary<string, Func<object[], object>>();
+
         /// <summary>The managed value this script object stands for, if any.</summary>
         public object ManagedObject { get; set; }
 
         public virtual object Invoke(string name, params object[] args)
         {
             Invocations.Add(new KeyValuePair<string, object[]>(name, args));
-            return null;
+            Func<object[], object> function;
+            return Functions.TryGetValue(name, out function) ? function(args) : null;
         }
 
         public virtual object GetProperty(string name)
@@ -90,23 +94,6 @@ namespace System.Windows.Browser
 
         /// <summary>The page's address; the host sets it.</summary>
         public Uri DocumentUri { get; set; }
-
-        /// <summary>The parameters of the page's address.</summary>
-        public IDictionary<string, string> QueryString
-        {
-            get
-            {
-                Dictionary<string, string> parameters = new Dictionary<string, string>();
-                string query = DocumentUri.Query.TrimStart('?');
-                foreach (string pair in query.Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries))
-                {
-                    int equals = pair.IndexOf('=');
-                    string key = WebUtility.UrlDecode(equals < 0 ? pair : pair.Substring(0, equals));
-                    parameters[key] = equals < 0 ? "" : WebUtility.UrlDecode(pair.Substring(equals + 1));
-                }
-                return parameters;
-            }
-        }
     }
 
     public sealed class HtmlWindow : HtmlObject
@@ -129,11 +116,6 @@ namespace System.Windows.Browser
             return null;
         }
 
-        public void Navigate(Uri navigateToUri)
-        {
-            Navigate(navigateToUri, "_self", "");
-        }
-
         public HtmlWindow Navigate(Uri navigateToUri, string target, string targetFeatures)
         {
             Invocations.Add(new KeyValuePair<string, object[]>("navigate", new object[] { navigateToUri, target, targetFeatures }));
@@ -144,12 +126,6 @@ namespace System.Windows.Browser
     [AttributeUsage(AttributeTargets.Method | AttributeTargets.Property | AttributeTargets.Event)]
     public sealed class ScriptableMemberAttribute : Attribute
     {
-        public string ScriptAlias { get; set; }
-    }
-
-    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct)]
-    public sealed class ScriptableTypeAttribute : Attribute
-    {
     }
 
     public static class HttpUtility
@@ -159,19 +135,9 @@ namespace System.Windows.Browser
             return WebUtility.UrlDecode(url);
         }
 
-        public static string UrlEncode(string url)
-        {
-            return WebUtility.UrlEncode(url);
-        }
-
         public static string HtmlEncode(string html)
         {
             return WebUtility.HtmlEncode(html);
-        }
-
-        public static string HtmlDecode(string html)
-        {
-            return WebUtility.HtmlDecode(html);
         }
     }
 }

@@ -16,9 +16,6 @@ namespace System.Windows.Controls
         public static readonly DependencyProperty IsEnabledProperty =
             DependencyProperty.Register("IsEnabled", typeof(bool), typeof(Control), new PropertyMetadata(true));
 
-        public static readonly DependencyProperty BackgroundProperty =
-            DependencyProperty.Register("Background", typeof(Brush), typeof(Control), null);
-
         public static readonly DependencyProperty ForegroundProperty =
             DependencyProperty.Register("Foreground", typeof(Brush), typeof(Control), null);
 
@@ -36,11 +33,7 @@ namespace System.Windows.Controls
             set { SetValue(IsEnabledProperty, value); }
         }
 
-        public Brush Background
-        {
-            get { return (Brush)GetValue(BackgroundProperty); }
-            set { SetValue(BackgroundProperty, value); }
-        }
+        public Brush Background { get; set; }
 
         public Brush Foreground
         {
@@ -71,8 +64,6 @@ namespace System.Windows.Controls
         public VerticalAlignment VerticalContentAlignment { get; set; }
 
         public bool IsTabStop { get; set; }
-
-        public ControlTemplate Template { get; set; }
 
         /// <summary>Nothing has the focus here; the control takes it when it can.</summary>
         public bool Focus()
@@ -136,19 +127,12 @@ namespace System.Windows.Controls
 
     public class Image : FrameworkElement
     {
-        public static readonly DependencyProperty SourceProperty =
-            DependencyProperty.Register("Source", typeof(ImageSource), typeof(Image), null);
-
         public Image()
         {
             Stretch = Stretch.Uniform;
         }
 
-        public ImageSource Source
-        {
-            get { return (ImageSource)GetValue(SourceProperty); }
-            set { SetValue(SourceProperty, value); }
-        }
+        public ImageSource Source { get; set; }
 
         public Stretch Stretch { get; set; }
 
@@ -159,13 +143,12 @@ namespace System.Windows.Controls
 
     public sealed class TextBlock : FrameworkElement
     {
-        public static readonly DependencyProperty TextProperty =
-            DependencyProperty.Register("Text", typeof(string), typeof(TextBlock), new PropertyMetadata(""));
-
         public static readonly DependencyProperty ForegroundProperty =
             DependencyProperty.Register("Foreground", typeof(Brush), typeof(TextBlock), null);
 
         readonly InlineCollection _inlines = new InlineCollection();
+
+        string _text = "";
 
         public TextBlock()
         {
@@ -174,8 +157,8 @@ namespace System.Windows.Controls
 
         public string Text
         {
-            get { return (string)GetValue(TextProperty); }
-            set { SetValue(TextProperty, value ?? ""); }
+            get { return _text; }
+            set { _text = value ?? ""; }
         }
 
         public Brush Foreground
@@ -205,8 +188,6 @@ namespace System.Windows.Controls
 
         public TextDecorationCollection TextDecorations { get; set; }
 
-        public double LineHeight { get; set; }
-
         public Thickness Padding { get; set; }
     }
 
@@ -218,29 +199,25 @@ namespace System.Windows.Controls
 
     public class TextBox : Control
     {
-        public static readonly DependencyProperty TextProperty =
-            DependencyProperty.Register("Text", typeof(string), typeof(TextBox), new PropertyMetadata("", OnTextChanged));
+        string _text = "";
 
         public string Text
         {
-            get { return (string)GetValue(TextProperty); }
-            set { SetValue(TextProperty, value ?? ""); }
-        }
-
-        public int SelectionStart { get; set; }
-
-        public int SelectionLength { get; set; }
-
-        public string SelectedText
-        {
-            get { return Text.Substring(Math.Min(SelectionStart, Text.Length), Math.Min(SelectionLength, Math.Max(0, Text.Length - SelectionStart))); }
+            get { return _text; }
+            set
+            {
+                value = value ?? "";
+                if (value == _text)
+                    return;
+                _text = value;
+                if (TextChanged != null)
+                    TextChanged(this, new TextChangedEventArgs());
+            }
         }
 
         public bool AcceptsReturn { get; set; }
 
         public bool IsReadOnly { get; set; }
-
-        public int MaxLength { get; set; }
 
         public TextWrapping TextWrapping { get; set; }
 
@@ -254,22 +231,13 @@ namespace System.Windows.Controls
 
         public event RoutedEventHandler SelectionChanged;
 
+        /// <summary>Nothing is shown or selected here.</summary>
         public void Select(int start, int length)
         {
-            SelectionStart = start;
-            SelectionLength = length;
         }
 
         public void SelectAll()
         {
-            Select(0, Text.Length);
-        }
-
-        static void OnTextChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
-        {
-            TextBox textBox = (TextBox)d;
-            if (textBox.TextChanged != null)
-                textBox.TextChanged(textBox, new TextChangedEventArgs());
         }
     }
 
@@ -280,19 +248,8 @@ namespace System.Windows.Controls
         public string Password
         {
             get { return _password; }
-            set
-            {
-                _password = value ?? "";
-                if (PasswordChanged != null)
-                    PasswordChanged(this, new RoutedEventArgs());
-            }
+            set { _password = value ?? ""; }
         }
-
-        public char PasswordChar { get; set; }
-
-        public int MaxLength { get; set; }
-
-        public event RoutedEventHandler PasswordChanged;
     }
 
     public enum ScrollBarVisibility
@@ -309,46 +266,13 @@ namespace System.Windows.Controls
 
         public double VerticalOffset { get; private set; }
 
-        public double ViewportWidth
-        {
-            get { return ActualWidth; }
-        }
-
-        public double ViewportHeight
-        {
-            get { return ActualHeight; }
-        }
-
-        public double ScrollableWidth { get; private set; }
-
-        public double ScrollableHeight { get; private set; }
-
         public ScrollBarVisibility HorizontalScrollBarVisibility { get; set; }
 
         public ScrollBarVisibility VerticalScrollBarVisibility { get; set; }
-
-        public void ScrollToHorizontalOffset(double offset)
-        {
-            HorizontalOffset = offset;
-        }
-
-        public void ScrollToVerticalOffset(double offset)
-        {
-            VerticalOffset = offset;
-        }
     }
 
     public class SelectionChangedEventArgs : RoutedEventArgs
     {
-        public SelectionChangedEventArgs(IList removedItems, IList addedItems)
-        {
-            RemovedItems = removedItems;
-            AddedItems = addedItems;
-        }
-
-        public IList AddedItems { get; private set; }
-
-        public IList RemovedItems { get; private set; }
     }
 
     public delegate void SelectionChangedEventHandler(object sender, SelectionChangedEventArgs e);
@@ -380,21 +304,6 @@ namespace System.Windows.Controls
                         _items.Add(item);
             }
         }
-
-        public DataTemplate ItemTemplate { get; set; }
-
-        public ItemsPanelTemplate ItemsPanel { get; set; }
-
-        public string DisplayMemberPath { get; set; }
-    }
-
-    public sealed class ItemsPanelTemplate : FrameworkTemplate
-    {
-    }
-
-    public sealed class ControlTemplate : FrameworkTemplate
-    {
-        public Type TargetType { get; set; }
     }
 
     public class ListBoxItem : ContentControl
@@ -402,20 +311,8 @@ namespace System.Windows.Controls
         public bool IsSelected { get; set; }
     }
 
-    public enum SelectionMode
-    {
-        Single,
-        Multiple,
-        Extended
-    }
-
     public class ListBox : Selector
     {
-        public SelectionMode SelectionMode { get; set; }
-
-        public void ScrollIntoView(object item)
-        {
-        }
     }
 
     public class ComboBoxItem : ListBoxItem
@@ -424,20 +321,11 @@ namespace System.Windows.Controls
 
     public class ComboBox : Selector
     {
-        public bool IsDropDownOpen { get; set; }
-
-        public double MaxDropDownHeight { get; set; }
-
-        public event EventHandler DropDownOpened;
-
-        public event EventHandler DropDownClosed;
     }
 
     public class Slider : RangeBase
     {
         public Orientation Orientation { get; set; }
-
-        public bool IsDirectionReversed { get; set; }
     }
 
     public class ProgressBar : RangeBase
@@ -469,32 +357,15 @@ namespace System.Windows.Controls
 
 namespace System.Windows.Controls.Primitives
 {
-    public enum ClickMode
-    {
-        Release,
-        Press,
-        Hover
-    }
-
     public abstract class ButtonBase : ContentControl
     {
-        public ClickMode ClickMode { get; set; }
-
-        public System.Windows.Input.ICommand Command { get; set; }
-
-        public object CommandParameter { get; set; }
-
-        public bool IsPressed { get; protected set; }
-
         public event RoutedEventHandler Click;
 
-        /// <summary>Raises Click (and runs the Command), as Silverlight does when the button is clicked.</summary>
+        /// <summary>Raises Click, as Silverlight does when the button is clicked.</summary>
         protected virtual void OnClick()
         {
             if (Click != null)
-                Click(this, new RoutedEventArgs { OriginalSource = this });
-            if (Command != null && Command.CanExecute(CommandParameter))
-                Command.Execute(CommandParameter);
+                Click(this, new RoutedEventArgs());
         }
     }
 
@@ -510,19 +381,15 @@ namespace System.Windows.Controls.Primitives
                 if (_isChecked == value)
                     return;
                 _isChecked = value;
-                RoutedEventHandler handler = value == true ? Checked : value == false ? Unchecked : Indeterminate;
+                RoutedEventHandler handler = value == true ? Checked : value == false ? Unchecked : null;
                 if (handler != null)
-                    handler(this, new RoutedEventArgs { OriginalSource = this });
+                    handler(this, new RoutedEventArgs());
             }
         }
-
-        public bool IsThreeState { get; set; }
 
         public event RoutedEventHandler Checked;
 
         public event RoutedEventHandler Unchecked;
-
-        public event RoutedEventHandler Indeterminate;
     }
 
     /// <summary>No XAML is loaded here, so an index may be chosen before its item is added.</summary>
@@ -537,11 +404,9 @@ namespace System.Windows.Controls.Primitives
             {
                 if (value == _selectedIndex)
                     return;
-                object old = SelectedItem;
                 _selectedIndex = value;
-                object now = SelectedItem;
                 if (SelectionChanged != null)
-                    SelectionChanged(this, new SelectionChangedEventArgs(old == null ? new object[0] : new[] { old }, now == null ? new object[0] : new[] { now }));
+                    SelectionChanged(this, new SelectionChangedEventArgs());
             }
         }
 
@@ -551,31 +416,12 @@ namespace System.Windows.Controls.Primitives
             set { SelectedIndex = Items.IndexOf(value); }
         }
 
-        /// <summary>The selected item's value at SelectedValuePath (the item itself when there is no path).</summary>
+        /// <summary>With no value path, an item's value is the item itself.</summary>
         public object SelectedValue
         {
-            get { return ValueOf(SelectedItem); }
-            set
-            {
-                for (int i = 0; i < Items.Count; i++)
-                    if (Equals(ValueOf(Items[i]), value))
-                    {
-                        SelectedIndex = i;
-                        return;
-                    }
-                SelectedIndex = -1;
-            }
+            get { return SelectedItem; }
+            set { SelectedIndex = Items.IndexOf(value); }
         }
-
-        object ValueOf(object item)
-        {
-            if (item == null || string.IsNullOrEmpty(SelectedValuePath))
-                return item;
-            System.Reflection.PropertyInfo property = item.GetType().GetProperty(SelectedValuePath);
-            return property == null ? null : property.GetValue(item, null);
-        }
-
-        public string SelectedValuePath { get; set; }
 
         public event SelectionChangedEventHandler SelectionChanged;
     }
@@ -625,30 +471,14 @@ namespace System.Windows.Controls.Primitives
         public event ScrollEventHandler Scroll;
     }
 
-    public enum ScrollEventType
-    {
-        SmallDecrement,
-        SmallIncrement,
-        LargeDecrement,
-        LargeIncrement,
-        ThumbPosition,
-        ThumbTrack,
-        First,
-        Last,
-        EndScroll
-    }
-
     public sealed class ScrollEventArgs : RoutedEventArgs
     {
-        public ScrollEventArgs(ScrollEventType scrollEventType, double newValue)
+        public ScrollEventArgs(double newValue)
         {
-            ScrollEventType = scrollEventType;
             NewValue = newValue;
         }
 
         public double NewValue { get; private set; }
-
-        public ScrollEventType ScrollEventType { get; private set; }
     }
 
     public delegate void ScrollEventHandler(object sender, ScrollEventArgs e);
@@ -681,17 +511,14 @@ namespace System.Windows.Controls.Primitives
                 if (_isOpen == value)
                     return;
                 _isOpen = value;
-                EventHandler handler = value ? Opened : Closed;
-                if (handler != null)
-                    handler(this, EventArgs.Empty);
+                if (!value && Closed != null)
+                    Closed(this, EventArgs.Empty);
             }
         }
 
         public double HorizontalOffset { get; set; }
 
         public double VerticalOffset { get; set; }
-
-        public event EventHandler Opened;
 
         public event EventHandler Closed;
     }

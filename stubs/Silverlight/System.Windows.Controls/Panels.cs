@@ -1,7 +1,6 @@
 // Stand-in for Silverlight's panels and element containers (System.Windows.Controls): Panel with
 // its Children, Canvas, Grid, StackPanel, the Toolkit's WrapPanel, Border and InkPresenter. The
 // attached layout properties are kept as dependency properties; nothing is measured or arranged.
-using System.Windows.Ink;
 using System.Windows.Media;
 
 namespace System.Windows.Controls
@@ -34,9 +33,6 @@ namespace System.Windows.Controls
 
     public abstract class Panel : FrameworkElement
     {
-        public static readonly DependencyProperty BackgroundProperty =
-            DependencyProperty.Register("Background", typeof(Brush), typeof(Panel), null);
-
         readonly UIElementCollection _children;
 
         protected Panel()
@@ -49,11 +45,7 @@ namespace System.Windows.Controls
             get { return _children; }
         }
 
-        public Brush Background
-        {
-            get { return (Brush)GetValue(BackgroundProperty); }
-            set { SetValue(BackgroundProperty, value); }
-        }
+        public Brush Background { get; set; }
     }
 
     public class Canvas : Panel
@@ -134,7 +126,7 @@ namespace System.Windows.Controls
         public static readonly DependencyProperty ColumnProperty =
             DependencyProperty.RegisterAttached("Column", typeof(int), typeof(Grid), null);
 
-        public static readonly DependencyProperty RowSpanProperty =
+        static readonly DependencyProperty RowSpanProperty =
             DependencyProperty.RegisterAttached("RowSpan", typeof(int), typeof(Grid), new PropertyMetadata(1));
 
         public static readonly DependencyProperty ColumnSpanProperty =
@@ -176,11 +168,6 @@ namespace System.Windows.Controls
         public static void SetRowSpan(FrameworkElement element, int value)
         {
             element.SetValue(RowSpanProperty, value);
-        }
-
-        public static void SetColumnSpan(FrameworkElement element, int value)
-        {
-            element.SetValue(ColumnSpanProperty, value);
         }
     }
 
@@ -244,12 +231,5 @@ namespace System.Windows.Controls
 
     public class InkPresenter : Canvas
     {
-        StrokeCollection _strokes = new StrokeCollection();
-
-        public StrokeCollection Strokes
-        {
-            get { return _strokes; }
-            set { _strokes = value; }
-        }
     }
 }

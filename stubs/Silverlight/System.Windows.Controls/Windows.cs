@@ -86,7 +86,7 @@ namespace System.Windows.Controls
                 return;
             _currentState = state;
             if (CurrentStateChanged != null)
-                CurrentStateChanged(this, new RoutedEventArgs { OriginalSource = this });
+                CurrentStateChanged(this, new RoutedEventArgs());
         }
     }
 
@@ -177,17 +177,6 @@ namespace System.Windows.Controls
 
     public sealed class DataGridRow : Control
     {
-        public object DataContextItem
-        {
-            get { return DataContext; }
-        }
-
-        public int GetIndex()
-        {
-            return Index;
-        }
-
-        internal int Index { get; set; }
     }
 
     public class DataGridRowEventArgs : EventArgs
@@ -243,16 +232,12 @@ namespace System.Windows.Controls
         public IEnumerable Source { get; set; }
 
         public int PageSize { get; set; }
-
-        public int PageIndex { get; set; }
     }
 
     /// <summary>The Toolkit's BusyIndicator.</summary>
     public class BusyIndicator : ContentControl
     {
         public bool IsBusy { get; set; }
-
-        public object BusyContent { get; set; }
     }
 
     /// <summary>The Toolkit's ContextMenu: it opens and closes as the program asks.</summary>
@@ -264,33 +249,7 @@ namespace System.Windows.Controls
 
         public double VerticalOffset { get; set; }
 
-        public event RoutedEventHandler Opened;
-
         public event RoutedEventHandler Closed;
-    }
-
-    /// <summary>The Toolkit's MenuItem.</summary>
-    public class MenuItem : ButtonBase
-    {
-        public object Header { get; set; }
-
-        public object Icon { get; set; }
-    }
-
-    public static class ContextMenuService
-    {
-        public static readonly DependencyProperty ContextMenuProperty =
-            DependencyProperty.RegisterAttached("ContextMenu", typeof(ContextMenu), typeof(ContextMenuService), null);
-
-        public static ContextMenu GetContextMenu(DependencyObject element)
-        {
-            return (ContextMenu)element.GetValue(ContextMenuProperty);
-        }
-
-        public static void SetContextMenu(DependencyObject element, ContextMenu value)
-        {
-            element.SetValue(ContextMenuProperty, value);
-        }
     }
 
     /// <summary>The out-of-browser HTML host; nothing is browsed here.</summary>
@@ -301,10 +260,6 @@ namespace System.Windows.Controls
         public void Navigate(Uri uri)
         {
             Source = uri;
-        }
-
-        public void NavigateToString(string html)
-        {
         }
     }
 
@@ -348,13 +303,6 @@ namespace System.Windows.Controls
         public int FilterIndex { get; set; }
 
         public string DefaultExt { get; set; }
-
-        public string DefaultFileName { get; set; }
-
-        public string SafeFileName
-        {
-            get { return null; }
-        }
 
         public bool? ShowDialog()
         {

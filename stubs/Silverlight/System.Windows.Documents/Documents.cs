@@ -1,8 +1,10 @@
 // Stand-in for Silverlight's System.Windows.Documents and RichTextBox: text elements (Run,
 // Paragraph, ...) as plain objects in collections, and a rich text box whose Xaml is kept as the
-// string it was given (no XAML is parsed or written) and whose selection keeps the formatting
-// applied to it.
+// string it was given (no elements are made from it or written to it). Selecting all selects the
+// text of its runs, paragraph by paragraph; the selection keeps the formatting applied to it.
 using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Linq;
 using System.Windows.Documents;
 using System.Windows.Media;
 
@@ -18,12 +20,6 @@ namespace System.Windows.Documents
 
         public static readonly DependencyProperty FontFamilyProperty =
             DependencyProperty.Register("FontFamily", typeof(FontFamily), typeof(TextElement), new PropertyMetadata(new FontFamily("Portable User Interface")));
-
-        public static readonly DependencyProperty FontWeightProperty =
-            DependencyProperty.Register("FontWeight", typeof(FontWeight), typeof(TextElement), new PropertyMetadata(FontWeights.Normal));
-
-        public static readonly DependencyProperty FontStyleProperty =
-            DependencyProperty.Register("FontStyle", typeof(FontStyle), typeof(TextElement), new PropertyMetadata(FontStyles.Normal));
 
         public double FontSize
         {
@@ -43,29 +39,14 @@ namespace System.Windows.Documents
             set { SetValue(FontFamilyProperty, value); }
         }
 
-        public FontWeight FontWeight
-        {
-            get { return (FontWeight)GetValue(FontWeightProperty); }
-            set { SetValue(FontWeightProperty, value); }
-        }
+        public FontWeight FontWeight { get; set; }
 
-        public FontStyle FontStyle
-        {
-            get { return (FontStyle)GetValue(FontStyleProperty); }
-            set { SetValue(FontStyleProperty, value); }
-        }
+        public FontStyle FontStyle { get; set; }
     }
 
     public abstract class Inline : TextElement
     {
-        public static readonly DependencyProperty TextDecorationsProperty =
-            DependencyProperty.Register("TextDecorations", typeof(TextDecorationCollection), typeof(Inline), null);
-
-        public TextDecorationCollection TextDecorations
-        {
-            get { return (TextDecorationCollection)GetValue(TextDecorationsProperty); }
-            set { SetValue(TextDecorationsProperty, value); }
-        }
+        public TextDecorationCollection TextDecorations { get; set; }
     }
 
     public sealed class Run : Inline
@@ -76,10 +57,6 @@ namespace System.Windows.Documents
         }
 
         public string Text { get; set; }
-    }
-
-    public sealed class LineBreak : Inline
-    {
     }
 
     public sealed class InlineCollection : PresentationFrameworkCollection<Inline>
@@ -179,6 +156,16 @@ namespace System.Windows.Controls
 
         public void SelectAll()
         {
+            string text = "";
+            if (!string.IsNullOrEmpty(Xaml))
+            {
+                IEnumerable<string> paragraphs = XElement.Parse(Xaml).Descendants()
+                    .Where(e => e.Name.LocalName == "Paragraph")
+                    .Select(p => string.Concat(p.Descendants().Where(e => e.Name.LocalName == "Run")
+                        .Select(r => (string)r.Attribute("Text") ?? r.Value)));
+                text = string.Join("\r\n", paragraphs);
+            }
+            _selection.Text = text;
         }
     }
 }

@@ -28,25 +28,6 @@ namespace System.Windows.Input
         Unknown = 255
     }
 
-    [Flags]
-    public enum ModifierKeys
-    {
-        None = 0,
-        Alt = 1,
-        Control = 2,
-        Shift = 4,
-        Windows = 8,
-        Apple = 8
-    }
-
-    public static class Keyboard
-    {
-        public static ModifierKeys Modifiers
-        {
-            get { return ModifierKeys.None; }
-        }
-    }
-
     public sealed class Cursor
     {
         internal Cursor(string name)
@@ -91,11 +72,6 @@ namespace System.Windows.Input
         {
             return _position;
         }
-
-        public StylusDevice StylusDevice
-        {
-            get { return new StylusDevice(); }
-        }
     }
 
     public delegate void MouseEventHandler(object sender, MouseEventArgs e);
@@ -132,19 +108,6 @@ namespace System.Windows.Input
     }
 
     public delegate void MouseWheelEventHandler(object sender, MouseWheelEventArgs e);
-
-    public class StylusDevice
-    {
-        public bool Inverted
-        {
-            get { return false; }
-        }
-
-        public System.Windows.Ink.StylusPointCollection GetStylusPoints(UIElement relativeTo)
-        {
-            return new System.Windows.Ink.StylusPointCollection();
-        }
-    }
 
     public sealed class KeyEventArgs : RoutedEventArgs
     {

@@ -46,15 +46,13 @@ namespace System.Windows.Input.Manipulations
 
     public class ManipulationDelta2D
     {
-        internal ManipulationDelta2D(float translationX, float translationY, float rotation, float scale, float expansion)
+        internal ManipulationDelta2D(float translationX, float translationY, float rotation, float scale)
         {
             TranslationX = translationX;
             TranslationY = translationY;
             Rotation = rotation;
             ScaleX = scale;
             ScaleY = scale;
-            ExpansionX = expansion;
-            ExpansionY = expansion;
         }
 
         public float TranslationX { get; private set; }
@@ -66,10 +64,6 @@ namespace System.Windows.Input.Manipulations
         public float ScaleX { get; private set; }
 
         public float ScaleY { get; private set; }
-
-        public float ExpansionX { get; private set; }
-
-        public float ExpansionY { get; private set; }
     }
 
     /// <summary>Velocities in coordinate units (or radians) per millisecond.</summary>
@@ -83,7 +77,6 @@ namespace System.Windows.Input.Manipulations
             LinearVelocityY = linearVelocityY;
             AngularVelocity = angularVelocity;
             ExpansionVelocityX = expansionVelocity;
-            ExpansionVelocityY = expansionVelocity;
         }
 
         public float LinearVelocityX { get; private set; }
@@ -93,8 +86,6 @@ namespace System.Windows.Input.Manipulations
         public float AngularVelocity { get; private set; }
 
         public float ExpansionVelocityX { get; private set; }
-
-        public float ExpansionVelocityY { get; private set; }
     }
 
     public class Manipulation2DStartedEventArgs : EventArgs
@@ -135,12 +126,11 @@ namespace System.Windows.Input.Manipulations
 
     public class Manipulation2DCompletedEventArgs : EventArgs
     {
-        internal Manipulation2DCompletedEventArgs(float originX, float originY, ManipulationVelocities2D velocities, ManipulationDelta2D total)
+        internal Manipulation2DCompletedEventArgs(float originX, float originY, ManipulationVelocities2D velocities)
         {
             OriginX = originX;
             OriginY = originY;
             Velocities = velocities;
-            Total = total;
         }
 
         public float OriginX { get; private set; }
@@ -148,8 +138,6 @@ namespace System.Windows.Input.Manipulations
         public float OriginY { get; private set; }
 
         public ManipulationVelocities2D Velocities { get; private set; }
-
-        public ManipulationDelta2D Total { get; private set; }
     }
 
     /// <summary>Keeps the running origin, spread and angle of a group of moves and of its totals.</summary>
@@ -162,7 +150,7 @@ namespace System.Windows.Input.Manipulations
 
         internal ManipulationDelta2D Total
         {
-            get { return new ManipulationDelta2D(TotalX, TotalY, TotalRotation, TotalScale, TotalExpansion); }
+            get { return new ManipulationDelta2D(TotalX, TotalY, TotalRotation, TotalScale); }
         }
     }
 
@@ -179,14 +167,14 @@ namespace System.Windows.Input.Manipulations
         {
             SupportedManipulations = supportedManipulations;
             Pivot = pivot;
-            MinimumScaleRotateRadius = 20;
         }
 
         public Manipulations2D SupportedManipulations { get; set; }
 
         public ManipulationPivot2D Pivot { get; set; }
 
-        public float MinimumScaleRotateRadius { get; set; }
+        /// <summary>The least spread that scale and rotation are worked out from.</summary>
+        const float MinimumScaleRotateRadius = 20;
 
         public event EventHandler<Manipulation2DStartedEventArgs> Started;
         public event EventHandler<Manipulation2DDeltaEventArgs> Delta;
@@ -255,7 +243,7 @@ namespace System.Windows.Input.Manipulations
             _state.TotalExpansion += expansion;
             if (Delta != null)
                 Delta(this, new Manipulation2DDeltaEventArgs(x, y, _state.Velocities,
-                    new ManipulationDelta2D(dx, dy, rotation, scale, expansion), _state.Total));
+                    new ManipulationDelta2D(dx, dy, rotation, scale), _state.Total));
         }
 
         public void CompleteManipulation(long timestamp)
@@ -265,7 +253,7 @@ namespace System.Windows.Input.Manipulations
                 return;
             _state = null;
             if (Completed != null)
-                Completed(this, new Manipulation2DCompletedEventArgs(state.OriginX, state.OriginY, state.Velocities, state.Total));
+                Completed(this, new Manipulation2DCompletedEventArgs(state.OriginX, state.OriginY, state.Velocities));
         }
     }
 
@@ -379,7 +367,7 @@ namespace System.Windows.Input.Manipulations
                 Velocity(ExpansionBehavior.InitialVelocityX, ExpansionBehavior.DesiredDeceleration, _elapsed));
             if (Delta != null)
                 Delta(this, new Manipulation2DDeltaEventArgs(_state.OriginX, _state.OriginY, _state.Velocities,
-                    new ManipulationDelta2D(dx, dy, rotation, scale, expansion), _state.Total));
+                    new ManipulationDelta2D(dx, dy, rotation, scale), _state.Total));
 
             bool moving = _state.Velocities.LinearVelocityX != 0 || _state.Velocities.LinearVelocityY != 0
                 || _state.Velocities.AngularVelocity != 0 || _state.Velocities.ExpansionVelocityX != 0;
@@ -395,7 +383,7 @@ namespace System.Windows.Input.Manipulations
                 return;
             _state = null;
             if (Completed != null)
-                Completed(this, new Manipulation2DCompletedEventArgs(state.OriginX, state.OriginY, ManipulationVelocities2D.Zero, state.Total));
+                Completed(this, new Manipulation2DCompletedEventArgs(state.OriginX, state.OriginY, ManipulationVelocities2D.Zero));
         }
 
         /// <summary>The speed at a time: the initial one, slowed down towards 0 and no further.</summary>

@@ -13,15 +13,7 @@ namespace System.Windows.Markup
                 if (type.Name == name && !type.IsAbstract && type.Namespace.StartsWith("System.Windows", StringComparison.Ordinal)
                     && type.GetConstructor(Type.EmptyTypes) != null)
                     return Activator.CreateInstance(type);
-            throw new XamlParseException("Unknown element: " + name);
-        }
-    }
-
-    public class XamlParseException : Exception
-    {
-        public XamlParseException(string message)
-            : base(message)
-        {
+            throw new ArgumentException("Unknown element: " + name);
         }
     }
 }

@@ -47,16 +47,9 @@ namespace System.Windows.Media.Imaging
             StreamSource = streamSource;
         }
 
-        public event EventHandler<DownloadProgressEventArgs> DownloadProgress;
-
         public event EventHandler<ExceptionRoutedEventArgs> ImageFailed;
 
         public event EventHandler<RoutedEventArgs> ImageOpened;
-    }
-
-    public sealed class DownloadProgressEventArgs : EventArgs
-    {
-        public int Progress { get; set; }
     }
 
     public sealed class WriteableBitmap : BitmapSource

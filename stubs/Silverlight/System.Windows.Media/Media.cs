@@ -52,11 +52,7 @@ namespace System.Windows.Media
     {
         public static Color Black { get { return Color.FromArgb(255, 0, 0, 0); } }
         public static Color Blue { get { return Color.FromArgb(255, 0, 0, 255); } }
-        public static Color Brown { get { return Color.FromArgb(255, 165, 42, 42); } }
-        public static Color Cyan { get { return Color.FromArgb(255, 0, 255, 255); } }
-        public static Color DarkGray { get { return Color.FromArgb(255, 169, 169, 169); } }
         public static Color Gray { get { return Color.FromArgb(255, 128, 128, 128); } }
-        public static Color Green { get { return Color.FromArgb(255, 0, 128, 0); } }
         public static Color LightGray { get { return Color.FromArgb(255, 211, 211, 211); } }
         public static Color Magenta { get { return Color.FromArgb(255, 255, 0, 255); } }
         public static Color Orange { get { return Color.FromArgb(255, 255, 165, 0); } }
@@ -77,8 +73,6 @@ namespace System.Windows.Media
         public double Opacity { get; set; }
 
         public Transform Transform { get; set; }
-
-        public Transform RelativeTransform { get; set; }
     }
 
     public sealed class SolidColorBrush : Brush
@@ -93,12 +87,6 @@ namespace System.Windows.Media
         }
 
         public Color Color { get; set; }
-    }
-
-    public enum BrushMappingMode
-    {
-        Absolute,
-        RelativeToBoundingBox
     }
 
     public sealed class GradientStop : DependencyObject
@@ -126,8 +114,6 @@ namespace System.Windows.Media
                     _gradientStops.Add(stop);
             }
         }
-
-        public BrushMappingMode MappingMode { get; set; }
     }
 
     public sealed class LinearGradientBrush : GradientBrush
@@ -150,34 +136,14 @@ namespace System.Windows.Media
         UniformToFill
     }
 
-    public enum AlignmentX
-    {
-        Left,
-        Center,
-        Right
-    }
-
-    public enum AlignmentY
-    {
-        Top,
-        Center,
-        Bottom
-    }
-
     public abstract class TileBrush : Brush
     {
         protected TileBrush()
         {
             Stretch = Stretch.Fill;
-            AlignmentX = AlignmentX.Center;
-            AlignmentY = AlignmentY.Center;
         }
 
         public Stretch Stretch { get; set; }
-
-        public AlignmentX AlignmentX { get; set; }
-
-        public AlignmentY AlignmentY { get; set; }
     }
 
     public sealed class ImageBrush : TileBrush
@@ -202,11 +168,6 @@ namespace System.Windows.Media
             if (uri == null)
                 return base.ConvertFrom(context, culture, value);
             return new System.Windows.Media.Imaging.BitmapImage(new Uri(uri, UriKind.RelativeOrAbsolute));
-        }
-
-        public override bool CanConvertFrom(System.ComponentModel.ITypeDescriptorContext context, Type sourceType)
-        {
-            return sourceType == typeof(string) || base.CanConvertFrom(context, sourceType);
         }
     }
 
@@ -268,11 +229,6 @@ namespace System.Windows.Media
         public static Matrix Identity
         {
             get { return new Matrix(); }
-        }
-
-        public bool IsIdentity
-        {
-            get { return !_notIdentity || (M11 == 1 && M12 == 0 && M21 == 0 && M22 == 1 && OffsetX == 0 && OffsetY == 0); }
         }
 
         public double M11
@@ -348,12 +304,6 @@ namespace System.Windows.Media
             return MatrixValue.Transform(point);
         }
 
-        public bool TryTransform(Point inPoint, out Point outPoint)
-        {
-            outPoint = MatrixValue.Transform(inPoint);
-            return true;
-        }
-
         public Rect TransformBounds(Rect rect)
         {
             Rect bounds = new Rect(Transform(new Point(rect.Left, rect.Top)), Transform(new Point(rect.Right, rect.Bottom)));
@@ -404,23 +354,15 @@ namespace System.Windows.Media
 
     public sealed class ScaleTransform : Transform
     {
-        public static readonly DependencyProperty ScaleXProperty =
-            DependencyProperty.Register("ScaleX", typeof(double), typeof(ScaleTransform), new PropertyMetadata(1.0));
-
-        public static readonly DependencyProperty ScaleYProperty =
-            DependencyProperty.Register("ScaleY", typeof(double), typeof(ScaleTransform), new PropertyMetadata(1.0));
-
-        public double ScaleX
+        public ScaleTransform()
         {
-            get { return (double)GetValue(ScaleXProperty); }
-            set { SetValue(ScaleXProperty, value); }
+            ScaleX = 1.0;
+            ScaleY = 1.0;
         }
 
-        public double ScaleY
-        {
-            get { return (double)GetValue(ScaleYProperty); }
-            set { SetValue(ScaleYProperty, value); }
-        }
+        public double ScaleX { get; set; }
+
+        public double ScaleY { get; set; }
 
         public double CenterX { get; set; }
 
@@ -461,15 +403,12 @@ namespace System.Windows.Media
         }
     }
 
+    /// <summary>The files only test for it; it keeps no angles here.</summary>
     public sealed class SkewTransform : Transform
     {
-        public double AngleX { get; set; }
-
-        public double AngleY { get; set; }
-
         internal override Matrix MatrixValue
         {
-            get { return new Matrix(1, Math.Tan(AngleY * Math.PI / 180), Math.Tan(AngleX * Math.PI / 180), 1, 0, 0); }
+            get { return Matrix.Identity; }
         }
     }
 
@@ -546,8 +485,6 @@ namespace System.Windows.Media
 
         public double RotationY { get; set; }
 
-        public double RotationZ { get; set; }
-
         public double CenterOfRotationX { get; set; }
 
         public double CenterOfRotationY { get; set; }
@@ -601,8 +538,6 @@ namespace System.Windows.Media
         public Point StartPoint { get; set; }
 
         public bool IsClosed { get; set; }
-
-        public bool IsFilled { get; set; }
     }
 
     public sealed class PathFigureCollection : PresentationFrameworkCollection<PathFigure>

@@ -1,6 +1,5 @@
 // Stand-in for Silverlight's MediaStreamSource (System.Windows.Media): the base of a media source
-// that hands a MediaElement its samples. Nothing plays here: what the source reports is kept in
-// the properties below, where a caller can see it.
+// that hands a MediaElement its samples. Nothing plays here: what the source reports is kept.
 using System.Collections.Generic;
 using System.IO;
 
@@ -43,12 +42,9 @@ namespace System.Windows.Media
         public MediaStreamDescription(MediaStreamType type, IDictionary<MediaStreamAttributeKeys, string> mediaStreamAttributes)
         {
             Type = type;
-            MediaAttributes = mediaStreamAttributes;
         }
 
         public MediaStreamType Type { get; private set; }
-
-        public IDictionary<MediaStreamAttributeKeys, string> MediaAttributes { get; private set; }
     }
 
     public class MediaStreamSample

@@ -6,32 +6,16 @@ namespace System.Windows.Shapes
 {
     public abstract class Shape : FrameworkElement
     {
-        public static readonly DependencyProperty FillProperty =
-            DependencyProperty.Register("Fill", typeof(Brush), typeof(Shape), null);
-
-        public static readonly DependencyProperty StrokeProperty =
-            DependencyProperty.Register("Stroke", typeof(Brush), typeof(Shape), null);
-
-        public static readonly DependencyProperty StrokeThicknessProperty =
-            DependencyProperty.Register("StrokeThickness", typeof(double), typeof(Shape), new PropertyMetadata(1.0));
-
-        public Brush Fill
+        protected Shape()
         {
-            get { return (Brush)GetValue(FillProperty); }
-            set { SetValue(FillProperty, value); }
+            StrokeThickness = 1.0;
         }
 
-        public Brush Stroke
-        {
-            get { return (Brush)GetValue(StrokeProperty); }
-            set { SetValue(StrokeProperty, value); }
-        }
+        public Brush Fill { get; set; }
 
-        public double StrokeThickness
-        {
-            get { return (double)GetValue(StrokeThicknessProperty); }
-            set { SetValue(StrokeThicknessProperty, value); }
-        }
+        public Brush Stroke { get; set; }
+
+        public double StrokeThickness { get; set; }
 
         public DoubleCollection StrokeDashArray { get; set; }
 

@@ -149,10 +149,6 @@ namespace System.Windows
 
     public sealed class ClosingEventArgs : CancelEventArgs
     {
-        public bool IsCancelable
-        {
-            get { return true; }
-        }
     }
 
     public class Deployment : DependencyObject
@@ -198,23 +194,14 @@ namespace System.Windows
         }
     }
 
+    /// <summary>The text last put on the clipboard is kept in Text.</summary>
     public static class Clipboard
     {
-        static string _text = "";
+        public static string Text { get; private set; }
 
         public static void SetText(string text)
         {
-            _text = text;
-        }
-
-        public static string GetText()
-        {
-            return _text;
-        }
-
-        public static bool ContainsText()
-        {
-            return _text.Length > 0;
+            Text = text;
         }
     }
 }
@@ -247,26 +234,15 @@ namespace System.Windows.Threading
             get { return _current; }
         }
 
-        public bool CheckAccess()
-        {
-            return true;
-        }
-
-        public DispatcherOperation BeginInvoke(Action a)
+        public void BeginInvoke(Action a)
         {
             a();
-            return new DispatcherOperation();
         }
 
-        public DispatcherOperation BeginInvoke(Delegate d, params object[] args)
+        public void BeginInvoke(Delegate d, params object[] args)
         {
             d.DynamicInvoke(args);
-            return new DispatcherOperation();
         }
-    }
-
-    public sealed class DispatcherOperation
-    {
     }
 
     /// <summary>No clock runs here: Start and Stop only set IsEnabled; Tick is raised by nobody.</summary>

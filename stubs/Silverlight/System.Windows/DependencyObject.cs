@@ -7,8 +7,6 @@ namespace System.Windows
 {
     public delegate void PropertyChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e);
 
-    public delegate void DependencyPropertyChangedEventHandler(object sender, DependencyPropertyChangedEventArgs e);
-
     public class PropertyMetadata
     {
         public PropertyMetadata(object defaultValue)
@@ -77,11 +75,6 @@ namespace System.Windows
         {
             return new DependencyProperty(name, propertyType, ownerType, defaultMetadata);
         }
-
-        public PropertyMetadata GetMetadata(Type forType)
-        {
-            return _metadata;
-        }
     }
 
     public sealed class DependencyPropertyChangedEventArgs : EventArgs
@@ -107,11 +100,6 @@ namespace System.Windows
         public Dispatcher Dispatcher
         {
             get { return Dispatcher.Current; }
-        }
-
-        public bool CheckAccess()
-        {
-            return true;
         }
 
         public object GetValue(DependencyProperty dp)

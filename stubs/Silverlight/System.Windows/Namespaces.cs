@@ -30,6 +30,13 @@ namespace System.Windows.Interop
     }
 }
 
+namespace System.Net.Browser
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
 namespace Microsoft.Windows
 {
     internal static class NamespaceMarker

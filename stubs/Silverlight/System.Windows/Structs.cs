@@ -316,21 +316,6 @@ namespace System.Windows
         public double Value { get; private set; }
 
         public GridUnitType GridUnitType { get; private set; }
-
-        public bool IsAbsolute
-        {
-            get { return GridUnitType == GridUnitType.Pixel; }
-        }
-
-        public bool IsAuto
-        {
-            get { return GridUnitType == GridUnitType.Auto; }
-        }
-
-        public bool IsStar
-        {
-            get { return GridUnitType == GridUnitType.Star; }
-        }
     }
 
     public struct Duration
@@ -347,16 +332,6 @@ namespace System.Windows
         public static Duration Automatic
         {
             get { return new Duration(); }
-        }
-
-        public static Duration Forever
-        {
-            get { return new Duration(); }
-        }
-
-        public bool HasTimeSpan
-        {
-            get { return _hasTimeSpan; }
         }
 
         public TimeSpan TimeSpan

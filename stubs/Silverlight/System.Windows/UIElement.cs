@@ -9,19 +9,8 @@ using System.Windows.Media.Animation;
 
 namespace System.Windows
 {
-    public sealed class RoutedEvent
-    {
-        internal RoutedEvent(string name)
-        {
-            Name = name;
-        }
-
-        internal string Name { get; private set; }
-    }
-
     public class RoutedEventArgs : EventArgs
     {
-        public object OriginalSource { get; set; }
     }
 
     public delegate void RoutedEventHandler(object sender, RoutedEventArgs e);
@@ -40,11 +29,8 @@ namespace System.Windows
     {
         public RoutedPropertyChangedEventArgs(T oldValue, T newValue)
         {
-            OldValue = oldValue;
             NewValue = newValue;
         }
-
-        public T OldValue { get; private set; }
 
         public T NewValue { get; private set; }
     }
@@ -74,15 +60,6 @@ namespace System.Windows
         public static readonly DependencyProperty VisibilityProperty =
             DependencyProperty.Register("Visibility", typeof(Visibility), typeof(UIElement), new PropertyMetadata(Visibility.Visible));
 
-        public static readonly DependencyProperty RenderTransformProperty =
-            DependencyProperty.Register("RenderTransform", typeof(Transform), typeof(UIElement), null);
-
-        public static readonly DependencyProperty IsHitTestVisibleProperty =
-            DependencyProperty.Register("IsHitTestVisible", typeof(bool), typeof(UIElement), new PropertyMetadata(true));
-
-        public static readonly RoutedEvent MouseLeftButtonDownEvent = new RoutedEvent("MouseLeftButtonDown");
-        public static readonly RoutedEvent MouseLeftButtonUpEvent = new RoutedEvent("MouseLeftButtonUp");
-        public static readonly RoutedEvent KeyDownEvent = new RoutedEvent("KeyDown");
 
         public double Opacity
         {
@@ -96,17 +73,14 @@ namespace System.Windows
             set { SetValue(VisibilityProperty, value); }
         }
 
-        public Transform RenderTransform
+        protected UIElement()
         {
-            get { return (Transform)GetValue(RenderTransformProperty); }
-            set { SetValue(RenderTransformProperty, value); }
+            IsHitTestVisible = true;
         }
 
-        public bool IsHitTestVisible
-        {
-            get { return (bool)GetValue(IsHitTestVisibleProperty); }
-            set { SetValue(IsHitTestVisibleProperty, value); }
-        }
+        public Transform RenderTransform { get; set; }
+
+        public bool IsHitTestVisible { get; set; }
 
         public Point RenderTransformOrigin { get; set; }
 
@@ -160,14 +134,6 @@ namespace System.Windows
         public void UpdateLayout()
         {
         }
-
-        public void AddHandler(RoutedEvent routedEvent, Delegate handler, bool handledEventsToo)
-        {
-        }
-
-        public void RemoveHandler(RoutedEvent routedEvent, Delegate handler)
-        {
-        }
     }
 
     public abstract class FrameworkElement : UIElement
@@ -178,9 +144,6 @@ namespace System.Windows
         public static readonly DependencyProperty HeightProperty =
             DependencyProperty.Register("Height", typeof(double), typeof(FrameworkElement), new PropertyMetadata(double.NaN));
 
-        public static readonly DependencyProperty MarginProperty =
-            DependencyProperty.Register("Margin", typeof(Thickness), typeof(FrameworkElement), null);
-
         public static readonly DependencyProperty HorizontalAlignmentProperty =
             DependencyProperty.Register("HorizontalAlignment", typeof(HorizontalAlignment), typeof(FrameworkElement), new PropertyMetadata(HorizontalAlignment.Stretch));
 
@@ -190,7 +153,7 @@ namespace System.Windows
         public static readonly DependencyProperty StyleProperty =
             DependencyProperty.Register("Style", typeof(Style), typeof(FrameworkElement), null);
 
-        public static readonly DependencyProperty DataContextProperty =
+        static readonly DependencyProperty DataContextProperty =
             DependencyProperty.Register("DataContext", typeof(object), typeof(FrameworkElement), null);
 
         public static readonly DependencyProperty ActualWidthProperty =
@@ -200,7 +163,6 @@ namespace System.Windows
             DependencyProperty.Register("ActualHeight", typeof(double), typeof(FrameworkElement), null);
 
         readonly ResourceDictionary _resources = new ResourceDictionary();
-        readonly Dictionary<DependencyProperty, BindingExpression> _bindings = new Dictionary<DependencyProperty, BindingExpression>();
 
         public double Width
         {
@@ -234,11 +196,7 @@ namespace System.Windows
 
         public double MaxHeight { get; set; }
 
-        public Thickness Margin
-        {
-            get { return (Thickness)GetValue(MarginProperty); }
-            set { SetValue(MarginProperty, value); }
-        }
+        public Thickness Margin { get; set; }
 
         public HorizontalAlignment HorizontalAlignment
         {
@@ -310,16 +268,10 @@ namespace System.Windows
         public BindingExpression SetBinding(DependencyProperty dp, Binding binding)
         {
             BindingExpression expression = new BindingExpression(binding, this, dp);
-            _bindings[dp] = expression;
             expression.UpdateTarget();
             return expression;
         }
 
-        public BindingExpression GetBindingExpression(DependencyProperty dp)
-        {
-            BindingExpression expression;
-            return _bindings.TryGetValue(dp, out expression) ? expression : null;
-        }
     }
 
     public sealed class ResourceDictionary : DependencyObject, IEnumerable<KeyValuePair<object, object>>
@@ -367,65 +319,11 @@ namespace System.Windows
         }
     }
 
+    /// <summary>Styles come from the XAML resources, which are not loaded here.</summary>
     public sealed class Style : DependencyObject
     {
-        readonly SetterBaseCollection _setters = new SetterBaseCollection();
-
-        public Style()
-        {
-        }
-
-        public Style(Type targetType)
-        {
-            TargetType = targetType;
-        }
-
-        public Type TargetType { get; set; }
-
-        public Style BasedOn { get; set; }
-
-        public SetterBaseCollection Setters
-        {
-            get { return _setters; }
-        }
     }
 
-    public abstract class SetterBase : DependencyObject
-    {
-    }
-
-    public sealed class Setter : SetterBase
-    {
-        public Setter()
-        {
-        }
-
-        public Setter(DependencyProperty property, object value)
-        {
-            Property = property;
-            Value = value;
-        }
-
-        public DependencyProperty Property { get; set; }
-
-        public object Value { get; set; }
-    }
-
-    public sealed class SetterBaseCollection : PresentationFrameworkCollection<SetterBase>
-    {
-    }
-
-    public abstract class FrameworkTemplate : DependencyObject
-    {
-    }
-
-    public class DataTemplate : FrameworkTemplate
-    {
-        public DependencyObject LoadContent()
-        {
-            return null;
-        }
-    }
 
     public sealed class PropertyPath : DependencyObject
     {
