@@ -9,11 +9,6 @@ namespace System.Windows.Interactivity
     {
         DependencyObject _associatedObject;
 
-        public DependencyObject AssociatedObject
-        {
-            get { return _associatedObject; }
-        }
-
         public void Attach(DependencyObject dependencyObject)
         {
             if (dependencyObject == _associatedObject)
@@ -21,21 +16,11 @@ namespace System.Windows.Interactivity
             if (_associatedObject != null)
                 throw new InvalidOperationException("The behavior is already attached to another element.");
             _associatedObject = dependencyObject;
-            OnAttached();
         }
 
         public void Detach()
         {
-            OnDetaching();
             _associatedObject = null;
-        }
-
-        protected virtual void OnAttached()
-        {
-        }
-
-        protected virtual void OnDetaching()
-        {
         }
     }
 

@@ -110,7 +110,7 @@ namespace System.Windows
             return dp.DefaultValue;
         }
 
-        public object ReadLocalValue(DependencyProperty dp)
+        internal object ReadLocalValue(DependencyProperty dp)
         {
             object value;
             return _values.TryGetValue(dp, out value) ? value : DependencyProperty.UnsetValue;

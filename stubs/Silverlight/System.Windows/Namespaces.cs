@@ -69,11 +69,6 @@ namespace System.Runtime.InteropServices.Automation
 {
     public static class AutomationFactory
     {
-        public static bool IsAvailable
-        {
-            get { return false; }
-        }
-
         public static dynamic CreateObject(string progID)
         {
             throw new NotSupportedException("COM automation is not available.");
