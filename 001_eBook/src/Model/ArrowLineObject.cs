@@ -253,7 +253,7 @@ namespace eBook.Model
 
 
                     SetProperties(ptPath, ptPath2);
-                    obj.EndArrow = Microsoft.Expression.Media.ArrowType.FilledArrow;
+                    obj.EndArrow = Microsoft.Expression.Media.ArrowType.Arrow;
                     obj.StartArrow = Microsoft.Expression.Media.ArrowType.NoArrow;
                     obj.ArrowSize = 10;
                     obj.BorderThickness = new Thickness(3);
@@ -278,7 +278,7 @@ namespace eBook.Model
             Point p2 = linePath[1];
 
             SetProperties(p1, p2);
-            obj.EndArrow = Microsoft.Expression.Media.ArrowType.FilledArrow;
+            obj.EndArrow = Microsoft.Expression.Media.ArrowType.Arrow;
             obj.StartArrow = Microsoft.Expression.Media.ArrowType.NoArrow;
             obj.ArrowSize = 10;
             obj.BorderThickness = new Thickness(3);

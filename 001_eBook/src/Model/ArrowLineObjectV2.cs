@@ -129,7 +129,7 @@ namespace eBook.Model
                     linePath[1] = P2;
                     SetProperties(P1, P2);
                     obj.EndArrow = Microsoft.Expression.Media.ArrowType.Arrow;
-                    obj.StartArrow = Microsoft.Expression.Media.ArrowType.None;
+                    obj.StartArrow = Microsoft.Expression.Media.ArrowType.NoArrow;
                     obj.ArrowSize = 10;
                     obj.BorderThickness = new Thickness(3);
                     obj.BendAmount = 0;

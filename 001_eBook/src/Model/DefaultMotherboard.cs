@@ -602,7 +602,7 @@ namespace eBook.Model
                 }
                 // Touch rectangles are highlighted only in Complex launch mode with answer hints
                 // hidden and no drawing tool active.
-                if (eBook.Utility.Config.SelectedLaunchMode == ObjectLaunchMode.Complex && PlayFunction.AnswerHintSwitch == AnswerHint.Hidden && PlayFunction.DrawingType == DrawingType.None && (PlayFunction.OpMode == OperationMode.Presentation || PlayFunction.OpMode == OperationMode.Presentation2))
+                if (eBook.Utility.Config.SelectedLaunchMode == LaunchMode.Complex && PlayFunction.AnswerHintSwitch == AnswerHint.Hidden && PlayFunction.DrawingType == DrawingType.None && (PlayFunction.OpMode == OperationMode.Presentation || PlayFunction.OpMode == OperationMode.Presentation2))
                 {
                     var mousePoint = e.GetPosition(this);
                     var mouseX = mousePoint.X;
@@ -1989,7 +1989,7 @@ namespace eBook.Model
                     // its text box.
                     if (_interactiveTouchRectangleObject.IsTyping)
                     {
-                        ((Control)_interactiveTouchRectangleObject.TxtBox).Focus();
+                        ((System.Windows.Controls.Control)_interactiveTouchRectangleObject.TxtBox).Focus();
                     }
                 }
             }
@@ -2198,7 +2198,7 @@ namespace eBook.Model
                 if (remotePictureScrollObject != null)
                     remotePictureScrollObject.StartScroll();
             }
-            Application.Current.RootVisual.SetValue(Control.IsEnabledProperty, true);
+            Application.Current.RootVisual.SetValue(System.Windows.Controls.Control.IsEnabledProperty, true);
         }
 
         /// <summary>

@@ -190,6 +190,21 @@ namespace eBook.Model
             set { _isDirty = value; }
         }
 
+        /// <summary>
+        /// Wrong answers a slice takes before it shows its hint.
+        /// </summary>
+        public int ErrorCount { get; set; }
+        /// <summary>
+        /// Texts the error and correct message windows show instead of their own.
+        /// </summary>
+        public string DefaultErrorMessage { get; set; }
+        public string DefaultCorrectMessage { get; set; }
+        /// <summary>
+        /// Sound played when a page is turned.
+        /// </summary>
+        public string PageTurnFileName { get; set; }
+        public bool AutoplayBackgroundMusic { get; set; }
+
         public DefaultProject(string xml_filename)
         {
             _XML_Filename = xml_filename;
@@ -274,6 +289,17 @@ namespace eBook.Model
             {
                 _EndTrail = string.Empty;
             }
+
+            // Optional settings of the project element: an absent one keeps its default.
+            int errorCount;
+            if (eleProj.Attribute("ErrorCount") != null && int.TryParse(eleProj.Attribute("ErrorCount").Value, out errorCount))
+                ErrorCount = errorCount;
+            if (eleProj.Attribute("DefaultErrorMessage") != null)
+                DefaultErrorMessage = eleProj.Attribute("DefaultErrorMessage").Value;
+            if (eleProj.Attribute("DefaultCorrectMessage") != null)
+                DefaultCorrectMessage = eleProj.Attribute("DefaultCorrectMessage").Value;
+            if (eleProj.Attribute("PageTurnFileName") != null)
+                PageTurnFileName = eleProj.Attribute("PageTurnFileName").Value;
             // The default page size is reset once loading is done, so the size read earlier is
             // only visible to code that ran during LoadProject, such as slice construction.
             PlayFunction.DefaultMotherboardBoundSize = Size.Empty;
@@ -985,7 +1011,7 @@ namespace eBook.Model
                         eleSetting = ele;
 
 
-                        PlayFunction.toolBarSetting = new ToolBarSetting();
+                        PlayFunction.toolBarSetting = new eBook.Buttons.ToolBarSetting();
                         PlayFunction.toolBarSetting.LoadToolBarSetting(eleSetting);
                     }
                 }
@@ -1106,7 +1132,7 @@ namespace eBook.Model
 
                 if (eleSetting != null)
                 {
-                    if (PlayFunction.toolBarSetting == null) PlayFunction.toolBarSetting = new ToolBarSetting();
+                    if (PlayFunction.toolBarSetting == null) PlayFunction.toolBarSetting = new eBook.Buttons.ToolBarSetting();
 
                     PlayFunction.toolBarSetting.LoadToolBarSetting(eleSetting);
                 }
@@ -1274,6 +1300,10 @@ namespace eBook.Model
                 // double.Parse uses the current culture and throws on malformed text, which aborts
                 // the project load.
                 _backgroundMusicVolume = double.Parse(eleProj.Attribute("BackgroundMusicVolume").Value);
+            }
+            if (eleProj.Attribute("AutoplayBackgroundMusic") != null)
+            {
+                AutoplayBackgroundMusic = eleProj.Attribute("AutoplayBackgroundMusic").Value == "1" || eleProj.Attribute("AutoplayBackgroundMusic").Value.ToLower() == "true";
             }
         }
 
@@ -1515,6 +1545,159 @@ namespace eBook.Model
 				CurrentSliceIndex=_lastSliceIndex;
 			}
         }
+
+        #region Notes
+        /// <summary>
+        /// Takes every object the reader put on a page (the saveable children of the
+        /// motherboards) off all pages.
+        /// </summary>
+        public void ClearAllWhiteboardObjects()
+        {
+            foreach (IProcedureSlice ips in ProcedureList.ProcedureSlice)
+            {
+                if (ips != null) ClearWhiteboardObjects(ips.Motherboard as Canvas);
+            }
+        }
+
+        private static void ClearWhiteboardObjects(Canvas motherboard)
+        {
+            if (motherboard == null) return;
+            foreach (UIElement ele in motherboard.Children.Where(c => c is ISaveable).ToList())
+            {
+                if (ele is WhiteboardObjectBaseV2)
+                    (ele as WhiteboardObjectBaseV2).Delete();
+                motherboard.Children.Remove(ele);
+            }
+        }
+
+        /// <summary>
+        /// Puts the objects of a note (the ProcedureSliceList that NoteUtility writes: one
+        /// ProcedureSlice per page, its UserCreateObjectList holding the objects) on their pages;
+        /// withPageCleared first takes the reader's objects off each page the note names.
+        /// </summary>
+        private void LoadNote(string note, bool withPageCleared)
+        {
+            if (string.IsNullOrEmpty(note)) return;
+            foreach (XElement slice in XElement.Parse(note).DescendantsAndSelf("ProcedureSlice"))
+            {
+                int page;
+                if (slice.Attribute("page") == null || !int.TryParse(slice.Attribute("page").Value, out page)) continue;
+                if (page < 0 || page >= ProcedureList.ProcedureSlice.Count || ProcedureList.ProcedureSlice[page] == null) continue;
+                DefaultMotherboard motherboard = ProcedureList.ProcedureSlice[page].Motherboard as DefaultMotherboard;
+                if (motherboard == null) continue;
+                if (withPageCleared) ClearWhiteboardObjects(motherboard);
+                if (slice.Element("UserCreateObjectList") != null)
+                    motherboard.LoadObjectsFromXML(slice.Element("UserCreateObjectList").Elements());
+            }
+        }
+
+        public void InsertNote(string note)
+        {
+            LoadNote(note, false);
+        }
+
+        /// <summary>
+        /// A note of some pages replaces the reader's objects on those pages.
+        /// </summary>
+        public void InsertSliceNote(string note)
+        {
+            LoadNote(note, true);
+        }
+
+        /// <summary>
+        /// A note of the whole book replaces the reader's objects on every page.
+        /// </summary>
+        public void UpdateAllNote(string note)
+        {
+            ClearAllWhiteboardObjects();
+            LoadNote(note, false);
+        }
+        #endregion
+
+        #region Exams
+        /// <summary>
+        /// An exam whose score is the sum of its interaction groups' points.
+        /// </summary>
+        public bool IsGroupExam
+        {
+            get { return BookInfoList.BookInfo.ExamInfo.IsExam && BookInfoList.BookInfo.ExamInfo.GroupCount > 0; }
+        }
+
+        /// <summary>
+        /// Slices whose answers are graded: those with interaction groups or an exam finish button.
+        /// </summary>
+        public List<GeneralProcedureSlice> SlicesWithExam
+        {
+            get { return ProcedureList.ProcedureSlice.OfType<GeneralProcedureSlice>().Where(s => s.InteractionObjectGroupList.Count > 0 || s.IsContainExamFinishButton()).ToList(); }
+        }
+
+        /// <summary>
+        /// True when the reader has answered every graded slice.
+        /// </summary>
+        public bool IsAllPracticeSlideOperated()
+        {
+            return SlicesWithExam.All(s => PlayFunction.AnsweredSliceIndexList.Contains(s.SliceIndex));
+        }
+
+        public float GetTotalGrades()
+        {
+            return ProcedureList.ProcedureSlice.OfType<GeneralProcedureSlice>().Sum(s => s.GetGrades());
+        }
+
+        /// <summary>
+        /// The slices of the current section: from the one after the last slice that finishes a
+        /// section (it holds an exam finish button) up to the current slice.
+        /// </summary>
+        private List<GeneralProcedureSlice> CurrentSectionSlices()
+        {
+            List<GeneralProcedureSlice> section = new List<GeneralProcedureSlice>();
+            for (int i = Math.Min(_currentSlilceIndex, ProcedureList.ProcedureSlice.Count - 1); i >= 0; i--)
+            {
+                GeneralProcedureSlice gps = ProcedureList.ProcedureSlice[i] as GeneralProcedureSlice;
+                if (gps == null) continue;
+                if (i < _currentSlilceIndex && gps.IsSectionFinish) break;
+                section.Insert(0, gps);
+            }
+            return section;
+        }
+
+        public float GetSectionGrade()
+        {
+            return CurrentSectionSlices().Sum(s => s.GetGrades());
+        }
+
+        /// <summary>
+        /// One PageResult per interaction group of the current section.
+        /// </summary>
+        public XElement GetSectionGradeXML()
+        {
+            return new XElement("SectionGrade", CurrentSectionSlices().SelectMany(s => s.GetGradesAnalyzeXml()));
+        }
+
+        /// <summary>
+        /// The groups of every slice, as the exam record carries them.
+        /// </summary>
+        public XElement GetInteractionGroupXml()
+        {
+            return new XElement("InteractionObjectGroupList",
+                ProcedureList.ProcedureSlice.OfType<GeneralProcedureSlice>().SelectMany(s => s.InteractionObjectGroupList).Select(g => g.ToXElement()));
+        }
+
+        /// <summary>
+        /// The pages with wrongly answered groups: slice index to the names of those groups.
+        /// </summary>
+        public Dictionary<int, string> GetAllErrorGroupItem()
+        {
+            Dictionary<int, string> errorGroups = new Dictionary<int, string>();
+            foreach (GeneralProcedureSlice gps in ProcedureList.ProcedureSlice.OfType<GeneralProcedureSlice>())
+            {
+                List<string> names = gps.InteractionObjectGroupList.Where(g => !g.GetCurrentAnswerState()).Select(g => g.Name).ToList();
+                if (names.Count > 0)
+                    errorGroups[gps.SliceIndex] = string.Join(", ", names.ToArray());
+            }
+            return errorGroups;
+        }
+        #endregion
 
         /// <summary>
         /// 判斷試用時間

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Xml.Linq;
 using eBook.Model;
 using System.Windows.Media;
+using eBook.Model.ObjectV2;
 
  namespace eBook.Model
 {

@@ -416,7 +416,7 @@ namespace eBook.Model
         {
             if (Config.SelectedLaunchMode == LaunchMode.Operating &&
                 PlayFunction.AnswerHintSwitch == AnswerHint.Hidden &&
-                PlayFunction.DrawingType == ClassroomManagementDrawingType.NONE &&
+                PlayFunction.DrawingType == DrawingType.None &&
                 (PlayFunction.OpMode == OperationMode.Presentation || PlayFunction.OpMode == OperationMode.Presentation2))
             {
                 try {
@@ -830,7 +830,7 @@ namespace eBook.Model
             // && binds tighter than ||, so Config.HandCursorOnAction alone marks the object as
             // actionable in any launch mode.
             if (Config.SelectedLaunchMode != LaunchMode.Operating &&
-                (PlayFunction.DrawingType != ClassroomManagementDrawingType.NONE || PlayFunction.ScreenOpState != ScreenOpState.Normal) ||Config.HandCursorOnAction)
+                (PlayFunction.DrawingType != DrawingType.None || PlayFunction.ScreenOpState != ScreenOpState.Normal) ||Config.HandCursorOnAction)
             {
                 PlayFunction.IsInActionAbleObject = true;
             }

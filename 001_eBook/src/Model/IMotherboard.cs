@@ -1,6 +1,7 @@
 using System.Xml.Linq;
 using eBook.Model;
 using System.Windows;
+using System.Windows.Controls;
 using eBook.Model.Object;
 
 namespace eBook.Model
@@ -35,6 +36,8 @@ namespace eBook.Model
         double OriginMotherboardWidth { get; set; }
 
         double OriginMotherboardHeight { get; set; }
+
+        UIElementCollection Children { get; }
 
         /// <summary>
         /// The lower-case name is the declared member name, so implementers must match it exactly.

@@ -12,6 +12,9 @@ using GifImageLib;
 using eBook.Utility;
 using static eBook.Model.PlayFunction;
 using System.Windows.Resources;
+using System.Linq;
+using eBook.Model.Object.Animation;
+using eBook.Model.Interface;
 
 namespace eBook.Model
 {
@@ -566,7 +569,8 @@ namespace eBook.Model
             _Image = el.Attribute("Image").Value;
             _AudioFileNameMapping = el.Attribute("AudioFileNameMapping").Value;
             _ImageFileNameMapping = el.Attribute("ImageFileNameMapping").Value;
-
+            TextPositionList = el.Descendants("TextPositionList").FirstOrDefault();
+            LoadAnimationGroups(el);
 
         }
 
@@ -1109,5 +1113,326 @@ namespace eBook.Model
             }
         }
         public System.EventArgs printevent;
+
+        #region Page state
+        /// <summary>
+        /// Slice of the page, set by the motherboard that loads this section.
+        /// </summary>
+        public int SliceIndex { get; set; }
+
+        /// <summary>
+        /// The section element holding the Whiteboard. The motherboards keep it here when the
+        /// whiteboard objects are loaded and released with the page (loadReleaseWhiteBoardObjectV2).
+        /// </summary>
+        public XElement thisWBxElement;
+
+        /// <summary>
+        /// The page's TextPositionList from its XML, read by the text search; null when it has none.
+        /// </summary>
+        public XElement TextPositionList;
+
+        public bool HasErrorLimitArea { get; set; }
+
+        /// <summary>
+        /// Loads the whiteboard objects again from the kept section element; nothing without one.
+        /// </summary>
+        public void LoadWhiteboard()
+        {
+            if (thisWBxElement != null)
+                LoadWhiteboard(thisWBxElement);
+        }
+
+        /// <summary>
+        /// Releases and removes every whiteboard object; the page picture stays.
+        /// </summary>
+        public void ReleaseWhiteBoardObject()
+        {
+            foreach (WhiteboardObjectBase wbitem in this.Children.OfType<WhiteboardObjectBase>().ToList())
+            {
+                wbitem.Release();
+                this.Children.Remove(wbitem);
+            }
+        }
+
+        /// <summary>
+        /// Zoomed pictures and moved windows go back to their place and size on the page.
+        /// </summary>
+        public void RestoreWhiteboardObjects()
+        {
+            foreach (UIElement child in this.Children)
+            {
+                if (child is RotationImageObject) (child as RotationImageObject).RestoreZoom();
+                else if (child is PictureScrollObject) (child as PictureScrollObject).RestoreZoom();
+                else if (child is IntroductionObject) (child as IntroductionObject).RestoreState();
+            }
+        }
+
+        /// <summary>
+        /// Puts the page's answers and effects back to their first state: ticks and hands off,
+        /// stickers and scratch pictures back, animations stopped and their groups rewound.
+        /// </summary>
+        public void restoreAllObject()
+        {
+            foreach (UIElement child in this.Children)
+            {
+                if (child is InteractiveTouchRectangleObject) (child as InteractiveTouchRectangleObject).reset();
+                else if (child is ShadowStickresObject) (child as ShadowStickresObject).Reset();
+                else if (child is ErasingPictureObject) (child as ErasingPictureObject).ResetWriteableBitImage();
+                if (child is WhiteboardObjectBase && (child as WhiteboardObjectBase).animationable())
+                    (child as WhiteboardObjectBase).stopAnimation();
+            }
+            foreach (AnimationGroup group in animationGroups)
+                group.reset();
+        }
+
+        /// <summary>
+        /// An exam starts on a page in its first state.
+        /// </summary>
+        public void startExam()
+        {
+            restoreAllObject();
+        }
+
+        /// <summary>
+        /// The page is being left: its media stop.
+        /// </summary>
+        public void onPageIndexChangeStart()
+        {
+            SectionDidHide();
+        }
+
+        /// <summary>
+        /// The page went out of sight: videos, attachment sounds, window media and scrolling stop.
+        /// </summary>
+        public void SectionDidHide()
+        {
+            foreach (UIElement child in this.Children)
+            {
+                if (child is VideoObject) (child as VideoObject).Stop();
+                else if (child is AdditionalFileObject) (child as AdditionalFileObject).stopAudio();
+                else if (child is IntroductionObject) (child as IntroductionObject).StopMedia();
+                else if (child is PictureScrollObject) (child as PictureScrollObject).StopScroll();
+            }
+        }
+
+        /// <summary>
+        /// The page came into sight: scrolling pictures move again.
+        /// </summary>
+        public void SectionDidShow()
+        {
+            foreach (UIElement child in this.Children)
+            {
+                if (child is PictureScrollObject) (child as PictureScrollObject).StartScroll();
+            }
+        }
+
+        /// <summary>
+        /// A sync message for one object of this page: the object whose identifier is
+        /// objectIdentifier gets the content.
+        /// </summary>
+        public void syncWhiteBoradObject(string objectIdentifier, string content)
+        {
+            foreach (UIElement child in this.Children)
+            {
+                ISyncAbleObject syncAble = child as ISyncAbleObject;
+                if (syncAble != null && syncAble.getIdentifier() == objectIdentifier)
+                    syncAble.startSync(content);
+            }
+        }
+        #endregion
+
+        #region Attachments on the page
+        /// <summary>
+        /// A single-select attachment opened: the other single-select attachments close.
+        /// </summary>
+        internal void CallOnePictureShown(UIElement caller)
+        {
+            AdditionalFileObject callerAddFile = caller as AdditionalFileObject;
+            foreach (AdditionalFileObject ao in this.Children.OfType<AdditionalFileObject>())
+            {
+                if (ao != caller && ao.SingleSelect && callerAddFile != null && callerAddFile.SingleSelect)
+                    ao.Hidden();
+            }
+        }
+
+        /// <summary>
+        /// An open attachment was clicked again: it and every other attachment of the page close.
+        /// </summary>
+        internal void RequestAllRelatedBack(UIElement caller)
+        {
+            foreach (AdditionalFileObject ao in this.Children.OfType<AdditionalFileObject>())
+                ao.Hidden();
+        }
+
+        /// <summary>
+        /// One attachment starts its sound: the sounds of the others stop.
+        /// </summary>
+        internal void stopAllAdditionalMusic(AdditionalFileObject caller)
+        {
+            foreach (AdditionalFileObject ao in this.Children.OfType<AdditionalFileObject>())
+            {
+                if (ao != caller) ao.stopAudio();
+            }
+        }
+        #endregion
+
+        #region Watermarks
+        private TextBlock onlineWatermark;
+        private TextBlock printWatermark;
+
+        private TextBlock CreateWatermark(TextBlock watermark)
+        {
+            if (watermark == null)
+            {
+                watermark = new TextBlock();
+                watermark.IsHitTestVisible = false;
+                watermark.FontSize = 48;
+                watermark.Foreground = new SolidColorBrush(Colors.Gray);
+                this.Children.Add(watermark);
+                Canvas.SetZIndex(watermark, 10000);
+            }
+            watermark.Text = Config.watermarkString;
+            watermark.Opacity = Config.WatermarkOpacity;
+            Canvas.SetLeft(watermark, (this.Width - watermark.ActualWidth) / 2);
+            Canvas.SetTop(watermark, (this.Height - watermark.ActualHeight) / 2);
+            return watermark;
+        }
+
+        /// <summary>
+        /// Shows the watermark text given by the page or the platform (Config.watermarkString) over
+        /// the page; nothing while there is none.
+        /// </summary>
+        public void initailOnlineWatermark()
+        {
+            if (!string.IsNullOrEmpty(Config.watermarkString))
+                onlineWatermark = CreateWatermark(onlineWatermark);
+        }
+
+        /// <summary>
+        /// Prepares the watermark that printing shows (Config.PrintWatermark); hidden until then.
+        /// </summary>
+        public void initailPrintWatermark()
+        {
+            if (Config.PrintWatermark && !string.IsNullOrEmpty(Config.watermarkString))
+            {
+                printWatermark = CreateWatermark(printWatermark);
+                printWatermark.Visibility = Visibility.Collapsed;
+            }
+        }
+
+        public void showPrintWatermark()
+        {
+            if (printWatermark != null) printWatermark.Visibility = Visibility.Visible;
+        }
+
+        public void hidePrintWatermark()
+        {
+            if (printWatermark != null) printWatermark.Visibility = Visibility.Collapsed;
+        }
+        #endregion
+
+        #region Animations
+        private List<AnimationGroup> animationGroups = new List<AnimationGroup>();
+
+        private static Dictionary<string, object> AnimationAttributes(XElement el)
+        {
+            Dictionary<string, object> attributes = new Dictionary<string, object>();
+            foreach (XAttribute attribute in el.Attributes())
+                attributes[attribute.Name.LocalName] = attribute.Value;
+            return attributes;
+        }
+
+        /// <summary>
+        /// Reads the page's AnimationGroup elements: their AnimationSets, each set's AnimationLists
+        /// (one per whiteboard object) and each list's Animations with their paths.
+        /// </summary>
+        private void LoadAnimationGroups(XElement el)
+        {
+            animationGroups = new List<AnimationGroup>();
+            foreach (XElement xGroup in el.Descendants("AnimationGroup"))
+            {
+                AnimationGroup group = new AnimationGroup();
+                group.attributes = AnimationAttributes(xGroup);
+                group.animationSetArray = new List<AnimationSet>();
+                foreach (XElement xSet in xGroup.Elements("AnimationSet"))
+                {
+                    AnimationSet set = new AnimationSet();
+                    set.setAttribute(AnimationAttributes(xSet));
+                    set.animationListArray = new List<AnimationList>();
+                    foreach (XElement xList in xSet.Elements("AnimationList"))
+                    {
+                        AnimationList list = new AnimationList();
+                        list.attributes = AnimationAttributes(xList);
+                        list.animationArray = new List<object>();
+                        foreach (XElement xAnimation in xList.Elements("Animation"))
+                        {
+                            Object.Animation.Animation animation = new Object.Animation.Animation();
+                            animation.attributes = AnimationAttributes(xAnimation);
+                            animation.initialAnimationPaths(xAnimation);
+                            list.animationArray.Add(animation);
+                        }
+                        set.animationListArray.Add(list);
+                    }
+                    group.animationSetArray.Add(set);
+                }
+                group.maxSequence();
+                animationGroups.Add(group);
+            }
+        }
+
+        /// <summary>
+        /// Each list of the set moves the whiteboard object it names; toFinal puts it at once where
+        /// the last step ends.
+        /// </summary>
+        private void PlayAnimationSet(AnimationSet set, bool toFinal)
+        {
+            foreach (AnimationList list in set.animationListArray)
+            {
+                WhiteboardObjectBase target = this.Children.OfType<WhiteboardObjectBase>().FirstOrDefault(o => o.Identifier == list.getWhiteboardObjectIdentifier());
+                if (target == null) continue;
+                if (toFinal)
+                    target.playAnimationWithAnimationListImmediateToFinal(list);
+                else
+                    target.playAnimationWithAnimationList(list);
+            }
+        }
+
+        private void PlayAnimationSets(string identifier, bool toFinal)
+        {
+            foreach (AnimationGroup group in animationGroups)
+                foreach (AnimationSet set in group.animationSetArray)
+                    if (set.attributes.ContainsKey("Identifier") && set.getIdentifier() == identifier)
+                        PlayAnimationSet(set, toFinal);
+        }
+
+        public void playAnimationByIdentifier(string identifier)
+        {
+            PlayAnimationSets(identifier, false);
+        }
+
+        public void skipAnimationByIdentifier(string identifier)
+        {
+            PlayAnimationSets(identifier, true);
+        }
+
+        /// <summary>
+        /// Plays the next sequence step of the first group that has one left and returns true;
+        /// false when every step has played, so the caller turns the page.
+        /// </summary>
+        public bool playGroupPlayerObjectAnimation()
+        {
+            foreach (AnimationGroup group in animationGroups)
+            {
+                int next = group._animationPlayedSequence + 1;
+                if (next > group._maxSequence) continue;
+                foreach (AnimationSet set in group.animationSetArray)
+                    if (set.getSequence() == next)
+                        PlayAnimationSet(set, false);
+                group.setAnimationPlayedSequence(next);
+                return true;
+            }
+            return false;
+        }
+        #endregion
     }
 }

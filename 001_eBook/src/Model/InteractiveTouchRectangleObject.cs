@@ -416,7 +416,7 @@ namespace eBook.Model
         private void txtBox_GotFocus(object sender, RoutedEventArgs e)
         {
             if (Config.SelectedLaunchMode == LaunchMode.AuthorMode && PlayFunction.AnswerHintSwitch == AnswerHint.Hidden &&
-                PlayFunction.DrawingType == DrawingType.Normal && (PlayFunction.OpMode == OperationMode.Presentation || PlayFunction.OpMode == OperationMode.Presentation2))
+                PlayFunction.DrawingType == DrawingType.None && (PlayFunction.OpMode == OperationMode.Presentation || PlayFunction.OpMode == OperationMode.Presentation2))
             {
                 try
                 {
@@ -781,7 +781,7 @@ namespace eBook.Model
                 {
                     case 1:
                         {
-                            return this._zIndex.CompareTo(((WhiteboardObjectBase)comparedObject)._zIndex);
+                            return this._zIndex.CompareTo(((WhiteboardObjectBase)comparedObject).Z_Index);
                         }
                     case 2:
                         {
@@ -789,7 +789,7 @@ namespace eBook.Model
                         }
                     default:
                         {
-                            return this._zIndex.CompareTo(((WhiteboardObjectBase)comparedObject)._zIndex);
+                            return this._zIndex.CompareTo(((WhiteboardObjectBase)comparedObject).Z_Index);
                         }
                 }
             }
@@ -883,7 +883,7 @@ namespace eBook.Model
         /// </summary>
         private void OnMouseEnter(object sender, MouseEventArgs e)
         {
-            if ((Config.SelectedLaunchMode != LaunchMode.Operating && (PlayFunction.DrawingType != DrawingType.Normal
+            if ((Config.SelectedLaunchMode != LaunchMode.Operating && (PlayFunction.DrawingType != DrawingType.None
                 || PlayFunction.ScreenOpState != ScreenOpState.Normal)) || Config.HandCursorOnAction)
                 PlayFunction.IsInActionAbleObject = true;
         }
@@ -901,7 +901,7 @@ namespace eBook.Model
         public void SpeechRecognitionInput(String input)
         {
             this.txtBox.Text = input;
-            (((this.Parent as Canvas).Parent as DefaultMotherboard).WhiteboardObjectActionEvent(this, EventArgs.Empty));
+            ((this.Parent as Canvas).Parent as DefaultMotherboard).WhiteboardObjectActionEvent(this, EventArgs.Empty);
         }
         #endregion - SpeechMetadata -
 
@@ -928,7 +928,7 @@ namespace eBook.Model
             {
                 // 假執行本物件動作            
                 PlayFunction.SelectedItemList.Add(this);
-                (((this.Parent as Canvas).Parent as DefaultMotherboard).WhiteboardObjectActionEvent(this, EventArgs.Empty));
+                ((this.Parent as Canvas).Parent as DefaultMotherboard).WhiteboardObjectActionEvent(this, EventArgs.Empty);
             }
             else if (params3.IndexOf("VERIFY:") == 0)
             {

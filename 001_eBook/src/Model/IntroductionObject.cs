@@ -1464,13 +1464,13 @@ namespace eBook.Model {
         /// selected or the screen state is not Normal.
         /// </summary>
         private void obj_MouseLeave(object sender, MouseEventArgs e) {
-            if (PlayFunction.DrawingType != DrawingTool.DrawingToolsType.NONE || PlayFunction.ScreenOpState != ScreenOpState.Normal) {
+            if (PlayFunction.DrawingType != DrawingType.None || PlayFunction.ScreenOpState != ScreenOpState.Normal) {
                 PlayFunction.IsInActionAbleObject = false;
                 PlayFunction.IsInJumpObject = false;
             }
         }
         private void obj_MouseEnter(object sender, MouseEventArgs e) {
-            if (PlayFunction.DrawingType != DrawingTool.DrawingToolsType.NONE || PlayFunction.ScreenOpState != ScreenOpState.Normal) {
+            if (PlayFunction.DrawingType != DrawingType.None || PlayFunction.ScreenOpState != ScreenOpState.Normal) {
                 System.Diagnostics.Debug.WriteLine("IsInActionObject: Enter True" + new System.Random().Next(1000));
                 PlayFunction.IsInActionAbleObject = true;
             }

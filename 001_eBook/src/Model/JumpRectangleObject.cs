@@ -356,7 +356,7 @@ namespace eBook.Model
         {
             // The hover state is skipped only when no drawing tool is active, the screen is in
             // normal state and the hand cursor is disabled together.
-            if ((PlayFunction.DrawingType == PlayFunction.DrawingToolStatus.None && PlayFunction.ScreenOpState == ScreenOpState.Normal) && Config.HandCursorOnAction == false)
+            if ((PlayFunction.DrawingType == DrawingType.None && PlayFunction.ScreenOpState == ScreenOpState.Normal) && Config.HandCursorOnAction == false)
             {
                 return;
             }
@@ -392,7 +392,7 @@ namespace eBook.Model
         public void OnMouseLeave()
         {
             // Unlike OnMouseEnter, this check does not consult HandCursorOnAction.
-            if ((PlayFunction.DrawingType == PlayFunction.DrawingToolStatus.None && PlayFunction.ScreenOpState == ScreenOpState.Normal))
+            if ((PlayFunction.DrawingType == DrawingType.None && PlayFunction.ScreenOpState == ScreenOpState.Normal))
             {
                 return;
             }

@@ -318,7 +318,7 @@ namespace eBook.Model
         {
             if ((Config.SelectedLaunchMode == Utility.LaunchMode.Cloud)
                 && (PlayFunction.AnswerHintSwitch == AnswerHint.Hidden)
-                && (PlayFunction.DrawingType == DrawingType.none)
+                && (PlayFunction.DrawingType == DrawingType.None)
                 && (PlayFunction.OpMode == OperationMode.Presentation || PlayFunction.OpMode == OperationMode.Presentation2))
             {
                 try
@@ -738,7 +738,7 @@ namespace eBook.Model
             // The action flag is set whenever the hand cursor option is on. Otherwise it is set
             // outside Operating launch mode, and only while a drawing tool is active or the screen
             // is not in its normal state.
-            if (((LaunchMode.Operating != Config.SelectedLaunchMode) && ((DrawingType.none != PlayFunction.DrawingType) || (ScreenOpState.Normal != PlayFunction.ScreenOpState))) || (true == Config.HandCursorOnAction))
+            if (((LaunchMode.Operating != Config.SelectedLaunchMode) && ((DrawingType.None != PlayFunction.DrawingType) || (ScreenOpState.Normal != PlayFunction.ScreenOpState))) || (true == Config.HandCursorOnAction))
             {
                 PlayFunction.IsInActionAbleObject = true;
             }

@@ -9,6 +9,7 @@ using System.Windows.Shapes;
 using System.Windows.Input;
 using eBook;
 using eBook.Utility;
+using eBook.Model.ObjectV2;
 using Media = System.Windows.Media;
 
 namespace eBook.Model

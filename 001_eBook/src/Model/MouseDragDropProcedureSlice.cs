@@ -413,9 +413,9 @@ namespace eBook.Model
             //排除延伸檔案
             if (sender != null)
             {
-                if (sender is IOhBase.AdditionalObject.AdditionalFileObject)
+                if (sender is AdditionalFileObject)
                 {
-                    IOhBase.AdditionalObject.AdditionalFileObject afo = (IOhBase.AdditionalObject.AdditionalFileObject)sender;
+                    AdditionalFileObject afo = (AdditionalFileObject)sender;
                     afo.Launch();
                     return;
                 }

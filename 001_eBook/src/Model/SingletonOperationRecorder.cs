@@ -32,7 +32,7 @@ namespace eBook.Model
         /// fully published it.
         /// </summary>
         private static volatile SingletonOperationRecorder instance;
-        private static object syncRoot = new Object();
+        private static object syncRoot = new object();
 
         /// <summary>
         /// 主動學習記錄模式

@@ -337,7 +337,7 @@ namespace eBook.Model
                             System.Windows.Threading.DispatcherTimer myDispatcherTimer1 = new System.Windows.Threading.DispatcherTimer();
                             myDispatcherTimer1.Interval = new TimeSpan(0, 0, 0, 0, 500);
                             myDispatcherTimer1.Tick += new EventHandler(
-                            delegate(Object ss, EventArgs ee)
+                            delegate(object ss, EventArgs ee)
                             {
                                 this.Enable = true;
                                 myDispatcherTimer1.Stop();

@@ -3,8 +3,10 @@ using System.Xml.Linq;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
+using System.Windows.Media.Animation;
 using System;
 using System.IO;
+using eBook.Utility;
 namespace eBook.Model
 {
     public class VideoObject : WhiteboardObjectBase, ISaveable, IDeleteable
@@ -660,12 +662,21 @@ namespace eBook.Model
         /// </summary>
         public void SyncSize()
         {
-            if (_BoundaryPoint.Width > 0 && _BoundaryPoint.Height > 0)
+            SyncSizeAnotBoundary(_BoundaryPoint.X, _BoundaryPoint.Y, _BoundaryPoint.Width, _BoundaryPoint.Height);
+        }
+
+        /// <summary>
+        /// Lays the video out in the given box, which the boundary does not take over: an
+        /// attachment places its inner video this way.
+        /// </summary>
+        public void SyncSizeAnotBoundary(double x, double y, double width, double height)
+        {
+            if (width > 0 && height > 0)
             {
-                this._container.Width = _BoundaryPoint.Width;
-                this._container.Height = _BoundaryPoint.Height;
-                _container.SetValue(Canvas.LeftProperty, _BoundaryPoint.X);
-                _container.SetValue(Canvas.TopProperty, _BoundaryPoint.Y);
+                this._container.Width = width;
+                this._container.Height = height;
+                _container.SetValue(Canvas.LeftProperty, x);
+                _container.SetValue(Canvas.TopProperty, y);
                 // The toolbar takes a tenth of the height, capped at 30. A 200-high box gives a
                 // 20-high bar and a 180-high video; a 500-high box gives 30 and 470.
                 _toolbar.Height = _container.Height / 10;
@@ -716,6 +727,10 @@ namespace eBook.Model
                 _RectangleOrderIndex = 0;
             _Description = el.Attribute("Description").Value;
             _VideoFileName = el.Attribute("VideoFileName").Value;
+            // Videos inside attachments and introduction windows carry these two; "1" (or "true"
+            // for Fadeout) turns them on.
+            AutoPlay = el.Attribute("AutoPlay") != null && el.Attribute("AutoPlay").Value == "1";
+            fadeOut = el.Attribute("Fadeout") != null && (el.Attribute("Fadeout").Value == "1" || el.Attribute("Fadeout").Value.ToLower() == "true");
 
 
             //boarder 처리
@@ -917,6 +932,10 @@ namespace eBook.Model
         private void ReAddinCanvas(bool autoPlay)
         {
             _media.CurrentStateChanged += new RoutedEventHandler(MediaElement_StateChanged);
+            _media.MediaOpened -= Media_Opened;
+            _media.MediaOpened += Media_Opened;
+            _media.MediaEnded -= Media_Ended;
+            _media.MediaEnded += Media_Ended;
             _media.Stretch = Stretch.Fill;
             _media.AutoPlay = autoPlay;
             _media.Volume = 1.0;
@@ -941,6 +960,77 @@ namespace eBook.Model
         private void MediaElement_StateChanged(object sender, EventArgs e)
         {
         }
+
+        #region Playing inside attachments and introduction windows
+        public IntroductionObject introductionObject = null;
+
+        /// <summary>
+        /// The close button an attachment shows over this video; it leaves with the video when the
+        /// video fades out.
+        /// </summary>
+        public System.Windows.Controls.Image outterCloseBtn = null;
+
+        public bool AutoPlay = false;
+        private bool fadeOut = false;
+
+        /// <summary>
+        /// Raised when a clip has opened, so its natural size is known.
+        /// </summary>
+        public event EventHandler MediaOpen;
+
+        /// <summary>
+        /// Raised when a video with Fadeout has played to its end and faded out.
+        /// </summary>
+        public event EventHandler FadeOutCompleted;
+
+        public bool isPlaying
+        {
+            get { return _media != null && _media.CurrentState == MediaElementState.Playing; }
+        }
+
+        /// <summary>
+        /// True once Release has taken the clip away (or before any was loaded).
+        /// </summary>
+        public bool IsReleased
+        {
+            get { return _media == null || _media.Source == null; }
+        }
+
+        public void Reload()
+        {
+            VideoObject_Loaded(null, null);
+        }
+
+        public void StartPlayVideo()
+        {
+            if (IsReleased) Reload();
+            _media.Play();
+        }
+
+        private void Media_Opened(object sender, RoutedEventArgs e)
+        {
+            if (MediaOpen != null) MediaOpen(this, EventArgs.Empty);
+        }
+
+        private void Media_Ended(object sender, RoutedEventArgs e)
+        {
+            if (!fadeOut) return;
+            DoubleAnimation fade = new DoubleAnimation();
+            fade.To = 0;
+            fade.Duration = new Duration(TimeSpan.FromSeconds(1));
+            Storyboard.SetTarget(fade, this);
+            Storyboard.SetTargetProperty(fade, new PropertyPath("Opacity"));
+            Storyboard storyboard = new Storyboard();
+            storyboard.Children.Add(fade);
+            storyboard.Completed += (s, ee) =>
+            {
+                this.Visibility = Visibility.Collapsed;
+                if (outterCloseBtn != null) outterCloseBtn.Visibility = Visibility.Collapsed;
+                if (FadeOutCompleted != null) FadeOutCompleted(this, EventArgs.Empty);
+            };
+            storyboard.Begin();
+        }
+        #endregion
 
         public XElement SaveObject()
         {

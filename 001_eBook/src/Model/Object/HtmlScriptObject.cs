@@ -226,7 +226,7 @@ namespace eBook.Model.Object
         {
             // Flags are set unless the pen tool is active in the normal screen state, or whenever
             // HandCursorOnAction is on.
-            if (PlayFunction.DrawingType != DrawingTool.DrawingToolMode.DrawingToolPen || PlayFunction.ScreenOpState != ScreenOpState.Normal || Config.HandCursorOnAction)
+            if (PlayFunction.DrawingType != DrawingType.Brush || PlayFunction.ScreenOpState != ScreenOpState.Normal || Config.HandCursorOnAction)
             {
                 PlayFunction.IsInActionAbleObject = true;
                 PlayFunction.IsInJumpObject = true;
@@ -242,7 +242,7 @@ namespace eBook.Model.Object
         {
             // Flags are cleared only outside pen drawing in the normal state. HandCursorOnAction
             // is not consulted here.
-            if (PlayFunction.DrawingType != DrawingTool.DrawingToolMode.DrawingToolPen || PlayFunction.ScreenOpState != ScreenOpState.Normal)
+            if (PlayFunction.DrawingType != DrawingType.Brush || PlayFunction.ScreenOpState != ScreenOpState.Normal)
             {
                 PlayFunction.IsInActionAbleObject = false;
                 PlayFunction.IsInJumpObject = false;

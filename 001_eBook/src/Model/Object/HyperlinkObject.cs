@@ -212,18 +212,18 @@ namespace eBook.Model.Object
             switch (_BorderStyle)
             {
                 case "Solid":
-                    obj.StrokeDashArray = PlayFunction.BorderStyleDefinition(Utility.Common.BorderStyleShape.Solid); break;
+                    obj.StrokeDashArray = PlayFunction.BorderStyleDefinition(0); break;
                 case "Dot":
-                    obj.StrokeDashArray = PlayFunction.BorderStyleDefinition(Utility.Common.BorderStyleShape.Dot); break;
+                    obj.StrokeDashArray = PlayFunction.BorderStyleDefinition(1); break;
                 case "Dash":
-                    obj.StrokeDashArray = PlayFunction.BorderStyleDefinition(Utility.Common.BorderStyleShape.Dash); break;
+                    obj.StrokeDashArray = PlayFunction.BorderStyleDefinition(2); break;
                 case "DashDot":
-                    obj.StrokeDashArray = PlayFunction.BorderStyleDefinition(Utility.Common.BorderStyleShape.DashDot); break;
+                    obj.StrokeDashArray = PlayFunction.BorderStyleDefinition(3); break;
                 case "DashDotDot":
-                    obj.StrokeDashArray = PlayFunction.BorderStyleDefinition(Utility.Common.BorderStyleShape.DashDotDot); break;
+                    obj.StrokeDashArray = PlayFunction.BorderStyleDefinition(4); break;
                 // Unknown or missing style names draw a solid border.
                 default:
-                    obj.StrokeDashArray = PlayFunction.BorderStyleDefinition(Utility.Common.BorderStyleShape.Solid); break;
+                    obj.StrokeDashArray = PlayFunction.BorderStyleDefinition(0); break;
             }
 
             // Red only shows if DrawObject runs before LoadXML, because LoadXML always sets a
@@ -398,7 +398,7 @@ namespace eBook.Model.Object
         {
             // The flags are set only while a drawing tool is active, the screen is not in its
             // normal state, or HandCursorOnAction is on.
-            if (PlayFunction.DrawingType != eBook.Utility.DrawingAction.None
+            if (PlayFunction.DrawingType != DrawingType.None
                 || PlayFunction.ScreenOpState != eBook.Utility.ScreenOpState.Normal
                 || Config.HandCursorOnAction)
             {
@@ -417,7 +417,7 @@ namespace eBook.Model.Object
         /// </summary>
         public void OnMouseLeave()
         {
-            if (PlayFunction.DrawingType != eBook.Utility.DrawingAction.None
+            if (PlayFunction.DrawingType != DrawingType.None
                 || PlayFunction.ScreenOpState != eBook.Utility.ScreenOpState.Normal)
             {
                 PlayFunction.IsInActionAbleObject = false;

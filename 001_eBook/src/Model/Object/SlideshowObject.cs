@@ -388,7 +388,7 @@ namespace eBook.Model.Object
         {
             SwipeGesture swipGesturef = new SwipeGesture(MouseEventResponder);
             //控制input的方向為上
-            swipGesturef.Direction = (uint)Utility.SwipeDirection.Up;
+            swipGesturef.Direction = (uint)Utility.SwipeGesture.SwipeDirection.SwipeDirectionUp;
             swipGesturef.SwipeGestureRecognized -= new EventHandler<SwipEventArgs>(SwipeGestureRecognized);
             swipGesturef.SwipeGestureRecognized += new EventHandler<SwipEventArgs>(SwipeGestureRecognized);
         }
