@@ -1,7 +1,6 @@
 using eBook.Control;
 using eBook.ServiceReference_NORRIVO;
 using eBook.Utility;
-using FJ.Core;
 using SocketLibrary;
 using System;
 using System.Collections.Generic;
@@ -17,7 +16,6 @@ using System.Windows.Resources;
 using System.Windows.Shapes;
 using System.Windows.Threading;
 using System.Xml.Linq;
-using SelfDefineHyperTextBox = eBook.Control.CYRichTextBox;
 using eBook.Resources;
 namespace eBook.Model
 {

@@ -11,7 +11,6 @@ using System.Windows.Input;
 using System.Xml.Linq;
 using ImageTools;
 using ImageTools.IO.Gif;
-using ImageTools.Controls;
 using System.Windows.Resources;
 using eBook.Buttons;
 
