@@ -7,8 +7,8 @@ using Xunit;
 
 namespace eBook.Tests
 {
-    // The models of a book as the program joins them: the operation recorder's step records and
-    // the animation sets of a page.
+    // The models of a book as the program joins them: the operation recorder's step records, the
+    // animation sets and paths of a page, and the book's exam settings.
     public class ModelTests
     {
         [Fact]
@@ -63,6 +63,36 @@ namespace eBook.Tests
             set.repeat = 0;
             set.reset();
             Assert.Equal(2, set.repeat);
+        }
+
+        [Fact]
+        public void AnimationReadsItsPathsInOrderAndOnlyBezierPathsKeepControlPoints()
+        {
+            var animation = new eBook.Model.Object.Animation.Animation();
+            animation.initialAnimationPaths(XElement.Parse(
+                "<Animation><AnimationPath Type='Line' X='10' Y='20'/>" +
+                "<AnimationPath Type='Beizer' X='30' Y='40'><ControlPoint X='1' Y='2'/><ControlPoint X='3' Y='4'/></AnimationPath></Animation>"));
+
+            Assert.Equal(2, animation.AnimationPaths.Count);
+            Assert.Null(animation.AnimationPaths[0].ControlPointList);
+            Assert.Equal(20, animation.AnimationPaths[0].Y);
+            Assert.Equal(new[] { 1.0, 3.0 }, animation.AnimationPaths[1].ControlPointList.Select(p => p.X));
+            Assert.Equal(30, animation.AnimationPaths[1].X);
+        }
+
+        [Fact]
+        public void ExamInfoReadsTheBookSettingsWithChildElementsBeforeAttributes()
+        {
+            var info = new ExamInfo(XElement.Parse(
+                "<ExamInfo IsExam='1' GroupCount='2' TotalScore='0'><TotalScore>80</TotalScore><RandomQuizRange>3,,5</RandomQuizRange></ExamInfo>"));
+
+            Assert.True(info.IsExam);
+            Assert.Equal(2, info.GroupCount);
+            Assert.Equal(80, info.TotalScore);
+            // One-based quiz numbers are kept zero-based; an empty entry becomes -1.
+            Assert.Equal(new List<int> { 2, -1, 4 }, info.RandomQuizRange);
+            Assert.False(new ExamInfo(XElement.Parse("<ExamInfo IsExam='true'/>")).IsExam);
+            Assert.Empty(new ExamInfo(XElement.Parse("<ExamInfo/>")).RandomQuizRange);
         }
     }
 }
