@@ -1,4 +1,5 @@
-// Stand-in for Silverlight's System.Windows.Ink: stylus points in a plain collection.
+// Stand-in for Silverlight's System.Windows.Ink: stylus points in a plain collection, and the
+// stroke, which the files only declare.
 namespace System.Windows.Ink
 {
     public struct StylusPoint
@@ -16,6 +17,10 @@ namespace System.Windows.Ink
     }
 
     public sealed class StylusPointCollection : PresentationFrameworkCollection<StylusPoint>
+    {
+    }
+
+    public sealed class Stroke : DependencyObject
     {
     }
 }
