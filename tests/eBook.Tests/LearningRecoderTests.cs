@@ -111,6 +111,51 @@ namespace eBook.Tests
         }
 
         [Fact]
+        public void AnOpenedAttachmentIsSentAsAClickRecordThatCarriesIt()
+        {
+            Recorder("http://host/").BookClick("p2", 2, Enums.MediaType.PICTURE, "pic1", "Intro", "class9", "open");
+
+            var call = Assert.Single(Sent());
+            Assert.Equal("books/click", call.Value[1]);
+            var json = Json(call);
+            Assert.Equal("Intro", json.GetProperty("page_title").GetString());
+            Assert.Equal("class9", json.GetProperty("parent_lectureID").GetString());
+            var attachment = Assert.Single(json.GetProperty("attachments").EnumerateArray());
+            Assert.Equal("pic1", attachment.GetProperty("display").GetString());
+            Assert.Equal("PICTURE", attachment.GetProperty("contentType").GetString());
+        }
+
+        [Fact]
+        public void AQuizAttemptIsSentWhenItEndsWithItsWrongTries()
+        {
+            var r = Recorder("http://host/");
+            r.QuizAttemptStart("slice4", "Drag the labels", 4, Enums.InteractionType.DragDrop);
+            Assert.Empty(Sent());
+
+            r.QuizAttemptEnd(2);
+
+            var json = Json(Assert.Single(Sent()));
+            Assert.Equal("slice4", json.GetProperty("quiz_ID").GetString());
+            Assert.Equal((int)Enums.InteractionType.DragDrop, json.GetProperty("object_interactionType").GetInt32());
+            Assert.Equal(2, json.GetProperty("result_actionTimes").GetInt32());
+            Assert.False(json.GetProperty("success").GetBoolean());
+        }
+
+        [Fact]
+        public void AnExamSendsItsScoreWhenItFinishes()
+        {
+            Recorder("http://host/").ExamFinish(new DateTime(2026, 1, 1, 9, 0, 0), new DateTime(2026, 1, 1, 9, 30, 0), 8, 10,
+                new Dictionary<int, string> { { 2, "fractions" } });
+
+            var call = Assert.Single(Sent());
+            Assert.Equal("exams/finish", call.Value[1]);
+            var json = Json(call);
+            Assert.Equal(8, json.GetProperty("scoreRaw").GetInt32());
+            Assert.Equal(10, json.GetProperty("scoreMax").GetInt32());
+            Assert.False(json.GetProperty("success").GetBoolean());
+        }
+
+        [Fact]
         public void AnEmptyHostUrlLeavesTheObjectIdOut()
         {
             Recorder("").OpenBook("p1", 1);

@@ -1,10 +1,16 @@
 // Stand-in for Silverlight's System.Json (no registry serves it): JSON values as the program uses
 // them. A JsonObject holds its members in order and writes itself as JSON text.
 using System.Collections.Generic;
+using System.Runtime.Serialization;
 using System.Text;
 
 namespace System.Json
 {
+    /// <summary>
+    /// A data contract with no members, so a data contract class deriving from JsonObject (such as
+    /// the learning records' Attachment) serializes its own members.
+    /// </summary>
+    [DataContract]
     public abstract class JsonValue
     {
         internal abstract void Write(StringBuilder builder);
@@ -61,6 +67,7 @@ namespace System.Json
         }
     }
 
+    [DataContract]
     public class JsonObject : JsonValue
     {
         readonly List<KeyValuePair<string, JsonValue>> _members = new List<KeyValuePair<string, JsonValue>>();
