@@ -7,6 +7,8 @@ using System.ServiceModel;
 using System.Text;
 using System.Threading.Tasks;
 using System.Xml.Linq;
+using SixLabors.ImageSharp;
+using SixLabors.ImageSharp.PixelFormats;
 using Xunit;
 
 namespace eBook.Tests
@@ -106,6 +108,54 @@ namespace eBook.Tests
                 Assert.Equal("\"http://tempuri.org/InsertExamRecordXML\"", service.Action);
                 Assert.Equal("90", (string)service.Request.Element(Tempuri + "doc").Element("Record_B").Element("Score"));
             }
+        }
+
+        [Fact]
+        public void ACapturedPageEncodedAsJpegDecodesToThePage()
+        {
+            // The page as the capture code hands it over: R, G and B planes indexed [x, y]; red on
+            // the left half, blue on the right.
+            byte[][,] raster = { new byte[40, 30], new byte[40, 30], new byte[40, 30] };
+            for (int x = 0; x < 40; x++)
+                for (int y = 0; y < 30; y++)
+                    raster[x < 20 ? 0 : 2][x, y] = 220;
+            var jpeg = new MemoryStream();
+
+            new FluxJpeg.Core.Encoder.JpegEncoder(new FluxJpeg.Core.Image(
+                new FluxJpeg.Core.ColorModel { colorspace = FluxJpeg.Core.ColorSpace.RGB }, raster), 95, jpeg).Encode();
+
+            Assert.Equal(jpeg.Length, jpeg.Position);
+            jpeg.Position = 0;
+            using (var page = SixLabors.ImageSharp.Image.Load<Rgb24>(jpeg))
+            {
+                Assert.Equal(40, page.Width);
+                Assert.Equal(30, page.Height);
+                Assert.InRange(page[5, 15].R, 200, 240);
+                Assert.InRange(page[5, 15].B, 0, 30);
+                Assert.InRange(page[35, 15].B, 200, 240);
+                Assert.InRange(page[35, 15].R, 0, 30);
+            }
+        }
+
+        [Fact]
+        public void AnAnimatedGifIsShownAtItsOwnSizeFromItsFrames()
+        {
+            var gif = new MemoryStream();
+            using (var animation = new Image<Rgba32>(16, 8, new Rgba32(255, 0, 0)))
+            using (var second = new Image<Rgba32>(16, 8, new Rgba32(0, 0, 255)))
+            {
+                animation.Frames.AddFrame(second.Frames.RootFrame);
+                animation.SaveAsGif(gif);
+            }
+            gif.Position = 0;
+            var image = new GifImageLib.GifImage();
+
+            image.SetSoruce(gif);
+
+            Assert.Equal(16, image.BasedImage.Width);
+            Assert.Equal(8, image.BasedImage.Height);
+            Assert.IsType<System.Windows.Media.Imaging.BitmapImage>(image.BasedImage.Source);
+            Assert.Throws<NotSupportedException>(() => image.SetSoruce(new MemoryStream(new byte[] { 1, 2, 3, 4, 5, 6, 7 })));
         }
     }
 }
