@@ -10,6 +10,8 @@ using System.Windows.Media.Animation;
 using System.Xml.Linq;
 using eBook.Utility;
 using eBook.Utility.PathAnimation;
+using eBook.Sync;
+using SocketLibrary;
 using Xunit;
 
 namespace eBook.Tests
@@ -137,6 +139,73 @@ namespace eBook.Tests
             Assert.Equal(0.5, scaled.M22);
 
             Assert.Throws<Exception>(() => TransformHelper.GetTransformValue(new SkewTransform()));
+        }
+            [Fact]
+        public void AScreenSyncCommandSentAsBytesIsReadBackWithItsDataAndTheSendersName()
+        {
+            var sent = new DataPackageFormat(EnumData.MessageDataType.messageDataTypeScreenSyncMessage,
+                (int)EnumData.ScreenSyncMessage.screenSyncMessageJumpPage, "12");
+            sent.Uid = "teacher";
+
+            byte[] wire = sent.ToBytes();
+            Assert.Equal(wire.Length, System.Net.IPAddress.NetworkToHostOrder(BitConverter.ToInt32(wire, 0)));
+
+            var received = new DataPackageFormat();
+            received.FillData(wire.Skip(4).ToArray());
+            Assert.True(received.IsContainSynCommand);
+            Assert.Equal(1012, received.SyncScreenCommandType);
+            Assert.Equal("12", received.GetScreenSynDataAsString());
+            Assert.Equal("teacher", received.Uid);
+        }
+
+        [Fact]
+        public void BookInfoTravelsAloneAndAFrameLongerThanWhatArrivedIsNotRead()
+        {
+            byte[] wire = new DataPackageFormat("{\"book\":\"Maths\"}").ToBytes();
+            var received = new DataPackageFormat();
+            received.FillData(wire.Skip(4).ToArray());
+            Assert.Equal("{\"book\":\"Maths\"}", received.BookSyncMessageStr);
+            Assert.Equal((int)EnumData.MessageDataType.messageDataTypeBookSyncMessage, received.MessageDataType);
+
+            var cut = new DataPackageFormat();
+            cut.FillData(wire.Skip(4).Take(wire.Length - 6).ToArray());
+            Assert.Null(cut.BookSyncMessageStr);
+        }
+
+        [Fact]
+        public void TextAndImagesRoundTripThroughBase64()
+        {
+            string encoded = eBook.Utility.Text.ToBase64String("頁 12 & notes");
+            Assert.Equal("頁 12 & notes", encoded.ConvertFromBase64ToString());
+            Assert.Equal("頁 12 & notes", System.Net.WebUtility.UrlEncode(encoded).ConvertFromBase64ToString());
+            Assert.Equal(4, eBook.Utility.Text.Text_Length("ab中"));
+            Assert.Equal(7, BitConverter.GetBytes(7).GetIntegerValue(0, 4));
+
+            using (var file = new MemoryStream(new byte[] { 1, 2, 3, 250 }))
+            {
+                Stream back = Base64.GetStreamFromBase64String(Convert.ToBase64String(file.ToArray()));
+                Assert.Equal(new byte[] { 1, 2, 3, 250 }, back.ToByteArray());
+            }
+        }
+
+        [Fact]
+        public void APostedNotificationReachesEachRegisteredObserverOnceUntilItIsRemoved()
+        {
+            var center = NotificationCenter.defaultCenter;
+            object page = new object();
+            int calls = 0;
+            System.Collections.Generic.Dictionary<string, object> got = null;
+            center.registObserver(page, (s, p) => { calls++; got = p; }, "h10-Result");
+            center.registObserver(page, (s, p) => calls += 100, "h10-Result");
+
+            var args = new System.Collections.Generic.Dictionary<string, object> { { "page", 3 } };
+            center.postNotification(this, "h10-Result", args);
+            Assert.Equal(1, calls);
+            Assert.Same(args, got);
+
+            center.removeAllObserver(page);
+            center.postNotification(this, "h10-Result", args);
+            Assert.Equal(1, calls);
         }
     }
 }
