@@ -58,6 +58,16 @@ namespace System.Windows
         public event EventHandler Exit;
         public event EventHandler<ApplicationUnhandledExceptionEventArgs> UnhandledException;
 
+        /// <summary>
+        /// What the Silverlight plug-in does when the page has loaded the application: raises
+        /// Startup with the page's InitParams. No Silverlight API has it; it stands for the plug-in.
+        /// </summary>
+        public void RaiseStartup(IDictionary<string, string> initParams)
+        {
+            if (Startup != null)
+                Startup(this, new StartupEventArgs(initParams));
+        }
+
         /// <summary>Silverlight parses the XAML at the Uri into the component; the stand-in does not.</summary>
         public static void LoadComponent(object component, Uri resourceLocator)
         {
