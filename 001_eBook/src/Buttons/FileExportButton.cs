@@ -26,8 +26,7 @@ namespace eBook.Buttons
             base.behavior.Attach(Button);
             buttonClick = new FileExport();
             this.buttonMove = bm;
-            // Here state holds a fixed label, where other buttons use a type or enum name.
-            this.state = "匯出檔案";
+            this.state = "FileExport";
             addMouseEvent();
         }
     }

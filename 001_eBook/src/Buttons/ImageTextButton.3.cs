@@ -63,7 +63,7 @@ namespace eBook.Buttons
             // that triggered it.
             buttonClick = new ClickFunction.ClickZoomFunction(this);
             buttonMove = bm;
-            state = "ZoomIO";
+            state = "ZoomIO1";
             this.addMouseEvent();
         }
     }

@@ -25,7 +25,7 @@ namespace eBook.Buttons
             base.behavior.Attach(Button);
             buttonClick = new SyncExamMenu();
             this.buttonMove = bm;
-            this.state = "SyncExamMenuButton";
+            this.state = "SyncExamMenu";
             addMouseEvent();
         }
     }

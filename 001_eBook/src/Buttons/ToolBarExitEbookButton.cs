@@ -32,7 +32,7 @@ namespace eBook.Buttons
             IsMoveable = false;
             buttonClick = new ExitEbook();
             buttonMove = bm;
-            state = "ExitEbook";
+            state = "ToolBarExitEbookButton";
             addMouseEvent();
             
         }

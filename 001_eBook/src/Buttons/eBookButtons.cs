@@ -22,7 +22,7 @@ namespace eBook.Buttons
             behavior.Attach(Button);
             buttonClick = new OpenWebBrowser();
             buttonMove = bm;
-            state = "網頁同步";
+            state = "WebBrowser";
 
             this.addMouseEvent();
         }
@@ -37,8 +37,6 @@ namespace eBook.Buttons
             behavior.Attach(Button);
             buttonClick = new UploadAnswerPic();
             buttonMove = bm;
-            // The state strings are not uniform across buttons: some are English keys, one is
-            // Chinese text, one comes from an enum.
             state = "UploadAnswerPic";
             IsImageChangeable = true;
             this.addMouseEvent();

@@ -45,6 +45,8 @@ namespace eBook.Control
         public double[] colSize = new double[2];
         public double[] rowSize = new double[2];
         public double[] loopSize = new double[] { 1, 1.25, 1.35, 1.5 };
+        // The number of Button entries in the toolbar setting last loaded.
+        public int buttonCount;
 
         private bool hideToolBar = false;
         private List<Rect> toolBarRectList = new List<Rect>();
