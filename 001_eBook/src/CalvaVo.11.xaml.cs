@@ -20,7 +20,6 @@ using System.IO;
 using eBook.Model;
 using System.Diagnostics;
 using System.Security.Cryptography;
-using WAVMss;
 using eBook.Buttons;
 using eBook.Control;
 using eBook.Resources;

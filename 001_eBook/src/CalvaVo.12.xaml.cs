@@ -7,10 +7,8 @@ using System.Windows.Ink;
 using System.Windows.Media.Animation;
 
 using System.Windows.Controls.Primitives;
-using FlipBook;
 using System.Xml.Linq;
 using SilverlightLearningRecord;
-using FJ.Core.Library.Encryption;
 using System.IO.IsolatedStorage;
 using System.Windows.Threading;
 using System.ServiceModel;
@@ -20,7 +18,6 @@ using ImageTools;
 using ImageTools.IO;
 using ImageTools.IO.Gif;
 using System.Windows.Interactivity;
-using Ink;
 using System.Xml.Serialization;
 using System.ServiceModel.Description;
 using System.Net;
@@ -31,7 +28,6 @@ using eBook.Model;
 using eBook.Model.ObjectV2;
 
 using GifImageLib;
-using eBook.Processor;
 using System.Security.Cryptography;
 using System.Text.RegularExpressions;
 using eBook.Buttons;

@@ -16,8 +16,6 @@ using System.Windows.Resources;
 using System.Windows.Controls.Primitives;
 using System.Windows.Browser;
 using System.Windows.Interactivity;
-using ExpressionBlendHelpCollection;
-using WMMS;
 using System.Windows.Automation;
 using System.ServiceModel;
 using System.Xml.Serialization;

@@ -11,6 +11,7 @@ using System.Windows.Threading;
 
 using eBook.Utility;
 using eBook.Sync;
+using Text = eBook.Utility.Text;
 using System.Windows.Controls.Primitives;
 
 using eBook.Model;

@@ -11,12 +11,9 @@ using eBook.Buttons;
 using System.Xml.Linq;
 using eBook.Model;
 using eBook.Utility;
-using eBook.Animations;
-using eBook.Translate;
 using System.Windows.Browser;
 using System.Windows.Threading;
 using eBook.Resources;
-using eBook.Controls;
 
 namespace eBook
 {

@@ -16,12 +16,10 @@ using System.Windows.Media.Animation;
 using System.Windows.Controls.Primitives;
 using System.Windows.Resources;
 
-using eBook.SerializeUtility;
 using eBook.Model;
 using ICloneable = eBook.Model.ICloneable;
 using eBook.Control;
 using eBook.Buttons;
-using eBook.Controls;
 using eBook.Buttons.ClickFunction;
 using eBook.Utility;
 
@@ -32,7 +30,7 @@ namespace eBook
         private void InitFlipMode()
         {
 
-            (presentationProject as DefaultProject).InsertFakePage();
+            (presentationProject as DefaultProject).InsertLastPage();
 
             //题目编号1058 更换播放模式时，重设覆盖层内容
             if (flipContent != null)
@@ -203,7 +201,7 @@ namespace eBook
 
                         foreach (IProcedureSlice ips in presentationProject.ProcedureList.ProcedureSlice)
                         {
-                            ProcedureSlice pslice = (ProcedureSlice)ips;
+                            GeneralProcedureSlice pslice = (GeneralProcedureSlice)ips;
                             // Starts as an empty Canvas. A ContentControl whose Content is not a
                             // Canvas gives null and is skipped by the check below.
                             motherboard = new Canvas();
@@ -227,7 +225,7 @@ namespace eBook
                             }
                         }
 
-                        presentationProject.ProcedureList.ProcedureSlice[0].WhiteboarMotherboard.IsOpaque = 1;
+                        (presentationProject.ProcedureList.ProcedureSlice[0].Motherboard as Canvas).Opacity = 1;
                         while (CanvasLeft.Children.Contains(presentationProject.ProcedureList.ProcedureSlice[0].Motherboard as Canvas))
                             CanvasLeft.Children.Remove(presentationProject.ProcedureList.ProcedureSlice[0].Motherboard as Canvas);
                         

@@ -21,7 +21,6 @@ using eBook.Utility;
 using ImageTools.IO.Gif;
 using SLMitsuControls;
 using System.Windows.Browser;
-using WAVMss;
 using eBook.Utility;
 
 namespace eBook

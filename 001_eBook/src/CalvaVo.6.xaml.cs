@@ -615,6 +615,35 @@ namespace eBook
         }
 
         /// <summary>
+        /// Shows the watermark images once the canvas has its settled size: 200 ms after
+        /// LoadContent, which leaves both collapsed, and after each full-screen change. The rule is
+        /// Content_Resized's: with watermarks enabled and a trial or wall background, the left
+        /// image shows, and the right one too when the canvas is more than twice the left image's
+        /// width; "ppc" keeps the left image only. The Zallaria layout sets its one image by mode
+        /// where it places it, so it is left as it is.
+        /// </summary>
+        private void ApplyCanvasVisibilityOnReady()
+        {
+            if (Config.WallBackgroundSetting == "Zallaria")
+                return;
+
+            if (Config.IsWatermarkEnable &&
+                ((CurrentProject as DefaultProject).CanCheckExpire == "1" || !string.IsNullOrEmpty(Config.WallBackgroundSetting)))
+            {
+                WaterMarkIMGLeft.Visibility = Visibility.Visible;
+                if (Config.WallBackgroundSetting != "ppc" && CanvasBase.ActualWidth > WaterMarkIMGLeft.Width * 2)
+                    WaterMarkIMGRight.Visibility = Visibility.Visible;
+                else
+                    WaterMarkIMGRight.Visibility = Visibility.Collapsed;
+            }
+            else
+            {
+                WaterMarkIMGLeft.Visibility = Visibility.Collapsed;
+                WaterMarkIMGRight.Visibility = Visibility.Collapsed;
+            }
+        }
+
+        /// <summary>
         /// Redraws at the window width and height stored in PlayFunction.PlayControlProperty.
         /// </summary>
         private void UpdateUI()

@@ -8,10 +8,8 @@ using eBook;
 using eBook.Control;
 using eBook.Model;
 using System.Diagnostics;
-using ImageTools.Utils;
 using ImageTools;
 using Microsoft.Windows;
-using ImageTools.Filtering.ColorProcessing;
 namespace eBook
 {
     public partial class CalvaVo : UserControl

@@ -215,13 +215,14 @@ namespace eBook
         }
 
         /// <summary>
-        /// Takes the first toolbar button named "blackpen". If there is none, blackpenbutton keeps
+        /// Takes the first toolbar button whose state is "BlackBrush" (the name ButtonController
+        /// creates the black brush under). If there is none, blackpenbutton keeps
         /// its value. If that button is not a BrushButton, the field becomes null.
         /// </summary>
         private void GetBlackPen()
         {
             var temp = PlayFunction.toolBarSetting.Buttons.
-                Where(x => x.Name == "blackpen");
+                Where(x => x.state == "BlackBrush");
             if (temp != null) {
                 if (temp.Count() > 0) {
                     blackpenbutton = temp.ToList()[0] as BrushButton;

@@ -1,7 +1,6 @@
 using eBook.Buttons;
 using eBook.Buttons.ClickFunction;
 using eBook.Control;
-using eBook.CYAnswerLib.UserControls;
 using eBook.Model;
 using eBook.Model.ObjectV2;
 using eBook.Utility;
@@ -63,7 +62,7 @@ namespace eBook
                 onDrawingBoard = false; // If this variable is true, it means that the user has clicked on the whiteboard
 
                 // Page hit-testing below runs only when the whiteboard has no children. If it has
-                // children but the click misses it or it is not maximized, downMotherBoard keeps
+                // children but the click misses it or it is not open, downMotherBoard keeps
                 // its earlier value and is still handed to WhiteboardDrawing further down.
                 if (PlayFunction.DrawingBoard.blackboard.Children.Count > 0)  // Does the whiteboard area/region have any objects on it?
                 {
@@ -71,8 +70,8 @@ namespace eBook
                     Canvas canvas = element as Canvas;
                     // The test is strict, so a click exactly on the whiteboard's edge (X or Y
                     // equal to 0, Width or Height) is not counted as inside.
-                    if (canvas != null && PlayFunction.DrawingBoardState == ViewState.Maximized && e.GetPosition(element).X > 0.0 && e.GetPosition(element).Y > 0.0 && e.GetPosition(element).X < canvas.Width && e.GetPosition(element).Y < canvas.Height)
-                    {   // The click lies inside the maximized whiteboard
+                    if (canvas != null && PlayFunction.DrawingBoardState == DrawingBoardState.DrawingBoardOpen && e.GetPosition(element).X > 0.0 && e.GetPosition(element).Y > 0.0 && e.GetPosition(element).X < canvas.Width && e.GetPosition(element).Y < canvas.Height)
+                    {   // The click lies inside the open whiteboard
                         this.onDrawingBoard = true;
                         this.downMotherBoard = element as Canvas;
                         this.WhiteboardDrawing.setBoundry((double)this.downMotherBoard.GetValue(Canvas.LeftProperty), (double)this.downMotherBoard.GetValue(Canvas.TopProperty), this.downMotherBoard.Width, this.downMotherBoard.Height);  // Limit drawing to the bounds of the whiteboard

@@ -544,7 +544,7 @@ namespace eBook
             myDispatcherTimer1.Interval = new TimeSpan(0, 0, 0, 0, 2000);
             myDispatcherTimer1.Tick += new EventHandler(delegate(object Sender, EventArgs e) 
             {
-            PlayFunction.PlayController.BgMusic();
+            PlayFunction.PlayController.PlayBackgroundMusic(true);
             (Sender as DispatcherTimer).Stop();
             });
             // Background music is started separately, after 2 s, only when auto-play at start is
