@@ -20,6 +20,7 @@ using eBook.Model;
 using ICloneable = eBook.Model.ICloneable;
 using eBook.Control;
 using eBook.Buttons;
+using eBook.Controls;
 using eBook.Buttons.ClickFunction;
 using eBook.Utility;
 
