@@ -142,18 +142,73 @@ namespace System.Windows.Input
     public sealed class TouchDevice
     {
         public int Id { get; set; }
+
+        /// <summary>The element under the finger, as the plug-in's hit test found it.</summary>
+        public UIElement DirectlyOver { get; set; }
+    }
+
+    public enum TouchAction
+    {
+        Down = 1,
+        Move = 2,
+        Up = 3
     }
 
     public sealed class TouchPoint
     {
         public TouchPoint(TouchDevice touchDevice, Point position)
+            : this(touchDevice, position, TouchAction.Move)
+        {
+        }
+
+        public TouchPoint(TouchDevice touchDevice, Point position, TouchAction action)
         {
             TouchDevice = touchDevice;
             Position = position;
+            Action = action;
         }
 
         public TouchDevice TouchDevice { get; private set; }
 
         public Point Position { get; private set; }
+
+        public TouchAction Action { get; private set; }
+    }
+
+    public sealed class TouchPointCollection : System.Collections.Generic.List<TouchPoint>
+    {
+    }
+
+    public sealed class TouchFrameEventArgs : EventArgs
+    {
+        readonly TouchPointCollection _points = new TouchPointCollection();
+
+        public TouchFrameEventArgs(params TouchPoint[] points)
+        {
+            _points.AddRange(points);
+        }
+
+        /// <summary>The frame's points; no layout runs here, so positions are not made relative.</summary>
+        public TouchPointCollection GetTouchPoints(UIElement relativeTo)
+        {
+            return _points;
+        }
+    }
+
+    public delegate void TouchFrameEventHandler(object sender, TouchFrameEventArgs e);
+
+    public static class Touch
+    {
+        public static event TouchFrameEventHandler FrameReported;
+
+        /// <summary>
+        /// What the plug-in does when the touch screen reports a frame. No Silverlight API has it;
+        /// it stands for the device.
+        /// </summary>
+        public static void ReportFrame(TouchFrameEventArgs e)
+        {
+            if (FrameReported != null)
+                FrameReported(null, e);
+        }
     }
 }
