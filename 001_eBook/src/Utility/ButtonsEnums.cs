@@ -7,6 +7,7 @@ namespace eBook.Utility
         Operating,
         AuthorMode,
         Cloud,
+        Complex,
     }
 
     public enum LaunchFrom
