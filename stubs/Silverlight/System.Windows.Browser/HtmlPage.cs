@@ -89,7 +89,7 @@ namespace System.Windows.Browser
     {
         public HtmlDocument()
         {
-            DocumentUri = new Uri("http://localhost/");
+            DocumentUri = new Uri("file:///index.html");
         }
 
         /// <summary>The page's address; the host sets it.</summary>

@@ -122,6 +122,12 @@ namespace System.Windows
             get { return _content; }
         }
 
+        public SilverlightHost()
+        {
+            Source = new Uri("file:///ClientBin/eBook.xap");
+        }
+
+        /// <summary>The application package's address, beside the page (HtmlDocument.DocumentUri).</summary>
         public Uri Source { get; set; }
     }
 
