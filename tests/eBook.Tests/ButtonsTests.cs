@@ -2,9 +2,14 @@ using System.Linq;
 using System.Threading;
 using System.Windows;
 using System.Windows.Browser;
+using System.Windows.Controls;
 using System.Windows.Input;
+using System.Xml.Linq;
 using eBook.Buttons;
 using eBook.Buttons.ClickFunction;
+using eBook.Control;
+using eBook.Model;
+using eBook.Utility;
 using Xunit;
 
 namespace eBook.Tests
@@ -65,6 +70,102 @@ namespace eBook.Tests
             manager.HandleClick(null, new MouseButtonEventArgs());
 
             Assert.Equal(0, clicks);
+        }
+
+        // A toolbar as the reading screen holds it: the controller's buttons redrawn through one image control.
+        static void NewToolbar()
+        {
+            ButtonController.Controller.Clear();
+            CalvaVo.buttonImageControl = new ButtonImageControl();
+            PlayFunction.PlayController = new PlayControlBase();
+            PlayFunction.DrawingType = DrawingType.None;
+        }
+
+        static void Press(ButtonBase button)
+        {
+            button.MouseClick_Click(button.Button, new MouseButtonEventArgs());
+        }
+
+        [Fact]
+        public void ThePenButtonsOfTheControllerTurnThePenOnShownPressedAndOffAgain()
+        {
+            NewToolbar();
+            Config.threeColorButton = true;
+            try
+            {
+                var red = ButtonController.Controller.CreateButton("RedBrush");
+                var blue = ButtonController.Controller.CreateButton("BlueBrush", null);
+                Assert.Same(red, ButtonController.Controller.CreateButton("RedBrush", "btnOther"));
+
+                Press(red);
+                Assert.Equal(DrawingType.RedBrush, PlayFunction.DrawingType);
+                Assert.True(red.isPressed);
+                Assert.Equal(Visibility.Collapsed, blue.Button.Visibility);
+
+                // The three pens share one slot: the one chosen shows, pressed, in place of the others.
+                Press(blue);
+                Assert.Equal(DrawingType.BlueBrush, PlayFunction.DrawingType);
+                Assert.True(blue.isPressed);
+                Assert.Equal(Visibility.Visible, blue.Button.Visibility);
+                Assert.Equal(Visibility.Collapsed, red.Button.Visibility);
+
+                Press(blue);
+                Assert.Equal(DrawingType.None, PlayFunction.DrawingType);
+                Assert.False(blue.isPressed);
+                Assert.Equal(Visibility.Visible, red.Button.Visibility);
+            }
+            finally
+            {
+                Config.threeColorButton = false;
+            }
+        }
+
+        [Fact]
+        public void WithoutTheThreeColourSlotAPenButtonClearsThePenBeforeItsClickSoItStaysOn()
+        {
+            NewToolbar();
+            var red = ButtonController.Controller.CreateButton("RedBrush");
+
+            Press(red);
+            Press(red);
+
+            Assert.Equal(DrawingType.RedBrush, PlayFunction.DrawingType);
+            Assert.True(red.isPressed);
+        }
+
+        [Fact]
+        public void ADisabledButtonIgnoresItsClickAndANameWithoutACaseMakesNoButton()
+        {
+            NewToolbar();
+            var red = ButtonController.Controller.CreateButton("RedBrush");
+            red.ButtonStatus = ButtonBase.BtnStatus.Disable;
+
+            Press(red);
+
+            Assert.Equal(DrawingType.None, PlayFunction.DrawingType);
+            Assert.Throws<System.Collections.Generic.KeyNotFoundException>(() => ButtonController.Controller.CreateButton("NoSuchButton"));
+        }
+
+        [Fact]
+        public void AToolbarIsSavedUnderTheNamesItsLoadReadsBack()
+        {
+            NewToolbar();
+            var box = new WrapPanel();
+            var setting = new ToolBarSetting();
+            setting.Buttons.AddRange(new ButtonBase[] { new FileExportButton(null), new WebBrowserButton(null), new SyncExamMenuButton(null), new ToolBarExitEbookButton(null), new ClickZoom(null), new ZoomButton(null) });
+            foreach (var button in setting.Buttons)
+                box.Children.Add(button.Button);
+
+            XElement saved = setting.GetToolBarSetting();
+
+            Assert.Equal(new[] { "FileExport", "WebBrowser", "SyncExamMenu", "ToolBarExitEbookButton", "ZoomIO1", "ZoomIO" },
+                saved.Elements("Button").Select(b => b.Attribute("Name").Value));
+            Assert.All(saved.Elements("Button"), b => Assert.Equal("5", b.Attribute("Group").Value));
+
+            // Saved for the teacher's "No", the tool box and the buttons in it are left out.
+            XElement withoutToolBox = setting.GetToolBarSetting(MessageBoxResult.No);
+            Assert.Equal("False", withoutToolBox.Attribute("ToolBox").Value);
+            Assert.Empty(withoutToolBox.Elements("Button"));
         }
     }
 }
