@@ -1,15 +1,25 @@
 using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using System.Text;
 using System.Windows;
+using System.Windows.Browser;
 using System.Windows.Controls;
+using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Xml.Linq;
+using eBook.Model;
+using eBook.Resources;
+using eBook.TextEngine;
 using eBook.Utility;
 using eBook.Utility.PathAnimation;
+using Dizzy.DoubleClick;
 using eBook.Sync;
 using SocketLibrary;
 using Xunit;
@@ -140,7 +150,8 @@ namespace eBook.Tests
 
             Assert.Throws<Exception>(() => TransformHelper.GetTransformValue(new SkewTransform()));
         }
-            [Fact]
+
+        [Fact]
         public void AScreenSyncCommandSentAsBytesIsReadBackWithItsDataAndTheSendersName()
         {
             var sent = new DataPackageFormat(EnumData.MessageDataType.messageDataTypeScreenSyncMessage,
@@ -206,6 +217,274 @@ namespace eBook.Tests
             center.removeAllObserver(page);
             center.postNotification(this, "h10-Result", args);
             Assert.Equal(1, calls);
+        }
+            // The book's GlobalSetting.xml, as Config reads it on first use (a web start loads it first).
+        static void ReadBookConfig(string setting)
+        {
+            PlayFunction.DocConfig = setting == null ? null : XDocument.Parse("<GlobalSetting>" + setting + "</GlobalSetting>");
+            typeof(Config).GetMethod("LoadDefaultValue", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+        }
+
+        [Fact]
+        public void TheBooksConfigSetsTheReaderAndItsLanguageAndALearningStartTurnsSinglePagesOff()
+        {
+            XDocument configBefore = PlayFunction.DocConfig;
+            AnswerHint hintBefore = PlayFunction.AnswerHintSwitch;
+            CultureInfo cultureBefore = System.Threading.Thread.CurrentThread.CurrentUICulture;
+            string languageBefore = Config.Language;
+            try
+            {
+                Config.SelectedLaunchMode = LaunchMode.Learning;
+                ReadBookConfig("<Setting BookPathName='Books' BookXMLFileName='main.xml' Lang='zh-CHS' ShowClueDefault='0' SinglePageTurn='1' ThumbScale=''/>");
+                Assert.Equal("Books/main.xml", Config.BookXML);
+                Assert.Equal("Books/Resource/", Config.BookResourcePath);
+                Assert.Equal(AnswerHint.Hidden, PlayFunction.AnswerHintSwitch);
+                Assert.Equal("0", Config.SinglePageTurn);
+                Assert.Equal("Q", Config.TBBGC);
+
+                // The start hands the language on to the strings the screens are bound to.
+                var strings = new LanguageResource();
+                string changed = null;
+                strings.PropertyChanged += (s, e) => changed = e.PropertyName;
+                strings.ChangeCulture(Config.Language);
+                Assert.Equal("zh-CN", System.Threading.Thread.CurrentThread.CurrentUICulture.Name);
+                Assert.Equal("Localization", changed);
+
+                // Without the file the reader keeps its own values.
+                Config.SelectedLaunchMode = LaunchMode.Normal;
+                ReadBookConfig(null);
+                Assert.Equal("Book/index.xml", Config.BookXML);
+                Assert.Equal("1", Config.SinglePageTurn);
+            }
+            finally
+            {
+                PlayFunction.DocConfig = configBefore;
+                PlayFunction.AnswerHintSwitch = hintBefore;
+                Config.Language = languageBefore;
+                System.Threading.Thread.CurrentThread.CurrentUICulture = cultureBefore;
+            }
+        }
+
+        [Fact]
+        public void APicturesAddressFollowsWhereTheBookWasOpenedFromAndItsThumbnailComesFromTheThumbnailMaker()
+        {
+            Uri pageBefore = HtmlPage.Document.DocumentUri;
+            string remoteBefore = Config.RemoteWebAddress, thumbBefore = Config.MakeThumbDynamicallyURL;
+            Application app = Application.Current ?? new Application();
+            try
+            {
+                HtmlPage.Document.DocumentUri = new Uri("http://books.example/maths/index.html");
+                Config.RemoteWebAddress = "http://books.example/maths/";
+                Config.MakeThumbDynamicallyURL = "http://books.example/thumb.ashx";
+                Assert.Equal(LaunchFrom.Platform, Config.ApplicationRunningOn);
+                Assert.Equal(new Uri("http://books.example/maths/Resource/p1.png"), Config.GetResourceURI("p1.png"));
+                Assert.Equal("http://books.example/thumb.ashx?p=http://books.example/maths/Resource/p1.png", Config.GetThumbFilePathByName("p1.png"));
+                Config.MakeThumbDynamicallyURL = "";
+                Assert.Equal("", Config.GetThumbFilePathByName("p1.png"));
+
+                HtmlPage.Document.DocumentUri = new Uri("file:///C:/Books/Maths/index.html");
+                Assert.Equal(LaunchFrom.LocalFile, Config.ApplicationRunningOn);
+                Assert.Equal(Path.GetDirectoryName(app.Host.Source.LocalPath) + "\\Resource\\p1.png", Config.GetResourceFilePathByName("p1.png"));
+            }
+            finally
+            {
+                HtmlPage.Document.DocumentUri = pageBefore;
+                Config.RemoteWebAddress = remoteBefore;
+                Config.MakeThumbDynamicallyURL = thumbBefore;
+            }
+        }
+
+        [Fact]
+        public void UserDataIsSavedInTheStoreAndReadBackAndARefusedWriteLeavesNothingBehind()
+        {
+            var store = GlobalSetting.eBookIsolatedStorage;
+            IsolatedStorageFileIO.SaveTxtToFile(store, "h10-profile.xml", "<User Name='頁 12'/>");
+            Assert.Equal("<User Name='頁 12'/>", IsolatedStorageFileIO.GetFileContent(store, "h10-profile.xml"));
+            IsolatedStorageFileIO.SaveTxtToFile(store, "h10-profile.xml", "");
+            Assert.Equal("", IsolatedStorageFileIO.GetFileContent(store, "h10-profile.xml"));
+            store.DeleteFile("h10-profile.xml");
+
+            // A recorded video is copied in whole under a new name that keeps its extension.
+            string video = Path.Combine(Path.GetTempPath(), "h10-clip.mp4");
+            byte[] bytes = Enumerable.Range(0, 250000).Select(i => (byte)(i * 7)).ToArray();
+            File.WriteAllBytes(video, bytes);
+            string saved = IsolatedStorageFileIO.SaveFileToIsolatedstorage(store, new FileInfo(video));
+            File.Delete(video);
+            Assert.EndsWith(".mp4", saved);
+            using (var back = store.OpenFile(saved, FileMode.Open))
+                Assert.Equal(bytes, back.ToByteArray());
+            store.DeleteFile(saved);
+
+            // The store refuses the write: nothing is left and the reader goes on.
+            IsolatedStorageFileIO.SaveTxtToFile(store, "h10-missing/profile.xml", "<User/>");
+            Assert.False(store.FileExists("h10-missing/profile.xml"));
+        }
+
+        [Fact]
+        public void AFileAttachedFromALocalBookInInternetExplorerIsCopiedIntoItsResourceFolderByThePage()
+        {
+            Uri pageBefore = HtmlPage.Document.DocumentUri;
+            SilverlightExecutingMode modeBefore = Config.ApplicationExecutingMode;
+            try
+            {
+                HtmlPage.Document.DocumentUri = new Uri("file:///C:/Books/Maths/index.html");
+                Config.ApplicationExecutingMode = SilverlightExecutingMode.Ie;
+                HtmlPage.Window.Functions["CopyFile"] = a => "t";
+                int before = HtmlPage.Window.Invocations.Count;
+                string copy = IO.TryToCopyToResourceFolder("C:\\Docs\\plan.pdf");
+                var call = HtmlPage.Window.Invocations.Skip(before).Single(c => c.Key == "CopyFile");
+                Assert.Equal("C:\\Docs\\plan.pdf", call.Value[0]);
+                Assert.Equal(copy, call.Value[1]);
+                Assert.StartsWith("C:\\Books\\Maths\\", copy);
+                Assert.Contains("Resource", copy);
+                Assert.EndsWith(".pdf", copy);
+
+                // A copy the page refuses keeps the original; other browsers are not asked.
+                HtmlPage.Window.Functions["CopyFile"] = a => "f";
+                Assert.Equal("C:\\Docs\\plan.pdf", IO.TryToCopyToResourceFolder("C:\\Docs\\plan.pdf"));
+                Config.ApplicationExecutingMode = SilverlightExecutingMode.Chrome;
+                before = HtmlPage.Window.Invocations.Count;
+                Assert.Equal("C:\\Docs\\plan.pdf", IO.TryToCopyToResourceFolder("C:\\Docs\\plan.pdf"));
+                Assert.DoesNotContain(HtmlPage.Window.Invocations.Skip(before), c => c.Key == "CopyFile");
+            }
+            finally
+            {
+                HtmlPage.Window.Functions.Remove("CopyFile");
+                HtmlPage.Document.DocumentUri = pageBefore;
+                Config.ApplicationExecutingMode = modeBefore;
+            }
+        }
+
+        // The script calls the Flash player's page was handed since `before` (logging left out).
+        static List<string> FlashCallsSince(int before)
+        {
+            return HtmlPage.Window.Invocations.Skip(before).Where(c => c.Key != "Log")
+                .Select(c => c.Key + "(" + string.Join(",", c.Value) + ")").ToList();
+        }
+
+        [Fact]
+        public void TheFlashOnAPageIsPlacedLoadedPausedAndClearedThroughThePagesScript()
+        {
+            Application app = Application.Current ?? new Application();
+            SilverlightExecutingMode modeBefore = Config.ApplicationExecutingMode;
+            double heightBefore = app.Host.Content.ActualHeight;
+            try
+            {
+                app.Host.Content.ActualHeight = 600;
+                Config.ApplicationExecutingMode = SilverlightExecutingMode.Chrome;
+                FlashSolution.AllowFlashStart();
+                FlashSolution.ClearFlashObjects();
+                int before = HtmlPage.Window.Invocations.Count;
+
+                FlashSolution.SetFlashRectangle(1, 401, 301, 20, 100);
+                FlashSolution.SetFlashRectangle(1, 401, 301, 20, 100);
+                FlashSolution.SetFlashRectangle(1, double.NaN, 301, 20, 100);
+                FlashSolution.SetFlashSource(1, "Resource\\intro.swf");
+                FlashSolution.TempHideAndStopAllFlash();
+                FlashSolution.TempStoppedFlashGo(1);
+                FlashSolution.ClearFlashObjects();
+                FlashSolution.TempStoppedFlashGo(1);
+
+                Assert.Equal(new[] { "SetFlashSize(1,401,301)", "SetFlashPosition(1,20,-500)", "showflash(1)",
+                    "changeFlash(a,1)", "changeFlash(Resource\\intro.swf,1)", "StopFlashMovie(1)", "hideflash(1)",
+                    "PlayFlashMovie(1)", "showflash(1)", "StopFlashMovie(1)", "hideflash(1)" }, FlashCallsSince(before));
+            }
+            finally
+            {
+                Config.ApplicationExecutingMode = modeBefore;
+                app.Host.Content.ActualHeight = heightBefore;
+            }
+        }
+
+        const string Pages =
+            "<Dorsatro.EzSTEP><Project Identifier='b1'><ProjectMetadata Name='Book' Author='' Purpose='' Introduction='' Scope='' Target='' LastModifyTime=''/>" +
+            "<ProcedureSliceList FormatterType='L'>{0}</ProcedureSliceList></Project></Dorsatro.EzSTEP>";
+        const string APage =
+            "<ProcedureSlice FormatterType='Dorsatro.Project.GeneralProcedureSliceFormatter' IntervalSeconds='0' TotalSeconds='0' Description='' BackgroundImage='' " +
+            "SliceIdentifier='{0}' SliceCanShowOnErrorPromptAnswerDialog='0' ErrorMessageBySelf=''>" +
+            "<Motherboard FormatterType='M' Type='' BackgroundImage='' Name='' Comment='' Bounds.Location.X='0' Bounds.Location.Y='0' Bounds.Size.Width='800' Bounds.Size.Height='600'>" +
+            "<MotherboardSectionObjectList><MotherboardSectionObject FormatterType='Dorsatro.AddIns.Motherboard.ImageSectionObjectFormatter' Identifier='i' TargetType='' " +
+            "InitialBoundaryPoint.Bounds.Location.X='0' InitialBoundaryPoint.Bounds.Location.Y='0' InitialBoundaryPoint.Bounds.Size.Width='800' InitialBoundaryPoint.Bounds.Size.Height='600' " +
+            "InitialTargetSize.Width='800' InitialTargetSize.Height='600' Bounds.Location.X='0' Bounds.Location.Y='0' Bounds.Size.Width='800' Bounds.Size.Height='600' Scale.X='1' Scale.Y='1' " +
+            "BackgroundImage='' Name='' Comment='' AudioFileName='' AudioData='' ImageFileName='' Image='' AudioFileNameMapping='' ImageFileNameMapping=''>" +
+            "<Whiteboard><WhiteboardObjectList/></Whiteboard></MotherboardSectionObject></MotherboardSectionObjectList></Motherboard></ProcedureSlice>";
+
+        static PresentationProject OpenBook(params string[] pages)
+        {
+            PlayFunction.CalvaVo = (CalvaVo)RuntimeHelpers.GetUninitializedObject(typeof(CalvaVo));
+            PlayFunction.DocIndex = XDocument.Parse(string.Format(Pages, string.Concat(pages.Select(p => string.Format(APage, p)))));
+            return new PresentationProject("index.xml");
+        }
+
+        [Fact]
+        public void TheWordsOfAPageAreLoadedFromTheBooksTextLocationsAndCopiedByTheLinesSelected()
+        {
+            CalvaVo screenBefore = PlayFunction.CalvaVo;
+            XDocument indexBefore = PlayFunction.DocIndex;
+            string textFile = Path.Combine(AppContext.BaseDirectory, "Book", "textlocation.xml");
+            try
+            {
+                PresentationProject book = OpenBook("p1", "p2", "p3");
+                var noText = new TextController(book);
+                noText.LoadTextInfo();
+                Assert.True(noText.IsTextInfoLoaded);
+                Assert.False(noText.HasTextInfo);
+
+                Directory.CreateDirectory(Path.GetDirectoryName(textFile));
+                File.WriteAllText(textFile,
+                    "<EzSTEP><Project><ProcedureSliceList>" +
+                    "<ProcedureSlice SliceIdentifier='p2'><Page><TextPositionList width='600' height='800' lleftX='0' lleftY='0'>" +
+                    "<TextPosition left='10' top='100' width='20' height='20'>Two</TextPosition><TextPosition left='40' top='300' width='20' height='20'>lines</TextPosition></TextPositionList></Page></ProcedureSlice>" +
+                    "<ProcedureSlice SliceIdentifier='p1'><TextPositionList width='600' height='900'><TextPosition left='10' top='50' width='20' height='20'>One</TextPosition><TextPosition/></TextPositionList></ProcedureSlice>" +
+                    "<ProcedureSlice SliceIdentifier='p3'><TextPositionList/></ProcedureSlice>" +
+                    "</ProcedureSliceList></Project></EzSTEP>");
+                var text = new TextController(book);
+                text.LoadTextInfo();
+                Assert.True(text.HasTextInfo);
+
+                var first = (GeneralProcedureSlice)book.ProcedureList.ProcedureSlice[0];
+                var second = (GeneralProcedureSlice)book.ProcedureList.ProcedureSlice[1];
+                Assert.Equal(new Rect(0, 0, 600, 900), first.TextInfoBoundary);
+                Assert.Equal("One", string.Concat(first.TextPositionInfo.Select(t => t.Text)));
+                Assert.Equal("Twolines", second.GetTextInHeightRange(0, 800));
+                Assert.Equal("Two", second.GetTextInHeightRange(50, 200));
+            }
+            finally
+            {
+                File.Delete(textFile);
+                PlayFunction.CalvaVo = screenBefore;
+                PlayFunction.DocIndex = indexBefore;
+            }
+        }
+
+        // The mouse over an element, as Silverlight raises it there.
+        static void Mouse(UIElement element, string buttonEvent, double x, double y)
+        {
+            var handlers = (Delegate)typeof(UIElement).GetField(buttonEvent, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(element);
+            handlers.DynamicInvoke(element, new MouseButtonEventArgs(new Point(x, y)));
+        }
+
+        [Fact]
+        public void ASecondClickInTheSamePlaceIsADoubleClickAndOneThatMovedIsNot()
+        {
+            var icon = new Image();
+            var clicks = new List<string>();
+            var extender = new DoubleClickExtender(icon, 300);
+            extender.SingleClick += (s, e) => clicks.Add("single");
+            extender.DoubleClick += (s, e) => clicks.Add("double");
+
+            Mouse(icon, "MouseLeftButtonDown", 100, 100);
+            Mouse(icon, "MouseLeftButtonUp", 100, 100);
+            Mouse(icon, "MouseLeftButtonDown", 105, 104);
+            Mouse(icon, "MouseLeftButtonUp", 110, 112);
+            Assert.Equal(new[] { "single", "double" }, clicks);
+
+            clicks.Clear();
+            Mouse(icon, "MouseLeftButtonDown", 100, 100);
+            Mouse(icon, "MouseLeftButtonUp", 100, 100);
+            Mouse(icon, "MouseLeftButtonDown", 120, 100);
+            Mouse(icon, "MouseLeftButtonUp", 120, 100);
+            Assert.Equal(new[] { "single" }, clicks);
         }
     }
 }
