@@ -1,58 +1,116 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Runtime.CompilerServices;
 using System.ServiceModel;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Browser;
+using System.Windows.Media.Imaging;
 using System.Xml.Linq;
+using eBook.Control;
+using eBook.Model;
+using eBook.Utility;
+using eBook.WebService;
 using SixLabors.ImageSharp;
 using SixLabors.ImageSharp.PixelFormats;
 using Xunit;
 
 namespace eBook.Tests
 {
-    // The web-service clients as the program drives them, against a SOAP service on this machine,
-    // and the outside libraries' replacements where a job rests on their work.
-    public class LibrariesTests
+    // The web-service jobs as the program makes them, against a service on this machine that the
+    // program's settings point at, and the outside libraries' replacements under the jobs that
+    // rest on them.
+    public class LibrariesTests : IDisposable
     {
+        readonly Action _restore;
+
+        public LibrariesTests()
+        {
+            string host = Config.externalHostURL, login = Config.LoginID, password = Config.Password, book = Config.currentBookName;
+            string readRecords = Config.ReadRecWebserviceURL, records = Config.WebserviceURL;
+            var external = GlobalSetting.ExternalInformation;
+            CalvaVo screen = PlayFunction.CalvaVo;
+            PlayControlBase controller = PlayFunction.PlayController;
+            _restore = () =>
+            {
+                Config.externalHostURL = host; Config.LoginID = login; Config.Password = password; Config.currentBookName = book;
+                Config.ReadRecWebserviceURL = readRecords; Config.WebserviceURL = records;
+                GlobalSetting.ExternalInformation = external;
+                PlayFunction.CalvaVo = screen;
+                PlayFunction.PlayController = controller;
+                foreach (string name in new[] { "Log", "ReadRecSended", "exitOK" })
+                    HtmlPage.Window.Functions.Remove(name);
+            };
+        }
+
+        public void Dispose()
+        {
+            _restore();
+        }
+
         static readonly XNamespace Soap = "http://schemas.xmlsoap.org/soap/envelope/";
         static readonly XNamespace Tempuri = "http://tempuri.org/";
 
-        /// <summary>Answers one SOAP call with the given body element and keeps what it was sent.</summary>
-        sealed class SoapService : IDisposable
+        /// <summary>A service on 127.0.0.1 at a free port: answers every call with the reply given
+        /// (a SOAP body element, or a fault status) and keeps what each call sent.</summary>
+        sealed class LocalService : IDisposable
         {
             readonly HttpListener _listener = new HttpListener();
+            readonly List<KeyValuePair<string, XElement>> _calls = new List<KeyValuePair<string, XElement>>();
 
-            public SoapService(XElement replyBody)
+            public LocalService(XElement replyBody)
+                : this(new[] { (200, replyBody) })
+            {
+            }
+
+            /// <summary>Call n gets reply n (the last one for every later call).</summary>
+            public LocalService((int Status, XElement Body)[] replies)
             {
                 TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
                 probe.Start();
-                int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+                Url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
                 probe.Stop();
-                Url = "http://localhost:" + port + "/webservice/service.asmx";
-                _listener.Prefixes.Add("http://localhost:" + port + "/");
+                _listener.Prefixes.Add(Url);
                 _listener.Start();
-                Served = Task.Run(async () =>
+                Task.Run(async () =>
                 {
-                    HttpListenerContext context = await _listener.GetContextAsync();
-                    Action = context.Request.Headers["SOAPAction"];
-                    Request = XDocument.Load(context.Request.InputStream).Root.Element(Soap + "Body").Elements().Single();
-                    byte[] reply = Encoding.UTF8.GetBytes(new XElement(Soap + "Envelope", new XElement(Soap + "Body", replyBody)).ToString());
-                    context.Response.ContentType = "text/xml; charset=utf-8";
-                    context.Response.OutputStream.Write(reply, 0, reply.Length);
-                    context.Response.Close();
+                    while (true)
+                    {
+                        HttpListenerContext context;
+                        try { context = await _listener.GetContextAsync(); }
+                        catch (Exception) { return; }
+                        XElement body = XDocument.Load(context.Request.InputStream).Root.Element(Soap + "Body").Elements().Single();
+                        var (status, replyBody) = replies[Math.Min(Count, replies.Length - 1)];
+                        lock (_calls)
+                            _calls.Add(new KeyValuePair<string, XElement>(context.Request.Url.AbsolutePath, body));
+                        byte[] reply = Encoding.UTF8.GetBytes(new XElement(Soap + "Envelope", new XElement(Soap + "Body", replyBody)).ToString());
+                        context.Response.StatusCode = status;
+                        context.Response.ContentType = "text/xml; charset=utf-8";
+                        context.Response.OutputStream.Write(reply, 0, reply.Length);
+                        context.Response.Close();
+                    }
                 });
             }
 
+            /// <summary>The service's root, ending with '/'.</summary>
             public string Url { get; private set; }
 
-            public Task Served { get; private set; }
+            public KeyValuePair<string, XElement> Call(int index)
+            {
+                lock (_calls)
+                    return _calls[index];
+            }
 
-            public string Action { get; private set; }
-
-            public XElement Request { get; private set; }
+            public int Count
+            {
+                get { lock (_calls) return _calls.Count; }
+            }
 
             public void Dispose()
             {
@@ -60,102 +118,313 @@ namespace eBook.Tests
             }
         }
 
-        static T Wait<T>(TaskCompletionSource<T> completed)
+        static XElement Reply(string operation, object result)
         {
-            Assert.True(completed.Task.Wait(TimeSpan.FromSeconds(30)), "the service call did not complete");
-            return completed.Task.Result;
+            return new XElement(Tempuri + (operation + "Response"), new XElement(Tempuri + (operation + "Result"), result));
         }
 
+        static void Wait(Task done)
+        {
+            Assert.True(done.Wait(TimeSpan.FromSeconds(30)), "the service call did not complete");
+        }
+
+        /// <summary>Completes when the page's script function of that name is called.</summary>
+        static Task PageFunctionCalled(string name)
+        {
+            var called = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+            HtmlPage.Window.Functions[name] = a => { called.TrySetResult(true); return null; };
+            return called.Task;
+        }
+
+        static Task Completed(WebService.WebService service)
+        {
+            var completed = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+            service.ServiceDidComplete += (s, e) => completed.TrySetResult(true);
+            return completed.Task;
+        }
+
+        /// <summary>The plug-in's UI thread, where a service client raises its Completed event: the
+        /// first completion posted to it runs on the test's thread when RunPosted is called.</summary>
+        sealed class UiThread : SynchronizationContext
+        {
+            readonly TaskCompletionSource<Action> _posted = new TaskCompletionSource<Action>();
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                _posted.TrySetResult(() => d(state));
+            }
+
+            public void RunPosted()
+            {
+                LibrariesTests.Wait(_posted.Task);
+                _posted.Task.Result();
+            }
+        }
+
+        /// <summary>A captured page as the screens hold it: red on the left half, blue on the right.</summary>
+        static System.Windows.Controls.Image CapturedPage()
+        {
+            var bitmap = new WriteableBitmap(40, 30);
+            for (int i = 0; i < bitmap.Pixels.Length; i++)
+                bitmap.Pixels[i] = i % 40 < 20 ? unchecked((int)0xFFDC0000) : unchecked((int)0xFF0000DC);
+            return new System.Windows.Controls.Image { Source = bitmap };
+        }
+
+        static void LoginToClass(string url)
+        {
+            Config.externalHostURL = url;
+            Config.LoginID = "t01";
+            Config.Password = "pw";
+            Config.currentBookName = "Math";
+            GlobalSetting.ExternalInformation = new Dictionary<string, object> { { "ClassID", "C7" } };
+        }
+
+        // The teacher's question picture goes to the class's QA service as the page's JPEG with
+        // the login, book and class; the service's answer is the call's result.
+        [Fact]
+        public void ATeachersQuestionPictureReachesTheQAServiceAsJpegOfThePage()
+        {
+            using (var service = new LocalService(Reply("UploadTeacherQuestion", "12")))
+            {
+                LoginToClass(service.Url);
+                GlobalSetting.CurrentQuizType = Enums.QuizType.SingleChoice;
+                var qa = new QAService();
+                Task done = Completed(qa.Service);
+
+                qa.UploadTeacherQuestion(CapturedPage(), 5);
+
+                Wait(done);
+                Assert.Equal("12", qa.Service.ResultString);
+                var call = service.Call(0);
+                Assert.Equal("/webservice/QAService.asmx", call.Key);
+                Assert.Equal(Tempuri + "UploadTeacherQuestion", call.Value.Name);
+                Assert.Equal(new[] { "UID", "PWD", "FileName", "ClassID", "QuestionID", "QATypeID", "Pic" },
+                    call.Value.Elements().Select(e => e.Name.LocalName));
+                Assert.Equal(new[] { "t01", "pw", "Math.zip", "C7", "5", "SingleChoice" },
+                    call.Value.Elements().Take(6).Select(e => e.Value));
+                using (var page = SixLabors.ImageSharp.Image.Load<Rgb24>(Convert.FromBase64String(call.Value.Element(Tempuri + "Pic").Value)))
+                {
+                    Assert.Equal(new[] { 40, 30 }, new[] { page.Width, page.Height });
+                    Assert.InRange(page[5, 15].R, 200, 240);
+                    Assert.InRange(page[5, 15].B, 0, 30);
+                    Assert.InRange(page[35, 15].B, 200, 240);
+                    Assert.InRange(page[35, 15].R, 0, 30);
+                }
+            }
+        }
+
+        // The single-class cloud takes its question as one JSON text; the picture is the page's
+        // PNG, pixel for pixel, and the quiz type its number.
+        [Fact]
+        public void TheSingleClassCloudGetsTheQuestionAsJsonWithThePageAsPng()
+        {
+            using (var service = new LocalService(Reply("UploadQuestionPicQAType", "ok")))
+            {
+                LoginToClass(service.Url);
+                GlobalSetting.CurrentQuizType = Enums.QuizType.OX;
+                var cloud = new TeachingCloud_single();
+                Task done = Completed(cloud.Service);
+
+                cloud.UploadQuestionPicQAType(CapturedPage());
+
+                Wait(done);
+                var call = service.Call(0);
+                Assert.Equal("/webservice/TeachingCloud_single.asmx", call.Key);
+                var json = System.Text.Json.JsonDocument.Parse(call.Value.Element(Tempuri + "json").Value).RootElement;
+                Assert.Equal("C7", json.GetProperty("ClassNumber").GetString());
+                Assert.Equal("1", json.GetProperty("ExamType").GetString());
+                using (var page = SixLabors.ImageSharp.Image.Load<Rgba32>(Convert.FromBase64String(json.GetProperty("ExamImage").GetString())))
+                {
+                    Assert.Equal(new Rgba32(0xDC, 0, 0, 0xFF), page[19, 29]);
+                    Assert.Equal(new Rgba32(0, 0, 0xDC, 0xFF), page[20, 0]);
+                }
+            }
+        }
+
+        // A call the service refuses still completes: its fault is logged to the page and the
+        // last answer stays.
+        [Fact]
+        public void ARefusedCallCompletesLogsTheFaultAndKeepsTheLastAnswer()
+        {
+            PlayFunction.CalvaVo = (CalvaVo)RuntimeHelpers.GetUninitializedObject(typeof(CalvaVo));
+            var logged = new List<string>();
+            HtmlPage.Window.Functions["Log"] = a => { lock (logged) logged.Add((string)a[0]); return null; };
+            using (var service = new LocalService(new[] { (200, Reply("GetCurrentExamID", "31")),
+                (500, new XElement(Soap + "Fault", new XElement("faultstring", "no exam"))) }))
+            {
+                LoginToClass(service.Url);
+                var qa = new QAService();
+                Task answered = Completed(qa.Service);
+                qa.GetCurrentExamID();
+                Wait(answered);
+                Task refused = Completed(qa.Service);
+
+                qa.GetCurrentExamID();
+
+                Wait(refused);
+                Assert.Equal("31", qa.Service.ResultString);
+            }
+            lock (logged)
+                Assert.Contains(logged, m => m.StartsWith("Invoke Webservice occur error:") && m.Contains("no exam"));
+        }
+
+        // With no class chosen the discussion picture is not sent: the reader is told to choose one.
+        [Fact]
+        public void WithoutAClassTheDiscussionPictureIsNotSent()
+        {
+            LoginToClass("");
+            GlobalSetting.ExternalInformation["ClassID"] = "-1";
+            var discussion = new GroupDiscussionService();
+            bool completed = false;
+            discussion.Service.ServiceDidComplete += (s, e) => completed = true;
+            int shown = MessageBox.Shown.Count;
+
+            discussion.TeacherUploadDiscussionPic(CapturedPage());
+
+            Assert.False(completed);
+            Assert.Contains("班級代碼錯誤", MessageBox.Shown.Skip(shown).Single().Key);
+        }
+
+        // The reading time goes to the reading-record service with the reader's login and the
+        // session's password hash; the page is told when it has been recorded, and at once when
+        // no record service is set.
+        [Fact]
+        public void TheReadingRecordIsSentAndThePageToldWhenItIsRecorded()
+        {
+            CalvaVo screen = (CalvaVo)RuntimeHelpers.GetUninitializedObject(typeof(CalvaVo));
+            PlayFunction.PracticingUserID = "s01";
+            PlayFunction.PracticingUserPwMD5 = "9f1c";
+            PlayFunction.MaterialID = "M3";
+            using (var service = new LocalService(Reply("InsertReadtime", "true")))
+            {
+                Config.ReadRecWebserviceURL = service.Url + "webservice/ReadRecord.asmx";
+                Task recorded = PageFunctionCalled("ReadRecSended");
+
+                screen.SendReadingRecord();
+
+                Wait(recorded);
+                var call = service.Call(0);
+                Assert.Equal("/webservice/ReadRecord.asmx", call.Key);
+                XElement record = call.Value.Elements().Single().Element("Record");
+                Assert.Equal("s01", (string)record.Element("UserData").Element("LoginID"));
+                Assert.Equal("9f1c", (string)record.Element("UserData").Element("PassWord"));
+                Assert.Equal("M3", (string)record.Element("Books").Element("Book").Attribute("MaterialID"));
+            }
+            Config.ReadRecWebserviceURL = null;
+            Task told = PageFunctionCalled("ReadRecSended");
+            screen.SendReadingRecord();
+            Assert.True(told.IsCompleted);
+        }
+
+        // The reader's notes go to the note-upload service as XML; the reader is told once the
+        // service has taken them.
+        [Fact]
+        public void TheNotesAreUploadedAsXmlAndTheReaderToldWhenTaken()
+        {
+            using (var service = new LocalService(Reply("SaveNoteForSilverlight", "true")))
+            {
+                int shown = MessageBox.Shown.Count;
+                var ui = new UiThread();
+                SynchronizationContext before = SynchronizationContext.Current;
+                SynchronizationContext.SetSynchronizationContext(ui);
+                try
+                {
+                    Utility.Book.NoteUtility.Instance.SendNote(service.Url + "webservice/NoteUpload.asmx",
+                        new XElement("Note", new XElement("UserData", new XElement("LoginID", "s01"))));
+                }
+                finally
+                {
+                    SynchronizationContext.SetSynchronizationContext(before);
+                }
+                ui.RunPosted();
+
+                Assert.Equal("上傳成功", MessageBox.Shown.Skip(shown).Single().Key);
+                var call = service.Call(0);
+                Assert.Equal(Tempuri + "SaveNoteForSilverlight", call.Value.Name);
+                Assert.Equal("s01", (string)call.Value.Descendants("LoginID").Single());
+            }
+        }
+
+        // When the page closes the book, the reader's operation record goes to the platform's
+        // service before the page is let go; with no service set it is let go at once.
+        [Fact]
+        public void ClosingTheBookUploadsTheOperationRecordBeforeExit()
+        {
+            var page = new MyScriptableManagedType();
+            PlayFunction.PlayController = new PlayControlBase();
+            PlayFunction.PracticingUserID = "s01";
+            Config.SaftyTransfer = false;
+            using (var service = new LocalService(Reply("InsertExamRecordXML", "true")))
+            {
+                Config.WebserviceURL = service.Url + "WebService/SimService.asmx";
+                Task exited = PageFunctionCalled("exitOK");
+
+                page.callbk();
+
+                Wait(exited);
+                var call = service.Call(0);
+                Assert.Equal("/WebService/SimService.asmx", call.Key);
+                Assert.Equal(Tempuri + "InsertExamRecordXML", call.Value.Name);
+                Assert.NotNull(call.Value.Element(Tempuri + "doc").Element("AllRecord").Element("Record_B"));
+            }
+            Config.WebserviceURL = null;
+            Task exitedAtOnce = PageFunctionCalled("exitOK");
+            page.callbk();
+            Assert.True(exitedAtOnce.IsCompleted);
+        }
+
+        // The meeting's note list is asked for with the reader's book query and comes back as XML
+        // (the list window itself needs its XAML, which is not loaded here).
         [Fact]
         public void TheMeetingNoteListIsAskedForWithTheQueryAndComesBackAsXml()
         {
             XElement list = new XElement("NoteList", new XElement("Note", new XAttribute("ID", "7")));
-            using (var service = new SoapService(new XElement(Tempuri + "GetEbookNotesResponse",
-                new XElement(Tempuri + "GetEbookNotesResult", list))))
+            using (var service = new LocalService(Reply("GetEbookNotes", list)))
             {
                 var client = new ServiceGetMeetingNoteList.eBookNoteServiceSoapClient(
-                    new BasicHttpBinding(BasicHttpSecurityMode.None), new EndpointAddress(service.Url));
+                    new BasicHttpBinding(BasicHttpSecurityMode.None), new EndpointAddress(service.Url + "webservice/eBookNoteService.asmx"));
                 var completed = new TaskCompletionSource<ServiceGetMeetingNoteList.GetEbookNotesCompletedEventArgs>();
                 client.GetEbookNotesCompleted += (s, e) => completed.SetResult(e);
 
-                client.GetEbookNotesAsync(new XElement("Query", new XElement("UserID", "u1")));
+                client.GetEbookNotesAsync(new XElement("Book", new XElement("Account", "u1")));
 
-                var result = Wait(completed);
-                Assert.Null(result.Error);
-                Assert.Equal("7", (string)result.Result.Element("Note").Attribute("ID"));
-                Assert.Equal("\"http://tempuri.org/GetEbookNotes\"", service.Action);
-                Assert.Equal(Tempuri + "GetEbookNotes", service.Request.Name);
-                Assert.Equal("u1", (string)service.Request.Element(Tempuri + "doc").Element("Query").Element("UserID"));
+                Wait(completed.Task);
+                Assert.Null(completed.Task.Result.Error);
+                Assert.Equal("7", (string)completed.Task.Result.Result.Element("Note").Attribute("ID"));
+                Assert.Equal("u1", (string)service.Call(0).Value.Element(Tempuri + "doc").Element("Book").Element("Account"));
             }
         }
 
+        // An animated GIF picked by the reader is made ready to place at its own size from its
+        // decoded frames, and the book keeps the whole animation under the name it saves.
         [Fact]
-        public void AnExamRecordIsUploadedAsXmlAndTheServiceAnswerIsTheResult()
+        public void AnInsertedGifIsShownAtItsOwnSizeAndSavedWhole()
         {
-            using (var service = new SoapService(new XElement(Tempuri + "InsertExamRecordXMLResponse",
-                new XElement(Tempuri + "InsertExamRecordXMLResult", "true"))))
-            {
-                var client = new ServiceReference_NORRIVO.SimServiceSoapClient(
-                    new BasicHttpBinding(BasicHttpSecurityMode.None), new EndpointAddress(service.Url));
-                var completed = new TaskCompletionSource<ServiceReference_NORRIVO.InsertExamRecordXMLCompletedEventArgs>();
-                client.InsertExamRecordXMLCompleted += (s, e) => completed.SetResult(e);
-
-                client.InsertExamRecordXMLAsync(new XElement("Record_B", new XElement("Score", 90)));
-
-                var result = Wait(completed);
-                Assert.Null(result.Error);
-                Assert.True(result.Result);
-                Assert.Equal("\"http://tempuri.org/InsertExamRecordXML\"", service.Action);
-                Assert.Equal("90", (string)service.Request.Element(Tempuri + "doc").Element("Record_B").Element("Score"));
-            }
-        }
-
-        [Fact]
-        public void ACapturedPageEncodedAsJpegDecodesToThePage()
-        {
-            // The page as the capture code hands it over: R, G and B planes indexed [x, y]; red on
-            // the left half, blue on the right.
-            byte[][,] raster = { new byte[40, 30], new byte[40, 30], new byte[40, 30] };
-            for (int x = 0; x < 40; x++)
-                for (int y = 0; y < 30; y++)
-                    raster[x < 20 ? 0 : 2][x, y] = 220;
-            var jpeg = new MemoryStream();
-
-            new FluxJpeg.Core.Encoder.JpegEncoder(new FluxJpeg.Core.Image(
-                new FluxJpeg.Core.ColorModel { colorspace = FluxJpeg.Core.ColorSpace.RGB }, raster), 95, jpeg).Encode();
-
-            Assert.Equal(jpeg.Length, jpeg.Position);
-            jpeg.Position = 0;
-            using (var page = SixLabors.ImageSharp.Image.Load<Rgb24>(jpeg))
-            {
-                Assert.Equal(40, page.Width);
-                Assert.Equal(30, page.Height);
-                Assert.InRange(page[5, 15].R, 200, 240);
-                Assert.InRange(page[5, 15].B, 0, 30);
-                Assert.InRange(page[35, 15].B, 200, 240);
-                Assert.InRange(page[35, 15].R, 0, 30);
-            }
-        }
-
-        [Fact]
-        public void AnAnimatedGifIsShownAtItsOwnSizeFromItsFrames()
-        {
-            var gif = new MemoryStream();
+            string path = Path.Combine(Path.GetTempPath(), "eBookTests-" + Guid.NewGuid() + ".gif");
             using (var animation = new Image<Rgba32>(16, 8, new Rgba32(255, 0, 0)))
             using (var second = new Image<Rgba32>(16, 8, new Rgba32(0, 0, 255)))
             {
                 animation.Frames.AddFrame(second.Frames.RootFrame);
-                animation.SaveAsGif(gif);
+                animation.SaveAsGif(path);
             }
-            gif.Position = 0;
-            var image = new GifImageLib.GifImage();
+            Config.OverPage = false;
+            try
+            {
+                using (FileStream file = File.OpenRead(path))
+                    PlayFunction.btnInsertGif(file);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
 
-            image.SetSoruce(gif);
-
-            Assert.Equal(16, image.BasedImage.Width);
-            Assert.Equal(8, image.BasedImage.Height);
-            Assert.IsType<System.Windows.Media.Imaging.BitmapImage>(image.BasedImage.Source);
-            Assert.Throws<NotSupportedException>(() => image.SetSoruce(new MemoryStream(new byte[] { 1, 2, 3, 4, 5, 6, 7 })));
+            var gif = Assert.IsType<AnimationPictureObject>(PlayFunction.InsertedGifObject);
+            Assert.Equal(new System.Windows.Size(16, 8), gif.GifOriginalScaledSize);
+            var shown = gif.Children.OfType<GifImageLib.GifImage>().Single();
+            Assert.IsType<BitmapImage>(shown.BasedImage.Source);
+            using (Stream kept = GlobalSetting.eBookIsolatedStorage.OpenFile((string)gif.SaveObject().Attribute("XFileName"), FileMode.Open, FileAccess.Read))
+            using (var saved = SixLabors.ImageSharp.Image.Load<Rgba32>(kept))
+                Assert.Equal(2, saved.Frames.Count);
         }
     }
 }

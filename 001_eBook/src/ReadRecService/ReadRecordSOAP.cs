@@ -87,6 +87,9 @@ namespace eBook.ReadRecService {
         public ReadRecordSoapClient() {
         }
         
+        // WCF on .NET has no ClientBase(string endpointConfigurationName, ...) and reads no
+        // ServiceReferences.ClientConfig (none ships with the program, whose callers all pass a
+        // Binding and an EndpointAddress); these stay for the Silverlight build only.
 #if SILVERLIGHT
         public ReadRecordSoapClient(string endpointConfigurationName) : 
                 base(endpointConfigurationName) {

@@ -53,6 +53,9 @@ namespace eBook.ServiceMeetingAccount {
         public AccountServiceSoapClient() {
         }
         
+        // WCF on .NET has no ClientBase(string endpointConfigurationName, ...) and reads no
+        // ServiceReferences.ClientConfig (none ships with the program, whose callers all pass a
+        // Binding and an EndpointAddress); these stay for the Silverlight build only.
 #if SILVERLIGHT
         public AccountServiceSoapClient(string endpointConfigurationName) : 
                 base(endpointConfigurationName) {

@@ -51,6 +51,9 @@ namespace eBook.ServiceMeetingUploadNote {
         public NoteUploadServiceSoapClient() {
         }
         
+        // WCF on .NET has no ClientBase(string endpointConfigurationName, ...) and reads no
+        // ServiceReferences.ClientConfig (none ships with the program, whose callers all pass a
+        // Binding and an EndpointAddress); these stay for the Silverlight build only.
 #if SILVERLIGHT
         public NoteUploadServiceSoapClient(string endpointConfigurationName) : 
                 base(endpointConfigurationName) {

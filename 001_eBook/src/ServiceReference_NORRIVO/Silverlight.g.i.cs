@@ -74,6 +74,9 @@ namespace eBook.ServiceReference_NORRIVO
         {
         }
         
+        // WCF on .NET has no ClientBase(string endpointConfigurationName, ...) and reads no
+        // ServiceReferences.ClientConfig (none ships with the program, whose callers all pass a
+        // Binding and an EndpointAddress); these stay for the Silverlight build only.
 #if SILVERLIGHT
         /// <summary>
         /// Implements the constructor of the client class.
