@@ -1,16 +1,203 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Windows;
+using System.Windows.Shapes;
 using System.Xml.Linq;
+using eBook.Control;
 using eBook.Model;
 using eBook.Model.Object.Animation;
+using eBook.Utility;
+using eBook.Utility.Book;
+using SLMitsuControls;
 using Xunit;
 
 namespace eBook.Tests
 {
-    // The models of a book as the program joins them: the operation recorder's step records, the
-    // animation sets and paths of a page, and the book's exam settings.
-    public class ModelTests
+    // The models of a book as the program joins them: a book's pages loaded from its XML, an
+    // exam's taps graded by their groups and recorded as steps, the reader's drawings saved and
+    // loaded back, notes put on their pages, a page's animations played in sequence; then the
+    // operation recorder's step records, the animation sets and paths, and the exam settings.
+    public class ModelTests : IDisposable
     {
+        // The plainest book the loader reads: {0} pages, each an image section holding the
+        // whiteboard objects {0}, the section's animations {1} and the page's answers {2}.
+        const string Book = "<Dorsatro.EzSTEP><Project Identifier='b1' ErrorCount='2'>" +
+            "<ProjectMetadata Name='Book' Author='' Purpose='' Introduction='' Scope='' Target='' LastModifyTime=''/>" +
+            "<ProcedureSliceList FormatterType='L'>{0}</ProcedureSliceList></Project></Dorsatro.EzSTEP>";
+        const string Page = "<ProcedureSlice FormatterType='Dorsatro.Project.GeneralProcedureSliceFormatter' IntervalSeconds='0' TotalSeconds='0' " +
+            "Description='' BackgroundImage='' SliceIdentifier='s' SliceCanShowOnErrorPromptAnswerDialog='0' ErrorMessageBySelf=''>" +
+            "<Motherboard FormatterType='M' Type='' BackgroundImage='' Name='' Comment='' Bounds.Location.X='0' Bounds.Location.Y='0' Bounds.Size.Width='1024' Bounds.Size.Height='768'>" +
+            "<MotherboardSectionObjectList><MotherboardSectionObject FormatterType='Dorsatro.AddIns.Motherboard.ImageSectionObjectFormatter' Identifier='i' TargetType='' " +
+            "InitialBoundaryPoint.Bounds.Location.X='0' InitialBoundaryPoint.Bounds.Location.Y='0' InitialBoundaryPoint.Bounds.Size.Width='1024' InitialBoundaryPoint.Bounds.Size.Height='768' " +
+            "InitialTargetSize.Width='1024' InitialTargetSize.Height='768' Bounds.Location.X='0' Bounds.Location.Y='0' Bounds.Size.Width='1024' Bounds.Size.Height='768' Scale.X='1' Scale.Y='1' " +
+            "BackgroundImage='' Name='' Comment='' AudioFileName='' AudioData='' ImageFileName='' Image='' AudioFileNameMapping='' ImageFileNameMapping=''>" +
+            "<Whiteboard><WhiteboardObjectList>{0}</WhiteboardObjectList></Whiteboard>{1}</MotherboardSectionObject></MotherboardSectionObjectList></Motherboard>{2}</ProcedureSlice>";
+        const string Touch = "<WhiteboardObject FormatterType='Dorsatro.AddIns.Whiteboard.InteractiveTouchRectangleObjectFormatter' Identifier='{0}' " +
+            "BoundaryPoint.Bounds.Location.X='10' BoundaryPoint.Bounds.Location.Y='10' BoundaryPoint.Bounds.Size.Width='50' BoundaryPoint.Bounds.Size.Height='50' " +
+            "InitialTargetSize.Width='1024' InitialTargetSize.Height='768' BorderColor='255' BorderStyle='Solid' BorderWidth='1' JumpToProcedureSliceIndex='-1'/>";
+        const string Answers = "<CorelationItems><CorelationItem Identifier='r1'/></CorelationItems>" +
+            "<InteractionObjectGroupList><Group Name='G1' Identifier='g1' Point='10' Record='1'><GroupObject Identifier='r1'/></Group></InteractionObjectGroupList>";
+
+        readonly CalvaVo screenBefore = PlayFunction.CalvaVo;
+        readonly IProject projectBefore = CalvaVo.presentationProject;
+        readonly PlayControlBase controllerBefore = PlayFunction.PlayController;
+        readonly ExamInfo examBefore = BookInfoList.BookInfo.ExamInfo;
+        readonly bool overPageBefore = Config.OverPage;
+        readonly string versionBefore = Config.IndexXMLVersion;
+        readonly string materialBefore = PlayFunction.MaterialID;
+
+        public void Dispose()
+        {
+            PlayFunction.CalvaVo = screenBefore;
+            CalvaVo.presentationProject = projectBefore;
+            PlayFunction.PlayController = controllerBefore;
+            BookInfoList.BookInfo.ExamInfo = examBefore;
+            Config.OverPage = overPageBefore;
+            Config.IndexXMLVersion = versionBefore;
+            PlayFunction.MaterialID = materialBefore;
+            PlayFunction.playState = PlayState.None;
+            PlayFunction.OperactionState = PlayFunction.OperactionStates.None;
+            SingletonOperationRecorder.Instance.IsRecording = false;
+        }
+
+        // A book of three like pages read as the reading screen reads it (its XAML is not loaded:
+        // only the flip book that the reader's objects follow is set).
+        static DefaultProject LoadBook(string objects, string animations = "", string answers = "")
+        {
+            CalvaVo screen = (CalvaVo)RuntimeHelpers.GetUninitializedObject(typeof(CalvaVo));
+            screen.flipContent = (FlipContent)RuntimeHelpers.GetUninitializedObject(typeof(FlipContent));
+            typeof(FlipContent).GetField("book", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(screen.flipContent, new UCBook());
+            PlayFunction.CalvaVo = screen;
+            string page = string.Format(Page, objects, animations, answers);
+            PlayFunction.DocIndex = XDocument.Parse(string.Format(Book, page + page + page));
+            PresentationProject project = new PresentationProject("index.xml");
+            CalvaVo.presentationProject = project;
+            return project;
+        }
+
+        static DefaultMotherboard Board(DefaultProject project, int page)
+        {
+            return (DefaultMotherboard)project.ProcedureList.ProcedureSlice[page].Motherboard;
+        }
+
+        static WhiteboardObjectBase Item(DefaultProject project, int page, string identifier)
+        {
+            return Board(project, page).ImageSection.Children.OfType<WhiteboardObjectBase>().Single(o => o.Identifier == identifier);
+        }
+
+        // A brush stroke as the drawing board makes it, put on a page as the reader's own object.
+        static BrushObjectV2 Draw(DefaultProject project, int page, params double[] xy)
+        {
+            BrushObjectV2 brush = new BrushObjectV2(new Polyline());
+            for (int i = 0; i < xy.Length; i += 2)
+                brush.AddPoint(new Point(xy[i], xy[i + 1]));
+            brush.EndDraw();
+            brush.IsUserDrawing = true;
+            Board(project, page).Children.Add(brush);
+            return brush;
+        }
+
+        [Fact]
+        public void ABookLoadsItsPagesWithTheirSectionsObjectsAndAnswerGroups()
+        {
+            DefaultProject project = LoadBook(string.Format(Touch, "r1") + string.Format(Touch, "r2"), "", Answers);
+
+            Assert.Equal("Book", project.ProjectMetaData.Name);
+            Assert.Equal(2, project.ErrorCount);
+            Assert.Equal("left", project.PageTurnMode);
+            Assert.Equal(new[] { 0, 1, 2 }, project.ProcedureList.ProcedureSlice.Cast<GeneralProcedureSlice>().Select(s => s.SliceIndex));
+            DefaultMotherboard board = Board(project, 1);
+            Assert.IsType<PresentationMotherboard>(board);
+            Assert.Equal(new[] { "r1", "r2" }, board.ImageSection.Children.OfType<InteractiveTouchRectangleObject>().Select(o => o.Identifier));
+            var group = ((GeneralProcedureSlice)project.ProcedureList.ProcedureSlice[1]).InteractionObjectGroupList.Single();
+            Assert.Same(Item(project, 1, "r1"), group.RelatedWhiteboardObjects.Single().WBobject);
+
+            // A page asked for outside the book is its nearest end.
+            int changes = 0;
+            project.SliceIndexChanged += (s, e) => changes++;
+            project.CurrentSliceIndex = 7;
+            Assert.Same(project.ProcedureList.ProcedureSlice[2], project.CurrentProcedure);
+            project.CurrentSliceIndex = -3;
+            Assert.Equal(0, project.CurrentSliceIndex);
+            Assert.Equal(2, changes);
+        }
+        // During an exam a tap on the first page answers its group; the pages left unanswered
+        // are the errors, and each judged tap is recorded as a step of the page being read.
+        [Fact]
+        public void AnExamTapGradesItsGroupAndTheUnansweredPagesAreTheErrors()
+        {
+            DefaultProject project = LoadBook(string.Format(Touch, "r1") + string.Format(Touch, "r2"), "", Answers);
+            BookInfoList.BookInfo.ExamInfo = new ExamInfo(XElement.Parse("<ExamInfo IsExam='1' GroupCount='3' TotalScore='30'/>"));
+            PlayFunction.PlayController = new PlayControlBase();
+            PlayFunction.playState = PlayState.Playing;
+            PlayFunction.OperactionState = PlayFunction.OperactionStates.Operacting;
+            PlayFunction.MaterialID = "7";
+            foreach (GeneralProcedureSlice slice in project.ProcedureList.ProcedureSlice)
+                slice.ActionComplete += (s, e) => { };
+            SingletonOperationRecorder.Instance.StartRecording();
+
+            Board(project, 0).CallWhiteboardObjectAction(Item(project, 0, "r1"));
+            project.CurrentSliceIndex = 1;
+
+            Assert.True(project.IsGroupExam);
+            Assert.Equal(10f, project.GetTotalGrades());
+            Assert.Equal(new Dictionary<int, string> { { 1, "G1" }, { 2, "G1" } }, project.GetAllErrorGroupItem());
+            Assert.False(project.IsAllPracticeSlideOperated());
+            // The section runs from the first page to the one being read.
+            Assert.Equal(new[] { "10", "0" }, project.GetSectionGradeXML().Elements("PageResult").Select(r => r.Attribute("score").Value));
+            List<SingleStepRecord> steps = SingletonOperationRecorder.Instance.SingleOperationRecord.StepsRecord;
+            Assert.Contains(steps, st => st.stepArgsInSlice.identifier == "r1" && st.stepArgsInSlice.answer == "Y" && st.stepID == 0);
+            Assert.Equal(Enumerable.Range(0, steps.Count), steps.Select(st => st.StepSequenceNumber));
+        }
+
+        // A stroke the reader drew is saved with its page and loads back from that XML as the same
+        // object, which saves the same again.
+        [Fact]
+        public void ADrawnStrokeSavedWithItsPageLoadsBackAsTheSameObject()
+        {
+            Config.OverPage = true;
+            DefaultProject project = LoadBook("");
+            Draw(project, 1, 50, 80, 150, 120);
+
+            XElement saved = ((GeneralProcedureSlice)project.ProcedureList.ProcedureSlice[1]).SaveUserSettings();
+            XElement stroke = saved.Element("WhiteboardObjectList").Element("WhiteboardObject");
+            Assert.Equal("BrushObject", stroke.Attribute("FormatterType").Value);
+            Assert.Equal(new[] { "50", "80", "100", "40" }, new[] { "Location.X", "Location.Y", "Size.Width", "Size.Height" }.Select(a => stroke.Attribute("BoundaryPoint.Bounds." + a).Value));
+            Assert.Equal(new[] { "0", "0", "100", "40" }, stroke.Descendants("Point").SelectMany(p => new[] { p.Attribute("X").Value, p.Attribute("Y").Value }));
+
+            Board(project, 2).LoadObjectsFromXML(saved.Element("WhiteboardObjectList").Elements());
+            BrushObjectV2 loaded = Board(project, 2).Children.OfType<BrushObjectV2>().Single();
+            Assert.True(loaded.IsUserDrawing);
+            Assert.Equal(saved.ToString(), ((GeneralProcedureSlice)project.ProcedureList.ProcedureSlice[2]).SaveUserSettings().ToString());
+        }
+
+        // A note (the pages' objects as NoteUtility writes them) of the whole book replaces the
+        // reader's objects on every page; a page's note replaces those of its page only; an
+        // inserted note adds to them.
+        [Fact]
+        public void NotesPutTheirObjectsBackOnTheirPages()
+        {
+            Config.OverPage = true;
+            DefaultProject project = LoadBook("");
+            Draw(project, 1, 0, 0, 100, 40);
+            string note = NoteUtility.Instance.GetSpecifiedAddedNoteXML(new List<int> { 1 }).ToString();
+            Draw(project, 0, 5, 5, 10, 10);
+
+            project.UpdateAllNote(note);
+            Assert.Empty(Board(project, 0).Children.OfType<BrushObjectV2>());
+            Assert.Equal(new Point(100, 40), Board(project, 1).Children.OfType<BrushObjectV2>().Single().LinePath.Last());
+
+            Draw(project, 0, 5, 5, 10, 10);
+            project.InsertSliceNote(note);
+            Assert.Single(Board(project, 0).Children.OfType<BrushObjectV2>());
+            Assert.Single(Board(project, 1).Children.OfType<BrushObjectV2>());
+            project.InsertNote(note);
+            Assert.Equal(2, Board(project, 1).Children.OfType<BrushObjectV2>().Count());
+        }
+
         [Fact]
         public void StepRecordIsWrittenAsOneSimMagicElementWithItsExtraFields()
         {

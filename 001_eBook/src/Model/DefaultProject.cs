@@ -1572,7 +1572,8 @@ namespace eBook.Model
 
         /// <summary>
         /// Puts the objects of a note (the ProcedureSliceList that NoteUtility writes: one
-        /// ProcedureSlice per page, its UserCreateObjectList holding the objects) on their pages;
+        /// ProcedureSlice per page, its UserCreateObjectList holding the objects under the note
+        /// formatter names, which the motherboard turns back into its own objects) on their pages;
         /// withPageCleared first takes the reader's objects off each page the note names.
         /// </summary>
         private void LoadNote(string note, bool withPageCleared)
@@ -1586,8 +1587,7 @@ namespace eBook.Model
                 DefaultMotherboard motherboard = ProcedureList.ProcedureSlice[page].Motherboard as DefaultMotherboard;
                 if (motherboard == null) continue;
                 if (withPageCleared) ClearWhiteboardObjects(motherboard);
-                if (slice.Element("UserCreateObjectList") != null)
-                    motherboard.LoadObjectsFromXML(slice.Element("UserCreateObjectList").Elements());
+                motherboard.LoadObjectsFromNoteXML(new[] { slice });
             }
         }
 
