@@ -409,11 +409,42 @@ namespace eBook.Tests
             "BackgroundImage='' Name='' Comment='' AudioFileName='' AudioData='' ImageFileName='' Image='' AudioFileNameMapping='' ImageFileNameMapping=''>" +
             "<Whiteboard><WhiteboardObjectList/></Whiteboard></MotherboardSectionObject></MotherboardSectionObjectList></Motherboard></ProcedureSlice>";
 
-        static PresentationProject OpenBook(params string[] pages)
+        static XDocument Book(params string[] pages)
         {
             PlayFunction.CalvaVo = (CalvaVo)RuntimeHelpers.GetUninitializedObject(typeof(CalvaVo));
-            PlayFunction.DocIndex = XDocument.Parse(string.Format(Pages, string.Concat(pages.Select(p => string.Format(APage, p)))));
+            return XDocument.Parse(string.Format(Pages, string.Concat(pages.Select(p => string.Format(APage, p)))));
+        }
+
+        static PresentationProject OpenBook(params string[] pages)
+        {
+            PlayFunction.DocIndex = Book(pages);
             return new PresentationProject("index.xml");
+        }
+
+        [Fact]
+        public void AnExamBookOpensWithTheDrawnNumberOfQuestionsFromItsRangeAndTheOtherPages()
+        {
+            CalvaVo screenBefore = PlayFunction.CalvaVo;
+            XDocument indexBefore = PlayFunction.DocIndex;
+            try
+            {
+                XDocument exam = Book("cover", "q1", "q2", "q3", "end");
+                exam.Root.Element("Project").Add(XElement.Parse("<BookInfoList><ExamInfo IsExam='1' RandomQuizRange='2,3,4' RandomQuizCount='2'/></BookInfoList>"));
+                BookUtility.Instance.InitBookInfo(exam);
+                var pages = new PresentationProject("index.xml").ProcedureList.ProcedureSlice
+                    .Select(p => ((GeneralProcedureSlice)p).SliceIdentifier).ToList();
+
+                Assert.Equal(4, pages.Count);
+                Assert.Equal("cover", pages[0]);
+                Assert.Equal("end", pages[3]);
+                Assert.Equal(2, pages.Distinct().Count(p => p.StartsWith("q")));
+            }
+            finally
+            {
+                BookInfoList.BookInfo.ExamInfo = null;
+                PlayFunction.CalvaVo = screenBefore;
+                PlayFunction.DocIndex = indexBefore;
+            }
         }
 
         [Fact]

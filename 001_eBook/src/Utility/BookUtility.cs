@@ -248,6 +248,7 @@ namespace eBook.Utility
                     foreach (XElement removeData in removeList)
                     {
                         xelist.Remove(removeData);
+                        removeData.Remove();
                     }
                 }
             }
@@ -255,10 +256,8 @@ namespace eBook.Utility
             // 產生資料互相影響用的 table
             PlayFunction.affectTable = new AffectTable(indexmlss);
             PlayFunction.BookXMLList = xelist;
-            // DocIndex is set only when one of the external flags is on; otherwise it keeps its
-            // earlier value.
-            if (Config.useExternalIndexXML || Config.UseExternalInformation)
-                PlayFunction.DocIndex = indexmlss;
+            // The projects load their pages from DocIndex, without the questions left out above.
+            PlayFunction.DocIndex = indexmlss;
         }
 
         public void EnterExamMode()
