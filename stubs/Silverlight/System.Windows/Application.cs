@@ -2,9 +2,11 @@
 // the plug-in's SilverlightHost and Content, Deployment, Window, MessageBox and Clipboard. Nothing
 // hosts the program here: a message box answers OK and keeps its text in Shown; the package's
 // files (GetResourceStream) are read from the program's base directory.
+using System.CodeDom.Compiler;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
+using System.Reflection;
 using System.Windows.Resources;
 using System.Windows.Threading;
 
@@ -68,9 +70,36 @@ namespace System.Windows
                 Startup(this, new StartupEventArgs(initParams));
         }
 
-        /// <summary>Silverlight parses the XAML at the Uri into the component; the stand-in does not.</summary>
+        /// <summary>
+        /// Silverlight builds the component's elements from the XAML at the Uri. No XAML is read
+        /// here: each named element that the markup compile declared on the component (its fields
+        /// marked GeneratedCode("Silverlight.targets")) is made as a plain new element of its type,
+        /// with no property, child or handler from the XAML, and FindName finds it under its name.
+        /// An element that cannot be made that way stays missing.
+        /// </summary>
         public static void LoadComponent(object component, Uri resourceLocator)
         {
+            FrameworkElement root = component as FrameworkElement;
+            if (root == null)
+                return;
+            for (Type type = component.GetType(); type != null; type = type.BaseType)
+            {
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    GeneratedCodeAttribute generated = field.GetCustomAttribute<GeneratedCodeAttribute>();
+                    if (generated == null || generated.Tool != "Silverlight.targets" || field.GetValue(component) != null)
+                        continue;
+                    if (field.FieldType.IsAbstract || field.FieldType.GetConstructor(Type.EmptyTypes) == null)
+                        continue;
+                    try
+                    {
+                        root.AddLoadedName(field.Name, Activator.CreateInstance(field.FieldType));
+                    }
+                    catch (TargetInvocationException)
+                    {
+                    }
+                }
+            }
         }
 
         /// <summary>A file of the application's package, read from the program's base directory; null when missing.</summary>

@@ -249,9 +249,25 @@ namespace System.Windows
         public event SizeChangedEventHandler SizeChanged;
         public event EventHandler LayoutUpdated;
 
-        /// <summary>No XAML is parsed here: finds a named element among those added to this one's tree.</summary>
+        Dictionary<string, object> _loadedNames;
+
+        /// <summary>A named element that Application.LoadComponent made for this component.</summary>
+        internal void AddLoadedName(string name, object element)
+        {
+            if (_loadedNames == null)
+                _loadedNames = new Dictionary<string, object>();
+            _loadedNames[name] = element;
+        }
+
+        /// <summary>
+        /// No XAML is parsed here: finds a named element that LoadComponent made for this component,
+        /// else among those added to this one's tree.
+        /// </summary>
         public object FindName(string name)
         {
+            object loaded;
+            if (_loadedNames != null && _loadedNames.TryGetValue(name, out loaded))
+                return loaded;
             if (Name == name)
                 return this;
             foreach (DependencyObject child in VisualTreeHelper.Children(this))
