@@ -13,13 +13,17 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
+using Polyline = System.Windows.Shapes.Polyline;
 using System.Xml.Linq;
+using eBook.Control;
 using eBook.Model;
 using eBook.Resources;
 using eBook.TextEngine;
 using eBook.Utility;
 using eBook.Utility.PathAnimation;
+using eBook.Utility.Book;
 using Dizzy.DoubleClick;
+using SLMitsuControls;
 using eBook.Sync;
 using SocketLibrary;
 using Xunit;
@@ -485,6 +489,56 @@ namespace eBook.Tests
                 File.Delete(textFile);
                 PlayFunction.CalvaVo = screenBefore;
                 PlayFunction.DocIndex = indexBefore;
+            }
+        }
+
+        // The reader's notes on the meeting hub: every page goes to the page's script with the
+        // strokes the reader drew (not the book's own), the files the notes refer to and the book.
+        [Fact]
+        public void TheReadersNotesGoToTheMeetingHubWithTheirFilesAndTheBooksIdentifier()
+        {
+            CalvaVo screenBefore = PlayFunction.CalvaVo;
+            XDocument indexBefore = PlayFunction.DocIndex;
+            IProject projectBefore = CalvaVo.presentationProject;
+            OperationMode modeBefore = PlayFunction.OpMode;
+            try
+            {
+                PlayFunction.DocIndex = Book("p1", "p2", "p3");
+                PlayFunction.CalvaVo.flipContent = (FlipContent)RuntimeHelpers.GetUninitializedObject(typeof(FlipContent));
+                typeof(FlipContent).GetField("book", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(PlayFunction.CalvaVo.flipContent, new UCBook());
+                PlayFunction.OpMode = OperationMode.Presentation;
+                var book = new PresentationProject("index.xml");
+                CalvaVo.presentationProject = book;
+                foreach (int page in new[] { 1, 2 })
+                {
+                    var stroke = new BrushObjectV2(new Polyline());
+                    stroke.AddPoint(new Point(10, 10));
+                    stroke.AddPoint(new Point(60, 30));
+                    stroke.EndDraw();
+                    stroke.IsUserDrawing = page == 1;
+                    ((DefaultMotherboard)book.ProcedureList.ProcedureSlice[page].Motherboard).Children.Add(stroke);
+                }
+                NoteSourceLoader.NoteLoader.AddSource("h10-photo.png", new byte[] { 1, 2, 3 });
+                int before = HtmlPage.Window.Invocations.Count;
+
+                NoteUtility.Instance.StartUploadNoteByMeetingHub("ebook");
+
+                var upload = HtmlPage.Window.Invocations.Skip(before).Single(c => c.Key == "uploadNoteXml");
+                Assert.Equal("b1", upload.Value[1]);
+                XElement note = XElement.Parse((string)upload.Value[0]);
+                Assert.Contains(note.Element("SourceDataList").Elements(), d => (string)d.Attribute("XFileName") == "h10-photo.png" && (string)d.Attribute("XFileNameBase64") == "AQID");
+                var pages = note.Element("ProcedureSliceList").Elements("ProcedureSlice").ToList();
+                Assert.Equal(new[] { "0", "1", "2" }, pages.Select(p => (string)p.Attribute("page")));
+                Assert.Equal(new[] { 0, 1, 0 }, pages.Select(p => p.Element("UserCreateObjectList").Elements("UserCreateObject").Count()));
+                Assert.Equal("Dorsatro.AddIns.Whiteboard.BrushObjectFormatter", (string)pages[1].Descendants("UserCreateObject").Single().Attribute("FormatterType"));
+            }
+            finally
+            {
+                NoteSourceLoader.NoteLoader.NoteSourceDictionary.Remove("h10-photo.png");
+                PlayFunction.CalvaVo = screenBefore;
+                PlayFunction.DocIndex = indexBefore;
+                CalvaVo.presentationProject = projectBefore;
+                PlayFunction.OpMode = modeBefore;
             }
         }
 
