@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Windows;
+using System.Windows.Browser;
 using System.Windows.Shapes;
 using System.Xml.Linq;
 using eBook.Control;
@@ -48,6 +49,7 @@ namespace eBook.Tests
         readonly bool overPageBefore = Config.OverPage;
         readonly string versionBefore = Config.IndexXMLVersion;
         readonly string materialBefore = PlayFunction.MaterialID;
+        readonly bool trackingBefore = Config.IsFurGallanex;
 
         public void Dispose()
         {
@@ -58,6 +60,7 @@ namespace eBook.Tests
             Config.OverPage = overPageBefore;
             Config.IndexXMLVersion = versionBefore;
             PlayFunction.MaterialID = materialBefore;
+            Config.IsFurGallanex = trackingBefore;
             PlayFunction.playState = PlayState.None;
             PlayFunction.OperactionState = PlayFunction.OperactionStates.None;
             SingletonOperationRecorder.Instance.IsRecording = false;
@@ -153,6 +156,64 @@ namespace eBook.Tests
             Assert.Equal(Enumerable.Range(0, steps.Count), steps.Select(st => st.StepSequenceNumber));
         }
 
+        // The tracking log the page asks for holds a slide per page read, with its actions, and
+        // the answers of the page being read.
+        [Fact]
+        public void TheTrackingLogKeepsEachPageReadWithItsActionsAndTheResultOfThePageRead()
+        {
+            DefaultProject project = LoadBook(string.Format(Touch, "r1"), "", Answers);
+            Config.IsFurGallanex = true;
+            SingletonOperationRecorder recorder = SingletonOperationRecorder.Instance;
+            recorder.GALLANEXClearActionLog();
+            for (int page = 0; page < 2; page++)
+            {
+                project.CurrentSliceIndex = page;
+                recorder.GALLANEXActionHappen(SingletonOperationRecorder.GALLANEXActionTpyes.PageLoaded,
+                    new XElement("Slide", new XAttribute("type", "test"), new XAttribute("id", "s"), new XAttribute("pagenumber", page)));
+                if (page == 0)
+                    ((GeneralProcedureSlice)project.CurrentProcedure).InteractionObjectGroupList[0].Select(Item(project, 0, "r1"));
+            }
+
+            new MyScriptableManagedType().AskTrackingLog();
+            XElement log = XElement.Parse((string)HtmlPage.Window.Invocations.Last(c => c.Key == "SetTrackingLog").Value[0]);
+            XElement[] slides = log.Element("Section").Elements("Slide").ToArray();
+            Assert.Equal(new[] { "0", "1" }, slides.Select(s => s.Attribute("pagenumber").Value));
+            Assert.All(slides, s => Assert.NotNull(s.Attribute("leave")));
+            Assert.Equal("ChooseAnswer", slides[0].Element("UserAction").Element("Action").Attribute("type").Value);
+            Assert.Equal("False", slides[1].Element("PageResult").Attribute("iscorrect").Value);
+        }
+
+        // Each run's steps, recorded from the page being read, are saved after those of the runs
+        // before it and load back with them, until the records are cleared.
+        [Fact]
+        public void EachRunsStepsAreSavedAfterThoseOfEarlierRunsUntilTheRecordsAreCleared()
+        {
+            DefaultProject project = LoadBook(string.Format(Touch, "r1"), "", Answers);
+            PlayFunction.PlayController = new PlayControlBase { project = (IProject)project };
+            PlayFunction.OperactionState = PlayFunction.OperactionStates.Operacting;
+            PlayFunction.MaterialID = "7";
+            SingletonOperationRecorder recorder = SingletonOperationRecorder.Instance;
+            recorder.XEOperationRecord = recorder.XEStepsRecord = recorder.XEStepsRecordwithAction = null;
+            for (int run = 0; run < 2; run++)
+            {
+                recorder.IsRecording = false;
+                recorder.StartRecording();
+                project.CurrentSliceIndex = run;
+                for (int step = 0; step <= run; step++)
+                    ((GeneralProcedureSlice)project.ProcedureList.ProcedureSlice[0]).OperationActionLog.StepEvent(new StepArgsOfEachSlice { answer = "Y", hasCorelationItem = true });
+                recorder.SaveRecord();
+            }
+
+            recorder.XEOperationRecord = recorder.XEStepsRecord = null;
+            recorder.LoadRecord();
+            Assert.Equal(2, recorder.XEOperationRecord.Elements("SimMAGIC").Count());
+            Assert.Equal(new[] { "0", "0", "1" }, recorder.XEStepsRecord.Elements().Select(e => e.Attribute("StepSequenceNumber").Value));
+            Assert.Equal(new[] { "0", "1", "1" }, recorder.XEStepsRecord.Elements().Select(e => e.Element("StepID").Value));
+            recorder.ClearOperationRecords();
+            recorder.LoadRecord();
+            Assert.Null(recorder.XEStepsRecord);
+        }
+
         // A stroke the reader drew is saved with its page and loads back from that XML as the same
         // object, which saves the same again.
         [Fact]
@@ -196,6 +257,37 @@ namespace eBook.Tests
             Assert.Single(Board(project, 1).Children.OfType<BrushObjectV2>());
             project.InsertNote(note);
             Assert.Equal(2, Board(project, 1).Children.OfType<BrushObjectV2>().Count());
+        }
+
+        // A page's animation group plays its sets one sequence step at a time, each set moving
+        // the objects its lists name; once every step has played the page may turn.
+        [Fact]
+        public void APageAnimationGroupPlaysItsSetsInSequenceThenLetsThePageTurn()
+        {
+            Config.IndexXMLVersion = "1.6";
+            const string Set = "<AnimationSet Sequence='{0}' Repeat='0' Identifier='a{0}'><AnimationList WhiteboardObjectIdentifier='{1}'>" +
+                "<Animation BoundaryPoint.Location.X='100' BoundaryPoint.Location.Y='10' BoundaryPoint.Size.Width='50' BoundaryPoint.Size.Height='50' " +
+                "Duration='1' Delay='0' Alpha='1' ScaleX='1' ScaleY='1' Rotate='0'/></AnimationList></AnimationSet>";
+            DefaultProject project = LoadBook(string.Format(Touch, "r1") + string.Format(Touch, "r2"),
+                "<AnimationGroup>" + string.Format(Set, 1, "r1") + string.Format(Set, 2, "r2") + "</AnimationGroup>");
+            DefaultMotherboard board = Board(project, 0);
+
+            Assert.True(board.playGroupPlayerObjectAnimation());
+            Assert.True(Item(project, 0, "r1").isAnimating());
+            Assert.False(Item(project, 0, "r2").isAnimating());
+            Assert.True(board.playGroupPlayerObjectAnimation());
+            Assert.True(Item(project, 0, "r2").isAnimating());
+            Assert.False(board.playGroupPlayerObjectAnimation());
+
+            // Put back in its first state, the page plays from the first step again; a set asked
+            // for by its identifier plays alone.
+            board.restoreAllObject();
+            Assert.False(Item(project, 0, "r1").isAnimating());
+            board.ImageSection.playAnimationByIdentifier("a2");
+            Assert.False(Item(project, 0, "r1").isAnimating());
+            Assert.True(Item(project, 0, "r2").isAnimating());
+            Assert.True(board.playGroupPlayerObjectAnimation());
+            Assert.True(Item(project, 0, "r1").isAnimating());
         }
 
         [Fact]
