@@ -17,6 +17,7 @@ using Polyline = System.Windows.Shapes.Polyline;
 using System.Xml.Linq;
 using eBook.Control;
 using eBook.Model;
+using eBook.Model.Animation;
 using eBook.Resources;
 using eBook.TextEngine;
 using eBook.Utility;
@@ -539,6 +540,68 @@ namespace eBook.Tests
                 PlayFunction.DocIndex = indexBefore;
                 CalvaVo.presentationProject = projectBefore;
                 PlayFunction.OpMode = modeBefore;
+            }
+        }
+
+        // A part the XAML of a screen names, set as its markup would set it (the stand-in loads none).
+        static void Named(object screen, string name, object part)
+        {
+            screen.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(screen, part);
+        }
+
+        // The book zoomed to twice its size (800 by 600 on one page): a view pushed past an edge
+        // is brought back to it, and the other screens are told where the view now shows, in
+        // book sizes from the top left (with the zoom itself from sync version 1.6).
+        [Fact]
+        public void AZoomedViewPushedPastTheBooksEdgeIsBroughtBackAndTheOtherScreensAreToldWhereItShows()
+        {
+            CalvaVo screenBefore = PlayFunction.CalvaVo;
+            PlayControlBase controllerBefore = PlayFunction.PlayController;
+            ToolBarV3 toolBarBefore = CalvaVo.ToolBar;
+            OperationMode modeBefore = PlayFunction.OpMode;
+            ZoomAnimation zoomBefore = PlayFunction.ZoomAnimationController;
+            ShiftAnimation shiftBefore = PlayFunction.ShiftAnimationController;
+            try
+            {
+                var screen = (CalvaVo)RuntimeHelpers.GetUninitializedObject(typeof(CalvaVo));
+                var view = new TranslateTransform { X = 600, Y = 0 };
+                Named(screen, "BorderBook", new Border());
+                Named(screen, "gridTranslateTransform", view);
+                screen.eBookCommunication = new Communication(screen);
+                PlayFunction.CalvaVo = screen;
+                var zoom = new Slider { Maximum = 4, Value = 2 };
+                CalvaVo.ToolBar = (ToolBarV3)RuntimeHelpers.GetUninitializedObject(typeof(ToolBarV3));
+                Named(CalvaVo.ToolBar, "Slider", zoom);
+                var page = (SinglePagePlayControlBase)RuntimeHelpers.GetUninitializedObject(typeof(SinglePagePlayControlBase));
+                page.canvasLeft = new Canvas { Width = 400, Height = 600 };
+                PlayFunction.PlayController = page;
+                PlayFunction.OpMode = OperationMode.Presentation;
+                PlayFunction.ZoomAnimationController = new ZoomAnimation(zoom);
+                PlayFunction.ShiftAnimationController = new ShiftAnimation(view);
+                int before = HtmlPage.Window.Invocations.Count;
+
+                new ZoomUtility().CheckAndCorrectCurrentShifValue(view, CalvaVo.ToolBar);
+                view.X = 0;
+                view.Y = -500;
+                Config.scrrenSyncVersion = 1.6;
+                new ZoomUtility().CheckAndCorrectCurrentShifValue(view, CalvaVo.ToolBar);
+                view.Y = -150;
+                new ZoomUtility().CheckAndCorrectCurrentShifValue(view, CalvaVo.ToolBar);
+
+                var sent = HtmlPage.Window.Invocations.Skip(before)
+                    .Where(c => c.Key == "CommandToWPF" && (string)c.Value[0] == "PageAction")
+                    .Select(c => string.Join(" ", (string[])Utilities.Deserialize((string)c.Value[1], typeof(string[]))));
+                Assert.Equal(new[] { "shft {0,0.5}", "scsh 2;{0.5,1}", "scsh 2;{0.5,0.75}" }, sent);
+            }
+            finally
+            {
+                Config.scrrenSyncVersion = 0;
+                PlayFunction.CalvaVo = screenBefore;
+                PlayFunction.PlayController = controllerBefore;
+                CalvaVo.ToolBar = toolBarBefore;
+                PlayFunction.OpMode = modeBefore;
+                PlayFunction.ZoomAnimationController = zoomBefore;
+                PlayFunction.ShiftAnimationController = shiftBefore;
             }
         }
 
