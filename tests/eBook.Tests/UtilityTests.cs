@@ -613,7 +613,7 @@ namespace eBook.Tests
         }
 
         [Fact]
-        public void ASecondClickInTheSamePlaceIsADoubleClickAndOneThatMovedIsNot()
+        public void ASecondClickInTheSamePlaceIsADoubleClickAndOnlyAShortPressIsAClick()
         {
             var icon = new Image();
             var clicks = new List<string>();
@@ -633,6 +633,20 @@ namespace eBook.Tests
             Mouse(icon, "MouseLeftButtonDown", 120, 100);
             Mouse(icon, "MouseLeftButtonUp", 120, 100);
             Assert.Equal(new[] { "single" }, clicks);
+
+            // A window's close button closes on a short click only, once, even if added twice.
+            var close = new Button();
+            int closed = 0;
+            var click = new ClickHelper(close);
+            click.AddClick(() => closed++);
+            click.AddClick(() => closed++);
+            Mouse(close, "MouseLeftButtonDown", 5, 5);
+            Mouse(close, "MouseLeftButtonUp", 5, 5);
+            Mouse(close, "MouseLeftButtonUp", 5, 5);
+            Mouse(close, "MouseLeftButtonDown", 5, 5);
+            System.Threading.Thread.Sleep(250);
+            Mouse(close, "MouseLeftButtonUp", 5, 5);
+            Assert.Equal(1, closed);
         }
     }
 }
