@@ -236,7 +236,8 @@ namespace eBook.Tests
             XDocument configBefore = PlayFunction.DocConfig;
             AnswerHint hintBefore = PlayFunction.AnswerHintSwitch;
             CultureInfo cultureBefore = System.Threading.Thread.CurrentThread.CurrentUICulture;
-            string languageBefore = Config.Language;
+            FieldInfo[] settings = typeof(Config).GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral).ToArray();
+            object[] settingsBefore = settings.Select(f => f.GetValue(null)).ToArray();
             try
             {
                 Config.SelectedLaunchMode = LaunchMode.Learning;
@@ -265,7 +266,8 @@ namespace eBook.Tests
             {
                 PlayFunction.DocConfig = configBefore;
                 PlayFunction.AnswerHintSwitch = hintBefore;
-                Config.Language = languageBefore;
+                for (int i = 0; i < settings.Length; i++)
+                    settings[i].SetValue(null, settingsBefore[i]);
                 System.Threading.Thread.CurrentThread.CurrentUICulture = cultureBefore;
             }
         }
