@@ -36,9 +36,12 @@ namespace eBook.Tests
             "InitialTargetSize.Width='1024' InitialTargetSize.Height='768' Bounds.Location.X='0' Bounds.Location.Y='0' Bounds.Size.Width='1024' Bounds.Size.Height='768' Scale.X='1' Scale.Y='1' " +
             "BackgroundImage='' Name='' Comment='' AudioFileName='' AudioData='' ImageFileName='' Image='' AudioFileNameMapping='' ImageFileNameMapping=''>" +
             "<Whiteboard><WhiteboardObjectList>{0}</WhiteboardObjectList></Whiteboard>{1}</MotherboardSectionObject></MotherboardSectionObjectList></Motherboard>{2}</ProcedureSlice>";
-        const string Touch = "<WhiteboardObject FormatterType='Dorsatro.AddIns.Whiteboard.InteractiveTouchRectangleObjectFormatter' Identifier='{0}' " +
+        // A whiteboard object of the kind {0} with the identifier {1}, with what each kind reads.
+        const string Thing = "<WhiteboardObject FormatterType='Dorsatro.AddIns.Whiteboard.{0}Formatter' Identifier='{1}' " +
             "BoundaryPoint.Bounds.Location.X='10' BoundaryPoint.Bounds.Location.Y='10' BoundaryPoint.Bounds.Size.Width='50' BoundaryPoint.Bounds.Size.Height='50' " +
-            "InitialTargetSize.Width='1024' InitialTargetSize.Height='768' BorderColor='255' BorderStyle='Solid' BorderWidth='1' JumpToProcedureSliceIndex='-1'/>";
+            "InitialTargetSize.Width='1024' InitialTargetSize.Height='768' BorderColor='255' BorderStyle='Solid' BorderWidth='1' JumpToProcedureSliceIndex='-1' " +
+            "Brush='0' ShapeStyle='Rectangle' ErrorMessageBySelf='' XFileName='' InteractiveType='' PathFileName='' PathUrl='' SimMAGICCoursePathFileName=''><ImageList/></WhiteboardObject>";
+        static readonly string Touch = string.Format(Thing, "InteractiveTouchRectangleObject", "{0}");
         const string Answers = "<CorelationItems><CorelationItem Identifier='r1'/></CorelationItems>" +
             "<InteractionObjectGroupList><Group Name='G1' Identifier='g1' Point='10' Record='1'><GroupObject Identifier='r1'/></Group></InteractionObjectGroupList>";
 
@@ -106,7 +109,8 @@ namespace eBook.Tests
         [Fact]
         public void ABookLoadsItsPagesWithTheirSectionsObjectsAndAnswerGroups()
         {
-            DefaultProject project = LoadBook(string.Format(Touch, "r1") + string.Format(Touch, "r2"), "", Answers);
+            string[] kinds = { "LimitedRangeObject", "PictureScrollObject", "RotationImageObject", "HyperLinkObject" };
+            DefaultProject project = LoadBook(string.Format(Touch, "r1") + string.Format(Touch, "r2") + string.Concat(kinds.Select(k => string.Format(Thing, k, k))), "", Answers);
 
             Assert.Equal("Book", project.ProjectMetaData.Name);
             Assert.Equal(2, project.ErrorCount);
@@ -115,6 +119,8 @@ namespace eBook.Tests
             DefaultMotherboard board = Board(project, 1);
             Assert.IsType<PresentationMotherboard>(board);
             Assert.Equal(new[] { "r1", "r2" }, board.ImageSection.Children.OfType<InteractiveTouchRectangleObject>().Select(o => o.Identifier));
+            Assert.Equal(new[] { typeof(LimitedRangeObject), typeof(PictureScrollObject), typeof(RotationImageObject), typeof(eBook.Model.Object.HyperlinkObject) },
+                kinds.Select(k => Item(project, 1, k).GetType()));
             var group = ((GeneralProcedureSlice)project.ProcedureList.ProcedureSlice[1]).InteractionObjectGroupList.Single();
             Assert.Same(Item(project, 1, "r1"), group.RelatedWhiteboardObjects.Single().WBobject);
 
@@ -127,6 +133,26 @@ namespace eBook.Tests
             Assert.Equal(0, project.CurrentSliceIndex);
             Assert.Equal(2, changes);
         }
+        // On a page with an error-limit area a wrong tap counts only on the area itself, not on
+        // the rest of the page.
+        [Fact]
+        public void OnAPageWithAnErrorLimitAreaOnlyTapsOnTheAreaCountAsWrong()
+        {
+            DefaultProject project = LoadBook(string.Format(Touch, "r1") + string.Format(Thing, "LimitedRangeObject", "area"), "",
+                "<CorelationItems><CorelationItem Identifier='r1'/></CorelationItems>");
+            PlayFunction.PlayController = new PlayControlBase();
+            PlayFunction.playState = PlayState.Playing;
+            GeneralProcedureSlice slice = (GeneralProcedureSlice)project.ProcedureList.ProcedureSlice[0];
+            slice.ActionComplete += (s, e) => { };
+            List<string> answers = new List<string>();
+            slice.OperationActionLog.operationRecordEvent += (s, e) => answers.Add(e.SingleSingleStepRecordInformation.answer);
+
+            Board(project, 0).CallWhiteboardObjectAction(Board(project, 0));
+            Assert.Empty(answers);
+            Board(project, 0).CallWhiteboardObjectAction(Item(project, 0, "area"));
+            Assert.Equal(new[] { "N" }, answers);
+        }
+
         // During an exam a tap on the first page answers its group; the pages left unanswered
         // are the errors, and each judged tap is recorded as a step of the page being read.
         [Fact]

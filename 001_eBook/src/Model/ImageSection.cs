@@ -983,6 +983,40 @@ namespace eBook.Model
                                 wbobj.LoadXML(el);
                                 wbobj.DrawObject();
                                 break;
+                            case "Dorsatro.AddIns.Whiteboard.LimitedRangeObjectFormatter":
+                                wbobj = new LimitedRangeObject();
+                                wbobj.ProcedureSliceType = _procedureSliceType;
+                                this.Children.Add(wbobj);
+                                wbobj.Initial();
+                                wbobj.LoadXML(el);
+                                wbobj.DrawObject();
+                                // The page's wrong taps count only on its error-limit areas.
+                                HasErrorLimitArea = true;
+                                break;
+                            case "Dorsatro.AddIns.Whiteboard.PictureScrollObjectFormatter":
+                                wbobj = new PictureScrollObject();
+                                wbobj.ProcedureSliceType = _procedureSliceType;
+                                this.Children.Add(wbobj);
+                                wbobj.Initial();
+                                wbobj.LoadXML(el);
+                                wbobj.DrawObject();
+                                break;
+                            case "Dorsatro.AddIns.Whiteboard.RotationImageObjectFormatter":
+                                wbobj = new RotationImageObject();
+                                wbobj.ProcedureSliceType = _procedureSliceType;
+                                this.Children.Add(wbobj);
+                                wbobj.Initial();
+                                wbobj.LoadXML(el);
+                                wbobj.DrawObject();
+                                break;
+                            case "Dorsatro.AddIns.Whiteboard.HyperLinkObjectFormatter":
+                                wbobj = new Object.HyperlinkObject();
+                                wbobj.ProcedureSliceType = _procedureSliceType;
+                                this.Children.Add(wbobj);
+                                wbobj.Initial();
+                                wbobj.LoadXML(el);
+                                wbobj.DrawObject();
+                                break;
                             case "Dorsatro.AddIns.Whiteboard.ConnectorObjectFormatter":
                                 wbobj = new ConnectorObject();
                                 wbobj.ProcedureSliceType = _procedureSliceType;
