@@ -133,6 +133,29 @@ namespace eBook.Tests
             Assert.Equal(0, project.CurrentSliceIndex);
             Assert.Equal(2, changes);
         }
+        // A page's own messages written right to left are shown right-aligned with their runs
+        // in reverse order, the correct message as the error message.
+        [Fact]
+        public void RightToLeftMessagesOfAPageAreRightAlignedWithTheirRunsReversed()
+        {
+            LoadBook("");
+            const string Message = "<Paragraph FlowDirection=\"RightToLeft\"><Span FontSize=\"9\">a</Span><Span FontSize=\"9\">b</Span></Paragraph>";
+            XElement page = XElement.Parse(string.Format(Page, "", "", ""));
+            page.SetAttributeValue("ErrorMessageBySelf", Message);
+            page.SetAttributeValue("CorrectMessageBySelf", Message);
+
+            MessagesOfAPage slice = new MessagesOfAPage(page);
+            const string Shown = "<Paragraph TextAlignment=\"Right\"><Span FontSize=\"9\">b</Span><Span FontSize=\"9\">a</Span></Paragraph>";
+            Assert.Equal(Shown, slice.ErrorMessageBySelf);
+            Assert.Equal(Shown, slice.CorrectMessage);
+        }
+
+        class MessagesOfAPage : GeneralProcedureSlice
+        {
+            public MessagesOfAPage(XElement page) : base(page, typeof(PresentationProject).ToString()) { }
+            public string CorrectMessage { get { return _CorrectMessageBySelf; } }
+        }
+
         // On a page with an error-limit area a wrong tap counts only on the area itself, not on
         // the rest of the page.
         [Fact]

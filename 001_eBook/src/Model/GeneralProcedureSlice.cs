@@ -477,7 +477,7 @@ namespace eBook.Model
                 {
                     var begin = oriXaml.IndexOf("<Span");
                     var end = oriXaml.IndexOf("</Span>") + 7;
-                    if (end - begin > oriXaml.Length)
+                    if (end > begin)
                     {
                         var span = oriXaml.Substring(begin, end - begin);
                         spanList.Add(span);
