@@ -34,7 +34,20 @@ namespace System.Windows
             get { return _host; }
         }
 
-        public UIElement RootVisual { get; set; }
+        UIElement _rootVisual;
+
+        /// <summary>Setting it puts the element's tree on the page: Loaded is raised through it.</summary>
+        public UIElement RootVisual
+        {
+            get { return _rootVisual; }
+            set
+            {
+                _rootVisual = value;
+                FrameworkElement root = value as FrameworkElement;
+                if (root != null)
+                    root.SetLoaded(true);
+            }
+        }
 
         public ResourceDictionary Resources
         {

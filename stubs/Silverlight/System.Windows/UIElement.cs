@@ -1,6 +1,8 @@
 // Stand-in for Silverlight's element base classes (System.Windows): UIElement and FrameworkElement
 // with their properties kept as dependency properties, the routed events declared, and the
 // element tree held by Parent. No rendering or layout: the actual size is the size that was set.
+// An element raises Loaded when it enters the tree under the application's root visual, Unloaded
+// when it leaves it.
 using System.Collections.Generic;
 using System.Windows.Data;
 using System.Windows.Input;
@@ -233,7 +235,37 @@ namespace System.Windows
 
         public object Tag { get; set; }
 
-        public DependencyObject Parent { get; internal set; }
+        DependencyObject _parent;
+        bool _isLoaded;
+
+        /// <summary>Entering the tree under the root visual raises Loaded; leaving it raises Unloaded.</summary>
+        public DependencyObject Parent
+        {
+            get { return _parent; }
+            internal set
+            {
+                _parent = value;
+                FrameworkElement parent = value as FrameworkElement;
+                SetLoaded(parent != null && parent._isLoaded);
+            }
+        }
+
+        /// <summary>Raises Loaded (or Unloaded) on this element and then on those below it, once each time it enters (or leaves) the tree.</summary>
+        internal void SetLoaded(bool loaded)
+        {
+            if (_isLoaded == loaded)
+                return;
+            _isLoaded = loaded;
+            RoutedEventHandler handler = loaded ? Loaded : Unloaded;
+            if (handler != null)
+                handler(this, new RoutedEventArgs());
+            foreach (DependencyObject child in new List<DependencyObject>(VisualTreeHelper.Children(this)))
+            {
+                FrameworkElement element = child as FrameworkElement;
+                if (element != null && element._parent == this)
+                    element.SetLoaded(_isLoaded);
+            }
+        }
 
         public Cursor Cursor { get; set; }
 
