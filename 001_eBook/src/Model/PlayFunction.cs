@@ -240,7 +240,7 @@ namespace eBook.Model
         public static CultureInfo CurrentCultureInfo = new CultureInfo("en-US");
 
         public static XDocument DocIndex;
-        public static XDocument DocConfig;
+        public static XDocument DocConfig = File.Exists("GlobalSetting.xml") ? XDocument.Load("GlobalSetting.xml") : null;
         public static List<XElement> BookXMLList;
         public static DefaultProject.structProjectMetadata ProjectMetadata;
         public static AffectTable affectTable;

@@ -34,8 +34,7 @@ namespace eBook.Utility
         
         public BookUtility()
         {
-            // The page is read once here. Instance keeps this page even after InitBookContent
-            // assigns a new PlayFunction.CalvaVo.
+            // The page is read once here.
             Page = PlayFunction.CalvaVo;
         }
         public BookUtility(CalvaVo Page)
@@ -268,7 +267,6 @@ namespace eBook.Utility
         }
         public void InitBookContent()
         {
-            PlayFunction.CalvaVo = new CalvaVo();
             eBook.Buttons.ButtonController.Controller.Clear();
             PlayFunction.CalvaVo.LoadContent();
             // The timer is created only when a finish object exists and its TestTime is positive.

@@ -798,7 +798,7 @@ namespace eBook.Utility
         public static bool ExitEbookButtonToToolBar = false;
         public static bool RemoveExportButton = false;
         public static bool nextButtonPlayAnimation = false;
-        public static bool newJumpScrollView = false;
+        public static bool newJumpScrollView = true;
         public static string JumpViewDefaultMode = "normal";
         public static int indexPage = 0;
         public static int PreloadImages = 0;

@@ -1,0 +1,147 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Browser;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Xml.Linq;
+using eBook.Buttons;
+using eBook.Model;
+using eBook.Utility;
+using Xunit;
+
+namespace eBook.Tests
+{
+    // The player's start as the plug-in runs it: the test stands in for the web page (its address,
+    // query string and script functions) and raises Startup; the book is the two-page Book/index.xml
+    // and the reader's settings GlobalSetting.xml (a toolbar with NextPage and the red pen) beside
+    // the tests.
+    public class StartTests
+    {
+        static App Start(string page, string query)
+        {
+            // A new plug-in: nothing of an earlier start stays (as App.Release clears it).
+            CalvaVo.ReleaseAllStatic();
+            HtmlPage.Document.DocumentUri = new Uri("file:///C:/Books/Plain/" + page);
+            HtmlPage.Window.Functions["getQueryString"] = a => query;
+            HtmlPage.Window.Functions["BrowserTypeValue"] = a => "mozilla/5.0 (windows nt 10.0)";
+            HtmlPage.Window.Functions["BrowserType"] = a => "CHROME";
+            App app = new App();
+            app.RaiseStartup(new Dictionary<string, string> { { "ExtMode", "2" } });
+            return app;
+        }
+
+        static Canvas PageOf(CalvaVo screen, int index)
+        {
+            return (Canvas)screen.CurrentProject.ProcedureList.ProcedureSlice[index].Motherboard;
+        }
+
+        // A page is shown on the screen where the book puts it; a page put aside waits off it.
+        static bool Shown(Canvas page)
+        {
+            DependencyObject on = page;
+            while (on is FrameworkElement && !(on is CalvaVo))
+                on = ((FrameworkElement)on).Parent;
+            return on == PlayFunction.CalvaVo && Canvas.GetLeft(page) > -5000 && page.Visibility == Visibility.Visible;
+        }
+
+        [Fact]
+        public void ThePageOpensTheBookOnItsFirstPageInTheContainer()
+        {
+            App app = Start("eBook-plus.html", "?lchm=normal");
+
+            UserControlContainer container = Assert.IsType<UserControlContainer>(app.RootVisual);
+            CalvaVo screen = Assert.IsType<CalvaVo>(container.Content);
+            Assert.Same(screen, PlayFunction.CalvaVo);
+            Assert.Equal(2, GlobalSetting.VersionControl);
+            Assert.Equal("2", app.Resources["ExtMode"]);
+            Assert.Equal(OperationMode.Presentation, PlayFunction.OpMode);
+            Assert.Equal(0, screen.CurrentProjectSliceIndex);
+            Assert.True(Shown(PageOf(screen, 0)));
+            Assert.False(Shown(PageOf(screen, 1)));
+        }
+
+        // The toolbar's next-page button turns the shown page and tells the other readers (nxpg).
+        [Fact]
+        public void TheNextPageButtonTurnsToTheSecondPage()
+        {
+            Start("eBook-plus.html", "");
+            CalvaVo screen = PlayFunction.CalvaVo;
+            ButtonBase next = PlayFunction.toolBarSetting.Buttons.Single(b => b.state == "NextPage");
+            int before = HtmlPage.Window.Invocations.Count;
+
+            next.MouseClick_Click(next.Button, new MouseButtonEventArgs());
+
+            Assert.Equal(1, screen.CurrentProjectSliceIndex);
+            Assert.True(Shown(PageOf(screen, 1)));
+            Assert.False(Shown(PageOf(screen, 0)));
+            var sent = HtmlPage.Window.Invocations.Skip(before)
+                .Where(c => c.Key == "CommandToWPF" && (string)c.Value[0] == "PageAction")
+                .Select(c => (string[])Utilities.Deserialize((string)c.Value[1], typeof(string[])))
+                .ToList();
+            Assert.Equal(new[] { "nxpg", "1" }, Assert.Single(sent));
+        }
+
+        // Only the player's own launch pages may start it: eBook-plus.html always, SPlayer.html
+        // only in the learning (ezl) or operating (ezo) mode; any other page is told so and gets
+        // no screen.
+        [Theory]
+        [InlineData("index.html", "")]
+        [InlineData("SPlayer.html", "?lchm=normal")]
+        public void APageThatIsNoLaunchPageIsRefused(string page, string query)
+        {
+            int shown = MessageBox.Shown.Count;
+
+            App app = Start(page, query);
+
+            Assert.Null(app.RootVisual);
+            Assert.StartsWith("IsLeaglEntrance error", Assert.Single(MessageBox.Shown.Skip(shown)).Key);
+        }
+
+        // The query string's names are matched whatever their case; a name without a value, or
+        // one not given, reads as empty; the launch mode is normal unless lchm names another.
+        [Fact]
+        public void TheQueryStringIsReadByNameWhateverItsCase()
+        {
+            HtmlPage.Window.Functions["getQueryString"] = a => "?LoginID=u1&LCHM=ezl&mode=&MaterialID=m=2";
+            App app = new App();
+
+            Assert.Equal("u1", app.GetParameterFromURL("loginid"));
+            Assert.Equal("ezl", app.GetLaunchMode());
+            Assert.Equal("m=2", app.GetParameterFromURL("MaterialID"));
+            Assert.Equal("", app.GetParameterFromURL("mode"));
+            Assert.Equal("", app.GetParameterFromURL("wsURL"));
+
+            HtmlPage.Window.Functions["getQueryString"] = a => "";
+            Assert.Equal("normal", new App().GetLaunchMode());
+        }
+
+        // A book past its trial end (checked only when CanCheckExpire is 1) or its reading due
+        // day (checked whenever it is set) is expired; one within both is not.
+        [Theory]
+        [InlineData("1", -1, null, true)]
+        [InlineData("0", -1, null, false)]
+        [InlineData("1", 1, null, false)]
+        [InlineData("0", 1, -1, true)]
+        [InlineData("1", 1, 0, false)]
+        public void ABookIsExpiredPastItsTrialEndOrReadingDueDay(string canCheck, int endInDays, int? dueInDays, bool expired)
+        {
+            XElement project = new XElement("Project",
+                new XAttribute("CanCheckExpire", canCheck),
+                new XAttribute("EndTrail", DateTime.Now.AddDays(endInDays).Ticks));
+            if (dueInDays != null)
+                project.Add(new XAttribute("ReadingDueDay", dueInDays == 0 ? 0 : DateTime.Now.AddDays(dueInDays.Value).Ticks));
+            XDocument before = Config.indexXDocument;
+            Config.indexXDocument = new XDocument(new XElement("Dorsatro.EzSTEP", project));
+            try
+            {
+                Assert.Equal(expired, new App().IsEBookExpired());
+            }
+            finally
+            {
+                Config.indexXDocument = before;
+            }
+        }
+    }
+}
