@@ -5,6 +5,7 @@ using System.Windows;
 using System.Windows.Browser;
 using System.Windows.Controls;
 using System.Windows.Input;
+using System.Windows.Threading;
 using System.Xml.Linq;
 using eBook.Buttons;
 using eBook.Model;
@@ -23,6 +24,7 @@ namespace eBook.Tests
         {
             // A new plug-in: nothing of an earlier start stays (as App.Release clears it).
             CalvaVo.ReleaseAllStatic();
+            DispatcherTimer.Running.Clear();
             HtmlPage.Document.DocumentUri = new Uri("file:///C:/Books/Plain/" + page);
             HtmlPage.Window.Functions["getQueryString"] = a => query;
             HtmlPage.Window.Functions["BrowserTypeValue"] = a => "mozilla/5.0 (windows nt 10.0)";
@@ -37,11 +39,12 @@ namespace eBook.Tests
             return (Canvas)screen.CurrentProject.ProcedureList.ProcedureSlice[index].Motherboard;
         }
 
-        // A page is shown on the screen where the book puts it; a page put aside waits off it.
+        // A page is shown on the screen where the book puts it, all it is in visible; a page put
+        // aside waits off the screen.
         static bool Shown(Canvas page)
         {
             DependencyObject on = page;
-            while (on is FrameworkElement && !(on is CalvaVo))
+            while (on is FrameworkElement && !(on is CalvaVo) && ((FrameworkElement)on).Visibility == Visibility.Visible)
                 on = ((FrameworkElement)on).Parent;
             return on == PlayFunction.CalvaVo && Canvas.GetLeft(page) > -5000 && page.Visibility == Visibility.Visible;
         }
@@ -81,6 +84,33 @@ namespace eBook.Tests
                 .Select(c => (string[])Utilities.Deserialize((string)c.Value[1], typeof(string[])))
                 .ToList();
             Assert.Equal(new[] { "nxpg", "1" }, Assert.Single(sent));
+        }
+
+        // From SPlayer.html in the learning mode (ezl) the book opens unsplit and hidden until the
+        // auto-play timer fires; then its first page shows and plays.
+        [Fact]
+        public void InTheLearningModeTheFirstPageShowsAndPlaysWhenTheAutoPlayTimerFires()
+        {
+            string turn = Config.SinglePageTurn;
+            try
+            {
+                Start("SPlayer.html", "?lchm=ezl");
+                CalvaVo screen = PlayFunction.CalvaVo;
+                Assert.Equal(LaunchMode.Learning, Config.SelectedLaunchMode);
+                Assert.Equal("0", Config.SinglePageTurn);
+                Assert.False(Shown(PageOf(screen, 0)));
+
+                DispatcherTimer.TickRunning();
+
+                Assert.True(Shown(PageOf(screen, 0)));
+                Assert.False(Shown(PageOf(screen, 1)));
+                Assert.Equal(PlayState.Playing, PlayFunction.playState);
+            }
+            finally
+            {
+                Config.SinglePageTurn = turn;
+                Config.SelectedLaunchMode = LaunchMode.Normal;
+            }
         }
 
         // Only the player's own launch pages may start it: eBook-plus.html always, SPlayer.html

@@ -1,7 +1,9 @@
 // Stand-in for Silverlight's application object and its host (System.Windows): Application,
 // the plug-in's SilverlightHost and Content, Deployment, Window, MessageBox and Clipboard. Nothing
 // hosts the program here: a message box answers OK and keeps its text in Shown; the package's
-// files (GetResourceStream) are read from the program's base directory.
+// files (GetResourceStream) are read from the program's base directory. No clock runs: a started
+// DispatcherTimer ticks only when the host calls DispatcherTimer.TickRunning() (each running timer
+// ticks once, as if its interval had passed); the dispatcher runs a delegate at once.
 using System.CodeDom.Compiler;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -303,9 +305,15 @@ namespace System.Windows.Threading
         }
     }
 
-    /// <summary>No clock runs here: Start and Stop only set IsEnabled; Tick is raised by nobody.</summary>
+    /// <summary>
+    /// No clock runs here: Start and Stop only set IsEnabled and keep the running timers in Running.
+    /// The host makes time pass with TickRunning (no Silverlight API has it; it stands for the clock).
+    /// </summary>
     public class DispatcherTimer
     {
+        /// <summary>The timers started and not stopped since, in the order they were started.</summary>
+        public static readonly List<DispatcherTimer> Running = new List<DispatcherTimer>();
+
         public TimeSpan Interval { get; set; }
 
         public bool IsEnabled { get; private set; }
@@ -315,11 +323,22 @@ namespace System.Windows.Threading
         public void Start()
         {
             IsEnabled = true;
+            if (!Running.Contains(this))
+                Running.Add(this);
         }
 
         public void Stop()
         {
             IsEnabled = false;
+            Running.Remove(this);
+        }
+
+        /// <summary>Time passes: each timer running now ticks once, as its interval had elapsed.</summary>
+        public static void TickRunning()
+        {
+            foreach (DispatcherTimer timer in Running.ToArray())
+                if (timer.IsEnabled && timer.Tick != null)
+                    timer.Tick(timer, EventArgs.Empty);
         }
     }
 }
