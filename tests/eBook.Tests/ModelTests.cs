@@ -187,6 +187,7 @@ namespace eBook.Tests
             PlayFunction.playState = PlayState.Playing;
             PlayFunction.OperactionState = PlayFunction.OperactionStates.Operacting;
             PlayFunction.MaterialID = "7";
+            PlayFunction.AnsweredSliceIndexList = new List<int>();
             foreach (GeneralProcedureSlice slice in project.ProcedureList.ProcedureSlice)
                 slice.ActionComplete += (s, e) => { };
             SingletonOperationRecorder.Instance.StartRecording();
@@ -233,14 +234,16 @@ namespace eBook.Tests
         }
 
         // Each run's steps, recorded from the page being read, are saved after those of the runs
-        // before it and load back with them, until the records are cleared.
+        // before it and load back with them, until the records are cleared. Pages with nothing
+        // to operate (a link) keep no run from being done.
         [Fact]
         public void EachRunsStepsAreSavedAfterThoseOfEarlierRunsUntilTheRecordsAreCleared()
         {
-            DefaultProject project = LoadBook(string.Format(Touch, "r1"), "", Answers);
+            DefaultProject project = LoadBook(string.Format(Thing, "HyperLinkObject", "link"));
             PlayFunction.PlayController = new PlayControlBase { project = (IProject)project };
             PlayFunction.OperactionState = PlayFunction.OperactionStates.Operacting;
             PlayFunction.MaterialID = "7";
+            PlayFunction.AnsweredSliceIndexList = new List<int>();
             SingletonOperationRecorder recorder = SingletonOperationRecorder.Instance;
             recorder.XEOperationRecord = recorder.XEStepsRecord = recorder.XEStepsRecordwithAction = null;
             for (int run = 0; run < 2; run++)
@@ -255,7 +258,7 @@ namespace eBook.Tests
 
             recorder.XEOperationRecord = recorder.XEStepsRecord = null;
             recorder.LoadRecord();
-            Assert.Equal(2, recorder.XEOperationRecord.Elements("SimMAGIC").Count());
+            Assert.Equal(new[] { "Y", "Y" }, recorder.XEOperationRecord.Elements("SimMAGIC").Select(e => e.Element("Status").Value));
             Assert.Equal(new[] { "0", "0", "1" }, recorder.XEStepsRecord.Elements().Select(e => e.Attribute("StepSequenceNumber").Value));
             Assert.Equal(new[] { "0", "1", "1" }, recorder.XEStepsRecord.Elements().Select(e => e.Element("StepID").Value));
             recorder.ClearOperationRecords();

@@ -1632,11 +1632,12 @@ namespace eBook.Model
         }
 
         /// <summary>
-        /// True when the reader has answered every graded slice.
+        /// True when the reader has answered every practice slice: those holding an item to
+        /// operate (GeneralProcedureSlice.IsContainOperationItem).
         /// </summary>
         public bool IsAllPracticeSlideOperated()
         {
-            return SlicesWithExam.All(s => PlayFunction.AnsweredSliceIndexList.Contains(s.SliceIndex));
+            return ProcedureList.ProcedureSlice.OfType<GeneralProcedureSlice>().Where(s => s.IsContainOperationItem()).All(s => PlayFunction.AnsweredSliceIndexList.Contains(s.SliceIndex));
         }
 
         public float GetTotalGrades()
