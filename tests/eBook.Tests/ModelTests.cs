@@ -23,8 +23,8 @@ namespace eBook.Tests
     // operation recorder's step records, the animation sets and paths, and the exam settings.
     public class ModelTests : IDisposable
     {
-        // The plainest book the loader reads: {0} pages, each an image section holding the
-        // whiteboard objects {0}, the section's animations {1} and the page's answers {2}.
+        // The plainest book the loader reads: the pages {0} of Book; each Page an image section
+        // holding the whiteboard objects {0} and the animations {1}, with the page's answers {2}.
         const string Book = "<Dorsatro.EzSTEP><Project Identifier='b1' ErrorCount='2'>" +
             "<ProjectMetadata Name='Book' Author='' Purpose='' Introduction='' Scope='' Target='' LastModifyTime=''/>" +
             "<ProcedureSliceList FormatterType='L'>{0}</ProcedureSliceList></Project></Dorsatro.EzSTEP>";
@@ -133,6 +133,7 @@ namespace eBook.Tests
             Assert.Equal(0, project.CurrentSliceIndex);
             Assert.Equal(2, changes);
         }
+
         // A page's own messages written right to left are shown right-aligned with their runs
         // in reverse order, the correct message as the error message.
         [Fact]
