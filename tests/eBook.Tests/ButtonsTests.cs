@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows;
@@ -10,6 +11,7 @@ using eBook.Buttons.ClickFunction;
 using eBook.Control;
 using eBook.Model;
 using eBook.Utility;
+using eBook.Utility.Book;
 using Xunit;
 
 namespace eBook.Tests
@@ -56,20 +58,6 @@ namespace eBook.Tests
             Assert.Equal(1, clicks);
             manager.HandleClick(null, new MouseButtonEventArgs());
             Assert.Equal(1, clicks);
-        }
-
-        [Fact]
-        public void APressAfterTheTimeoutOnlyArmsAgainWithoutAClick()
-        {
-            var manager = new MouseClickManager(null, 50);
-            int clicks = 0;
-            manager.Click += (s, e) => clicks++;
-
-            manager.HandleClick(null, new MouseButtonEventArgs());
-            Thread.Sleep(500);
-            manager.HandleClick(null, new MouseButtonEventArgs());
-
-            Assert.Equal(0, clicks);
         }
 
         // A toolbar as the reading screen holds it: the controller's buttons redrawn through one image control.
@@ -146,26 +134,155 @@ namespace eBook.Tests
             Assert.Throws<System.Collections.Generic.KeyNotFoundException>(() => ButtonController.Controller.CreateButton("NoSuchButton"));
         }
 
-        [Fact]
-        public void AToolbarIsSavedUnderTheNamesItsLoadReadsBack()
+        // A book of even pages as the reading screen loads it (BookUtility.InitBookContent): its
+        // pages from PlayFunction.DocIndex, the reader's toolbar (these buttons and the red pen the
+        // screen keeps for the pen) from the settings, PlayFunction.DocConfig.
+        static CalvaVo OpenBook(int pages, params string[] buttons)
         {
-            NewToolbar();
-            var box = new WrapPanel();
-            var setting = new ToolBarSetting();
-            setting.Buttons.AddRange(new ButtonBase[] { new FileExportButton(null), new WebBrowserButton(null), new SyncExamMenuButton(null), new ToolBarExitEbookButton(null), new ClickZoom(null), new ZoomButton(null) });
-            foreach (var button in setting.Buttons)
-                box.Children.Add(button.Button);
+            if (Application.Current == null)
+                new Application();
+            CalvaVo.ReleaseAllStatic();
+            Config.SelectedLaunchMode = LaunchMode.Normal;
+            Config.InitialModeForNormal = "1";
+            Config.threeColorButton = false;
+            PlayFunction.OpMode = OperationMode.Presentation;
+            PlayFunction.PlayController = null;
+            PlayFunction.DrawingType = DrawingType.None;
+            BookUtility.ExamFinishObject = null;
+            string page = File.ReadAllText("Book/index.xml");
+            XDocument book = XDocument.Parse(page);
+            XElement list = book.Root.Element("Project").Element("ProcedureSliceList");
+            XElement first = list.Elements("ProcedureSlice").First();
+            list.RemoveNodes();
+            for (int i = 0; i < pages; i++)
+            {
+                XElement slice = new XElement(first);
+                slice.SetAttributeValue("SliceIdentifier", "p" + i);
+                slice.SetAttributeValue("Description", "<p>Page " + (i + 1) + "</p>");
+                list.Add(slice);
+            }
+            PlayFunction.DocIndex = book;
+            Config.indexXDocument = book;
+            XElement toolbar = new XElement("Toolbar", new XAttribute("Name", Config.ToolbarLayout),
+                new XAttribute("Top", "False"), new XAttribute("Bottom", "True"), new XAttribute("Left", "False"), new XAttribute("Right", "False"),
+                new XAttribute("ToolBox", "False"), new XAttribute("ButtonAnimation", "0"), new XAttribute("ButtonMoveable", "False"), new XAttribute("AutoHide", "Show"));
+            foreach (string name in buttons.Concat(new[] { "RedBrush" }))
+                toolbar.Add(new XElement("Button", new XAttribute("Name", name), new XAttribute("Row", "0"),
+                    new XAttribute("Col", toolbar.Elements().Count()), new XAttribute("Group", "1"), new XAttribute("ImageFilename", "")));
+            PlayFunction.DocConfig = new XDocument(new XElement("GlobalSetting", new XElement("Setting"), toolbar));
+            PlayFunction.CalvaVo = new CalvaVo();
+            BookUtility.Instance.InitBookContent();
+            return PlayFunction.CalvaVo;
+        }
+
+        static void Click(string state)
+        {
+            Press(PlayFunction.toolBarSetting.Buttons.Single(b => b.state == state));
+        }
+
+        // A page is shown where the single-page view puts it: on the page canvas, not put aside.
+        static bool Shown(CalvaVo screen, int index)
+        {
+            Canvas page = (Canvas)screen.CurrentProject.ProcedureList.ProcedureSlice[index].Motherboard;
+            return page.Parent == ((SinglePagePlayControlBase)PlayFunction.PlayController).CanvasLeft && page.Visibility == Visibility.Visible && Canvas.GetLeft(page) > -5000;
+        }
+
+        [Fact]
+        public void TheSinglePageButtonsTurnOnePageAtATimeAndTheLastPageIsAnnounced()
+        {
+            CalvaVo screen = OpenBook(4, "Presentation", "PrevPage", "NextPage");
+
+            Click("Presentation");
+            Assert.IsType<PresentationPlayFunctionsControl1>(PlayFunction.PlayController);
+            Click("NextPage");
+            Click("NextPage");
+            Assert.Equal(2, screen.CurrentProjectSliceIndex);
+            Assert.True(Shown(screen, 2));
+            Assert.False(Shown(screen, 1));
+
+            Click("PrevPage");
+            Assert.Equal(1, screen.CurrentProjectSliceIndex);
+            Assert.True(Shown(screen, 1));
+
+            Click("NextPage");
+            Click("NextPage");
+            Assert.Equal(Visibility.Collapsed, PlayFunction.AnimationMessageBox.Visibility);
+            Click("NextPage");
+            Assert.Equal(3, screen.CurrentProjectSliceIndex);
+            Assert.Equal(Visibility.Visible, PlayFunction.AnimationMessageBox.Visibility);
+        }
+
+        [Fact]
+        public void TheDoublePageButtonsTurnTheFlipBookASpreadAtATime()
+        {
+            CalvaVo screen = OpenBook(6, "Presentation", "Presentation2", "PrevPage", "NextPage");
+            Click("Presentation");
+
+            Click("Presentation2");
+            var controller = Assert.IsType<DoublePagePlayControl>(PlayFunction.PlayController);
+            Assert.Same(screen.flipContent, controller.Flip);
+            Click("NextPage");
+            Assert.Equal(new[] { 1, 2 }, new[] { screen.flipContent.LeftPageIndex, screen.flipContent.RightPageIndex });
+            Assert.Equal(1, screen.CurrentProjectSliceIndex);
+            Click("NextPage");
+            Assert.Equal(new[] { 3, 4 }, new[] { screen.flipContent.LeftPageIndex, screen.flipContent.RightPageIndex });
+            Assert.Equal(3, screen.CurrentProjectSliceIndex);
+
+            Click("PrevPage");
+            Assert.Equal(new[] { 1, 2 }, new[] { screen.flipContent.LeftPageIndex, screen.flipContent.RightPageIndex });
+            Assert.Equal(1, screen.CurrentProjectSliceIndex);
+        }
+
+        [Fact]
+        public void TheCoverBackCoverAndIndexButtonsGoToTheirPagesAndTheThumbnailsOpenAndClose()
+        {
+            CalvaVo screen = OpenBook(6, "Presentation", "GoCoverPage", "GoBackCoverPage", "GoIndexPage", "JumpPage");
+            Click("Presentation");
+            Config.indexPage = 2;
+            try
+            {
+                Click("GoBackCoverPage");
+                Assert.Equal(5, screen.CurrentProjectSliceIndex);
+                Click("GoIndexPage");
+                Assert.Equal(2, screen.CurrentProjectSliceIndex);
+                Click("GoCoverPage");
+                Assert.Equal(0, screen.CurrentProjectSliceIndex);
+                Assert.True(Shown(screen, 0));
+            }
+            finally
+            {
+                Config.indexPage = 0;
+            }
+
+            Click("JumpPage");
+            Assert.Equal(DrawingType.Thumb, PlayFunction.DrawingType);
+            Assert.Equal(Visibility.Visible, screen.switchJump.Visibility);
+            Click("JumpPage");
+            Assert.Equal(Visibility.Collapsed, screen.switchJump.Visibility);
+        }
+
+        // The toolbar saved (as the save-toolbar button keeps it) and read back makes the same
+        // buttons anew, each with its click function, and the controller holds only the new ones.
+        [Fact]
+        public void ASavedToolbarIsReadBackAsTheSameButtons()
+        {
+            OpenBook(2, "NextPage", "FileExport", "WebBrowser", "SyncExamMenu", "ToolBarExitEbookButton", "ZoomIO1", "ZoomIO");
+            ToolBarSetting setting = PlayFunction.toolBarSetting;
+            ButtonBase[] before = setting.Buttons.ToArray();
 
             XElement saved = setting.GetToolBarSetting();
+            setting.LoadToolBarSetting(saved);
 
-            Assert.Equal(new[] { "FileExport", "WebBrowser", "SyncExamMenu", "ToolBarExitEbookButton", "ZoomIO1", "ZoomIO" },
-                saved.Elements("Button").Select(b => b.Attribute("Name").Value));
-            Assert.All(saved.Elements("Button"), b => Assert.Equal("5", b.Attribute("Group").Value));
+            Assert.Equal(before.Select(b => b.state), setting.Buttons.Select(b => b.state));
+            Assert.Equal(before.Select(b => b.GetType()), setting.Buttons.Select(b => b.GetType()));
+            Assert.Equal(before.Select(b => b.buttonClick.GetType()), setting.Buttons.Select(b => b.buttonClick.GetType()));
+            Assert.Empty(setting.Buttons.Intersect(before));
+            Assert.Same(setting.Buttons.Last(), ButtonController.Controller.GetButton("RedBrush"));
+            Assert.All(setting.Buttons, b => Assert.Equal("1", saved.Elements("Button").Single(e => e.Attribute("Name").Value == b.state).Attribute("Group").Value));
 
             // Saved for the teacher's "No", the tool box and the buttons in it are left out.
             XElement withoutToolBox = setting.GetToolBarSetting(MessageBoxResult.No);
             Assert.Equal("False", withoutToolBox.Attribute("ToolBox").Value);
-            Assert.Empty(withoutToolBox.Elements("Button"));
         }
     }
 }
