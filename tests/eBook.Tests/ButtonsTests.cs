@@ -5,6 +5,7 @@ using System.Windows;
 using System.Windows.Browser;
 using System.Windows.Controls;
 using System.Windows.Input;
+using System.Windows.Threading;
 using System.Xml.Linq;
 using eBook.Buttons;
 using eBook.Buttons.ClickFunction;
@@ -137,11 +138,12 @@ namespace eBook.Tests
         // A book of even pages as the reading screen loads it (BookUtility.InitBookContent): its
         // pages from PlayFunction.DocIndex, the reader's toolbar (these buttons and the red pen the
         // screen keeps for the pen) from the settings, PlayFunction.DocConfig.
-        static CalvaVo OpenBook(int pages, params string[] buttons)
+        internal static CalvaVo OpenBook(int pages, params string[] buttons)
         {
             if (Application.Current == null)
                 new Application();
             CalvaVo.ReleaseAllStatic();
+            DispatcherTimer.Running.Clear();
             Config.SelectedLaunchMode = LaunchMode.Normal;
             Config.InitialModeForNormal = "1";
             Config.threeColorButton = false;
@@ -175,7 +177,7 @@ namespace eBook.Tests
             return PlayFunction.CalvaVo;
         }
 
-        static void Click(string state)
+        internal static void Click(string state)
         {
             Press(PlayFunction.toolBarSetting.Buttons.Single(b => b.state == state));
         }
@@ -231,6 +233,32 @@ namespace eBook.Tests
             Click("PrevPage");
             Assert.Equal(new[] { 1, 2 }, new[] { screen.flipContent.LeftPageIndex, screen.flipContent.RightPageIndex });
             Assert.Equal(1, screen.CurrentProjectSliceIndex);
+        }
+
+        // Played, the book turns a page at each tick of the page's clock until stopped, and stops
+        // by itself on the last page.
+        [Fact]
+        public void ThePlayButtonTurnsAPageAtEachTickUntilStoppedOrAtTheEnd()
+        {
+            CalvaVo screen = OpenBook(4, "Presentation", "Playing", "Stopped");
+            Click("Presentation");
+
+            Click("Playing");
+            DispatcherTimer.TickRunning();
+            DispatcherTimer.TickRunning();
+            Assert.Equal(2, screen.CurrentProjectSliceIndex);
+            Assert.True(Shown(screen, 2));
+
+            Click("Stopped");
+            DispatcherTimer.TickRunning();
+            Assert.Equal(2, screen.CurrentProjectSliceIndex);
+            Assert.Equal(PlayState.Stopped, PlayFunction.playState);
+
+            Click("Playing");
+            for (int i = 0; i < 3; i++)
+                DispatcherTimer.TickRunning();
+            Assert.Equal(3, screen.CurrentProjectSliceIndex);
+            Assert.Equal(PlayState.Stopped, PlayFunction.playState);
         }
 
         [Fact]

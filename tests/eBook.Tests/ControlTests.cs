@@ -1,9 +1,17 @@
 using System;
+using System.Linq;
 using System.Reflection;
+using System.Text;
 using System.Windows;
+using System.Windows.Browser;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Input;
 using System.Windows.Media;
+using System.Xml.Linq;
 using eBook.Control;
+using eBook.Model;
+using eBook.Utility;
 using Xunit;
 
 namespace eBook.Tests
@@ -16,6 +24,181 @@ namespace eBook.Tests
         {
             window.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic)
                 .Invoke(window, new object[] { sender, new RoutedEventArgs() });
+        }
+
+        // A button of a window's XAML pressed: its Click, to which the XAML joined the handler.
+        static void Press(object window, string button)
+        {
+            object element = ((FrameworkElement)window).FindName(button);
+            typeof(ButtonBase).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(element, null);
+        }
+
+        // The account window opened as the note list window opens it.
+        static void Launch(ChildWindowLoginAccount window)
+        {
+            typeof(ChildWindowLoginAccount).GetMethod("Launch", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(window, null);
+        }
+
+        // The mouse let go over an element: the handlers of its MouseLeftButtonUp.
+        static void MouseUp(UIElement element)
+        {
+            var handler = (MouseButtonEventHandler)typeof(UIElement).GetField("MouseLeftButtonUp", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(element);
+            handler(element, new MouseButtonEventArgs());
+        }
+
+        // A book whose author locked it with a password: the book's identifier encrypted with the
+        // password's MD5 (its first 32 characters the key, 16 of them from the 9th the IV).
+        static void LockedBook(string identifier, string password)
+        {
+            XElement project = new XElement("Project", new XAttribute("Identifier", identifier), new XAttribute("Version", "2.0"));
+            if (password != null)
+                using (var aes = System.Security.Cryptography.Aes.Create())
+                {
+                    string key = MD5Core.GetHashString(password);
+                    aes.Key = Encoding.UTF8.GetBytes(key);
+                    aes.IV = Encoding.UTF8.GetBytes(key.Substring(8, 16));
+                    byte[] plain = Encoding.UTF8.GetBytes(identifier);
+                    project.Add(new XAttribute("eBookDoorLock", Convert.ToBase64String(aes.CreateEncryptor().TransformFinalBlock(plain, 0, plain.Length))));
+                }
+            Config.indexXDocument = new XDocument(new XElement("Dorsatro.EzSTEP", project));
+        }
+
+        // The password window that App puts over a book: a book with no lock lets the reader in
+        // at once; a locked one asks, refuses a wrong password and lets the right one in.
+        [Fact]
+        public void ALockedBookOpensOnlyWithItsPassword()
+        {
+            XDocument before = Config.indexXDocument;
+            int shown = MessageBox.Shown.Count;
+            try
+            {
+                LockedBook("plain-book", null);
+                var open = new eBookPassword();
+                int passed = 0;
+                open.OnPass += (s, e) => passed++;
+                open.Initial();
+                Assert.Equal(1, passed);
+                Assert.Equal(Visibility.Collapsed, open.Visibility);
+
+                LockedBook("locked-book", "s3same");
+                var locked = new eBookPassword();
+                locked.OnPass += (s, e) => passed++;
+                locked.Initial();
+                Assert.Equal(Visibility.Visible, locked.Visibility);
+                var password = (PasswordBox)locked.FindName("tbPw");
+
+                password.Password = "sesame";
+                Click(locked, "btnOk_Click", null);
+                Assert.Equal(1, passed);
+                Assert.Equal("密碼錯誤，請重新輸入！", MessageBox.Shown.Skip(shown).Single().Key);
+                Assert.Equal("", password.Password);
+                Assert.Equal(Visibility.Visible, locked.Visibility);
+
+                password.Password = "s3same";
+                Click(locked, "btnOk_Click", null);
+                Assert.Equal(2, passed);
+                Assert.Equal("s3same", locked.Password);
+                Assert.Equal(Visibility.Collapsed, locked.Visibility);
+                Assert.False(password.IsEnabled);
+            }
+            finally
+            {
+                Config.indexXDocument = before;
+            }
+        }
+
+        // The account window (before the note list): a reader already logged in with a password
+        // passes at once; otherwise the window asks, and with no checking service the account
+        // given is taken as it is.
+        [Fact]
+        public void TheAccountWindowAsksOnlyWhenNoPasswordIsKnownAndKeepsTheAccountGiven()
+        {
+            string service = Config.AccountCheckingService;
+            Config.AccountCheckingService = null;
+            try
+            {
+                PlayFunction.PracticingUserID = "s01";
+                PlayFunction.PracticingUserPw = "pw1";
+                var known = new ChildWindowLoginAccount();
+                int passed = 0;
+                known.Pass += (s, e) => passed++;
+                Launch(known);
+                Assert.Equal(1, passed);
+                Assert.False(known.IsOpen);
+
+                PlayFunction.PracticingUserPw = null;
+                var ask = new ChildWindowLoginAccount();
+                ask.Pass += (s, e) => passed++;
+                Launch(ask);
+                Assert.True(ask.IsOpen);
+                Assert.Equal("s01", ask.strLoginNumber);
+                ask.strLoginNumber = "s02";
+                ask.strLoginPw = "pw2";
+                Press(ask, "btnCheck");
+
+                Assert.Equal(2, passed);
+                Assert.False(ask.IsOpen);
+                Assert.Equal(new[] { "s02", "pw2" }, new[] { PlayFunction.PracticingUserID, PlayFunction.PracticingUserPw });
+            }
+            finally
+            {
+                Config.AccountCheckingService = service;
+                PlayFunction.PracticingUserID = null;
+                PlayFunction.PracticingUserPw = null;
+            }
+        }
+
+        // The teacher's exam board, opened from the sync-exam menu on the sending screen: its first
+        // button starts the exam on the students' screens (the page action "stae" with a new exam
+        // identifier and the page), its last one closes the board.
+        [Fact]
+        public void TheTeachersExamBoardStartsTheExamOnTheStudentsScreens()
+        {
+            CalvaVo screen = ButtonsTests.OpenBook(2, "SyncExamMenu");
+            var state = PlayFunction.SocketConnectState;
+            PlayFunction.SocketConnectState = PlayFunction.SocketConnectStates.Sender;
+            try
+            {
+                // Closed at the start (the menu's grids that CalvaVo makes start shown; see the report).
+                screen.hideSyncExamMenu();
+                ButtonsTests.Click("SyncExamMenu");
+                var board = (TeacherExamBoard)typeof(CalvaVo).GetField("TeacherExamBoardControl", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screen);
+                Assert.Equal(Visibility.Visible, board.Visibility);
+                int before = HtmlPage.Window.Invocations.Count;
+
+                MouseUp((UIElement)board.FindName("button1"));
+
+                var sent = HtmlPage.Window.Invocations.Skip(before)
+                    .Where(c => c.Key == "CommandToWPF" && (string)c.Value[0] == "PageAction")
+                    .Select(c => (string[])Utilities.Deserialize((string)c.Value[1], typeof(string[])))
+                    .ToList();
+                Assert.Equal(new[] { "stae", Config.examUID + ";0" }, Assert.Single(sent));
+                Assert.NotEmpty(Config.examUID);
+
+                MouseUp((UIElement)board.FindName("button4"));
+                Assert.Equal(Visibility.Collapsed, board.Visibility);
+            }
+            finally
+            {
+                PlayFunction.SocketConnectState = state;
+            }
+        }
+
+        // The toolbar's size button steps the bars through their four sizes and back.
+        [Fact]
+        public void TheButtonSizeButtonStepsTheToolbarThroughItsSizes()
+        {
+            ButtonsTests.OpenBook(2, "ButtonReSize");
+            var layout = (Grid)CalvaVo.ToolBar.FindName("LayoutRoot");
+            var sizes = new System.Collections.Generic.List<double>();
+            for (int i = 0; i < 4; i++)
+            {
+                ButtonsTests.Click("ButtonReSize");
+                sizes.Add(layout.RowDefinitions[0].Height.Value);
+                Assert.Equal(1000 - 2 * sizes[i], layout.RowDefinitions[1].Height.Value, 6);
+            }
+
+            Assert.Equal(new[] { 55 * 1.35, 55 * 1.5, 55.0, 55 * 1.25 }, sizes.ToArray());
         }
 
         [Fact]
