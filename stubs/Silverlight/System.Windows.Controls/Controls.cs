@@ -367,6 +367,12 @@ namespace System.Windows.Controls.Primitives
             if (Click != null)
                 Click(this, new RoutedEventArgs());
         }
+
+        /// <summary>What the plug-in does when the user clicks the button. No Silverlight API has it; it stands for the mouse.</summary>
+        public void ReportClick()
+        {
+            OnClick();
+        }
     }
 
     public class ToggleButton : ButtonBase

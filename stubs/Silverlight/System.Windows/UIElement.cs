@@ -118,6 +118,14 @@ namespace System.Windows
         public event RoutedEventHandler LostFocus;
         public event TextCompositionEventHandler TextInput;
 
+        // What the plug-in does when the mouse acts over this element: it raises the element's
+        // event. No Silverlight API has these; they stand for the mouse.
+        public void ReportMouseEnter(MouseEventArgs e) { if (MouseEnter != null) MouseEnter(this, e); }
+        public void ReportMouseLeave(MouseEventArgs e) { if (MouseLeave != null) MouseLeave(this, e); }
+        public void ReportMouseMove(MouseEventArgs e) { if (MouseMove != null) MouseMove(this, e); }
+        public void ReportMouseLeftButtonDown(MouseButtonEventArgs e) { if (MouseLeftButtonDown != null) MouseLeftButtonDown(this, e); }
+        public void ReportMouseLeftButtonUp(MouseButtonEventArgs e) { if (MouseLeftButtonUp != null) MouseLeftButtonUp(this, e); }
+
         public bool CaptureMouse()
         {
             return true;
