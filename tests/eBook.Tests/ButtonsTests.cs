@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -18,8 +19,39 @@ using Xunit;
 namespace eBook.Tests
 {
     // The toolbar buttons' click functions and their click handling, as a button runs them.
-    public class ButtonsTests
+    public class ButtonsTests : IDisposable
     {
+        readonly BookKept _kept = new BookKept();
+
+        public void Dispose()
+        {
+            _kept.Dispose();
+        }
+
+        /// <summary>What opening a book here changes for the tests after it: the reader's
+        /// settings and book, the modes read from them and the play controller, put back.</summary>
+        internal sealed class BookKept : IDisposable
+        {
+            readonly XDocument _settings = PlayFunction.DocConfig, _book = PlayFunction.DocIndex, _index = Config.indexXDocument;
+            readonly string _initialMode = Config.InitialModeForNormal;
+            readonly LaunchMode _launch = Config.SelectedLaunchMode;
+            readonly OperationMode _mode = PlayFunction.OpMode;
+
+            public void Dispose()
+            {
+                PlayFunction.DocConfig = _settings;
+                PlayFunction.DocIndex = _book;
+                Config.indexXDocument = _index;
+                Config.InitialModeForNormal = _initialMode;
+                Config.SelectedLaunchMode = _launch;
+                PlayFunction.OpMode = _mode;
+                PlayFunction.PlayController = null;
+                PlayFunction.playState = PlayState.None;
+                BookUtility.ExamFinishObject = null;
+                DispatcherTimer.Running.Clear();
+            }
+        }
+
         [Fact]
         public void TheExplorerButtonsClickAsksThePageToOpenTheExplorer()
         {
@@ -33,17 +65,18 @@ namespace eBook.Tests
             Assert.Equal("explorer.exe", call.Value[0]);
         }
 
+        // The full-screen button of the toolbar switches the plug-in to full screen and back, and
+        // the screen follows each switch.
         [Fact]
-        public void TheFullScreenButtonsClickTogglesThePlugInBetweenFullScreenAndWindow()
+        public void TheFullScreenButtonTogglesThePlugInBetweenFullScreenAndWindow()
         {
-            var content = (Application.Current ?? new Application()).Host.Content;
-            bool start = content.IsFullScreen;
-            ButtonClick click = new FullScreen();
+            OpenBook(2, "FullScreen");
+            var content = Application.Current.Host.Content;
 
-            click.click();
-            Assert.Equal(!start, content.IsFullScreen);
-            click.click();
-            Assert.Equal(start, content.IsFullScreen);
+            Click("FullScreen");
+            Assert.True(content.IsFullScreen);
+            Click("FullScreen");
+            Assert.False(content.IsFullScreen);
         }
 
         [Fact]
@@ -140,8 +173,14 @@ namespace eBook.Tests
         // screen keeps for the pen) from the settings, PlayFunction.DocConfig.
         internal static CalvaVo OpenBook(int pages, params string[] buttons)
         {
-            if (Application.Current == null)
-                new Application();
+            return OpenBook(null, pages, buttons);
+        }
+
+        // An exam book: one whose pages hold the area that finishes the exam (its test time).
+        internal static CalvaVo OpenBook(ExamFinishRectangleObject finish, int pages, params string[] buttons)
+        {
+            // A new plug-in: nothing of an earlier book listens to it.
+            new Application();
             CalvaVo.ReleaseAllStatic();
             DispatcherTimer.Running.Clear();
             Config.SelectedLaunchMode = LaunchMode.Normal;
@@ -150,7 +189,7 @@ namespace eBook.Tests
             PlayFunction.OpMode = OperationMode.Presentation;
             PlayFunction.PlayController = null;
             PlayFunction.DrawingType = DrawingType.None;
-            BookUtility.ExamFinishObject = null;
+            BookUtility.ExamFinishObject = finish;
             string page = File.ReadAllText("Book/index.xml");
             XDocument book = XDocument.Parse(page);
             XElement list = book.Root.Element("Project").Element("ProcedureSliceList");

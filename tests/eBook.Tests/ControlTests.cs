@@ -17,8 +17,15 @@ using Xunit;
 namespace eBook.Tests
 {
     // The windows and controls of Control/ as the program drives them.
-    public class ControlTests
+    public class ControlTests : IDisposable
     {
+        readonly ButtonsTests.BookKept _kept = new ButtonsTests.BookKept();
+
+        public void Dispose()
+        {
+            _kept.Dispose();
+        }
+
         // The XAML joins a button's Click to its handler; here the handler is called as that join would.
         static void Click(object window, string handler, object sender)
         {

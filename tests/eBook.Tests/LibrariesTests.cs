@@ -29,11 +29,14 @@ namespace eBook.Tests
     public class LibrariesTests : IDisposable
     {
         readonly Action _restore;
+        readonly ButtonsTests.BookKept _kept = new ButtonsTests.BookKept();
 
         public LibrariesTests()
         {
             string host = Config.externalHostURL, login = Config.LoginID, password = Config.Password, book = Config.currentBookName;
             string readRecords = Config.ReadRecWebserviceURL, records = Config.WebserviceURL;
+            string notes = Config.NoteListSourceService, accounts = Config.AccountCheckingService;
+            var noteType = Config.NoteType;
             var external = GlobalSetting.ExternalInformation;
             CalvaVo screen = PlayFunction.CalvaVo;
             PlayControlBase controller = PlayFunction.PlayController;
@@ -41,16 +44,20 @@ namespace eBook.Tests
             {
                 Config.externalHostURL = host; Config.LoginID = login; Config.Password = password; Config.currentBookName = book;
                 Config.ReadRecWebserviceURL = readRecords; Config.WebserviceURL = records;
+                Config.NoteListSourceService = notes; Config.AccountCheckingService = accounts; Config.NoteType = noteType;
+                PlayFunction.PracticingUserID = null; PlayFunction.PracticingUserPw = null; PlayFunction.MaterialID = null;
+                System.Windows.Controls.FloatableWindow.Opened.Clear();
                 GlobalSetting.ExternalInformation = external;
                 PlayFunction.CalvaVo = screen;
                 PlayFunction.PlayController = controller;
-                foreach (string name in new[] { "Log", "ReadRecSended", "exitOK" })
+                foreach (string name in new[] { "Log", "ReadRecSended", "exitOK", "Windowclose" })
                     HtmlPage.Window.Functions.Remove(name);
             };
         }
 
         public void Dispose()
         {
+            _kept.Dispose();
             _restore();
         }
 
@@ -373,25 +380,199 @@ namespace eBook.Tests
             Assert.True(exitedAtOnce.IsCompleted);
         }
 
-        // The meeting's note list is asked for with the reader's book query and comes back as XML
-        // (the list window itself needs its XAML, which is not loaded here).
-        [Fact]
-        public void TheMeetingNoteListIsAskedForWithTheQueryAndComesBackAsXml()
+        /// <summary>The handlers of a button of a window's XAML, as a click raises them.</summary>
+        static void Press(object window, string button)
         {
-            XElement list = new XElement("NoteList", new XElement("Note", new XAttribute("ID", "7")));
-            using (var service = new LocalService(Reply("GetEbookNotes", list)))
+            object element = ((System.Windows.FrameworkElement)window).FindName(button);
+            typeof(System.Windows.Controls.Primitives.ButtonBase).GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(element, null);
+        }
+
+        /// <summary>Runs the action on the plug-in's UI thread, where the service call it starts
+        /// completes, and then that completion.</summary>
+        static void OnUiThread(Action action)
+        {
+            var ui = new UiThread();
+            SynchronizationContext before = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(ui);
+            try
             {
-                var client = new ServiceGetMeetingNoteList.eBookNoteServiceSoapClient(
-                    new BasicHttpBinding(BasicHttpSecurityMode.None), new EndpointAddress(service.Url + "webservice/eBookNoteService.asmx"));
-                var completed = new TaskCompletionSource<ServiceGetMeetingNoteList.GetEbookNotesCompletedEventArgs>();
-                client.GetEbookNotesCompleted += (s, e) => completed.SetResult(e);
+                action();
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(before);
+            }
+            ui.RunPosted();
+        }
 
-                client.GetEbookNotesAsync(new XElement("Book", new XElement("Account", "u1")));
+        // The note-list button, for a reader logged in with a password: the book's notes are asked
+        // of the note service with the account, the password's MD5 and the material, and listed in
+        // the window by title (the part between the first two underscores); the meeting's note
+        // service is asked the same way. Without a material the list is not asked for at all.
+        [Fact]
+        public void TheNoteListButtonListsTheNotesTheServiceHasForTheReader()
+        {
+            CalvaVo screen = ButtonsTests.OpenBook(2, "LoadNotes");
+            int shown = MessageBox.Shown.Count;
+            ButtonsTests.Click("LoadNotes");
+            Assert.Equal("無法使用平台相關功能。", MessageBox.Shown.Skip(shown).Single().Key);
 
-                Wait(completed.Task);
-                Assert.Null(completed.Task.Result.Error);
-                Assert.Equal("7", (string)completed.Task.Result.Result.Element("Note").Attribute("ID"));
-                Assert.Equal("u1", (string)service.Call(0).Value.Element(Tempuri + "doc").Element("Book").Element("Account"));
+            PlayFunction.MaterialID = "M3";
+            PlayFunction.PracticingUserID = "s01";
+            PlayFunction.PracticingUserPw = "pw1";
+            XElement list = new XElement("NoteList",
+                new XElement("Note", new XAttribute("title", "s01_Fractions_1"), new XAttribute("path", "http://notes/1.xml"), new XAttribute("author", "s01")),
+                new XElement("Note", new XAttribute("title", "Review"), new XAttribute("path", "http://notes/2.xml")));
+            using (var service = new LocalService(new[] { (200, Reply("GetNoteList", list)), (200, Reply("GetEbookNotes", list)) }))
+            {
+                Config.NoteListSourceService = service.Url + "webservice/eBookNoteService.asmx";
+                Config.NoteType = LoadNotesListWindow.noteListType.ebook;
+
+                OnUiThread(() => ButtonsTests.Click("LoadNotes"));
+
+                Assert.Equal(Visibility.Visible, screen.NotesListWindow.Visibility);
+                Assert.Equal(new[] { "Fractions", "Review" }, LoadNotesListWindow.NoteLists.Select(n => n.title));
+                Assert.Equal(new[] { "s01", "<*>" }, LoadNotesListWindow.NoteLists.Select(n => n.author));
+                var call = service.Call(0);
+                Assert.Equal(Tempuri + "GetNoteList", call.Value.Name);
+                XElement book = call.Value.Element(Tempuri + "doc").Element("Book");
+                Assert.Equal(new[] { "s01", MD5Core.GetHashString("pw1"), "pc", "M3", "M3" }, book.Elements().Select(e => e.Value));
+
+                Config.NoteType = LoadNotesListWindow.noteListType.meeting;
+                var meeting = new LoadNotesListWindow();
+                OnUiThread(meeting.StartNoteList);
+
+                Assert.Equal(Tempuri + "GetEbookNotes", service.Call(1).Value.Name);
+                Assert.Equal("可用的註記清單：", ((System.Windows.Controls.TextBlock)meeting.FindName("textBlock")).Text);
+            }
+        }
+
+        // The account window with an account service: a refused account is told so and asked
+        // again; an accepted one is kept and lets the reader on.
+        [Fact]
+        public void TheAccountServiceDecidesWhetherTheReaderPasses()
+        {
+            using (var service = new LocalService(new[] { (200, Reply("MobileLoginByString", "0")), (200, Reply("MobileLoginByString", "1")) }))
+            {
+                Config.AccountCheckingService = service.Url + "webservice/AccountService.asmx";
+                if (Application.Current == null)
+                    new Application();
+                var window = new ChildWindowLoginAccount();
+                int passed = 0;
+                window.Pass += (s, e) => passed++;
+                window.ShowDialog();
+                window.strLoginNumber = "s01";
+                window.strLoginPw = "wrong";
+                int shown = MessageBox.Shown.Count;
+
+                OnUiThread(() => Press(window, "btnCheck"));
+
+                Assert.Equal("帳號或密碼錯誤，請再次輸入", MessageBox.Shown.Skip(shown).Single().Key);
+                Assert.True(window.IsOpen);
+                Assert.Equal(0, passed);
+                XElement user = XElement.Parse(service.Call(0).Value.Elements().Single().Value);
+                Assert.Equal(new[] { "s01", MD5Core.GetHashString("wrong") }, user.Elements().Select(e => e.Value));
+
+                window.strLoginPw = "right";
+                OnUiThread(() => Press(window, "btnCheck"));
+
+                Assert.Equal(1, passed);
+                Assert.False(window.IsOpen);
+                Assert.Equal(new[] { "s01", "right" }, new[] { PlayFunction.PracticingUserID, PlayFunction.PracticingUserPw });
+            }
+        }
+
+        // An exam finished with the record button: its result is shown, and once the reader
+        // confirms, the record goes to the platform's service (ChildWindowLoginWindow) and the
+        // reader is told it was taken; then the page is asked to close the book.
+        [Fact]
+        public void AFinishedExamIsUploadedOnceTheReaderConfirmsItsResult()
+        {
+            ButtonsTests.OpenBook(new ExamFinishRectangleObject(), 2, "OperactionRecord");
+            PlayFunction.PracticingUserID = "s01";
+            Config.SaftyTransfer = false;
+            using (var service = new LocalService(Reply("InsertExamRecordXML", "true")))
+            {
+                Config.WebserviceURL = service.Url + "WebService/SimService.asmx";
+                ButtonsTests.Click("OperactionRecord");
+                Assert.Equal(PlayFunction.OperactionStates.Operacting, PlayFunction.OperactionState);
+                ButtonsTests.Click("OperactionRecord");
+                DialogBox result = System.Windows.Controls.FloatableWindow.Opened.OfType<DialogBox>().Single();
+                Assert.Equal("上傳測驗記錄", result.Title);
+                int shown = MessageBox.Shown.Count;
+                Task closed = PageFunctionCalled("Windowclose");
+
+                OnUiThread(() => Press(result, "OKButton"));
+
+                Assert.True(closed.IsCompleted);
+                Assert.Equal(PlayFunction.OperactionStates.Initial, PlayFunction.OperactionState);
+                Assert.Equal(eBook.Resources.Localization.UploadRecordIsSuccessed, MessageBox.Shown.Skip(shown).Single().Key);
+                var call = service.Call(0);
+                Assert.Equal(Tempuri + "InsertExamRecordXML", call.Value.Name);
+                XElement record = call.Value.Element(Tempuri + "doc").Element("AllRecord");
+                Assert.Equal("s01", (string)record.Descendants("LoginID").First());
+                Assert.Empty(System.Windows.Controls.FloatableWindow.Opened);
+            }
+        }
+
+        /// <summary>The plug-in started from the player's page with this query string, its
+        /// package served from the address given (as StartTests starts it from disk).</summary>
+        static App StartFrom(string package, string query)
+        {
+            CalvaVo.ReleaseAllStatic();
+            System.Windows.Threading.DispatcherTimer.Running.Clear();
+            HtmlPage.Document.DocumentUri = new Uri("file:///C:/Books/Plain/eBook-plus.html");
+            HtmlPage.Window.Functions["getQueryString"] = a => query;
+            HtmlPage.Window.Functions["BrowserTypeValue"] = a => "mozilla/5.0 (windows nt 10.0)";
+            HtmlPage.Window.Functions["BrowserType"] = a => "CHROME";
+            App app = new App();
+            Uri local = app.Host.Source;
+            app.Host.Source = new Uri(package);
+            try
+            {
+                app.RaiseStartup(new Dictionary<string, string> { { "ExtMode", "2" } });
+            }
+            finally
+            {
+                app.Host.Source = local;
+            }
+            return app;
+        }
+
+        // At the start, the reading record is kept only when the session service beside the
+        // application package gives the reader's password hash (App.CheckIfNeedLoginFirst, once
+        // the password window lets the reader in); without one it is turned off.
+        [Fact]
+        public void TheSessionServiceBesideThePackageDecidesWhetherReadingIsRecorded()
+        {
+            var sent = new List<string>();
+            HtmlPage.Window.Functions["NeedToSendReadRec"] = a => { lock (sent) sent.Add((string)a[0]); return null; };
+            try
+            {
+                using (var service = new LocalService(new[] { (200, Reply("GetPwd", "9f1c")), (200, Reply("GetPwd", "")) }))
+                {
+                    string query = "?recURL=" + Convert.ToBase64String(Encoding.UTF8.GetBytes(service.Url + "webservice/ReadRecord.asmx"));
+
+                    OnUiThread(() => StartFrom(service.Url + "ClientBin/eBook.xap", query));
+
+                    Assert.Equal(1, service.Count);
+                    // Told first when the record's address is read, then again once the session answers.
+                    Assert.Equal(new[] { "1", "1" }, sent);
+                    Assert.Equal("9f1c", PlayFunction.PracticingUserPwMD5);
+                    Assert.Equal(service.Url + "webservice/ReadRecord.asmx", Config.ReadRecWebserviceURL);
+                    Assert.Equal("/webservice/SessionService.asmx", service.Call(0).Key);
+                    Assert.Equal(Tempuri + "GetPwd", service.Call(0).Value.Name);
+
+                    OnUiThread(() => StartFrom(service.Url + "ClientBin/eBook.xap", query));
+
+                    Assert.Equal(new[] { "1", "1", "1", "0" }, sent);
+                    Assert.Equal("", Config.ReadRecWebserviceURL);
+                    Assert.IsType<CalvaVo>(PlayFunction.CalvaVo);
+                }
+            }
+            finally
+            {
+                HtmlPage.Window.Functions.Remove("NeedToSendReadRec");
             }
         }
 

@@ -1,7 +1,9 @@
 // Replacement for FloatableWindow (System.Windows.Controls, assembly FloatableWindow in XAML), a
 // child window that floats over the page at an offset of its own, modal (ShowDialog) or not
 // (Show). Kept plain, nothing is drawn: it opens and closes as the program asks, and setting
-// DialogResult closes it, Closing first (which may cancel), then Closed.
+// DialogResult closes it, Closing first (which may cancel), then Closed. The windows open over the
+// page are kept in Opened, as the screen would show them.
+using System.Collections.Generic;
 using System.ComponentModel;
 
 namespace System.Windows.Controls
@@ -15,6 +17,9 @@ namespace System.Windows.Controls
     public class FloatableWindow : ContentControl
     {
         bool? _dialogResult;
+
+        /// <summary>The windows open now, in the order they were opened.</summary>
+        public static readonly List<FloatableWindow> Opened = new List<FloatableWindow>();
 
         public FloatableWindow()
         {
@@ -50,13 +55,21 @@ namespace System.Windows.Controls
 
         public void Show()
         {
-            IsOpen = true;
+            Open();
         }
 
         /// <summary>Opens the window modally: the page under it takes no input until it closes.</summary>
         public void ShowDialog()
         {
+            Open();
+        }
+
+        void Open()
+        {
+            if (IsOpen)
+                return;
             IsOpen = true;
+            Opened.Add(this);
         }
 
         public void Close()
@@ -72,6 +85,7 @@ namespace System.Windows.Controls
                 return;
             }
             IsOpen = false;
+            Opened.Remove(this);
             if (Closed != null)
                 Closed(this, EventArgs.Empty);
         }
