@@ -36,6 +36,7 @@ namespace eBook.Tests
             readonly string _initialMode = Config.InitialModeForNormal;
             readonly LaunchMode _launch = Config.SelectedLaunchMode;
             readonly OperationMode _mode = PlayFunction.OpMode;
+            readonly ExamInfo _exam = BookInfoList.BookInfo.ExamInfo;
 
             public void Dispose()
             {
@@ -48,6 +49,8 @@ namespace eBook.Tests
                 PlayFunction.PlayController = null;
                 PlayFunction.playState = PlayState.None;
                 BookUtility.ExamFinishObject = null;
+                BookInfoList.BookInfo.ExamInfo = _exam;
+                PlayFunction.OperactionState = PlayFunction.OperactionStates.None;
                 DispatcherTimer.Running.Clear();
             }
         }
@@ -168,15 +171,16 @@ namespace eBook.Tests
             Assert.Throws<System.Collections.Generic.KeyNotFoundException>(() => ButtonController.Controller.CreateButton("NoSuchButton"));
         }
 
-        // A book of even pages as the reading screen loads it (BookUtility.InitBookContent): its
-        // pages from PlayFunction.DocIndex, the reader's toolbar (these buttons and the red pen the
-        // screen keeps for the pen) from the settings, PlayFunction.DocConfig.
+        // A book of even pages as App hands it to the reading screen (BookUtility.InitBookInfo,
+        // then InitBookContent): the reader's toolbar (these buttons and the red pen the screen
+        // keeps for the pen) from the settings, PlayFunction.DocConfig.
         internal static CalvaVo OpenBook(int pages, params string[] buttons)
         {
             return OpenBook(null, pages, buttons);
         }
 
-        // An exam book: one whose pages hold the area that finishes the exam (its test time).
+        // An exam book: one whose pages hold the area that finishes the exam (its test time; no
+        // page loads one yet, see the report).
         internal static CalvaVo OpenBook(ExamFinishRectangleObject finish, int pages, params string[] buttons)
         {
             // A new plug-in: nothing of an earlier book listens to it.
@@ -202,8 +206,11 @@ namespace eBook.Tests
                 slice.SetAttributeValue("Description", "<p>Page " + (i + 1) + "</p>");
                 list.Add(slice);
             }
-            PlayFunction.DocIndex = book;
+            if (finish != null)
+                book.Root.Element("Project").Add(new XElement("BookInfoList", new XElement("ExamInfo", new XAttribute("Identifier", "e1"), new XAttribute("IsExam", "1"))));
+            BookInfoList.BookInfo.ExamInfo = null;
             Config.indexXDocument = book;
+            BookUtility.Instance.InitBookInfo(book);
             XElement toolbar = new XElement("Toolbar", new XAttribute("Name", Config.ToolbarLayout),
                 new XAttribute("Top", "False"), new XAttribute("Bottom", "True"), new XAttribute("Left", "False"), new XAttribute("Right", "False"),
                 new XAttribute("ToolBox", "False"), new XAttribute("ButtonAnimation", "0"), new XAttribute("ButtonMoveable", "False"), new XAttribute("AutoHide", "Show"));

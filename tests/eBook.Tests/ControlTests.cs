@@ -191,6 +191,34 @@ namespace eBook.Tests
             }
         }
 
+        // An exam with a test time shows its clock over the page, counts down a second at each
+        // tick and turns red under a minute; when the time is up the exam is handed in (its result
+        // shown, as the record button does) and the clock goes.
+        [Fact]
+        public void TheExamClockCountsDownAndHandsTheExamInWhenTimeIsUp()
+        {
+            ButtonsTests.OpenBook(new ExamFinishRectangleObject { TestTime = TimeSpan.FromSeconds(61) }, 2);
+            ExamTimer clock = BookUtility.examTimer;
+            var time = (ContentControl)clock.FindName("lbTime");
+            Assert.NotNull(clock.Parent);
+            Assert.Equal("00:01:01", time.Content);
+            Assert.Equal(PlayFunction.OperactionStates.Operacting, PlayFunction.OperactionState);
+
+            System.Windows.Threading.DispatcherTimer.TickRunning();
+            Assert.Equal("00:01:00", time.Content);
+            Assert.Equal(Colors.Black, ((SolidColorBrush)time.Foreground).Color);
+            System.Windows.Threading.DispatcherTimer.TickRunning();
+            Assert.Equal(Colors.Red, ((SolidColorBrush)time.Foreground).Color);
+            Assert.Empty(FloatableWindow.Opened.OfType<DialogBox>());
+
+            for (int i = 0; i < 60; i++)
+                System.Windows.Threading.DispatcherTimer.TickRunning();
+
+            Assert.Null(clock.Parent);
+            Assert.Single(FloatableWindow.Opened.OfType<DialogBox>());
+            FloatableWindow.Opened.Clear();
+        }
+
         // The toolbar's size button steps the bars through their four sizes and back.
         [Fact]
         public void TheButtonSizeButtonStepsTheToolbarThroughItsSizes()

@@ -323,37 +323,45 @@ namespace eBook.Tests
             Assert.True(told.IsCompleted);
         }
 
-        // The reader's notes go to the note-upload service as XML; the reader is told once the
-        // service has taken them.
+        // The upload-note button: the reader logs in and names the note in the login window, and
+        // the notes of every page go to the note-upload service as XML with the login, the
+        // password's MD5 and the name; the reader is told once the service has taken them.
         [Fact]
-        public void TheNotesAreUploadedAsXmlAndTheReaderToldWhenTaken()
+        public void TheUploadNoteButtonSendsTheNamedNotesOnceTheReaderLogsIn()
         {
+            ButtonsTests.OpenBook(2, "UploadNote");
+            PlayFunction.MaterialID = "M3";
+            string upload = Config.NoteUploadWebserviceURL;
             using (var service = new LocalService(Reply("SaveNoteForSilverlight", "true")))
             {
-                int shown = MessageBox.Shown.Count;
-                var ui = new UiThread();
-                SynchronizationContext before = SynchronizationContext.Current;
-                SynchronizationContext.SetSynchronizationContext(ui);
+                Config.NoteUploadWebserviceURL = service.Url + "webservice/NoteUpload.asmx";
                 try
                 {
-                    Utility.Book.NoteUtility.Instance.SendNote(service.Url + "webservice/NoteUpload.asmx",
-                        new XElement("Note", new XElement("UserData", new XElement("LoginID", "s01"))));
+                    ButtonsTests.Click("UploadNote");
+                    var login = System.Windows.Controls.FloatableWindow.Opened.OfType<LoginWindowsForUploadNote>().Single();
+                    login.strLoginNumber = "s01";
+                    login.strLoginPw = "pw1";
+                    ((System.Windows.Controls.TextBox)login.FindName("tbNoteName")).Text = "Lesson 3";
+                    int shown = MessageBox.Shown.Count;
+
+                    OnUiThread(() => Press(login, "btnCheck"));
+
+                    Assert.Equal("上傳成功", MessageBox.Shown.Skip(shown).Single().Key);
+                    Assert.False(login.IsOpen);
+                    var call = service.Call(0);
+                    Assert.Equal(Tempuri + "SaveNoteForSilverlight", call.Value.Name);
+                    XElement note = call.Value.Descendants("Note").Single();
+                    Assert.Equal(new[] { "s01", MD5Core.GetHashString("pw1") }, note.Element("UserData").Elements().Select(e => e.Value));
+                    Assert.Equal("Lesson 3", (string)note.Element("Book").Element("FileName"));
+                    Assert.Equal(new[] { "0", "1" }, note.Element("ProcedureSliceList").Elements().Select(e => (string)e.Attribute("page")));
                 }
                 finally
                 {
-                    SynchronizationContext.SetSynchronizationContext(before);
+                    Config.NoteUploadWebserviceURL = upload;
                 }
-                ui.RunPosted();
-
-                Assert.Equal("上傳成功", MessageBox.Shown.Skip(shown).Single().Key);
-                var call = service.Call(0);
-                Assert.Equal(Tempuri + "SaveNoteForSilverlight", call.Value.Name);
-                Assert.Equal("s01", (string)call.Value.Descendants("LoginID").Single());
             }
         }
 
-        // When the page closes the book, the reader's operation record goes to the platform's
-        // service before the page is let go; with no service set it is let go at once.
         [Fact]
         public void ClosingTheBookUploadsTheOperationRecordBeforeExit()
         {
@@ -494,7 +502,7 @@ namespace eBook.Tests
             using (var service = new LocalService(Reply("InsertExamRecordXML", "true")))
             {
                 Config.WebserviceURL = service.Url + "WebService/SimService.asmx";
-                ButtonsTests.Click("OperactionRecord");
+                // An exam book opens in the exam, recording.
                 Assert.Equal(PlayFunction.OperactionStates.Operacting, PlayFunction.OperactionState);
                 ButtonsTests.Click("OperactionRecord");
                 DialogBox result = System.Windows.Controls.FloatableWindow.Opened.OfType<DialogBox>().Single();
