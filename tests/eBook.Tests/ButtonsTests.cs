@@ -29,7 +29,8 @@ namespace eBook.Tests
         }
 
         /// <summary>What opening a book here changes for the tests after it: the reader's
-        /// settings and book, the modes read from them and the play controller, put back.</summary>
+        /// settings and book, the modes read from them, the play controller and the windows left
+        /// open, put back.</summary>
         internal sealed class BookKept : IDisposable
         {
             readonly XDocument _settings = PlayFunction.DocConfig, _book = PlayFunction.DocIndex, _index = Config.indexXDocument;
@@ -52,6 +53,7 @@ namespace eBook.Tests
                 BookInfoList.BookInfo.ExamInfo = _exam;
                 PlayFunction.OperactionState = PlayFunction.OperactionStates.None;
                 DispatcherTimer.Running.Clear();
+                FloatableWindow.Opened.Clear();
             }
         }
 

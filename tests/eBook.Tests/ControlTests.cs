@@ -33,11 +33,10 @@ namespace eBook.Tests
                 .Invoke(window, new object[] { sender, new RoutedEventArgs() });
         }
 
-        // A button of a window's XAML pressed: its Click, to which the XAML joined the handler.
+        // A button of a window's XAML clicked: its Click, to which the XAML joined the handler.
         static void Press(object window, string button)
         {
-            object element = ((FrameworkElement)window).FindName(button);
-            typeof(ButtonBase).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(element, null);
+            ((ButtonBase)((FrameworkElement)window).FindName(button)).ReportClick();
         }
 
         // The account window opened as the note list window opens it.
@@ -46,11 +45,10 @@ namespace eBook.Tests
             typeof(ChildWindowLoginAccount).GetMethod("Launch", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(window, null);
         }
 
-        // The mouse let go over an element: the handlers of its MouseLeftButtonUp.
+        // The mouse let go over an element.
         static void MouseUp(UIElement element)
         {
-            var handler = (MouseButtonEventHandler)typeof(UIElement).GetField("MouseLeftButtonUp", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(element);
-            handler(element, new MouseButtonEventArgs());
+            element.ReportMouseLeftButtonUp(new MouseButtonEventArgs());
         }
 
         // A book whose author locked it with a password: the book's identifier encrypted with the
@@ -216,7 +214,6 @@ namespace eBook.Tests
 
             Assert.Null(clock.Parent);
             Assert.Single(FloatableWindow.Opened.OfType<DialogBox>());
-            FloatableWindow.Opened.Clear();
         }
 
         // The toolbar's size button steps the bars through their four sizes and back.

@@ -388,11 +388,10 @@ namespace eBook.Tests
             Assert.True(exitedAtOnce.IsCompleted);
         }
 
-        /// <summary>The handlers of a button of a window's XAML, as a click raises them.</summary>
+        /// <summary>A button of a window's XAML clicked.</summary>
         static void Press(object window, string button)
         {
-            object element = ((System.Windows.FrameworkElement)window).FindName(button);
-            typeof(System.Windows.Controls.Primitives.ButtonBase).GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(element, null);
+            ((System.Windows.Controls.Primitives.ButtonBase)((System.Windows.FrameworkElement)window).FindName(button)).ReportClick();
         }
 
         /// <summary>Runs the action on the plug-in's UI thread, where the service call it starts
