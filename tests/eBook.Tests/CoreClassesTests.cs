@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Windows;
 using System.Windows.Browser;
@@ -32,23 +31,14 @@ namespace eBook.Tests
                 .ToList();
         }
 
-        static PlayControlBase ControllerOnAReadingScreen()
-        {
-            // Only the screen's line to the host is used; the screen itself needs its XAML.
-            CalvaVo screen = (CalvaVo)RuntimeHelpers.GetUninitializedObject(typeof(CalvaVo));
-            screen.eBookCommunication = new Communication(screen);
-            PlayFunction.CalvaVo = screen;
-            return new PlayControlBase();
-        }
-
         // The codes as the screens raise them (the flip's turns, a go-to, zoom and shift, the
         // notes, the Connect and video buttons, the teacher's exam start, the practice turn)
         // reach the other readers under the four-letter codes the controller maps them to.
         [Fact]
         public void ThePageActionsTheScreensRaiseReachTheHostUnderTheirCodes()
         {
-            CalvaVo screenBefore = PlayFunction.CalvaVo;
-            PlayControlBase controller = ControllerOnAReadingScreen();
+            using ReadingScreen reading = new ReadingScreen();
+            PlayControlBase controller = PlayFunction.PlayController;
             int before = HtmlPage.Window.Invocations.Count;
             var raised = new List<KeyValuePair<int, string>>
             {
@@ -71,26 +61,23 @@ namespace eBook.Tests
 
             foreach (var code in raised)
                 controller.ArisePageActionEvent(code.Key, "3");
-            PlayFunction.CalvaVo = screenBefore;
 
             var sent = PageActionsSince(before);
             Assert.Equal(raised.Select(c => c.Value), sent.Select(a => a[0]));
             Assert.All(sent, a => Assert.Equal("3", a[1]));
         }
 
-        // A code with no four-letter code (the student's start) sends nothing, and without a
-        // line to the host nothing is sent either.
+        // A code with no four-letter code (the student's start) sends nothing, and a screen
+        // whose book is not loaded yet has no line to the host, so nothing is sent either.
         [Fact]
         public void ACodeWithoutAFourLetterCodeOrALineToTheHostSendsNothing()
         {
-            CalvaVo screenBefore = PlayFunction.CalvaVo;
-            PlayControlBase controller = ControllerOnAReadingScreen();
+            using ReadingScreen reading = new ReadingScreen();
             int before = HtmlPage.Window.Invocations.Count;
 
-            controller.ArisePageActionEvent(XmlActionType.acTe_StudentStartEdit, "3");
-            PlayFunction.CalvaVo.eBookCommunication = null;
-            controller.ArisePageActionEvent(1, "3");
-            PlayFunction.CalvaVo = screenBefore;
+            PlayFunction.PlayController.ArisePageActionEvent(XmlActionType.acTe_StudentStartEdit, "3");
+            PlayFunction.SetPcCalvaVo(new CalvaVo());
+            PlayFunction.PlayController.ArisePageActionEvent(1, "3");
 
             Assert.Empty(PageActionsSince(before));
         }
@@ -187,8 +174,9 @@ namespace eBook.Tests
             }
         }
 
-        // PictureScrollObject forwards the press, moves and release to its MouseInteria and
-        // shifts its strip by the deltas; the strip is clamped when the drag completes.
+        // The drag of a scrolling picture's frame (PictureScrollObject's MouseInteria): the
+        // mouse over the frame reports each move from the press as the drag so far, then its
+        // end and the release; moves without the button down are no drag.
         [Fact]
         public void ADragReportsEachMoveFromThePressAndThenItsEnd()
         {
@@ -200,12 +188,12 @@ namespace eBook.Tests
             drag.ManipulateActionComplete += (s, e) => order.Add("complete");
             drag.OnMouseButtonUp += (s, e) => order.Add("up");
 
-            drag.targetElement_MouseMove(frame, new MouseEventArgs(new Point(90, 10)));
-            drag.targetElement_MouseLeftButtonDown(frame, new MouseButtonEventArgs(new Point(10, 10)));
-            drag.targetElement_MouseMove(frame, new MouseEventArgs(new Point(25, 10)));
-            drag.targetElement_MouseMove(frame, new MouseEventArgs(new Point(40, 12)));
-            drag.targetElement_MouseLeftButtonUp(frame, new MouseButtonEventArgs(new Point(40, 12)));
-            drag.targetElement_MouseMove(frame, new MouseEventArgs(new Point(80, 12)));
+            frame.ReportMouseMove(new MouseEventArgs(new Point(90, 10)));
+            frame.ReportMouseLeftButtonDown(new MouseButtonEventArgs(new Point(10, 10)));
+            frame.ReportMouseMove(new MouseEventArgs(new Point(25, 10)));
+            frame.ReportMouseMove(new MouseEventArgs(new Point(40, 12)));
+            frame.ReportMouseLeftButtonUp(new MouseButtonEventArgs(new Point(40, 12)));
+            frame.ReportMouseMove(new MouseEventArgs(new Point(80, 12)));
 
             Assert.Equal(new List<float> { 15, 30 }, cumulative);
             Assert.Equal(new List<string> { "move", "move", "complete", "up" }, order);

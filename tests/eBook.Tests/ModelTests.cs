@@ -1,18 +1,18 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Browser;
+using System.Windows.Input;
 using System.Windows.Shapes;
+using System.Windows.Threading;
 using System.Xml.Linq;
 using eBook.Control;
 using eBook.Model;
 using eBook.Model.Object.Animation;
 using eBook.Utility;
 using eBook.Utility.Book;
-using SLMitsuControls;
 using Xunit;
 
 namespace eBook.Tests
@@ -45,43 +45,51 @@ namespace eBook.Tests
         const string Answers = "<CorelationItems><CorelationItem Identifier='r1'/></CorelationItems>" +
             "<InteractionObjectGroupList><Group Name='G1' Identifier='g1' Point='10' Record='1'><GroupObject Identifier='r1'/></Group></InteractionObjectGroupList>";
 
-        readonly CalvaVo screenBefore = PlayFunction.CalvaVo;
-        readonly IProject projectBefore = CalvaVo.presentationProject;
-        readonly PlayControlBase controllerBefore = PlayFunction.PlayController;
+        ReadingScreen reading;
+        readonly XDocument settingsBefore = PlayFunction.DocConfig;
         readonly ExamInfo examBefore = BookInfoList.BookInfo.ExamInfo;
         readonly bool overPageBefore = Config.OverPage;
-        readonly string versionBefore = Config.IndexXMLVersion;
-        readonly string materialBefore = PlayFunction.MaterialID;
         readonly bool trackingBefore = Config.IsFurGallanex;
 
         public void Dispose()
         {
-            PlayFunction.CalvaVo = screenBefore;
-            CalvaVo.presentationProject = projectBefore;
-            PlayFunction.PlayController = controllerBefore;
+            if (reading != null)
+                reading.Dispose();
+            PlayFunction.DocConfig = settingsBefore;
             BookInfoList.BookInfo.ExamInfo = examBefore;
             Config.OverPage = overPageBefore;
-            Config.IndexXMLVersion = versionBefore;
-            PlayFunction.MaterialID = materialBefore;
             Config.IsFurGallanex = trackingBefore;
             PlayFunction.playState = PlayState.None;
             PlayFunction.OperactionState = PlayFunction.OperactionStates.None;
             SingletonOperationRecorder.Instance.IsRecording = false;
         }
 
-        // A book of three like pages read as the reading screen reads it (its XAML is not loaded:
-        // only the flip book that the reader's objects follow is set).
-        static DefaultProject LoadBook(string objects, string animations = "", string answers = "")
+        // A book of three like pages (of the given version) opened as the start opens it.
+        DefaultProject LoadBook(string objects, string animations = "", string answers = "", string version = "")
         {
-            CalvaVo screen = (CalvaVo)RuntimeHelpers.GetUninitializedObject(typeof(CalvaVo));
-            screen.flipContent = (FlipContent)RuntimeHelpers.GetUninitializedObject(typeof(FlipContent));
-            typeof(FlipContent).GetField("book", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(screen.flipContent, new UCBook());
-            PlayFunction.CalvaVo = screen;
             string page = string.Format(Page, objects, animations, answers);
-            PlayFunction.DocIndex = XDocument.Parse(string.Format(Book, page + page + page));
-            PresentationProject project = new PresentationProject("index.xml");
-            CalvaVo.presentationProject = project;
-            return project;
+            XDocument book = XDocument.Parse(string.Format(Book, page + page + page));
+            book.Root.Element("Project").SetAttributeValue("Version", version);
+            reading = new ReadingScreen(book);
+            return reading.Project;
+        }
+
+        // The same book opened in the operating mode (SPlayer.html, lchm=ezo), as a practice the
+        // reader answers, once its auto-play timer has started it.
+        DefaultProject OperateBook(string objects, string answers, string exam = null)
+        {
+            // The reader's settings with a toolbar for the operating mode (SO).
+            PlayFunction.DocConfig = new XDocument(settingsBefore);
+            XElement toolbar = new XElement(PlayFunction.DocConfig.Root.Element("Toolbar"));
+            toolbar.SetAttributeValue("Name", "SO");
+            PlayFunction.DocConfig.Root.Add(toolbar);
+            string page = string.Format(Page, objects, "", answers);
+            XDocument book = XDocument.Parse(string.Format(Book, page + page + page));
+            if (exam != null)
+                book.Root.Element("Project").Add(new XElement("BookInfoList", XElement.Parse(exam)));
+            reading = new ReadingScreen(book, "SPlayer.html", "?lchm=ezo");
+            DispatcherTimer.TickRunning();
+            return reading.Project;
         }
 
         static DefaultMotherboard Board(DefaultProject project, int page)
@@ -92,6 +100,19 @@ namespace eBook.Tests
         static WhiteboardObjectBase Item(DefaultProject project, int page, string identifier)
         {
             return Board(project, page).ImageSection.Children.OfType<WhiteboardObjectBase>().Single(o => o.Identifier == identifier);
+        }
+
+        // A whiteboard object moved to (x, x) on its page.
+        static string At(string thing, int x)
+        {
+            return thing.Replace("Location.X='10' BoundaryPoint.Bounds.Location.Y='10'", "Location.X='" + x + "' BoundaryPoint.Bounds.Location.Y='" + x + "'");
+        }
+
+        // A tap on a page as the reader makes it: the left button pressed and let go at (x, y).
+        static void Tap(DefaultProject project, int page, double x, double y)
+        {
+            Board(project, page).ReportMouseLeftButtonDown(new MouseButtonEventArgs(new Point(x, y)));
+            Board(project, page).ReportMouseLeftButtonUp(new MouseButtonEventArgs(new Point(x, y)));
         }
 
         // A brush stroke as the drawing board makes it, put on a page as the reader's own object.
@@ -110,7 +131,10 @@ namespace eBook.Tests
         public void ABookLoadsItsPagesWithTheirSectionsObjectsAndAnswerGroups()
         {
             string[] kinds = { "LimitedRangeObject", "PictureScrollObject", "RotationImageObject", "HyperLinkObject" };
-            DefaultProject project = LoadBook(string.Format(Touch, "r1") + string.Format(Touch, "r2") + string.Concat(kinds.Select(k => string.Format(Thing, k, k))), "", Answers);
+            // The turning picture's frames (one).
+            string things = string.Concat(kinds.Select(k => string.Format(Thing, k, k))).Replace("<ImageList/></WhiteboardObject><WhiteboardObject FormatterType='Dorsatro.AddIns.Whiteboard.HyperLink",
+                "<ImageList><Image XFileName='turn.png'/></ImageList></WhiteboardObject><WhiteboardObject FormatterType='Dorsatro.AddIns.Whiteboard.HyperLink");
+            DefaultProject project = LoadBook(string.Format(Touch, "r1") + string.Format(Touch, "r2") + things, "", Answers);
 
             Assert.Equal("Book", project.ProjectMetaData.Name);
             Assert.Equal(2, project.ErrorCount);
@@ -162,18 +186,15 @@ namespace eBook.Tests
         [Fact]
         public void OnAPageWithAnErrorLimitAreaOnlyTapsOnTheAreaCountAsWrong()
         {
-            DefaultProject project = LoadBook(string.Format(Touch, "r1") + string.Format(Thing, "LimitedRangeObject", "area"), "",
+            DefaultProject project = OperateBook(string.Format(Touch, "r1") + At(string.Format(Thing, "LimitedRangeObject", "area"), 200),
                 "<CorelationItems><CorelationItem Identifier='r1'/></CorelationItems>");
-            PlayFunction.PlayController = new PlayControlBase();
-            PlayFunction.playState = PlayState.Playing;
             GeneralProcedureSlice slice = (GeneralProcedureSlice)project.ProcedureList.ProcedureSlice[0];
-            slice.ActionComplete += (s, e) => { };
             List<string> answers = new List<string>();
             slice.OperationActionLog.operationRecordEvent += (s, e) => answers.Add(e.SingleSingleStepRecordInformation.answer);
 
-            Board(project, 0).CallWhiteboardObjectAction(Board(project, 0));
+            Tap(project, 0, 500, 500);
             Assert.Empty(answers);
-            Board(project, 0).CallWhiteboardObjectAction(Item(project, 0, "area"));
+            Tap(project, 0, 220, 220);
             Assert.Equal(new[] { "N" }, answers);
         }
 
@@ -182,18 +203,8 @@ namespace eBook.Tests
         [Fact]
         public void AnExamTapGradesItsGroupAndTheUnansweredPagesAreTheErrors()
         {
-            DefaultProject project = LoadBook(string.Format(Touch, "r1") + string.Format(Touch, "r2"), "", Answers);
-            BookInfoList.BookInfo.ExamInfo = new ExamInfo(XElement.Parse("<ExamInfo IsExam='1' GroupCount='3' TotalScore='30'/>"));
-            PlayFunction.PlayController = new PlayControlBase();
-            PlayFunction.playState = PlayState.Playing;
-            PlayFunction.OperactionState = PlayFunction.OperactionStates.Operacting;
-            PlayFunction.MaterialID = "7";
-            PlayFunction.AnsweredSliceIndexList = new List<int>();
-            foreach (GeneralProcedureSlice slice in project.ProcedureList.ProcedureSlice)
-                slice.ActionComplete += (s, e) => { };
-            SingletonOperationRecorder.Instance.StartRecording();
-
-            Board(project, 0).CallWhiteboardObjectAction(Item(project, 0, "r1"));
+            DefaultProject project = OperateBook(string.Format(Touch, "r1") + At(string.Format(Touch, "r2"), 200), Answers, "<ExamInfo IsExam='1' GroupCount='3' TotalScore='30'/>");
+            Tap(project, 0, 30, 30);
             project.CurrentSliceIndex = 1;
 
             Assert.True(project.IsGroupExam);
@@ -234,17 +245,15 @@ namespace eBook.Tests
             Assert.Equal("False", slides[1].Element("PageResult").Attribute("iscorrect").Value);
         }
 
-        // Each run's steps, recorded from the page being read, are saved after those of the runs
-        // before it and load back with them, until the records are cleared. Pages with nothing
-        // to operate (a link) keep no run from being done.
+        // Each run's steps, recorded from the page being read (first the page shown, then what
+        // was done on it), are saved after those of the runs before it and load back with them,
+        // until the records are cleared. Pages with nothing to operate (a link) keep no run from
+        // being done.
         [Fact]
         public void EachRunsStepsAreSavedAfterThoseOfEarlierRunsUntilTheRecordsAreCleared()
         {
             DefaultProject project = LoadBook(string.Format(Thing, "HyperLinkObject", "link"));
-            PlayFunction.PlayController = new PlayControlBase { project = (IProject)project };
             PlayFunction.OperactionState = PlayFunction.OperactionStates.Operacting;
-            PlayFunction.MaterialID = "7";
-            PlayFunction.AnsweredSliceIndexList = new List<int>();
             SingletonOperationRecorder recorder = SingletonOperationRecorder.Instance;
             recorder.XEOperationRecord = recorder.XEStepsRecord = recorder.XEStepsRecordwithAction = null;
             for (int run = 0; run < 2; run++)
@@ -260,8 +269,9 @@ namespace eBook.Tests
             recorder.XEOperationRecord = recorder.XEStepsRecord = null;
             recorder.LoadRecord();
             Assert.Equal(new[] { "Y", "Y" }, recorder.XEOperationRecord.Elements("SimMAGIC").Select(e => e.Element("Status").Value));
-            Assert.Equal(new[] { "0", "0", "1" }, recorder.XEStepsRecord.Elements().Select(e => e.Attribute("StepSequenceNumber").Value));
-            Assert.Equal(new[] { "0", "1", "1" }, recorder.XEStepsRecord.Elements().Select(e => e.Element("StepID").Value));
+            Assert.Equal(new[] { "0", "1", "0", "1", "2" }, recorder.XEStepsRecord.Elements().Select(e => e.Attribute("StepSequenceNumber").Value));
+            Assert.Equal(new[] { "0", "0", "1", "1", "1" }, recorder.XEStepsRecord.Elements().Select(e => e.Element("StepID").Value));
+            Assert.Equal(new[] { "", "Y", "", "Y", "Y" }, recorder.XEStepsRecord.Elements().Select(e => e.Element("Answer").Value));
             recorder.ClearOperationRecords();
             recorder.LoadRecord();
             Assert.Null(recorder.XEStepsRecord);
@@ -317,12 +327,11 @@ namespace eBook.Tests
         [Fact]
         public void APageAnimationGroupPlaysItsSetsInSequenceThenLetsThePageTurn()
         {
-            Config.IndexXMLVersion = "1.6";
             const string Set = "<AnimationSet Sequence='{0}' Repeat='0' Identifier='a{0}'><AnimationList WhiteboardObjectIdentifier='{1}'>" +
                 "<Animation BoundaryPoint.Location.X='100' BoundaryPoint.Location.Y='10' BoundaryPoint.Size.Width='50' BoundaryPoint.Size.Height='50' " +
                 "Duration='1' Delay='0' Alpha='1' ScaleX='1' ScaleY='1' Rotate='0'/></AnimationList></AnimationSet>";
             DefaultProject project = LoadBook(string.Format(Touch, "r1") + string.Format(Touch, "r2"),
-                "<AnimationGroup>" + string.Format(Set, 1, "r1") + string.Format(Set, 2, "r2") + "</AnimationGroup>");
+                "<AnimationGroup>" + string.Format(Set, 1, "r1") + string.Format(Set, 2, "r2") + "</AnimationGroup>", "", "1.6");
             DefaultMotherboard board = Board(project, 0);
 
             Assert.True(board.playGroupPlayerObjectAnimation());

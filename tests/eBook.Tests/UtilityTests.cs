@@ -4,7 +4,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using System.Text;
 using System.Windows;
@@ -418,27 +417,19 @@ namespace eBook.Tests
 
         static XDocument Book(params string[] pages)
         {
-            PlayFunction.CalvaVo = (CalvaVo)RuntimeHelpers.GetUninitializedObject(typeof(CalvaVo));
             return XDocument.Parse(string.Format(Pages, string.Concat(pages.Select(p => string.Format(APage, p)))));
-        }
-
-        static PresentationProject OpenBook(params string[] pages)
-        {
-            PlayFunction.DocIndex = Book(pages);
-            return new PresentationProject("index.xml");
         }
 
         [Fact]
         public void AnExamBookOpensWithTheDrawnNumberOfQuestionsFromItsRangeAndTheOtherPages()
         {
-            CalvaVo screenBefore = PlayFunction.CalvaVo;
-            XDocument indexBefore = PlayFunction.DocIndex;
+            ExamInfo examBefore = BookInfoList.BookInfo.ExamInfo;
+            XDocument exam = Book("cover", "q1", "q2", "q3", "end");
+            exam.Root.Element("Project").Add(XElement.Parse("<BookInfoList><ExamInfo IsExam='1' RandomQuizRange='2,3,4' RandomQuizCount='2'/></BookInfoList>"));
             try
             {
-                XDocument exam = Book("cover", "q1", "q2", "q3", "end");
-                exam.Root.Element("Project").Add(XElement.Parse("<BookInfoList><ExamInfo IsExam='1' RandomQuizRange='2,3,4' RandomQuizCount='2'/></BookInfoList>"));
-                BookUtility.Instance.InitBookInfo(exam);
-                var pages = new PresentationProject("index.xml").ProcedureList.ProcedureSlice
+                using ReadingScreen reading = new ReadingScreen(exam);
+                var pages = reading.Project.ProcedureList.ProcedureSlice
                     .Select(p => ((GeneralProcedureSlice)p).SliceIdentifier).ToList();
 
                 Assert.Equal(4, pages.Count);
@@ -448,25 +439,22 @@ namespace eBook.Tests
             }
             finally
             {
-                BookInfoList.BookInfo.ExamInfo = null;
-                PlayFunction.CalvaVo = screenBefore;
-                PlayFunction.DocIndex = indexBefore;
+                BookInfoList.BookInfo.ExamInfo = examBefore;
             }
         }
 
         [Fact]
         public void TheWordsOfAPageAreLoadedFromTheBooksTextLocationsAndCopiedByTheLinesSelected()
         {
-            CalvaVo screenBefore = PlayFunction.CalvaVo;
-            XDocument indexBefore = PlayFunction.DocIndex;
             string textFile = Path.Combine(AppContext.BaseDirectory, "Book", "textlocation.xml");
             try
             {
-                PresentationProject book = OpenBook("p1", "p2", "p3");
-                var noText = new TextController(book);
-                noText.LoadTextInfo();
-                Assert.True(noText.IsTextInfoLoaded);
-                Assert.False(noText.HasTextInfo);
+                using (new ReadingScreen(Book("p1", "p2", "p3")))
+                {
+                    PlayFunction.TextController.LoadTextInfo();
+                    Assert.True(PlayFunction.TextController.IsTextInfoLoaded);
+                    Assert.False(PlayFunction.TextController.HasTextInfo);
+                }
 
                 Directory.CreateDirectory(Path.GetDirectoryName(textFile));
                 File.WriteAllText(textFile,
@@ -476,12 +464,12 @@ namespace eBook.Tests
                     "<ProcedureSlice SliceIdentifier='p1'><TextPositionList width='600' height='900'><TextPosition left='10' top='50' width='20' height='20'>One</TextPosition><TextPosition/></TextPositionList></ProcedureSlice>" +
                     "<ProcedureSlice SliceIdentifier='p3'><TextPositionList/></ProcedureSlice>" +
                     "</ProcedureSliceList></Project></EzSTEP>");
-                var text = new TextController(book);
-                text.LoadTextInfo();
-                Assert.True(text.HasTextInfo);
+                using ReadingScreen reading = new ReadingScreen(Book("p1", "p2", "p3"));
+                PlayFunction.TextController.LoadTextInfo();
+                Assert.True(PlayFunction.TextController.HasTextInfo);
 
-                var first = (GeneralProcedureSlice)book.ProcedureList.ProcedureSlice[0];
-                var second = (GeneralProcedureSlice)book.ProcedureList.ProcedureSlice[1];
+                var first = (GeneralProcedureSlice)reading.Project.ProcedureList.ProcedureSlice[0];
+                var second = (GeneralProcedureSlice)reading.Project.ProcedureList.ProcedureSlice[1];
                 Assert.Equal(new Rect(0, 0, 600, 900), first.TextInfoBoundary);
                 Assert.Equal("One", string.Concat(first.TextPositionInfo.Select(t => t.Text)));
                 Assert.Equal("Twolines", second.GetTextInHeightRange(0, 800));
@@ -490,8 +478,6 @@ namespace eBook.Tests
             finally
             {
                 File.Delete(textFile);
-                PlayFunction.CalvaVo = screenBefore;
-                PlayFunction.DocIndex = indexBefore;
             }
         }
 
@@ -500,18 +486,10 @@ namespace eBook.Tests
         [Fact]
         public void TheReadersNotesGoToTheMeetingHubWithTheirFilesAndTheBooksIdentifier()
         {
-            CalvaVo screenBefore = PlayFunction.CalvaVo;
-            XDocument indexBefore = PlayFunction.DocIndex;
-            IProject projectBefore = CalvaVo.presentationProject;
-            OperationMode modeBefore = PlayFunction.OpMode;
             try
             {
-                PlayFunction.DocIndex = Book("p1", "p2", "p3");
-                PlayFunction.CalvaVo.flipContent = (FlipContent)RuntimeHelpers.GetUninitializedObject(typeof(FlipContent));
-                typeof(FlipContent).GetField("book", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(PlayFunction.CalvaVo.flipContent, new UCBook());
-                PlayFunction.OpMode = OperationMode.Presentation;
-                var book = new PresentationProject("index.xml");
-                CalvaVo.presentationProject = book;
+                using ReadingScreen reading = new ReadingScreen(Book("p1", "p2", "p3"));
+                DefaultProject book = reading.Project;
                 foreach (int page in new[] { 1, 2 })
                 {
                     var stroke = new BrushObjectV2(new Polyline());
@@ -538,48 +516,29 @@ namespace eBook.Tests
             finally
             {
                 NoteSourceLoader.NoteLoader.NoteSourceDictionary.Remove("h10-photo.png");
-                PlayFunction.CalvaVo = screenBefore;
-                PlayFunction.DocIndex = indexBefore;
-                CalvaVo.presentationProject = projectBefore;
-                PlayFunction.OpMode = modeBefore;
             }
         }
 
-        // A part the XAML of a screen names, set as its markup would set it (the stand-in loads none).
-        static void Named(object screen, string name, object part)
-        {
-            screen.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(screen, part);
-        }
-
-        // The book zoomed to twice its size (800 by 600 on one page): a view pushed past an edge
-        // is brought back to it, and the other screens are told where the view now shows, in
-        // book sizes from the top left (with the zoom itself from sync version 1.6).
+        // The book zoomed to twice its size (its page laid out 400 by 600, so 800 by 600 on one
+        // page): a view pushed past an edge is brought back to it, and the other screens are told
+        // where the view now shows, in book sizes from the top left (with the zoom itself from
+        // sync version 1.6).
         [Fact]
         public void AZoomedViewPushedPastTheBooksEdgeIsBroughtBackAndTheOtherScreensAreToldWhereItShows()
         {
-            CalvaVo screenBefore = PlayFunction.CalvaVo;
-            PlayControlBase controllerBefore = PlayFunction.PlayController;
-            ToolBarV3 toolBarBefore = CalvaVo.ToolBar;
-            OperationMode modeBefore = PlayFunction.OpMode;
-            ZoomAnimation zoomBefore = PlayFunction.ZoomAnimationController;
-            ShiftAnimation shiftBefore = PlayFunction.ShiftAnimationController;
+            double syncBefore = Config.scrrenSyncVersion;
             try
             {
-                var screen = (CalvaVo)RuntimeHelpers.GetUninitializedObject(typeof(CalvaVo));
-                var view = new TranslateTransform { X = 600, Y = 0 };
-                Named(screen, "BorderBook", new Border());
-                Named(screen, "gridTranslateTransform", view);
-                screen.eBookCommunication = new Communication(screen);
-                PlayFunction.CalvaVo = screen;
-                var zoom = new Slider { Maximum = 4, Value = 2 };
-                CalvaVo.ToolBar = (ToolBarV3)RuntimeHelpers.GetUninitializedObject(typeof(ToolBarV3));
-                Named(CalvaVo.ToolBar, "Slider", zoom);
-                var page = (SinglePagePlayControlBase)RuntimeHelpers.GetUninitializedObject(typeof(SinglePagePlayControlBase));
-                page.canvasLeft = new Canvas { Width = 400, Height = 600 };
-                PlayFunction.PlayController = page;
-                PlayFunction.OpMode = OperationMode.Presentation;
-                PlayFunction.ZoomAnimationController = new ZoomAnimation(zoom);
-                PlayFunction.ShiftAnimationController = new ShiftAnimation(view);
+                using ReadingScreen reading = new ReadingScreen();
+                // The stand-in lays nothing out: the page gets the size the layout would give it.
+                Canvas page = ((SinglePagePlayControlBase)PlayFunction.PlayController).CanvasLeft;
+                page.Width = 400;
+                page.Height = 600;
+                ((Slider)CalvaVo.ToolBar.FindName("Slider")).Value = 2;
+                // The view the screen moves (its grid under the book), pushed right.
+                Grid moved = ((Panel)reading.Screen.Content).Children.OfType<Grid>().First().Children.OfType<Grid>().Single();
+                var view = (TranslateTransform)moved.RenderTransform;
+                view.X = 600;
                 int before = HtmlPage.Window.Invocations.Count;
 
                 new ZoomUtility().CheckAndCorrectCurrentShifValue(view, CalvaVo.ToolBar);
@@ -597,21 +556,19 @@ namespace eBook.Tests
             }
             finally
             {
-                Config.scrrenSyncVersion = 0;
-                PlayFunction.CalvaVo = screenBefore;
-                PlayFunction.PlayController = controllerBefore;
-                CalvaVo.ToolBar = toolBarBefore;
-                PlayFunction.OpMode = modeBefore;
-                PlayFunction.ZoomAnimationController = zoomBefore;
-                PlayFunction.ShiftAnimationController = shiftBefore;
+                Config.scrrenSyncVersion = syncBefore;
             }
         }
 
-        // The mouse over an element, as Silverlight raises it there.
-        static void Mouse(UIElement element, string buttonEvent, double x, double y)
+        // The left button pressed and let go over an element, as the plug-in reports it there.
+        static void Down(UIElement element, double x, double y)
         {
-            var handlers = (Delegate)typeof(UIElement).GetField(buttonEvent, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(element);
-            handlers.DynamicInvoke(element, new MouseButtonEventArgs(new Point(x, y)));
+            element.ReportMouseLeftButtonDown(new MouseButtonEventArgs(new Point(x, y)));
+        }
+
+        static void Up(UIElement element, double x, double y)
+        {
+            element.ReportMouseLeftButtonUp(new MouseButtonEventArgs(new Point(x, y)));
         }
 
         [Fact]
@@ -623,17 +580,17 @@ namespace eBook.Tests
             extender.SingleClick += (s, e) => clicks.Add("single");
             extender.DoubleClick += (s, e) => clicks.Add("double");
 
-            Mouse(icon, "MouseLeftButtonDown", 100, 100);
-            Mouse(icon, "MouseLeftButtonUp", 100, 100);
-            Mouse(icon, "MouseLeftButtonDown", 105, 104);
-            Mouse(icon, "MouseLeftButtonUp", 110, 112);
+            Down(icon, 100, 100);
+            Up(icon, 100, 100);
+            Down(icon, 105, 104);
+            Up(icon, 110, 112);
             Assert.Equal(new[] { "single", "double" }, clicks);
 
             clicks.Clear();
-            Mouse(icon, "MouseLeftButtonDown", 100, 100);
-            Mouse(icon, "MouseLeftButtonUp", 100, 100);
-            Mouse(icon, "MouseLeftButtonDown", 120, 100);
-            Mouse(icon, "MouseLeftButtonUp", 120, 100);
+            Down(icon, 100, 100);
+            Up(icon, 100, 100);
+            Down(icon, 120, 100);
+            Up(icon, 120, 100);
             Assert.Equal(new[] { "single" }, clicks);
 
             // A window's close button closes on a short click only, once, even if added twice.
@@ -642,12 +599,12 @@ namespace eBook.Tests
             var click = new ClickHelper(close);
             click.AddClick(() => closed++);
             click.AddClick(() => closed++);
-            Mouse(close, "MouseLeftButtonDown", 5, 5);
-            Mouse(close, "MouseLeftButtonUp", 5, 5);
-            Mouse(close, "MouseLeftButtonUp", 5, 5);
-            Mouse(close, "MouseLeftButtonDown", 5, 5);
+            Down(close, 5, 5);
+            Up(close, 5, 5);
+            Up(close, 5, 5);
+            Down(close, 5, 5);
             System.Threading.Thread.Sleep(250);
-            Mouse(close, "MouseLeftButtonUp", 5, 5);
+            Up(close, 5, 5);
             Assert.Equal(1, closed);
         }
     }
