@@ -173,6 +173,34 @@ namespace eBook.Tests
             Assert.Throws<System.Collections.Generic.KeyNotFoundException>(() => ButtonController.Controller.CreateButton("NoSuchButton"));
         }
 
+        // Leaving the book through the toolbar's exit saves the reader's profile (the page they
+        // were on and the screen's scale) into the store, then closes the page.
+        [Fact]
+        public void LeavingTheBookSavesTheReadersProfileAndClosesThePage()
+        {
+            string notice = Config.NoticeLoadLastReadingIndex, autoLoad = Config.AutoLoadLastSetting;
+            Config.NoticeLoadLastReadingIndex = Config.AutoLoadLastSetting = "1";
+            string profile = PlayFunction.LoginUserName + ".xml";
+            try
+            {
+                OpenBook(2, "ToolBarExitEbookButton");
+                int before = HtmlPage.Window.Invocations.Count;
+
+                Click("ToolBarExitEbookButton");
+
+                XElement saved = XDocument.Parse(GlobalSetting.eBookIsolatedStorage.GetFileContent(profile)).Descendants("Profile").Single();
+                Assert.Equal("0", saved.Attribute("LastReadingIndex").Value);
+                Assert.Equal(PlayFunction.CalvaVo.EnvironmentSetting.ScaleX.ToString(), saved.Attribute("ScaleX").Value);
+                Assert.Contains(HtmlPage.Window.Invocations.Skip(before), c => c.Key == "Windowclose");
+            }
+            finally
+            {
+                Config.NoticeLoadLastReadingIndex = notice;
+                Config.AutoLoadLastSetting = autoLoad;
+                GlobalSetting.eBookIsolatedStorage.DeleteFile(profile);
+            }
+        }
+
         // A book of even pages as App hands it to the reading screen (BookUtility.InitBookInfo,
         // then InitBookContent): the reader's toolbar (these buttons and the red pen the screen
         // keeps for the pen) from the settings, PlayFunction.DocConfig.
@@ -181,9 +209,9 @@ namespace eBook.Tests
             return OpenBook(null, pages, buttons);
         }
 
-        // An exam book: one whose pages hold the area that finishes the exam (its test time; no
-        // page loads one yet, see the report).
-        internal static CalvaVo OpenBook(ExamFinishRectangleObject finish, int pages, params string[] buttons)
+        // An exam book: its first page holds the area that finishes the exam, with its test time
+        // ("minutes:seconds").
+        internal static CalvaVo OpenBook(string finishTestTime, int pages, params string[] buttons)
         {
             // A new plug-in: nothing of an earlier book listens to it.
             new Application();
@@ -195,7 +223,7 @@ namespace eBook.Tests
             PlayFunction.OpMode = OperationMode.Presentation;
             PlayFunction.PlayController = null;
             PlayFunction.DrawingType = DrawingType.None;
-            BookUtility.ExamFinishObject = finish;
+            BookUtility.ExamFinishObject = null;
             string page = File.ReadAllText("Book/index.xml");
             XDocument book = XDocument.Parse(page);
             XElement list = book.Root.Element("Project").Element("ProcedureSliceList");
@@ -208,7 +236,13 @@ namespace eBook.Tests
                 slice.SetAttributeValue("Description", "<p>Page " + (i + 1) + "</p>");
                 list.Add(slice);
             }
-            if (finish != null)
+            if (finishTestTime != null)
+                list.Element("ProcedureSlice").Descendants("WhiteboardObjectList").First().Add(new XElement("WhiteboardObject",
+                    new XAttribute("FormatterType", "Dorsatro.AddIns.Whiteboard.ExamFinishRectangleObjectFormatter"), new XAttribute("Identifier", "finish"),
+                    new XAttribute("BoundaryPoint.Bounds.Location.X", "10"), new XAttribute("BoundaryPoint.Bounds.Location.Y", "10"),
+                    new XAttribute("BoundaryPoint.Bounds.Size.Width", "50"), new XAttribute("BoundaryPoint.Bounds.Size.Height", "50"),
+                    new XAttribute("InitialTargetSize.Width", "800"), new XAttribute("InitialTargetSize.Height", "600"), new XAttribute("TestTime", finishTestTime)));
+            if (finishTestTime != null)
                 book.Root.Element("Project").Add(new XElement("BookInfoList", new XElement("ExamInfo", new XAttribute("Identifier", "e1"), new XAttribute("IsExam", "1"))));
             BookInfoList.BookInfo.ExamInfo = null;
             Config.indexXDocument = book;

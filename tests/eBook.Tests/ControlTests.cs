@@ -195,7 +195,7 @@ namespace eBook.Tests
         [Fact]
         public void TheExamClockCountsDownAndHandsTheExamInWhenTimeIsUp()
         {
-            ButtonsTests.OpenBook(new ExamFinishRectangleObject { TestTime = TimeSpan.FromSeconds(61) }, 2);
+            ButtonsTests.OpenBook("1:01", 2);
             ExamTimer clock = BookUtility.examTimer;
             var time = (ContentControl)clock.FindName("lbTime");
             Assert.NotNull(clock.Parent);

@@ -495,7 +495,7 @@ namespace eBook.Tests
         [Fact]
         public void AFinishedExamIsUploadedOnceTheReaderConfirmsItsResult()
         {
-            ButtonsTests.OpenBook(new ExamFinishRectangleObject(), 2, "OperactionRecord");
+            ButtonsTests.OpenBook("5:00", 2, "OperactionRecord");
             PlayFunction.PracticingUserID = "s01";
             Config.SaftyTransfer = false;
             using (var service = new LocalService(Reply("InsertExamRecordXML", "true")))

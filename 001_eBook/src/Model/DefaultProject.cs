@@ -629,8 +629,8 @@ namespace eBook.Model
                                                                                     new XAttribute("OperationMode", PlayFunction.OpMode.ToString()),
                                                                                     new XAttribute("SinglePageLayoutState", PlayFunction.SinglePageLayoutState.ToString()),
                                                                                     new XAttribute("DoublePageLayoutState", PlayFunction.DoublePageLayoutState.ToString()),
-                                                                                    new XAttribute("ScaleX", (System.Windows.Application.Current.RootVisual as CalvaVo).EnvironmentSetting.ScaleX.ToString()),
-                                                                                    new XAttribute("ScaleY", (System.Windows.Application.Current.RootVisual as CalvaVo).EnvironmentSetting.ScaleY.ToString())
+                                                                                    new XAttribute("ScaleX", PlayFunction.CalvaVo.EnvironmentSetting.ScaleX.ToString()),
+                                                                                    new XAttribute("ScaleY", PlayFunction.CalvaVo.EnvironmentSetting.ScaleY.ToString())
                                                                                         ))))));
 
 
@@ -665,8 +665,8 @@ namespace eBook.Model
                                                                     new XAttribute("OperationMode", PlayFunction.OpMode.ToString()),
                                                                     new XAttribute("SinglePageLayoutState", PlayFunction.SinglePageLayoutState.ToString()),
                                                                     new XAttribute("DoublePageLayoutState", PlayFunction.DoublePageLayoutState.ToString()),
-                                                                    new XAttribute("ScaleX", (System.Windows.Application.Current.RootVisual as CalvaVo).EnvironmentSetting.ScaleX.ToString()),
-                                                                    new XAttribute("ScaleY", (System.Windows.Application.Current.RootVisual as CalvaVo).EnvironmentSetting.ScaleY.ToString())
+                                                                    new XAttribute("ScaleX", PlayFunction.CalvaVo.EnvironmentSetting.ScaleX.ToString()),
+                                                                    new XAttribute("ScaleY", PlayFunction.CalvaVo.EnvironmentSetting.ScaleY.ToString())
                                                                     ));
 
             List<XElement> newUsers = new List<XElement>();
@@ -732,8 +732,8 @@ namespace eBook.Model
                                                                new XAttribute("OperationMode", PlayFunction.OpMode.ToString()),
                                                                new XAttribute("SinglePageLayoutState", PlayFunction.SinglePageLayoutState.ToString()),
                                                                new XAttribute("DoublePageLayoutState", PlayFunction.DoublePageLayoutState.ToString()),
-                                                               new XAttribute("ScaleX", (System.Windows.Application.Current.RootVisual as CalvaVo).EnvironmentSetting.ScaleX.ToString()),
-                                                               new XAttribute("ScaleY", (System.Windows.Application.Current.RootVisual as CalvaVo).EnvironmentSetting.ScaleY.ToString()),
+                                                               new XAttribute("ScaleX", PlayFunction.CalvaVo.EnvironmentSetting.ScaleX.ToString()),
+                                                               new XAttribute("ScaleY", PlayFunction.CalvaVo.EnvironmentSetting.ScaleY.ToString()),
                                                                new XAttribute("UpdateTime", DateTime.Now.ToString()) 
                                                    );
 

@@ -878,6 +878,14 @@ namespace eBook.Model
                                 wbobj.LoadXML(el);
                                 wbobj.DrawObject();
                                 break;
+                            case "Dorsatro.AddIns.Whiteboard.ExamFinishRectangleObjectFormatter":
+                                wbobj = new ExamFinishRectangleObject();
+                                wbobj.ProcedureSliceType = _procedureSliceType;
+                                this.Children.Add(wbobj);
+                                wbobj.Initial();
+                                wbobj.LoadXML(el);
+                                wbobj.DrawObject();
+                                break;
                             case "Dorsatro.AddIns.Whiteboard.AdditionalFileObjectFormatter":
                                 wbobj = new AdditionalFileObject();
                                 wbobj.ProcedureSliceType = _procedureSliceType;

@@ -1344,15 +1344,15 @@ namespace eBook.Model
             // afterwards, and the tool goes back to None so each capture needs a new click.
             if (PlayFunction.DrawingType == DrawingType.Capture)
             {
-                (Application.Current.RootVisual as CalvaVo).cb.SetCapturePicture(objDrawTarget, objDrawObject);
-                (Application.Current.RootVisual as CalvaVo).cb.Visibility = Visibility.Visible;
+                PlayFunction.CalvaVo.cb.SetCapturePicture(objDrawTarget, objDrawObject);
+                PlayFunction.CalvaVo.cb.Visibility = Visibility.Visible;
 
                 (objDrawTarget as Canvas).Children.Remove(objDrawObject);
                 objDrawObject = null;
                 PlayFunction.DrawingType = DrawingType.None;
                 string source = "/eBook;component/Images/CAMERA.mp3";
-                (Application.Current.RootVisual as CalvaVo).MediaElement2.Source = new Uri(source, UriKind.Relative);
-                (Application.Current.RootVisual as CalvaVo).MediaElement2.Play();
+                PlayFunction.CalvaVo.MediaElement2.Source = new Uri(source, UriKind.Relative);
+                PlayFunction.CalvaVo.MediaElement2.Play();
             }
             #endregion
 
