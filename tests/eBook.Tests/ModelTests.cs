@@ -1,14 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Browser;
 using System.Windows.Input;
 using System.Windows.Shapes;
 using System.Windows.Threading;
 using System.Xml.Linq;
-using eBook.Control;
 using eBook.Model;
 using eBook.Model.Object.Animation;
 using eBook.Utility;
@@ -131,9 +129,9 @@ namespace eBook.Tests
         public void ABookLoadsItsPagesWithTheirSectionsObjectsAndAnswerGroups()
         {
             string[] kinds = { "LimitedRangeObject", "PictureScrollObject", "RotationImageObject", "HyperLinkObject" };
-            // The turning picture's frames (one).
-            string things = string.Concat(kinds.Select(k => string.Format(Thing, k, k))).Replace("<ImageList/></WhiteboardObject><WhiteboardObject FormatterType='Dorsatro.AddIns.Whiteboard.HyperLink",
-                "<ImageList><Image XFileName='turn.png'/></ImageList></WhiteboardObject><WhiteboardObject FormatterType='Dorsatro.AddIns.Whiteboard.HyperLink");
+            // A turning picture has its frames (one here).
+            string things = string.Concat(kinds.Select(k => k != "RotationImageObject" ? string.Format(Thing, k, k)
+                : string.Format(Thing, k, k).Replace("<ImageList/>", "<ImageList><Image XFileName='turn.png'/></ImageList>")));
             DefaultProject project = LoadBook(string.Format(Touch, "r1") + string.Format(Touch, "r2") + things, "", Answers);
 
             Assert.Equal("Book", project.ProjectMetaData.Name);
@@ -181,8 +179,8 @@ namespace eBook.Tests
             public string CorrectMessage { get { return _CorrectMessageBySelf; } }
         }
 
-        // On a page with an error-limit area a wrong tap counts only on the area itself, not on
-        // the rest of the page.
+        // On a practice page (the operating mode) with an error-limit area a wrong tap counts
+        // only on the area itself, not on the rest of the page.
         [Fact]
         public void OnAPageWithAnErrorLimitAreaOnlyTapsOnTheAreaCountAsWrong()
         {
@@ -198,8 +196,9 @@ namespace eBook.Tests
             Assert.Equal(new[] { "N" }, answers);
         }
 
-        // During an exam a tap on the first page answers its group; the pages left unanswered
-        // are the errors, and each judged tap is recorded as a step of the page being read.
+        // An exam book in the operating mode starts the exam itself: a tap on the first page
+        // answers its group; the pages left unanswered are the errors, and each judged tap is
+        // recorded as a step of the page being read.
         [Fact]
         public void AnExamTapGradesItsGroupAndTheUnansweredPagesAreTheErrors()
         {

@@ -47,8 +47,13 @@ namespace eBook.Tests
             (book ?? XDocument.Load("Book/index.xml")).Save(Path.Combine(_bookFolder, "Book", "index.xml"));
             Directory.SetCurrentDirectory(_bookFolder);
 
+            // A new plug-in: nothing of an earlier start stays.
             CalvaVo.ReleaseAllStatic();
             DispatcherTimer.Running.Clear();
+            PlayFunction.PlayController = null;
+            PlayFunction.OpMode = OperationMode.Presentation;
+            PlayFunction.playState = PlayState.None;
+            PlayFunction.OperactionState = PlayFunction.OperactionStates.None;
             HtmlPage.Document.DocumentUri = new Uri("file:///C:/Books/Plain/" + page);
             HtmlPage.Window.Functions["getQueryString"] = a => query;
             HtmlPage.Window.Functions["BrowserTypeValue"] = a => "mozilla/5.0 (windows nt 10.0)";
@@ -89,6 +94,7 @@ namespace eBook.Tests
             PlayFunction.ZoomAnimationController = _zoom;
             PlayFunction.ShiftAnimationController = _shift;
             PlayFunction.playState = PlayState.None;
+            PlayFunction.OperactionState = PlayFunction.OperactionStates.None;
         }
     }
 }
