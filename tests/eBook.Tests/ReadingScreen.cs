@@ -58,7 +58,15 @@ namespace eBook.Tests
             HtmlPage.Window.Functions["getQueryString"] = a => query;
             HtmlPage.Window.Functions["BrowserTypeValue"] = a => "mozilla/5.0 (windows nt 10.0)";
             HtmlPage.Window.Functions["BrowserType"] = a => "CHROME";
-            new App().RaiseStartup(new Dictionary<string, string> { { "ExtMode", "2" } });
+            try
+            {
+                new App().RaiseStartup(new Dictionary<string, string> { { "ExtMode", "2" } });
+            }
+            catch
+            {
+                Dispose();
+                throw;
+            }
             Screen = PlayFunction.CalvaVo;
         }
 
