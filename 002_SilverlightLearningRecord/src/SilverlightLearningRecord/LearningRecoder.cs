@@ -88,9 +88,11 @@ namespace SilverlightLearningRecord
         }
 
         /// <summary>
-        /// Open and Close share one record shape; only object_description and the route differ.
+        /// Open, Close, Click and Delete share one record shape; the verb gives the route and,
+        /// unless a description is given, object_description. A click also carries its class and
+        /// attachments.
         /// </summary>
-        public void BookOperation(string pageId, int pageIdx, Utility.Enums.BookOpenVerb verb, string pageTitle = null)
+        public void BookOperation(string pageId, int pageIdx, Utility.Enums.BookOpenVerb verb, string pageTitle = null, string description = null, string classId = null, List<Attachment> attachments = null)
         {
             
             try
@@ -104,13 +106,15 @@ namespace SilverlightLearningRecord
                     object_id = string.IsNullOrEmpty(HostUrl) ? null : new Uri(HostUrl + BookId), 
                     object_name = BookName,
                     book_page = pageIdx,
-                    object_description = verb.ToString(),
+                    object_description = description ?? verb.ToString(),
                     result_startTime = DateTime.UtcNow,
                     timestamp = DateTime.UtcNow,
                     object_totalPages = PageCount,
                     book_ID = BookId,
                     page_ID = pageId,
-                    page_title = pageTitle
+                    page_title = pageTitle,
+                    parent_lectureID = classId,
+                    attachments = attachments
                 };
 
                 // Open goes to "books/open", Close to "books/close".
@@ -164,36 +168,10 @@ namespace SilverlightLearningRecord
         /// </summary>
         public void BookClick(string pageId, int pageIdx, Utility.Enums.MediaType mediaType, string objectId, string pageTitle, string classId, string actionDescription)
         {
-            try
+            BookOperation(pageId, pageIdx, Utility.Enums.BookOpenVerb.Click, pageTitle, classId: classId, attachments: new List<Attachment>()
             {
-                BookOpenAction act = new BookOpenAction()
-                {
-                    actor_name = LoginUserName,
-                    actor_idType = 1,
-                    actor_idValue = LoginID + "@" + HostUrl.Replace("http://", "").TrimEnd('/'),
-                    object_id = string.IsNullOrEmpty(HostUrl) ? null : new Uri(HostUrl + BookId),
-                    object_name = BookName,
-                    book_page = pageIdx,
-                    object_description = Utility.Enums.BookOpenVerb.Click.ToString(),
-                    result_startTime = DateTime.UtcNow,
-                    timestamp = DateTime.UtcNow,
-                    object_totalPages = PageCount,
-                    book_ID = BookId,
-                    page_ID = pageId,
-                    page_title = pageTitle,
-                    parent_lectureID = classId,
-                    attachments = new List<Attachment>()
-                    {
-                        new Attachment() { display = objectId, contentType = mediaType.ToString(), description = actionDescription }
-                    }
-                };
-
-                SendRecord(act, "books/click");
-            }
-            catch (Exception ex)
-            {
-                Utility.Utility.silverlightWirteLog(ex.Message);
-            }
+                new Attachment() { display = objectId, contentType = mediaType.ToString(), description = actionDescription }
+            });
         }
 
         /// <summary>
@@ -202,29 +180,7 @@ namespace SilverlightLearningRecord
         /// </summary>
         public void NoteDelete(Utility.Enums.NoteType noteType, int pageIdx)
         {
-            try
-            {
-                BookOpenAction act = new BookOpenAction()
-                {
-                    actor_name = LoginUserName,
-                    actor_idType = 1,
-                    actor_idValue = LoginID + "@" + HostUrl.Replace("http://", "").TrimEnd('/'),
-                    object_id = string.IsNullOrEmpty(HostUrl) ? null : new Uri(HostUrl + BookId),
-                    object_name = BookName,
-                    book_page = pageIdx,
-                    object_description = noteType.ToString(),
-                    result_startTime = DateTime.UtcNow,
-                    timestamp = DateTime.UtcNow,
-                    object_totalPages = PageCount,
-                    book_ID = BookId
-                };
-
-                SendRecord(act, "books/" + Utility.Enums.BookOpenVerb.Delete.ToString().ToLower());
-            }
-            catch (Exception ex)
-            {
-                Utility.Utility.silverlightWirteLog(ex.Message);
-            }
+            BookOperation(null, pageIdx, Utility.Enums.BookOpenVerb.Delete, description: noteType.ToString());
         }
 
         /// <summary>
