@@ -1,7 +1,5 @@
-using System;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Windows;
 using System.Windows.Browser;
 using System.Windows.Controls;
@@ -13,50 +11,13 @@ using eBook.Buttons.ClickFunction;
 using eBook.Control;
 using eBook.Model;
 using eBook.Utility;
-using eBook.Utility.Book;
 using Xunit;
 
 namespace eBook.Tests
 {
     // The toolbar buttons' click functions and their click handling, as a button runs them.
-    public class ButtonsTests : IDisposable
+    public class ButtonsTests
     {
-        readonly BookKept _kept = new BookKept();
-
-        public void Dispose()
-        {
-            _kept.Dispose();
-        }
-
-        /// <summary>What opening a book here changes for the tests after it: the reader's
-        /// settings and book, the modes read from them, the play controller and the windows left
-        /// open, put back.</summary>
-        internal sealed class BookKept : IDisposable
-        {
-            readonly XDocument _settings = PlayFunction.DocConfig, _book = PlayFunction.DocIndex, _index = Config.indexXDocument;
-            readonly string _initialMode = Config.InitialModeForNormal;
-            readonly LaunchMode _launch = Config.SelectedLaunchMode;
-            readonly OperationMode _mode = PlayFunction.OpMode;
-            readonly ExamInfo _exam = BookInfoList.BookInfo.ExamInfo;
-
-            public void Dispose()
-            {
-                PlayFunction.DocConfig = _settings;
-                PlayFunction.DocIndex = _book;
-                Config.indexXDocument = _index;
-                Config.InitialModeForNormal = _initialMode;
-                Config.SelectedLaunchMode = _launch;
-                PlayFunction.OpMode = _mode;
-                PlayFunction.PlayController = null;
-                PlayFunction.playState = PlayState.None;
-                BookUtility.ExamFinishObject = null;
-                BookInfoList.BookInfo.ExamInfo = _exam;
-                PlayFunction.OperactionState = PlayFunction.OperactionStates.None;
-                DispatcherTimer.Running.Clear();
-                FloatableWindow.Opened.Clear();
-            }
-        }
-
         [Fact]
         public void TheExplorerButtonsClickAsksThePageToOpenTheExplorer()
         {
@@ -75,12 +36,12 @@ namespace eBook.Tests
         [Fact]
         public void TheFullScreenButtonTogglesThePlugInBetweenFullScreenAndWindow()
         {
-            OpenBook(2, "FullScreen");
+            using ReadingScreen reading = ReadingScreen.OpenBook(2, "FullScreen");
             var content = Application.Current.Host.Content;
 
-            Click("FullScreen");
+            reading.Click("FullScreen");
             Assert.True(content.IsFullScreen);
-            Click("FullScreen");
+            reading.Click("FullScreen");
             Assert.False(content.IsFullScreen);
         }
 
@@ -108,11 +69,6 @@ namespace eBook.Tests
             PlayFunction.DrawingType = DrawingType.None;
         }
 
-        static void Press(ButtonBase button)
-        {
-            button.MouseClick_Click(button.Button, new MouseButtonEventArgs());
-        }
-
         [Fact]
         public void ThePenButtonsOfTheControllerTurnThePenOnShownPressedAndOffAgain()
         {
@@ -124,19 +80,19 @@ namespace eBook.Tests
                 var blue = ButtonController.Controller.CreateButton("BlueBrush", null);
                 Assert.Same(red, ButtonController.Controller.CreateButton("RedBrush", "btnOther"));
 
-                Press(red);
+                ReadingScreen.Press(red);
                 Assert.Equal(DrawingType.RedBrush, PlayFunction.DrawingType);
                 Assert.True(red.isPressed);
                 Assert.Equal(Visibility.Collapsed, blue.Button.Visibility);
 
                 // The three pens share one slot: the one chosen shows, pressed, in place of the others.
-                Press(blue);
+                ReadingScreen.Press(blue);
                 Assert.Equal(DrawingType.BlueBrush, PlayFunction.DrawingType);
                 Assert.True(blue.isPressed);
                 Assert.Equal(Visibility.Visible, blue.Button.Visibility);
                 Assert.Equal(Visibility.Collapsed, red.Button.Visibility);
 
-                Press(blue);
+                ReadingScreen.Press(blue);
                 Assert.Equal(DrawingType.None, PlayFunction.DrawingType);
                 Assert.False(blue.isPressed);
                 Assert.Equal(Visibility.Visible, red.Button.Visibility);
@@ -153,8 +109,8 @@ namespace eBook.Tests
             NewToolbar();
             var red = ButtonController.Controller.CreateButton("RedBrush");
 
-            Press(red);
-            Press(red);
+            ReadingScreen.Press(red);
+            ReadingScreen.Press(red);
 
             Assert.Equal(DrawingType.RedBrush, PlayFunction.DrawingType);
             Assert.True(red.isPressed);
@@ -167,7 +123,7 @@ namespace eBook.Tests
             var red = ButtonController.Controller.CreateButton("RedBrush");
             red.ButtonStatus = ButtonBase.BtnStatus.Disable;
 
-            Press(red);
+            ReadingScreen.Press(red);
 
             Assert.Equal(DrawingType.None, PlayFunction.DrawingType);
             Assert.Throws<System.Collections.Generic.KeyNotFoundException>(() => ButtonController.Controller.CreateButton("NoSuchButton"));
@@ -183,10 +139,10 @@ namespace eBook.Tests
             string profile = PlayFunction.LoginUserName + ".xml";
             try
             {
-                OpenBook(2, "ToolBarExitEbookButton");
+                using ReadingScreen reading = ReadingScreen.OpenBook(2, "ToolBarExitEbookButton");
                 int before = HtmlPage.Window.Invocations.Count;
 
-                Click("ToolBarExitEbookButton");
+                reading.Click("ToolBarExitEbookButton");
 
                 XElement saved = XDocument.Parse(GlobalSetting.eBookIsolatedStorage.GetFileContent(profile)).Descendants("Profile").Single();
                 Assert.Equal("0", saved.Attribute("LastReadingIndex").Value);
@@ -201,69 +157,6 @@ namespace eBook.Tests
             }
         }
 
-        // A book of even pages as App hands it to the reading screen (BookUtility.InitBookInfo,
-        // then InitBookContent): the reader's toolbar (these buttons and the red pen the screen
-        // keeps for the pen) from the settings, PlayFunction.DocConfig.
-        internal static CalvaVo OpenBook(int pages, params string[] buttons)
-        {
-            return OpenBook(null, pages, buttons);
-        }
-
-        // An exam book: its first page holds the area that finishes the exam, with its test time
-        // ("minutes:seconds").
-        internal static CalvaVo OpenBook(string finishTestTime, int pages, params string[] buttons)
-        {
-            // A new plug-in: nothing of an earlier book listens to it.
-            new Application();
-            CalvaVo.ReleaseAllStatic();
-            DispatcherTimer.Running.Clear();
-            Config.SelectedLaunchMode = LaunchMode.Normal;
-            Config.InitialModeForNormal = "1";
-            Config.threeColorButton = false;
-            PlayFunction.OpMode = OperationMode.Presentation;
-            PlayFunction.PlayController = null;
-            PlayFunction.DrawingType = DrawingType.None;
-            BookUtility.ExamFinishObject = null;
-            string page = File.ReadAllText("Book/index.xml");
-            XDocument book = XDocument.Parse(page);
-            XElement list = book.Root.Element("Project").Element("ProcedureSliceList");
-            XElement first = list.Elements("ProcedureSlice").First();
-            list.RemoveNodes();
-            for (int i = 0; i < pages; i++)
-            {
-                XElement slice = new XElement(first);
-                slice.SetAttributeValue("SliceIdentifier", "p" + i);
-                slice.SetAttributeValue("Description", "<p>Page " + (i + 1) + "</p>");
-                list.Add(slice);
-            }
-            if (finishTestTime != null)
-                list.Element("ProcedureSlice").Descendants("WhiteboardObjectList").First().Add(new XElement("WhiteboardObject",
-                    new XAttribute("FormatterType", "Dorsatro.AddIns.Whiteboard.ExamFinishRectangleObjectFormatter"), new XAttribute("Identifier", "finish"),
-                    new XAttribute("BoundaryPoint.Bounds.Location.X", "10"), new XAttribute("BoundaryPoint.Bounds.Location.Y", "10"),
-                    new XAttribute("BoundaryPoint.Bounds.Size.Width", "50"), new XAttribute("BoundaryPoint.Bounds.Size.Height", "50"),
-                    new XAttribute("InitialTargetSize.Width", "800"), new XAttribute("InitialTargetSize.Height", "600"), new XAttribute("TestTime", finishTestTime)));
-            if (finishTestTime != null)
-                book.Root.Element("Project").Add(new XElement("BookInfoList", new XElement("ExamInfo", new XAttribute("Identifier", "e1"), new XAttribute("IsExam", "1"))));
-            BookInfoList.BookInfo.ExamInfo = null;
-            Config.indexXDocument = book;
-            BookUtility.Instance.InitBookInfo(book);
-            XElement toolbar = new XElement("Toolbar", new XAttribute("Name", Config.ToolbarLayout),
-                new XAttribute("Top", "False"), new XAttribute("Bottom", "True"), new XAttribute("Left", "False"), new XAttribute("Right", "False"),
-                new XAttribute("ToolBox", "False"), new XAttribute("ButtonAnimation", "0"), new XAttribute("ButtonMoveable", "False"), new XAttribute("AutoHide", "Show"));
-            foreach (string name in buttons.Concat(new[] { "RedBrush" }))
-                toolbar.Add(new XElement("Button", new XAttribute("Name", name), new XAttribute("Row", "0"),
-                    new XAttribute("Col", toolbar.Elements().Count()), new XAttribute("Group", "1"), new XAttribute("ImageFilename", "")));
-            PlayFunction.DocConfig = new XDocument(new XElement("GlobalSetting", new XElement("Setting"), toolbar));
-            PlayFunction.CalvaVo = new CalvaVo();
-            BookUtility.Instance.InitBookContent();
-            return PlayFunction.CalvaVo;
-        }
-
-        internal static void Click(string state)
-        {
-            Press(PlayFunction.toolBarSetting.Buttons.Single(b => b.state == state));
-        }
-
         // A page is shown where the single-page view puts it: on the page canvas, not put aside.
         static bool Shown(CalvaVo screen, int index)
         {
@@ -274,24 +167,25 @@ namespace eBook.Tests
         [Fact]
         public void TheSinglePageButtonsTurnOnePageAtATimeAndTheLastPageIsAnnounced()
         {
-            CalvaVo screen = OpenBook(4, "Presentation", "PrevPage", "NextPage");
+            using ReadingScreen reading = ReadingScreen.OpenBook(4, "Presentation", "PrevPage", "NextPage");
+            CalvaVo screen = reading.Screen;
 
-            Click("Presentation");
+            reading.Click("Presentation");
             Assert.IsType<PresentationPlayFunctionsControl1>(PlayFunction.PlayController);
-            Click("NextPage");
-            Click("NextPage");
+            reading.Click("NextPage");
+            reading.Click("NextPage");
             Assert.Equal(2, screen.CurrentProjectSliceIndex);
             Assert.True(Shown(screen, 2));
             Assert.False(Shown(screen, 1));
 
-            Click("PrevPage");
+            reading.Click("PrevPage");
             Assert.Equal(1, screen.CurrentProjectSliceIndex);
             Assert.True(Shown(screen, 1));
 
-            Click("NextPage");
-            Click("NextPage");
+            reading.Click("NextPage");
+            reading.Click("NextPage");
             Assert.Equal(Visibility.Collapsed, PlayFunction.AnimationMessageBox.Visibility);
-            Click("NextPage");
+            reading.Click("NextPage");
             Assert.Equal(3, screen.CurrentProjectSliceIndex);
             Assert.Equal(Visibility.Visible, PlayFunction.AnimationMessageBox.Visibility);
         }
@@ -299,20 +193,21 @@ namespace eBook.Tests
         [Fact]
         public void TheDoublePageButtonsTurnTheFlipBookASpreadAtATime()
         {
-            CalvaVo screen = OpenBook(6, "Presentation", "Presentation2", "PrevPage", "NextPage");
-            Click("Presentation");
+            using ReadingScreen reading = ReadingScreen.OpenBook(6, "Presentation", "Presentation2", "PrevPage", "NextPage");
+            CalvaVo screen = reading.Screen;
+            reading.Click("Presentation");
 
-            Click("Presentation2");
+            reading.Click("Presentation2");
             var controller = Assert.IsType<DoublePagePlayControl>(PlayFunction.PlayController);
             Assert.Same(screen.flipContent, controller.Flip);
-            Click("NextPage");
+            reading.Click("NextPage");
             Assert.Equal(new[] { 1, 2 }, new[] { screen.flipContent.LeftPageIndex, screen.flipContent.RightPageIndex });
             Assert.Equal(1, screen.CurrentProjectSliceIndex);
-            Click("NextPage");
+            reading.Click("NextPage");
             Assert.Equal(new[] { 3, 4 }, new[] { screen.flipContent.LeftPageIndex, screen.flipContent.RightPageIndex });
             Assert.Equal(3, screen.CurrentProjectSliceIndex);
 
-            Click("PrevPage");
+            reading.Click("PrevPage");
             Assert.Equal(new[] { 1, 2 }, new[] { screen.flipContent.LeftPageIndex, screen.flipContent.RightPageIndex });
             Assert.Equal(1, screen.CurrentProjectSliceIndex);
         }
@@ -322,21 +217,22 @@ namespace eBook.Tests
         [Fact]
         public void ThePlayButtonTurnsAPageAtEachTickUntilStoppedOrAtTheEnd()
         {
-            CalvaVo screen = OpenBook(4, "Presentation", "Playing", "Stopped");
-            Click("Presentation");
+            using ReadingScreen reading = ReadingScreen.OpenBook(4, "Presentation", "Playing", "Stopped");
+            CalvaVo screen = reading.Screen;
+            reading.Click("Presentation");
 
-            Click("Playing");
+            reading.Click("Playing");
             DispatcherTimer.TickRunning();
             DispatcherTimer.TickRunning();
             Assert.Equal(2, screen.CurrentProjectSliceIndex);
             Assert.True(Shown(screen, 2));
 
-            Click("Stopped");
+            reading.Click("Stopped");
             DispatcherTimer.TickRunning();
             Assert.Equal(2, screen.CurrentProjectSliceIndex);
             Assert.Equal(PlayState.Stopped, PlayFunction.playState);
 
-            Click("Playing");
+            reading.Click("Playing");
             for (int i = 0; i < 3; i++)
                 DispatcherTimer.TickRunning();
             Assert.Equal(3, screen.CurrentProjectSliceIndex);
@@ -346,16 +242,17 @@ namespace eBook.Tests
         [Fact]
         public void TheCoverBackCoverAndIndexButtonsGoToTheirPagesAndTheThumbnailsOpenAndClose()
         {
-            CalvaVo screen = OpenBook(6, "Presentation", "GoCoverPage", "GoBackCoverPage", "GoIndexPage", "JumpPage");
-            Click("Presentation");
+            using ReadingScreen reading = ReadingScreen.OpenBook(6, "Presentation", "GoCoverPage", "GoBackCoverPage", "GoIndexPage", "JumpPage");
+            CalvaVo screen = reading.Screen;
+            reading.Click("Presentation");
             Config.indexPage = 2;
             try
             {
-                Click("GoBackCoverPage");
+                reading.Click("GoBackCoverPage");
                 Assert.Equal(5, screen.CurrentProjectSliceIndex);
-                Click("GoIndexPage");
+                reading.Click("GoIndexPage");
                 Assert.Equal(2, screen.CurrentProjectSliceIndex);
-                Click("GoCoverPage");
+                reading.Click("GoCoverPage");
                 Assert.Equal(0, screen.CurrentProjectSliceIndex);
                 Assert.True(Shown(screen, 0));
             }
@@ -364,10 +261,10 @@ namespace eBook.Tests
                 Config.indexPage = 0;
             }
 
-            Click("JumpPage");
+            reading.Click("JumpPage");
             Assert.Equal(DrawingType.Thumb, PlayFunction.DrawingType);
             Assert.Equal(Visibility.Visible, screen.switchJump.Visibility);
-            Click("JumpPage");
+            reading.Click("JumpPage");
             Assert.Equal(Visibility.Collapsed, screen.switchJump.Visibility);
         }
 
@@ -376,7 +273,7 @@ namespace eBook.Tests
         [Fact]
         public void ASavedToolbarIsReadBackAsTheSameButtons()
         {
-            OpenBook(2, "NextPage", "FileExport", "WebBrowser", "SyncExamMenu", "ToolBarExitEbookButton", "ZoomIO1", "ZoomIO");
+            using ReadingScreen reading = ReadingScreen.OpenBook(2, "NextPage", "FileExport", "WebBrowser", "SyncExamMenu", "ToolBarExitEbookButton", "ZoomIO1", "ZoomIO");
             ToolBarSetting setting = PlayFunction.toolBarSetting;
             ButtonBase[] before = setting.Buttons.ToArray();
 

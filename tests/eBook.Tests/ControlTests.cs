@@ -19,11 +19,10 @@ namespace eBook.Tests
     // The windows and controls of Control/ as the program drives them.
     public class ControlTests : IDisposable
     {
-        readonly ButtonsTests.BookKept _kept = new ButtonsTests.BookKept();
-
+        // The windows a test leaves open are closed.
         public void Dispose()
         {
-            _kept.Dispose();
+            FloatableWindow.Opened.Clear();
         }
 
         // The XAML joins a button's Click to its handler; here the handler is called as that join would.
@@ -34,7 +33,7 @@ namespace eBook.Tests
         }
 
         // A button of a window's XAML clicked: its Click, to which the XAML joined the handler.
-        static void Press(object window, string button)
+        internal static void Press(object window, string button)
         {
             ((ButtonBase)((FrameworkElement)window).FindName(button)).ReportClick();
         }
@@ -159,25 +158,22 @@ namespace eBook.Tests
         [Fact]
         public void TheTeachersExamBoardStartsTheExamOnTheStudentsScreens()
         {
-            CalvaVo screen = ButtonsTests.OpenBook(2, "SyncExamMenu");
+            using ReadingScreen reading = ReadingScreen.OpenBook(2, "SyncExamMenu");
+            CalvaVo screen = reading.Screen;
             var state = PlayFunction.SocketConnectState;
             PlayFunction.SocketConnectState = PlayFunction.SocketConnectStates.Sender;
             try
             {
                 // Closed at the start (the menu's grids that CalvaVo makes start shown; see the report).
                 screen.hideSyncExamMenu();
-                ButtonsTests.Click("SyncExamMenu");
+                reading.Click("SyncExamMenu");
                 var board = (TeacherExamBoard)typeof(CalvaVo).GetField("TeacherExamBoardControl", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screen);
                 Assert.Equal(Visibility.Visible, board.Visibility);
                 int before = HtmlPage.Window.Invocations.Count;
 
                 MouseUp((UIElement)board.FindName("button1"));
 
-                var sent = HtmlPage.Window.Invocations.Skip(before)
-                    .Where(c => c.Key == "CommandToWPF" && (string)c.Value[0] == "PageAction")
-                    .Select(c => (string[])Utilities.Deserialize((string)c.Value[1], typeof(string[])))
-                    .ToList();
-                Assert.Equal(new[] { "stae", Config.examUID + ";0" }, Assert.Single(sent));
+                Assert.Equal(new[] { "stae", Config.examUID + ";0" }, Assert.Single(ReadingScreen.PageActionsSince(before)));
                 Assert.NotEmpty(Config.examUID);
 
                 MouseUp((UIElement)board.FindName("button4"));
@@ -195,7 +191,7 @@ namespace eBook.Tests
         [Fact]
         public void TheExamClockCountsDownAndHandsTheExamInWhenTimeIsUp()
         {
-            ButtonsTests.OpenBook("1:01", 2);
+            using ReadingScreen reading = ReadingScreen.OpenBook("1:01", 2);
             ExamTimer clock = BookUtility.examTimer;
             var time = (ContentControl)clock.FindName("lbTime");
             Assert.NotNull(clock.Parent);
@@ -220,12 +216,12 @@ namespace eBook.Tests
         [Fact]
         public void TheButtonSizeButtonStepsTheToolbarThroughItsSizes()
         {
-            ButtonsTests.OpenBook(2, "ButtonReSize");
+            using ReadingScreen reading = ReadingScreen.OpenBook(2, "ButtonReSize");
             var layout = (Grid)CalvaVo.ToolBar.FindName("LayoutRoot");
             var sizes = new System.Collections.Generic.List<double>();
             for (int i = 0; i < 4; i++)
             {
-                ButtonsTests.Click("ButtonReSize");
+                reading.Click("ButtonReSize");
                 sizes.Add(layout.RowDefinitions[0].Height.Value);
                 Assert.Equal(1000 - 2 * sizes[i], layout.RowDefinitions[1].Height.Value, 6);
             }

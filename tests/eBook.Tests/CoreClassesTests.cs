@@ -21,16 +21,6 @@ namespace eBook.Tests
     // the web services' JSON answers and the vectors of the touch moves and knobs.
     public class CoreClassesTests
     {
-        // The four-letter code and data of each PageAction command the host was handed since
-        // `before`; nothing else reaches the host from a page action.
-        static List<string[]> PageActionsSince(int before)
-        {
-            return HtmlPage.Window.Invocations.Skip(before)
-                .Where(c => c.Key == "CommandToWPF" && (string)c.Value[0] == "PageAction")
-                .Select(c => (string[])Utilities.Deserialize((string)c.Value[1], typeof(string[])))
-                .ToList();
-        }
-
         // The codes as the screens raise them (the flip's turns, a go-to, zoom and shift, the
         // notes, the Connect and video buttons, the teacher's exam start, the practice turn)
         // reach the other readers under the four-letter codes the controller maps them to.
@@ -62,7 +52,7 @@ namespace eBook.Tests
             foreach (var code in raised)
                 controller.ArisePageActionEvent(code.Key, "3");
 
-            var sent = PageActionsSince(before);
+            var sent = ReadingScreen.PageActionsSince(before);
             Assert.Equal(raised.Select(c => c.Value), sent.Select(a => a[0]));
             Assert.All(sent, a => Assert.Equal("3", a[1]));
         }
@@ -79,7 +69,7 @@ namespace eBook.Tests
             PlayFunction.SetPcCalvaVo(new CalvaVo());
             PlayFunction.PlayController.ArisePageActionEvent(1, "3");
 
-            Assert.Empty(PageActionsSince(before));
+            Assert.Empty(ReadingScreen.PageActionsSince(before));
         }
 
         // The reading screen pans and zooms with the fingers it captures: a finger put down over

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Runtime.CompilerServices;
-using System.ServiceModel;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -29,7 +28,6 @@ namespace eBook.Tests
     public class LibrariesTests : IDisposable
     {
         readonly Action _restore;
-        readonly ButtonsTests.BookKept _kept = new ButtonsTests.BookKept();
 
         public LibrariesTests()
         {
@@ -57,7 +55,6 @@ namespace eBook.Tests
 
         public void Dispose()
         {
-            _kept.Dispose();
             _restore();
         }
 
@@ -329,7 +326,7 @@ namespace eBook.Tests
         [Fact]
         public void TheUploadNoteButtonSendsTheNamedNotesOnceTheReaderLogsIn()
         {
-            ButtonsTests.OpenBook(2, "UploadNote");
+            using ReadingScreen reading = ReadingScreen.OpenBook(2, "UploadNote");
             PlayFunction.MaterialID = "M3";
             string upload = Config.NoteUploadWebserviceURL;
             using (var service = new LocalService(Reply("SaveNoteForSilverlight", "true")))
@@ -337,14 +334,14 @@ namespace eBook.Tests
                 Config.NoteUploadWebserviceURL = service.Url + "webservice/NoteUpload.asmx";
                 try
                 {
-                    ButtonsTests.Click("UploadNote");
+                    reading.Click("UploadNote");
                     var login = System.Windows.Controls.FloatableWindow.Opened.OfType<LoginWindowsForUploadNote>().Single();
                     login.strLoginNumber = "s01";
                     login.strLoginPw = "pw1";
                     ((System.Windows.Controls.TextBox)login.FindName("tbNoteName")).Text = "Lesson 3";
                     int shown = MessageBox.Shown.Count;
 
-                    OnUiThread(() => Press(login, "btnCheck"));
+                    OnUiThread(() => ControlTests.Press(login, "btnCheck"));
 
                     Assert.Equal("上傳成功", MessageBox.Shown.Skip(shown).Single().Key);
                     Assert.False(login.IsOpen);
@@ -388,12 +385,6 @@ namespace eBook.Tests
             Assert.True(exitedAtOnce.IsCompleted);
         }
 
-        /// <summary>A button of a window's XAML clicked.</summary>
-        static void Press(object window, string button)
-        {
-            ((System.Windows.Controls.Primitives.ButtonBase)((System.Windows.FrameworkElement)window).FindName(button)).ReportClick();
-        }
-
         /// <summary>Runs the action on the plug-in's UI thread, where the service call it starts
         /// completes, and then that completion.</summary>
         static void OnUiThread(Action action)
@@ -419,9 +410,10 @@ namespace eBook.Tests
         [Fact]
         public void TheNoteListButtonListsTheNotesTheServiceHasForTheReader()
         {
-            CalvaVo screen = ButtonsTests.OpenBook(2, "LoadNotes");
+            using ReadingScreen reading = ReadingScreen.OpenBook(2, "LoadNotes");
+            CalvaVo screen = reading.Screen;
             int shown = MessageBox.Shown.Count;
-            ButtonsTests.Click("LoadNotes");
+            reading.Click("LoadNotes");
             Assert.Equal("無法使用平台相關功能。", MessageBox.Shown.Skip(shown).Single().Key);
 
             PlayFunction.MaterialID = "M3";
@@ -435,7 +427,7 @@ namespace eBook.Tests
                 Config.NoteListSourceService = service.Url + "webservice/eBookNoteService.asmx";
                 Config.NoteType = LoadNotesListWindow.noteListType.ebook;
 
-                OnUiThread(() => ButtonsTests.Click("LoadNotes"));
+                OnUiThread(() => reading.Click("LoadNotes"));
 
                 Assert.Equal(Visibility.Visible, screen.NotesListWindow.Visibility);
                 Assert.Equal(new[] { "Fractions", "Review" }, LoadNotesListWindow.NoteLists.Select(n => n.title));
@@ -472,7 +464,7 @@ namespace eBook.Tests
                 window.strLoginPw = "wrong";
                 int shown = MessageBox.Shown.Count;
 
-                OnUiThread(() => Press(window, "btnCheck"));
+                OnUiThread(() => ControlTests.Press(window, "btnCheck"));
 
                 Assert.Equal("帳號或密碼錯誤，請再次輸入", MessageBox.Shown.Skip(shown).Single().Key);
                 Assert.True(window.IsOpen);
@@ -481,7 +473,7 @@ namespace eBook.Tests
                 Assert.Equal(new[] { "s01", MD5Core.GetHashString("wrong") }, user.Elements().Select(e => e.Value));
 
                 window.strLoginPw = "right";
-                OnUiThread(() => Press(window, "btnCheck"));
+                OnUiThread(() => ControlTests.Press(window, "btnCheck"));
 
                 Assert.Equal(1, passed);
                 Assert.False(window.IsOpen);
@@ -495,7 +487,7 @@ namespace eBook.Tests
         [Fact]
         public void AFinishedExamIsUploadedOnceTheReaderConfirmsItsResult()
         {
-            ButtonsTests.OpenBook("5:00", 2, "OperactionRecord");
+            using ReadingScreen reading = ReadingScreen.OpenBook("5:00", 2, "OperactionRecord");
             PlayFunction.PracticingUserID = "s01";
             Config.SaftyTransfer = false;
             using (var service = new LocalService(Reply("InsertExamRecordXML", "true")))
@@ -503,13 +495,13 @@ namespace eBook.Tests
                 Config.WebserviceURL = service.Url + "WebService/SimService.asmx";
                 // An exam book opens in the exam, recording.
                 Assert.Equal(PlayFunction.OperactionStates.Operacting, PlayFunction.OperactionState);
-                ButtonsTests.Click("OperactionRecord");
+                reading.Click("OperactionRecord");
                 DialogBox result = System.Windows.Controls.FloatableWindow.Opened.OfType<DialogBox>().Single();
                 Assert.Equal("上傳測驗記錄", result.Title);
                 int shown = MessageBox.Shown.Count;
                 Task closed = PageFunctionCalled("Windowclose");
 
-                OnUiThread(() => Press(result, "OKButton"));
+                OnUiThread(() => ControlTests.Press(result, "OKButton"));
 
                 Assert.True(closed.IsCompleted);
                 Assert.Equal(PlayFunction.OperactionStates.Initial, PlayFunction.OperactionState);
@@ -520,30 +512,6 @@ namespace eBook.Tests
                 Assert.Equal("s01", (string)record.Descendants("LoginID").First());
                 Assert.Empty(System.Windows.Controls.FloatableWindow.Opened);
             }
-        }
-
-        /// <summary>The plug-in started from the player's page with this query string, its
-        /// package served from the address given (as StartTests starts it from disk).</summary>
-        static App StartFrom(string package, string query)
-        {
-            CalvaVo.ReleaseAllStatic();
-            System.Windows.Threading.DispatcherTimer.Running.Clear();
-            HtmlPage.Document.DocumentUri = new Uri("file:///C:/Books/Plain/eBook-plus.html");
-            HtmlPage.Window.Functions["getQueryString"] = a => query;
-            HtmlPage.Window.Functions["BrowserTypeValue"] = a => "mozilla/5.0 (windows nt 10.0)";
-            HtmlPage.Window.Functions["BrowserType"] = a => "CHROME";
-            App app = new App();
-            Uri local = app.Host.Source;
-            app.Host.Source = new Uri(package);
-            try
-            {
-                app.RaiseStartup(new Dictionary<string, string> { { "ExtMode", "2" } });
-            }
-            finally
-            {
-                app.Host.Source = local;
-            }
-            return app;
         }
 
         // At the start, the reading record is kept only when the session service beside the
@@ -560,7 +528,9 @@ namespace eBook.Tests
                 {
                     string query = "?recURL=" + Convert.ToBase64String(Encoding.UTF8.GetBytes(service.Url + "webservice/ReadRecord.asmx"));
 
-                    OnUiThread(() => StartFrom(service.Url + "ClientBin/eBook.xap", query));
+                    ReadingScreen reading = null;
+                    OnUiThread(() => reading = new ReadingScreen(query: query, package: service.Url + "ClientBin/eBook.xap"));
+                    reading.Dispose();
 
                     Assert.Equal(1, service.Count);
                     // Told first when the record's address is read, then again once the session answers.
@@ -570,11 +540,12 @@ namespace eBook.Tests
                     Assert.Equal("/webservice/SessionService.asmx", service.Call(0).Key);
                     Assert.Equal(Tempuri + "GetPwd", service.Call(0).Value.Name);
 
-                    OnUiThread(() => StartFrom(service.Url + "ClientBin/eBook.xap", query));
+                    OnUiThread(() => reading = new ReadingScreen(query: query, package: service.Url + "ClientBin/eBook.xap"));
+                    reading.Dispose();
 
                     Assert.Equal(new[] { "1", "1", "1", "0" }, sent);
                     Assert.Equal("", Config.ReadRecWebserviceURL);
-                    Assert.IsType<CalvaVo>(PlayFunction.CalvaVo);
+                    Assert.IsType<CalvaVo>(reading.Screen);
                 }
             }
             finally

@@ -44,8 +44,6 @@ namespace eBook.Tests
             "<InteractionObjectGroupList><Group Name='G1' Identifier='g1' Point='10' Record='1'><GroupObject Identifier='r1'/></Group></InteractionObjectGroupList>";
 
         ReadingScreen reading;
-        readonly XDocument settingsBefore = PlayFunction.DocConfig;
-        readonly ExamInfo examBefore = BookInfoList.BookInfo.ExamInfo;
         readonly bool overPageBefore = Config.OverPage;
         readonly bool trackingBefore = Config.IsFurGallanex;
 
@@ -53,12 +51,8 @@ namespace eBook.Tests
         {
             if (reading != null)
                 reading.Dispose();
-            PlayFunction.DocConfig = settingsBefore;
-            BookInfoList.BookInfo.ExamInfo = examBefore;
             Config.OverPage = overPageBefore;
             Config.IsFurGallanex = trackingBefore;
-            PlayFunction.playState = PlayState.None;
-            PlayFunction.OperactionState = PlayFunction.OperactionStates.None;
             SingletonOperationRecorder.Instance.IsRecording = false;
         }
 
@@ -77,15 +71,15 @@ namespace eBook.Tests
         DefaultProject OperateBook(string objects, string answers, string exam = null)
         {
             // The reader's settings with a toolbar for the operating mode (SO).
-            PlayFunction.DocConfig = new XDocument(settingsBefore);
-            XElement toolbar = new XElement(PlayFunction.DocConfig.Root.Element("Toolbar"));
+            XDocument settings = new XDocument(PlayFunction.DocConfig);
+            XElement toolbar = new XElement(settings.Root.Element("Toolbar"));
             toolbar.SetAttributeValue("Name", "SO");
-            PlayFunction.DocConfig.Root.Add(toolbar);
+            settings.Root.Add(toolbar);
             string page = string.Format(Page, objects, "", answers);
             XDocument book = XDocument.Parse(string.Format(Book, page + page + page));
             if (exam != null)
                 book.Root.Element("Project").Add(new XElement("BookInfoList", XElement.Parse(exam)));
-            reading = new ReadingScreen(book, "SPlayer.html", "?lchm=ezo");
+            reading = new ReadingScreen(book, settings, "SPlayer.html", "?lchm=ezo");
             DispatcherTimer.TickRunning();
             return reading.Project;
         }

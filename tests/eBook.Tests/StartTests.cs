@@ -1,13 +1,10 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Browser;
 using System.Windows.Controls;
-using System.Windows.Input;
 using System.Windows.Threading;
 using System.Xml.Linq;
-using eBook.Buttons;
 using eBook.Model;
 using eBook.Utility;
 using Xunit;
@@ -20,20 +17,6 @@ namespace eBook.Tests
     // the tests.
     public class StartTests
     {
-        static App Start(string page, string query)
-        {
-            // A new plug-in: nothing of an earlier start stays (as App.Release clears it).
-            CalvaVo.ReleaseAllStatic();
-            DispatcherTimer.Running.Clear();
-            HtmlPage.Document.DocumentUri = new Uri("file:///C:/Books/Plain/" + page);
-            HtmlPage.Window.Functions["getQueryString"] = a => query;
-            HtmlPage.Window.Functions["BrowserTypeValue"] = a => "mozilla/5.0 (windows nt 10.0)";
-            HtmlPage.Window.Functions["BrowserType"] = a => "CHROME";
-            App app = new App();
-            app.RaiseStartup(new Dictionary<string, string> { { "ExtMode", "2" } });
-            return app;
-        }
-
         static Canvas PageOf(CalvaVo screen, int index)
         {
             return (Canvas)screen.CurrentProject.ProcedureList.ProcedureSlice[index].Motherboard;
@@ -52,7 +35,8 @@ namespace eBook.Tests
         [Fact]
         public void ThePageOpensTheBookOnItsFirstPageInTheContainer()
         {
-            App app = Start("eBook-plus.html", "?lchm=normal");
+            using ReadingScreen reading = new ReadingScreen(query: "?lchm=normal");
+            App app = reading.App;
 
             UserControlContainer container = Assert.IsType<UserControlContainer>(app.RootVisual);
             CalvaVo screen = Assert.IsType<CalvaVo>(container.Content);
@@ -69,21 +53,16 @@ namespace eBook.Tests
         [Fact]
         public void TheNextPageButtonTurnsToTheSecondPage()
         {
-            Start("eBook-plus.html", "");
-            CalvaVo screen = PlayFunction.CalvaVo;
-            ButtonBase next = PlayFunction.toolBarSetting.Buttons.Single(b => b.state == "NextPage");
+            using ReadingScreen reading = new ReadingScreen();
+            CalvaVo screen = reading.Screen;
             int before = HtmlPage.Window.Invocations.Count;
 
-            next.MouseClick_Click(next.Button, new MouseButtonEventArgs());
+            reading.Click("NextPage");
 
             Assert.Equal(1, screen.CurrentProjectSliceIndex);
             Assert.True(Shown(PageOf(screen, 1)));
             Assert.False(Shown(PageOf(screen, 0)));
-            var sent = HtmlPage.Window.Invocations.Skip(before)
-                .Where(c => c.Key == "CommandToWPF" && (string)c.Value[0] == "PageAction")
-                .Select(c => (string[])Utilities.Deserialize((string)c.Value[1], typeof(string[])))
-                .ToList();
-            Assert.Equal(new[] { "nxpg", "1" }, Assert.Single(sent));
+            Assert.Equal(new[] { "nxpg", "1" }, Assert.Single(ReadingScreen.PageActionsSince(before)));
         }
 
         // From SPlayer.html in the learning mode (ezl) the book opens unsplit and hidden until the
@@ -91,26 +70,17 @@ namespace eBook.Tests
         [Fact]
         public void InTheLearningModeTheFirstPageShowsAndPlaysWhenTheAutoPlayTimerFires()
         {
-            string turn = Config.SinglePageTurn;
-            try
-            {
-                Start("SPlayer.html", "?lchm=ezl");
-                CalvaVo screen = PlayFunction.CalvaVo;
-                Assert.Equal(LaunchMode.Learning, Config.SelectedLaunchMode);
-                Assert.Equal("0", Config.SinglePageTurn);
-                Assert.False(Shown(PageOf(screen, 0)));
+            using ReadingScreen reading = new ReadingScreen(page: "SPlayer.html", query: "?lchm=ezl");
+            CalvaVo screen = reading.Screen;
+            Assert.Equal(LaunchMode.Learning, Config.SelectedLaunchMode);
+            Assert.Equal("0", Config.SinglePageTurn);
+            Assert.False(Shown(PageOf(screen, 0)));
 
-                DispatcherTimer.TickRunning();
+            DispatcherTimer.TickRunning();
 
-                Assert.True(Shown(PageOf(screen, 0)));
-                Assert.False(Shown(PageOf(screen, 1)));
-                Assert.Equal(PlayState.Playing, PlayFunction.playState);
-            }
-            finally
-            {
-                Config.SinglePageTurn = turn;
-                Config.SelectedLaunchMode = LaunchMode.Normal;
-            }
+            Assert.True(Shown(PageOf(screen, 0)));
+            Assert.False(Shown(PageOf(screen, 1)));
+            Assert.Equal(PlayState.Playing, PlayFunction.playState);
         }
 
         // Only the player's own launch pages may start it: eBook-plus.html always, SPlayer.html
@@ -123,9 +93,9 @@ namespace eBook.Tests
         {
             int shown = MessageBox.Shown.Count;
 
-            App app = Start(page, query);
+            using ReadingScreen reading = new ReadingScreen(page: page, query: query);
 
-            Assert.Null(app.RootVisual);
+            Assert.Null(reading.App.RootVisual);
             Assert.StartsWith("IsLeaglEntrance error", Assert.Single(MessageBox.Shown.Skip(shown)).Key);
         }
 

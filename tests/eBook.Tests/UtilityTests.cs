@@ -4,7 +4,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Security.Cryptography;
 using System.Text;
 using System.Windows;
 using System.Windows.Browser;
@@ -399,45 +398,19 @@ namespace eBook.Tests
             }
         }
 
-        const string Pages =
-            "<Dorsatro.EzSTEP><Project Identifier='b1'><ProjectMetadata Name='Book' Author='' Purpose='' Introduction='' Scope='' Target='' LastModifyTime=''/>" +
-            "<ProcedureSliceList FormatterType='L'>{0}</ProcedureSliceList></Project></Dorsatro.EzSTEP>";
-        const string APage =
-            "<ProcedureSlice FormatterType='Dorsatro.Project.GeneralProcedureSliceFormatter' IntervalSeconds='0' TotalSeconds='0' Description='' BackgroundImage='' " +
-            "SliceIdentifier='{0}' SliceCanShowOnErrorPromptAnswerDialog='0' ErrorMessageBySelf=''>" +
-            "<Motherboard FormatterType='M' Type='' BackgroundImage='' Name='' Comment='' Bounds.Location.X='0' Bounds.Location.Y='0' Bounds.Size.Width='800' Bounds.Size.Height='600'>" +
-            "<MotherboardSectionObjectList><MotherboardSectionObject FormatterType='Dorsatro.AddIns.Motherboard.ImageSectionObjectFormatter' Identifier='i' TargetType='' " +
-            "InitialBoundaryPoint.Bounds.Location.X='0' InitialBoundaryPoint.Bounds.Location.Y='0' InitialBoundaryPoint.Bounds.Size.Width='800' InitialBoundaryPoint.Bounds.Size.Height='600' " +
-            "InitialTargetSize.Width='800' InitialTargetSize.Height='600' Bounds.Location.X='0' Bounds.Location.Y='0' Bounds.Size.Width='800' Bounds.Size.Height='600' Scale.X='1' Scale.Y='1' " +
-            "BackgroundImage='' Name='' Comment='' AudioFileName='' AudioData='' ImageFileName='' Image='' AudioFileNameMapping='' ImageFileNameMapping=''>" +
-            "<Whiteboard><WhiteboardObjectList/></Whiteboard></MotherboardSectionObject></MotherboardSectionObjectList></Motherboard></ProcedureSlice>";
-
-        static XDocument Book(params string[] pages)
-        {
-            return XDocument.Parse(string.Format(Pages, string.Concat(pages.Select(p => string.Format(APage, p)))));
-        }
-
         [Fact]
         public void AnExamBookOpensWithTheDrawnNumberOfQuestionsFromItsRangeAndTheOtherPages()
         {
-            ExamInfo examBefore = BookInfoList.BookInfo.ExamInfo;
-            XDocument exam = Book("cover", "q1", "q2", "q3", "end");
+            XDocument exam = ReadingScreen.Book("cover", "q1", "q2", "q3", "end");
             exam.Root.Element("Project").Add(XElement.Parse("<BookInfoList><ExamInfo IsExam='1' RandomQuizRange='2,3,4' RandomQuizCount='2'/></BookInfoList>"));
-            try
-            {
-                using ReadingScreen reading = new ReadingScreen(exam);
-                var pages = reading.Project.ProcedureList.ProcedureSlice
-                    .Select(p => ((GeneralProcedureSlice)p).SliceIdentifier).ToList();
+            using ReadingScreen reading = new ReadingScreen(exam);
+            var pages = reading.Project.ProcedureList.ProcedureSlice
+                .Select(p => ((GeneralProcedureSlice)p).SliceIdentifier).ToList();
 
-                Assert.Equal(4, pages.Count);
-                Assert.Equal("cover", pages[0]);
-                Assert.Equal("end", pages[3]);
-                Assert.Equal(2, pages.Distinct().Count(p => p.StartsWith("q")));
-            }
-            finally
-            {
-                BookInfoList.BookInfo.ExamInfo = examBefore;
-            }
+            Assert.Equal(4, pages.Count);
+            Assert.Equal("cover", pages[0]);
+            Assert.Equal("end", pages[3]);
+            Assert.Equal(2, pages.Distinct().Count(p => p.StartsWith("q")));
         }
 
         [Fact]
@@ -446,7 +419,7 @@ namespace eBook.Tests
             string textFile = Path.Combine(AppContext.BaseDirectory, "Book", "textlocation.xml");
             try
             {
-                using (new ReadingScreen(Book("p1", "p2", "p3")))
+                using (new ReadingScreen(ReadingScreen.Book("p1", "p2", "p3")))
                 {
                     PlayFunction.TextController.LoadTextInfo();
                     Assert.True(PlayFunction.TextController.IsTextInfoLoaded);
@@ -461,7 +434,7 @@ namespace eBook.Tests
                     "<ProcedureSlice SliceIdentifier='p1'><TextPositionList width='600' height='900'><TextPosition left='10' top='50' width='20' height='20'>One</TextPosition><TextPosition/></TextPositionList></ProcedureSlice>" +
                     "<ProcedureSlice SliceIdentifier='p3'><TextPositionList/></ProcedureSlice>" +
                     "</ProcedureSliceList></Project></EzSTEP>");
-                using ReadingScreen reading = new ReadingScreen(Book("p1", "p2", "p3"));
+                using ReadingScreen reading = new ReadingScreen(ReadingScreen.Book("p1", "p2", "p3"));
                 PlayFunction.TextController.LoadTextInfo();
                 Assert.True(PlayFunction.TextController.HasTextInfo);
 
@@ -485,7 +458,7 @@ namespace eBook.Tests
         {
             try
             {
-                using ReadingScreen reading = new ReadingScreen(Book("p1", "p2", "p3"));
+                using ReadingScreen reading = new ReadingScreen(ReadingScreen.Book("p1", "p2", "p3"));
                 DefaultProject book = reading.Project;
                 foreach (int page in new[] { 1, 2 })
                 {
@@ -502,7 +475,7 @@ namespace eBook.Tests
                 NoteUtility.Instance.StartUploadNoteByMeetingHub("ebook");
 
                 var upload = HtmlPage.Window.Invocations.Skip(before).Single(c => c.Key == "uploadNoteXml");
-                Assert.Equal("b1", upload.Value[1]);
+                Assert.Equal("plain-book", upload.Value[1]);
                 XElement note = XElement.Parse((string)upload.Value[0]);
                 Assert.Contains(note.Element("SourceDataList").Elements(), d => (string)d.Attribute("XFileName") == "h10-photo.png" && (string)d.Attribute("XFileNameBase64") == "AQID");
                 var pages = note.Element("ProcedureSliceList").Elements("ProcedureSlice").ToList();
@@ -546,10 +519,7 @@ namespace eBook.Tests
                 view.Y = -150;
                 new ZoomUtility().CheckAndCorrectCurrentShifValue(view, CalvaVo.ToolBar);
 
-                var sent = HtmlPage.Window.Invocations.Skip(before)
-                    .Where(c => c.Key == "CommandToWPF" && (string)c.Value[0] == "PageAction")
-                    .Select(c => string.Join(" ", (string[])Utilities.Deserialize((string)c.Value[1], typeof(string[]))));
-                Assert.Equal(new[] { "shft {0,0.5}", "scsh 2;{0.5,1}", "scsh 2;{0.5,0.75}" }, sent);
+                Assert.Equal(new[] { "shft {0,0.5}", "scsh 2;{0.5,1}", "scsh 2;{0.5,0.75}" }, ReadingScreen.PageActionsSince(before).Select(a => string.Join(" ", a)));
             }
             finally
             {
