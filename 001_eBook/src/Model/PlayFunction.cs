@@ -178,7 +178,6 @@ namespace eBook.Model
         public static bool IsPracticeModeReady = false;
         public static bool IsInActionAbleObject = false;
         public static bool IsInJumpObject = false;
-        public static bool IsInJumpRectangleObject = false;
         public static bool IsHost = false;
         public static bool IsexistExternalApp = false;
         public static bool SilentSaveAndExitMode = false;
@@ -258,7 +257,6 @@ namespace eBook.Model
 
         public static string NoteXMLURL;
         public static string UploadNoteName;
-        public static string LoadingBookIndexPassword;
         public static Buttons.ClickFunction.Discussion.GroupDiscussData groupDiscussData;
 
         /// <summary>
@@ -895,14 +893,6 @@ namespace eBook.Model
                 stream.CopyTo(bytes);
                 InsertPicture(Base64.ByteArrayToImage(bytes.ToArray()));
             }
-        }
-
-        public static void InsertPicture(string path)
-        {
-            if (string.IsNullOrEmpty(path))
-                return;
-
-            InsertPicture(Base64.ByteArrayToImage(File.ReadAllBytes(path)));
         }
 
         /// <summary>
