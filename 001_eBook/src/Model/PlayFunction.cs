@@ -455,19 +455,15 @@ namespace eBook.Model
         }
 
         /// <summary>
-        /// Shows the page ball of the kind given ("2" for double pages, "3" for a practice page).
+        /// Shows the page ball of the kind given ("2" for double pages, "3" for a practice page)
+        /// at the size given.
         /// </summary>
-        public static void ChangePageBallPic(string kind, Border pageBall)
+        public static void ChangePageBallPic(string kind, Border pageBall, double width, double height)
         {
             Image ball = new Image();
             ball.Source = new BitmapImage(new Uri("/eBook;component/Images/PageBall" + kind + ".png", UriKind.Relative));
             ball.Stretch = Stretch.Uniform;
             pageBall.Child = ball;
-        }
-
-        public static void ChangePageBallPic(string kind, Border pageBall, double width, double height)
-        {
-            ChangePageBallPic(kind, pageBall);
             pageBall.Width = width;
             pageBall.Height = height;
         }
