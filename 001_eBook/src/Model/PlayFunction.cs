@@ -1059,28 +1059,10 @@ namespace eBook.Model
 
         /// <summary>
         /// Sets mediaElement to the sound file at the volume given; with autoPlay it plays as soon
-        /// as it is open. A missing file name or a file that cannot be found loads nothing.
+        /// as it is open. A missing file name or a file that cannot be found loads nothing, and
+        /// gives false.
         /// </summary>
-        public static void LoadAudio(MediaElement mediaElement, string fileName, double volume, bool autoPlay)
-        {
-            SetAudio(mediaElement, fileName, volume, autoPlay);
-        }
-
-        /// <summary>
-        /// Loads the sound as LoadAudio does and, with autoPlay, starts it; false when nothing
-        /// could be loaded.
-        /// </summary>
-        public static bool PlayAudio(MediaElement mediaElement, string fileName, double volume, bool autoPlay)
-        {
-            if (!SetAudio(mediaElement, fileName, volume, autoPlay))
-                return false;
-
-            if (autoPlay)
-                mediaElement.Play();
-            return true;
-        }
-
-        private static bool SetAudio(MediaElement mediaElement, string fileName, double volume, bool autoPlay)
+        public static bool LoadAudio(MediaElement mediaElement, string fileName, double volume, bool autoPlay)
         {
             if (mediaElement == null || string.IsNullOrEmpty(fileName))
                 return false;
@@ -1096,6 +1078,20 @@ namespace eBook.Model
             {
                 return false;
             }
+        }
+
+        /// <summary>
+        /// Loads the sound as LoadAudio does and, with autoPlay, starts it; false when nothing
+        /// could be loaded.
+        /// </summary>
+        public static bool PlayAudio(MediaElement mediaElement, string fileName, double volume, bool autoPlay)
+        {
+            if (!LoadAudio(mediaElement, fileName, volume, autoPlay))
+                return false;
+
+            if (autoPlay)
+                mediaElement.Play();
+            return true;
         }
 
         #endregion
