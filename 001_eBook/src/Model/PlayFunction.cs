@@ -1003,13 +1003,8 @@ namespace eBook.Model
         /// </summary>
         public static ImageSource MakeThumbFromProcedureSlice(IProcedureSlice slice)
         {
-            UIElement motherboard = slice != null ? slice.Motherboard as UIElement : null;
-            if (motherboard == null)
-                return null;
-
-            WriteableBitmap bitmap = new WriteableBitmap(motherboard, null);
-            bitmap.Invalidate();
-            return bitmap;
+            Image snapshot = SnapShot(slice != null ? slice.Motherboard as UIElement : null);
+            return snapshot != null ? snapshot.Source : null;
         }
 
         #endregion
