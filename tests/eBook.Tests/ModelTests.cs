@@ -70,16 +70,11 @@ namespace eBook.Tests
         // reader answers, once its auto-play timer has started it.
         DefaultProject OperateBook(string objects, string answers, string exam = null)
         {
-            // The reader's settings with a toolbar for the operating mode (SO).
-            XDocument settings = new XDocument(PlayFunction.DocConfig);
-            XElement toolbar = new XElement(settings.Root.Element("Toolbar"));
-            toolbar.SetAttributeValue("Name", "SO");
-            settings.Root.Add(toolbar);
             string page = string.Format(Page, objects, "", answers);
             XDocument book = XDocument.Parse(string.Format(Book, page + page + page));
             if (exam != null)
                 book.Root.Element("Project").Add(new XElement("BookInfoList", XElement.Parse(exam)));
-            reading = new ReadingScreen(book, settings, "SPlayer.html", "?lchm=ezo");
+            reading = new ReadingScreen(book, null, "SPlayer.html", "?lchm=ezo");
             DispatcherTimer.TickRunning();
             return reading.Project;
         }

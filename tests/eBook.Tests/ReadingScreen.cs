@@ -44,7 +44,7 @@ namespace eBook.Tests
 
         /// <summary>The book given (else the test book) opened from the page given with its query
         /// string, e.g. SPlayer.html with ?lchm=ezo for the operating mode; with the reader's
-        /// settings given (else those beside the tests), and the application package served
+        /// settings given (else those shipped with the player), and the application package served
         /// from the address given (else from disk).</summary>
         public ReadingScreen(XDocument book = null, XDocument settings = null, string page = "eBook-plus.html", string query = "", string package = null)
         {

@@ -8,6 +8,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
+using System.Windows.Resources;
 using System.Xml.Linq;
 using eBook.Control;
 using eBook.Model.Animation;
@@ -239,7 +240,8 @@ namespace eBook.Model
         public static CultureInfo CurrentCultureInfo = new CultureInfo("en-US");
 
         public static XDocument DocIndex;
-        public static XDocument DocConfig = File.Exists("GlobalSetting.xml") ? XDocument.Load("GlobalSetting.xml") : null;
+        /// <summary>The reader's settings, GlobalSetting.xml in the application package.</summary>
+        public static XDocument DocConfig = LoadPackaged("GlobalSetting.xml");
         public static List<XElement> BookXMLList;
         public static DefaultProject.structProjectMetadata ProjectMetadata;
         public static AffectTable affectTable;
@@ -247,6 +249,19 @@ namespace eBook.Model
         public static IEnumerable<XElement> MyFavoriteElemenmts;
         public static List<int> AnsweredSliceIndexList = new List<int>();
         public static int OperationStartPageIndex = 0;
+
+        /// <summary>
+        /// An XML file of the application package, read as Silverlight reads one beside the
+        /// player; null when the package has none.
+        /// </summary>
+        static XDocument LoadPackaged(string fileName)
+        {
+            StreamResourceInfo sri = Application.GetResourceStream(new Uri(fileName, UriKind.Relative));
+            if (sri == null)
+                return null;
+            using (Stream stream = sri.Stream)
+                return XDocument.Load(stream);
+        }
 
         /// <summary>
         /// The design size of a page, recorded from the first page's motherboard.
