@@ -398,7 +398,7 @@ namespace System.Windows.Controls.Primitives
         public event RoutedEventHandler Unchecked;
     }
 
-    /// <summary>No XAML is loaded here, so an index may be chosen before its item is added.</summary>
+    /// <summary>An index may be chosen before its item is added, as a XAML file sets it before its items.</summary>
     public abstract class Selector : ItemsControl
     {
         int _selectedIndex = -1;

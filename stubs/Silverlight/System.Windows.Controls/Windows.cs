@@ -1,5 +1,5 @@
 // Stand-in for Silverlight's media element, the SDK's ChildWindow, Label, DataGrid, DataPager,
-// Page and file dialogs, the Toolkit's BusyIndicator and ContextMenu, and WebBrowser
+// Page and file dialogs, the Toolkit's BusyIndicator, ContextMenu and ContextMenuService, and WebBrowser
 // (System.Windows.Controls, System.Windows.Navigation). Nothing plays or is shown: a media
 // element only keeps its state; a child window opens and closes as the program asks; a file
 // dialog is answered by nobody (ShowDialog gives false).
@@ -250,6 +250,23 @@ namespace System.Windows.Controls
         public double VerticalOffset { get; set; }
 
         public event RoutedEventHandler Closed;
+    }
+
+    /// <summary>The Toolkit's ContextMenuService: the context menu set on an element.</summary>
+    public static class ContextMenuService
+    {
+        public static readonly DependencyProperty ContextMenuProperty =
+            DependencyProperty.RegisterAttached("ContextMenu", typeof(ContextMenu), typeof(ContextMenuService), null);
+
+        public static ContextMenu GetContextMenu(DependencyObject element)
+        {
+            return (ContextMenu)element.GetValue(ContextMenuProperty);
+        }
+
+        public static void SetContextMenu(DependencyObject element, ContextMenu value)
+        {
+            element.SetValue(ContextMenuProperty, value);
+        }
     }
 
     /// <summary>The out-of-browser HTML host; nothing is browsed here.</summary>

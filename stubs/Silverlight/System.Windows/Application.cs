@@ -4,13 +4,14 @@
 // files (GetResourceStream) are read from the program's base directory. No clock runs: a started
 // DispatcherTimer ticks only when the host calls DispatcherTimer.TickRunning() (each running timer
 // ticks once, as if its interval had passed); the dispatcher runs a delegate at once.
-using System.CodeDom.Compiler;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Reflection;
+using System.Windows.Markup;
 using System.Windows.Resources;
 using System.Windows.Threading;
+using System.Xml.Linq;
 
 namespace System.Windows
 {
@@ -86,34 +87,19 @@ namespace System.Windows
         }
 
         /// <summary>
-        /// Silverlight builds the component's elements from the XAML at the Uri. No XAML is read
-        /// here: each named element that the markup compile declared on the component (its fields
-        /// marked GeneratedCode("Silverlight.targets")) is made as a plain new element of its type,
-        /// with no property, child or handler from the XAML, and FindName finds it under its name.
-        /// An element that cannot be made that way stays missing.
+        /// Builds the component's elements from the XAML at the Uri (/Assembly;component/Path.xaml), which
+        /// the markup compile packs into the assembly under its path, as Silverlight's loader does.
         /// </summary>
         public static void LoadComponent(object component, Uri resourceLocator)
         {
-            FrameworkElement root = component as FrameworkElement;
-            if (root == null)
-                return;
-            for (Type type = component.GetType(); type != null; type = type.BaseType)
+            string path = resourceLocator.OriginalString;
+            int at = path.IndexOf(";component/", StringComparison.Ordinal);
+            Assembly assembly = Assembly.Load(path.Substring(1, at - 1));
+            using (Stream xaml = assembly.GetManifestResourceStream(path.Substring(at + ";component/".Length)))
             {
-                foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    GeneratedCodeAttribute generated = field.GetCustomAttribute<GeneratedCodeAttribute>();
-                    if (generated == null || generated.Tool != "Silverlight.targets" || field.GetValue(component) != null)
-                        continue;
-                    if (field.FieldType.IsAbstract || field.FieldType.GetConstructor(Type.EmptyTypes) == null)
-                        continue;
-                    try
-                    {
-                        root.AddLoadedName(field.Name, Activator.CreateInstance(field.FieldType));
-                    }
-                    catch (TargetInvocationException)
-                    {
-                    }
-                }
+                if (xaml == null)
+                    throw new XamlParseException("No XAML at " + path + ".");
+                XamlLoader.Load(XElement.Load(xaml), component);
             }
         }
 

@@ -49,6 +49,11 @@ namespace System.Windows
 
         internal Type OwnerType { get; private set; }
 
+        internal Type PropertyType
+        {
+            get { return _propertyType; }
+        }
+
         internal PropertyMetadata Metadata
         {
             get { return _metadata; }

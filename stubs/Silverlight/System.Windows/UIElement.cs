@@ -117,6 +117,7 @@ namespace System.Windows
         public event RoutedEventHandler GotFocus;
         public event RoutedEventHandler LostFocus;
         public event TextCompositionEventHandler TextInput;
+        public event TextCompositionEventHandler TextInputUpdate;
 
         // What the plug-in does when the mouse acts over this element: it raises the element's
         // event. No Silverlight API has these; they stand for the mouse.
@@ -289,24 +290,17 @@ namespace System.Windows
         public event SizeChangedEventHandler SizeChanged;
         public event EventHandler LayoutUpdated;
 
-        Dictionary<string, object> _loadedNames;
-
-        /// <summary>A named element that Application.LoadComponent made for this component.</summary>
-        internal void AddLoadedName(string name, object element)
-        {
-            if (_loadedNames == null)
-                _loadedNames = new Dictionary<string, object>();
-            _loadedNames[name] = element;
-        }
+        /// <summary>The names of the XAML that Application.LoadComponent (or XamlReader.Load) built this element from.</summary>
+        internal Dictionary<string, object> NameScope;
 
         /// <summary>
-        /// No XAML is parsed here: finds a named element that LoadComponent made for this component,
-        /// else among those added to this one's tree.
+        /// Finds a name of the XAML this element was built from, else a named element added to this
+        /// one's tree.
         /// </summary>
         public object FindName(string name)
         {
             object loaded;
-            if (_loadedNames != null && _loadedNames.TryGetValue(name, out loaded))
+            if (NameScope != null && NameScope.TryGetValue(name, out loaded))
                 return loaded;
             if (Name == name)
                 return this;
@@ -375,7 +369,7 @@ namespace System.Windows
         }
     }
 
-    /// <summary>Styles come from the XAML resources, which are not loaded here.</summary>
+    /// <summary>A style's setters are not read here: a style of a XAML file's resources is an empty Style.</summary>
     public sealed class Style : DependencyObject
     {
     }
