@@ -10,6 +10,7 @@ using eBook.Buttons;
 using eBook.Buttons.ClickFunction;
 using eBook.Control;
 using eBook.Model;
+using eBook.Resources;
 using eBook.Utility;
 using Xunit;
 
@@ -188,6 +189,24 @@ namespace eBook.Tests
             reading.Click("NextPage");
             Assert.Equal(3, screen.CurrentProjectSliceIndex);
             Assert.Equal(Visibility.Visible, PlayFunction.AnimationMessageBox.Visibility);
+            Assert.Equal(" " + Localization.LastPageAlert + " ", ((TextBlock)PlayFunction.AnimationMessageBox.FindName("tbMessage")).Text);
+        }
+
+        // The zoom and volume sliders start hidden (as the toolbar's XAML has them): each button's
+        // first click shows its slider, the second hides it.
+        [Fact]
+        public void TheZoomAndVolumeButtonsShowTheirSlidersOnTheFirstClick()
+        {
+            using ReadingScreen reading = ReadingScreen.OpenBook(2, "ZoomIO", "ForegroundVolume", "BackgroundVolume");
+            foreach (var (button, name) in new[] { ("ZoomIO", "Slider"), ("ForegroundVolume", "ForegroundVolumeSlider"), ("BackgroundVolume", "BackgroundVolumeSlider") })
+            {
+                var slider = (Slider)CalvaVo.ToolBar.FindName(name);
+                Assert.Equal(Visibility.Collapsed, slider.Visibility);
+                reading.Click(button);
+                Assert.Equal(Visibility.Visible, slider.Visibility);
+                reading.Click(button);
+                Assert.Equal(Visibility.Collapsed, slider.Visibility);
+            }
         }
 
         [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Threading;
 using System.Windows;
 using System.Windows.Browser;
 using System.Windows.Controls;
@@ -11,6 +12,7 @@ using System.Windows.Media;
 using System.Xml.Linq;
 using eBook.Control;
 using eBook.Model;
+using eBook.Resources;
 using eBook.Utility;
 using Xunit;
 
@@ -36,6 +38,15 @@ namespace eBook.Tests
         internal static void Press(object window, string button)
         {
             ((ButtonBase)((FrameworkElement)window).FindName(button)).ReportClick();
+        }
+
+        // A button of a window's XAML that has no name, found by its text, clicked.
+        static void PressLabelled(DependencyObject element, string text)
+        {
+            if (element is ButtonBase button && Equals(button.Content, text))
+                button.ReportClick();
+            for (int i = 0; i < VisualTreeHelper.GetChildrenCount(element); i++)
+                PressLabelled(VisualTreeHelper.GetChild(element, i), text);
         }
 
         // The account window opened as the note list window opens it.
@@ -92,14 +103,14 @@ namespace eBook.Tests
                 var password = (PasswordBox)locked.FindName("tbPw");
 
                 password.Password = "sesame";
-                Click(locked, "btnOk_Click", null);
+                PressLabelled(locked, "OK");
                 Assert.Equal(1, passed);
                 Assert.Equal("密碼錯誤，請重新輸入！", MessageBox.Shown.Skip(shown).Single().Key);
                 Assert.Equal("", password.Password);
                 Assert.Equal(Visibility.Visible, locked.Visibility);
 
                 password.Password = "s3same";
-                Click(locked, "btnOk_Click", null);
+                PressLabelled(locked, "OK");
                 Assert.Equal(2, passed);
                 Assert.Equal("s3same", locked.Password);
                 Assert.Equal(Visibility.Collapsed, locked.Visibility);
@@ -227,6 +238,61 @@ namespace eBook.Tests
             }
 
             Assert.Equal(new[] { 55 * 1.35, 55 * 1.5, 55.0, 55 * 1.25 }, sizes.ToArray());
+        }
+
+        // A search from the toolbar's search window lists each place in the book's text (its text
+        // locations in the package: page 2 reads "The cat sat.") that holds the words, under the
+        // grid's two columns.
+        [Fact]
+        public void ASearchListsThePlacesThatHoldTheWords()
+        {
+            string textFile = System.IO.Path.Combine(AppContext.BaseDirectory, "Book", "textlocation.xml");
+            System.IO.File.WriteAllText(textFile, "<EzSTEP><Project><ProcedureSliceList><ProcedureSlice SliceIdentifier='p1'><TextPositionList width='800' height='600'>" +
+                "<TextPosition left='10' top='40'>The </TextPosition><TextPosition left='40' top='40'>cat</TextPosition><TextPosition left='64' top='40'> sat.</TextPosition>" +
+                "</TextPositionList></ProcedureSlice></ProcedureSliceList></Project></EzSTEP>");
+            try
+            {
+                using ReadingScreen reading = ReadingScreen.OpenBook(2, "SearchText");
+                reading.Click("SearchText");
+                SearchTextWindow window = reading.Screen.searchTextWindow;
+                var results = (DataGrid)window.FindName("datagrid1");
+
+                ((TextBox)window.FindName("textBox1")).Text = "cat";
+                Press(window, "button1");
+
+                Assert.True(SpinWait.SpinUntil(() => results.Columns.Count == 2 && results.Columns[1].Header != null, TimeSpan.FromSeconds(30)), "no results came");
+                Assert.Equal(new[] { "2 The cat sat." }, results.ItemsSource.Cast<SearchResultData>().Select(r => r.PageNumber + " " + r.Content));
+                Assert.Equal(new object[] { Localization.PageNumberButton, Localization.Content }, results.Columns.Select(c => c.Header));
+            }
+            finally
+            {
+                System.IO.File.Delete(textFile);
+            }
+        }
+
+        // The toolbar's random number window draws in each row a number from the row's start to its
+        // end, and refuses an end below the start.
+        [Fact]
+        public void TheRandomNumberWindowDrawsInItsRangeAndRefusesAnEndBelowTheStart()
+        {
+            using ReadingScreen reading = ReadingScreen.OpenBook(2, "RandomNumber");
+            reading.Click("RandomNumber");
+            FetchRandomNumberControl window = reading.Screen.fetchNumber;
+            Assert.Equal(Visibility.Visible, window.Visibility);
+            ((TextBox)window.FindName("txtBegin2")).Text = "3";
+            ((TextBox)window.FindName("txtEnd2")).Text = "5";
+            var drawn = new System.Collections.Generic.HashSet<string>();
+            for (int i = 0; i < 40; i++)
+            {
+                Press(window, "btnFetch2");
+                drawn.Add(((TextBlock)window.FindName("txtResult2")).Text);
+            }
+            Assert.Equal(new[] { "3", "4", "5" }, drawn.OrderBy(n => n));
+
+            int shown = MessageBox.Shown.Count;
+            ((TextBox)window.FindName("txtEnd2")).Text = "1";
+            Press(window, "btnFetch2");
+            Assert.Equal(Localization.ErrNumEndmustBigger, MessageBox.Shown.Skip(shown).Single().Key);
         }
 
         [Fact]

@@ -217,6 +217,29 @@ namespace eBook.Tests
             }
         }
 
+        // The instant question: the teacher's exam button, then its instant question and upload
+        // buttons, open the choice of answer type over the page; the type picked goes to the QA
+        // service with the page's picture.
+        [Fact]
+        public void TheInstantQuestionGoesOutWithTheTypeTheTeacherChose()
+        {
+            using (var service = new LocalService(Reply("UploadTeacherQuestion", "0")))
+            using (ReadingScreen reading = ReadingScreen.OpenBook(2, "CreateExam"))
+            {
+                LoginToClass(service.Url);
+                reading.Click("CreateExam");
+                ReadingScreen.Press(Buttons.ButtonController.Controller.Buttons["InstantExam"]);
+                ReadingScreen.Press(Buttons.ButtonController.Controller.Buttons["UploadExam"]);
+                var selector = ViewUtility.DefaultCanvas.Children.OfType<QuizTypeSelector>().Single();
+
+                ((UIElement)selector.FindName("gridShortAnswer")).ReportMouseLeftButtonDown(new System.Windows.Input.MouseButtonEventArgs());
+
+                Assert.True(SpinWait.SpinUntil(() => service.Count > 0, TimeSpan.FromSeconds(30)), "no question reached the service");
+                Assert.Equal("ShortAnswer", service.Call(0).Value.Element(Tempuri + "QATypeID").Value);
+                Assert.Equal(Visibility.Collapsed, selector.Visibility);
+            }
+        }
+
         // The single-class cloud takes its question as one JSON text; the picture is the page's
         // PNG, pixel for pixel, and the quiz type its number.
         [Fact]
