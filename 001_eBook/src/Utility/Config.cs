@@ -404,6 +404,76 @@ namespace eBook.Utility
                     // int.Parse throws on a value that is not a number.
                     CustomizeDoublePageLayoutState = xel.Attribute("DoublePageLayoutState") != null ? int.Parse(xel.Attribute("DoublePageLayoutState").Value) : 0;
                     HandCursorOnAction = xel.Attribute("HandCursorOnAction") != null ? bool.Parse(xel.Attribute("HandCursorOnAction").Value) : false;
+
+                    // The player's options, each under its own name.
+                    ButtonGroup = xel.Attribute("ButtonGroup") != null ? xel.Attribute("ButtonGroup").Value : "";
+                    UseExternalInformation = xel.Attribute("UseExternalInformation") != null ? bool.Parse(xel.Attribute("UseExternalInformation").Value) : false;
+                    useExternalIndexXML = xel.Attribute("useExternalIndexXML") != null ? bool.Parse(xel.Attribute("useExternalIndexXML").Value) : false;
+                    meetingHubOnlineResource = xel.Attribute("meetingHubOnlineResource") != null ? bool.Parse(xel.Attribute("meetingHubOnlineResource").Value) : false;
+                    DebugMessageBoxEnable = xel.Attribute("DebugMessageBoxEnable") != null ? bool.Parse(xel.Attribute("DebugMessageBoxEnable").Value) : false;
+                    IsUsingiPadStyle = xel.Attribute("IsUsingiPadStyle") != null ? bool.Parse(xel.Attribute("IsUsingiPadStyle").Value) : false;
+                    rightSideiPadToolBar = xel.Attribute("rightSideiPadToolBar") != null ? bool.Parse(xel.Attribute("rightSideiPadToolBar").Value) : false;
+                    defaultShowLeftToolBar = xel.Attribute("defaultShowLeftToolBar") != null ? bool.Parse(xel.Attribute("defaultShowLeftToolBar").Value) : false;
+                    IsShowReturnButton = xel.Attribute("IsShowReturnButton") != null ? bool.Parse(xel.Attribute("IsShowReturnButton").Value) : false;
+                    IsTecherAlsoShow = xel.Attribute("IsTecherAlsoShow") != null ? bool.Parse(xel.Attribute("IsTecherAlsoShow").Value) : false;
+                    ToolBarDefaultShow = xel.Attribute("ToolBarDefaultShow") != null ? bool.Parse(xel.Attribute("ToolBarDefaultShow").Value) : false;
+                    ToolBarDefaultAlignment = xel.Attribute("ToolBarDefaultAlignment") != null ? (VerticalAlignment)Enum.Parse(typeof(VerticalAlignment), xel.Attribute("ToolBarDefaultAlignment").Value, true) : VerticalAlignment.Top;
+                    threeColorButton = xel.Attribute("threeColorButton") != null ? bool.Parse(xel.Attribute("threeColorButton").Value) : false;
+                    IsUseDrawBoxV2 = xel.Attribute("IsUseDrawBoxV2") != null ? bool.Parse(xel.Attribute("IsUseDrawBoxV2").Value) : false;
+                    IsUsingExpressMode = xel.Attribute("IsUsingExpressMode") != null ? bool.Parse(xel.Attribute("IsUsingExpressMode").Value) : false;
+                    IsUsingKinect = xel.Attribute("IsUsingKinect") != null ? bool.Parse(xel.Attribute("IsUsingKinect").Value) : false;
+                    IsFurGallanex = xel.Attribute("IsFurGallanex") != null ? bool.Parse(xel.Attribute("IsFurGallanex").Value) : false;
+                    isBelmetor = xel.Attribute("isBelmetor") != null ? bool.Parse(xel.Attribute("isBelmetor").Value) : false;
+                    IsWatermarkEnable = xel.Attribute("IsWatermarkEnable") != null ? bool.Parse(xel.Attribute("IsWatermarkEnable").Value) : false;
+                    WallBackgroundSetting = xel.Attribute("WallBackgroundSetting") != null ? xel.Attribute("WallBackgroundSetting").Value : "";
+                    PrintWatermark = xel.Attribute("PrintWatermark") != null ? bool.Parse(xel.Attribute("PrintWatermark").Value) : false;
+                    PrinterMode = xel.Attribute("PrinterMode") != null ? xel.Attribute("PrinterMode").Value : "";
+                    IsAutoSaveBookMark = xel.Attribute("IsAutoSaveBookMark") != null ? bool.Parse(xel.Attribute("IsAutoSaveBookMark").Value) : false;
+                    IsSaveNoteWhenCloseBook = xel.Attribute("IsSaveNoteWhenCloseBook") != null ? bool.Parse(xel.Attribute("IsSaveNoteWhenCloseBook").Value) : false;
+                    saveNoteToExternal = xel.Attribute("saveNoteToExternal") != null ? bool.Parse(xel.Attribute("saveNoteToExternal").Value) : false;
+                    LoadExternalNoteAfterLoadBookContent = xel.Attribute("LoadExternalNoteAfterLoadBookContent") != null ? bool.Parse(xel.Attribute("LoadExternalNoteAfterLoadBookContent").Value) : false;
+                    AlwaysSinglePage = xel.Attribute("AlwaysSinglePage") != null ? bool.Parse(xel.Attribute("AlwaysSinglePage").Value) : false;
+                    ExtendCoverInSinglePage = xel.Attribute("ExtendCoverInSinglePage") != null ? bool.Parse(xel.Attribute("ExtendCoverInSinglePage").Value) : false;
+                    pdfsinglePageShow = xel.Attribute("pdfsinglePageShow") != null ? bool.Parse(xel.Attribute("pdfsinglePageShow").Value) : false;
+                    singlePageDefaultFullScreen = xel.Attribute("singlePageDefaultFullScreen") != null ? bool.Parse(xel.Attribute("singlePageDefaultFullScreen").Value) : false;
+                    singlePageStartAtZoomUp = xel.Attribute("singlePageStartAtZoomUp") != null ? bool.Parse(xel.Attribute("singlePageStartAtZoomUp").Value) : false;
+                    singlePageStartAtZoomUpFillWidth = xel.Attribute("singlePageStartAtZoomUpFillWidth") != null ? bool.Parse(xel.Attribute("singlePageStartAtZoomUpFillWidth").Value) : false;
+                    SinglePageButtonSameAsSelectionZoomRefresh = xel.Attribute("SinglePageButtonSameAsSelectionZoomRefresh") != null ? bool.Parse(xel.Attribute("SinglePageButtonSameAsSelectionZoomRefresh").Value) : false;
+                    DefaultFullScreen = xel.Attribute("DefaultFullScreen") != null ? bool.Parse(xel.Attribute("DefaultFullScreen").Value) : false;
+                    StartAtZoomUp = xel.Attribute("StartAtZoomUp") != null ? bool.Parse(xel.Attribute("StartAtZoomUp").Value) : false;
+                    ZoomUpDownHotKeyEnable = xel.Attribute("ZoomUpDownHotKeyEnable") != null ? bool.Parse(xel.Attribute("ZoomUpDownHotKeyEnable").Value) : false;
+                    turnPageKeepScaleEnable = xel.Attribute("turnPageKeepScaleEnable") != null ? bool.Parse(xel.Attribute("turnPageKeepScaleEnable").Value) : false;
+                    ExitEbookButtonToToolBar = xel.Attribute("ExitEbookButtonToToolBar") != null ? bool.Parse(xel.Attribute("ExitEbookButtonToToolBar").Value) : false;
+                    RemoveExportButton = xel.Attribute("RemoveExportButton") != null ? bool.Parse(xel.Attribute("RemoveExportButton").Value) : false;
+                    nextButtonPlayAnimation = xel.Attribute("nextButtonPlayAnimation") != null ? bool.Parse(xel.Attribute("nextButtonPlayAnimation").Value) : false;
+                    newJumpScrollView = xel.Attribute("newJumpScrollView") != null ? bool.Parse(xel.Attribute("newJumpScrollView").Value) : true;
+                    JumpViewDefaultMode = xel.Attribute("JumpViewDefaultMode") != null ? xel.Attribute("JumpViewDefaultMode").Value : "normal";
+                    indexPage = xel.Attribute("indexPage") != null ? int.Parse(xel.Attribute("indexPage").Value) : 0;
+                    PreloadImages = xel.Attribute("PreloadImages") != null ? int.Parse(xel.Attribute("PreloadImages").Value) : 0;
+                    FlashRatioStyle = xel.Attribute("FlashRatioStyle") != null ? (LayoutState)Enum.Parse(typeof(LayoutState), xel.Attribute("FlashRatioStyle").Value, true) : LayoutState.Proportional;
+                    HandCursorOnActionInSwitchprocedureslice = xel.Attribute("HandCursorOnActionInSwitchprocedureslice") != null ? bool.Parse(xel.Attribute("HandCursorOnActionInSwitchprocedureslice").Value) : false;
+                    testLeftPage = xel.Attribute("testLeftPage") != null ? bool.Parse(xel.Attribute("testLeftPage").Value) : false;
+                    AddObjSingalSelectDefault = xel.Attribute("AddObjSingalSelectDefault") != null ? bool.Parse(xel.Attribute("AddObjSingalSelectDefault").Value) : false;
+                    ShowAttachmentInside = xel.Attribute("ShowAttachmentInside") != null ? bool.Parse(xel.Attribute("ShowAttachmentInside").Value) : false;
+                    whiteBoardObjectLayerIndexEnable = xel.Attribute("whiteBoardObjectLayerIndexEnable") != null ? bool.Parse(xel.Attribute("whiteBoardObjectLayerIndexEnable").Value) : false;
+                    loadReleaseWhiteBoardObjectV2 = xel.Attribute("loadReleaseWhiteBoardObjectV2") != null ? bool.Parse(xel.Attribute("loadReleaseWhiteBoardObjectV2").Value) : false;
+                    brushObjectMoveable = xel.Attribute("brushObjectMoveable") != null ? bool.Parse(xel.Attribute("brushObjectMoveable").Value) : false;
+                    classRoomXML = xel.Attribute("classRoomXML") != null ? bool.Parse(xel.Attribute("classRoomXML").Value) : false;
+                    backgroundVolumnPlusTen = xel.Attribute("backgroundVolumnPlusTen") != null ? bool.Parse(xel.Attribute("backgroundVolumnPlusTen").Value) : false;
+                    meetingHubSaveFinalState = xel.Attribute("meetingHubSaveFinalState") != null ? bool.Parse(xel.Attribute("meetingHubSaveFinalState").Value) : false;
+                    meetingHubSinglePageNote = xel.Attribute("meetingHubSinglePageNote") != null ? bool.Parse(xel.Attribute("meetingHubSinglePageNote").Value) : false;
+                    syncVersion15withPage = xel.Attribute("syncVersion15withPage") != null ? bool.Parse(xel.Attribute("syncVersion15withPage").Value) : false;
+                    scrrenSyncVersion = xel.Attribute("scrrenSyncVersion") != null ? double.Parse(xel.Attribute("scrrenSyncVersion").Value, PlayFunction.CurrentCultureInfo) : 0;
+                    WPFCommunicationVersion = xel.Attribute("WPFCommunicationVersion") != null ? double.Parse(xel.Attribute("WPFCommunicationVersion").Value, PlayFunction.CurrentCultureInfo) : 0;
+                    CurrentAnswerMode = xel.Attribute("CurrentAnswerMode") != null ? (Enums.AnswerMode)Enum.Parse(typeof(Enums.AnswerMode), xel.Attribute("CurrentAnswerMode").Value, true) : Enums.AnswerMode.Normal;
+                    IntroductionContentFontSize = xel.Attribute("IntroductionContentFontSize") != null ? double.Parse(xel.Attribute("IntroductionContentFontSize").Value, PlayFunction.CurrentCultureInfo) : 12;
+                    TranslucentBackgroundOnAction = xel.Attribute("TranslucentBackgroundOnAction") != null ? bool.Parse(xel.Attribute("TranslucentBackgroundOnAction").Value) : false;
+                    DefaultTranslucentBackgroundColor = xel.Attribute("DefaultTranslucentBackgroundColor") != null ? xel.Attribute("DefaultTranslucentBackgroundColor").Value : "80FFFFFF";
+                    DefaultTranslucentBackgroundRadius = xel.Attribute("DefaultTranslucentBackgroundRadius") != null ? double.Parse(xel.Attribute("DefaultTranslucentBackgroundRadius").Value, PlayFunction.CurrentCultureInfo) : 0;
+                    DefaultTranslucentUnderlineHeight = xel.Attribute("DefaultTranslucentUnderlineHeight") != null ? double.Parse(xel.Attribute("DefaultTranslucentUnderlineHeight").Value, PlayFunction.CurrentCultureInfo) : 0;
+                    BookmarkExternalDoneHintInterval = xel.Attribute("BookmarkExternalDoneHintInterval") != null ? int.Parse(xel.Attribute("BookmarkExternalDoneHintInterval").Value) : 0;
+                    BookmarkExternalDoneHighlightInterval = xel.Attribute("BookmarkExternalDoneHighlightInterval") != null ? int.Parse(xel.Attribute("BookmarkExternalDoneHighlightInterval").Value) : 0;
+                    DefaultTextobjectV3Size = xel.Attribute("DefaultTextobjectV3Size") != null ? new Size(double.Parse(xel.Attribute("DefaultTextobjectV3Size").Value.Split(',')[0], PlayFunction.CurrentCultureInfo), double.Parse(xel.Attribute("DefaultTextobjectV3Size").Value.Split(',')[1], PlayFunction.CurrentCultureInfo)) : new Size(400, 286);
                 }
             }
 
