@@ -135,12 +135,14 @@ namespace eBook.Tests
         [Fact]
         public void LeavingTheBookSavesTheReadersProfileAndClosesThePage()
         {
-            string notice = Config.NoticeLoadLastReadingIndex, autoLoad = Config.AutoLoadLastSetting;
-            Config.NoticeLoadLastReadingIndex = Config.AutoLoadLastSetting = "1";
+            string autoLoad = Config.AutoLoadLastSetting;
+            Config.AutoLoadLastSetting = "1";
             string profile = PlayFunction.LoginUserName + ".xml";
+            XDocument settings = ReadingScreen.Settings("ToolBarExitEbookButton");
+            settings.Root.Element("Setting").SetAttributeValue("NoticeLoadLastReadingIndex", "1");
             try
             {
-                using ReadingScreen reading = ReadingScreen.OpenBook(2, "ToolBarExitEbookButton");
+                using ReadingScreen reading = new ReadingScreen(ReadingScreen.Book("p0", "p1"), settings);
                 int before = HtmlPage.Window.Invocations.Count;
 
                 reading.Click("ToolBarExitEbookButton");
@@ -152,7 +154,6 @@ namespace eBook.Tests
             }
             finally
             {
-                Config.NoticeLoadLastReadingIndex = notice;
                 Config.AutoLoadLastSetting = autoLoad;
                 GlobalSetting.eBookIsolatedStorage.DeleteFile(profile);
             }
@@ -258,27 +259,22 @@ namespace eBook.Tests
             Assert.Equal(PlayState.Stopped, PlayFunction.playState);
         }
 
+        // The index page is the one the reader's settings name (indexPage, here the third).
         [Fact]
         public void TheCoverBackCoverAndIndexButtonsGoToTheirPagesAndTheThumbnailsOpenAndClose()
         {
-            using ReadingScreen reading = ReadingScreen.OpenBook(6, "Presentation", "GoCoverPage", "GoBackCoverPage", "GoIndexPage", "JumpPage");
+            XDocument settings = ReadingScreen.Settings("Presentation", "GoCoverPage", "GoBackCoverPage", "GoIndexPage", "JumpPage");
+            settings.Root.Element("Setting").SetAttributeValue("indexPage", "2");
+            using ReadingScreen reading = new ReadingScreen(ReadingScreen.Book("p0", "p1", "p2", "p3", "p4", "p5"), settings);
             CalvaVo screen = reading.Screen;
             reading.Click("Presentation");
-            Config.indexPage = 2;
-            try
-            {
-                reading.Click("GoBackCoverPage");
-                Assert.Equal(5, screen.CurrentProjectSliceIndex);
-                reading.Click("GoIndexPage");
-                Assert.Equal(2, screen.CurrentProjectSliceIndex);
-                reading.Click("GoCoverPage");
-                Assert.Equal(0, screen.CurrentProjectSliceIndex);
-                Assert.True(Shown(screen, 0));
-            }
-            finally
-            {
-                Config.indexPage = 0;
-            }
+            reading.Click("GoBackCoverPage");
+            Assert.Equal(5, screen.CurrentProjectSliceIndex);
+            reading.Click("GoIndexPage");
+            Assert.Equal(2, screen.CurrentProjectSliceIndex);
+            reading.Click("GoCoverPage");
+            Assert.Equal(0, screen.CurrentProjectSliceIndex);
+            Assert.True(Shown(screen, 0));
 
             reading.Click("JumpPage");
             Assert.Equal(DrawingType.Thumb, PlayFunction.DrawingType);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Browser;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -21,7 +22,8 @@ namespace eBook.Tests
     /// holding the test's book. Dispose puts back what the start changes.</summary>
     internal sealed class ReadingScreen : IDisposable
     {
-        static readonly string[] PageFunctions = { "getQueryString", "BrowserTypeValue", "BrowserType" };
+        static readonly string[] PageFunctions = { "getQueryString", "BrowserTypeValue", "BrowserType", "CommandToWPF", "RequestBookmarkXMLContent" };
+        static readonly FieldInfo[] Options = typeof(Config).GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral).ToArray();
 
         readonly string _folder = Directory.GetCurrentDirectory();
         readonly string _bookFolder = Path.Combine(Path.GetTempPath(), "ebook-tests-" + Guid.NewGuid().ToString("N"));
@@ -38,6 +40,7 @@ namespace eBook.Tests
         readonly ZoomAnimation _zoom = PlayFunction.ZoomAnimationController;
         readonly ShiftAnimation _shift = PlayFunction.ShiftAnimationController;
         readonly ExamInfo _exam = BookInfoList.BookInfo.ExamInfo;
+        readonly object[] _options;
 
         public readonly App App;
         public readonly CalvaVo Screen;
@@ -55,7 +58,12 @@ namespace eBook.Tests
             (book ?? XDocument.Load("Book/index.xml")).Save(Path.Combine(_bookFolder, "Book", "index.xml"));
             Directory.SetCurrentDirectory(_bookFolder);
             if (settings != null)
+            {
+                // A new plug-in's Config reads them on its first use; Dispose puts Config back whole.
+                _options = Options.Select(f => f.GetValue(null)).ToArray();
                 PlayFunction.DocConfig = settings;
+                typeof(Config).GetMethod("LoadDefaultValue", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            }
 
             // A new plug-in: nothing of an earlier start stays.
             CalvaVo.ReleaseAllStatic();
@@ -126,13 +134,20 @@ namespace eBook.Tests
                     new XAttribute("InitialTargetSize.Width", "800"), new XAttribute("InitialTargetSize.Height", "600"), new XAttribute("TestTime", finishTestTime)));
                 book.Root.Element("Project").Add(new XElement("BookInfoList", new XElement("ExamInfo", new XAttribute("Identifier", "e1"), new XAttribute("IsExam", "1"))));
             }
+            return new ReadingScreen(book, Settings(buttons));
+        }
+
+        /// <summary>The reader's settings: no option set (the Setting element) and the toolbar
+        /// holding these buttons and the red pen the screen keeps for the pen.</summary>
+        public static XDocument Settings(params string[] buttons)
+        {
             XElement toolbar = new XElement("Toolbar", new XAttribute("Name", Config.ToolbarLayout),
                 new XAttribute("Top", "False"), new XAttribute("Bottom", "True"), new XAttribute("Left", "False"), new XAttribute("Right", "False"),
                 new XAttribute("ToolBox", "False"), new XAttribute("ButtonAnimation", "0"), new XAttribute("ButtonMoveable", "False"), new XAttribute("AutoHide", "Show"));
             foreach (string name in buttons.Concat(new[] { "RedBrush" }))
                 toolbar.Add(new XElement("Button", new XAttribute("Name", name), new XAttribute("Row", "0"),
                     new XAttribute("Col", toolbar.Elements().Count()), new XAttribute("Group", "1"), new XAttribute("ImageFilename", "")));
-            return new ReadingScreen(book, new XDocument(new XElement("GlobalSetting", new XElement("Setting"), toolbar)));
+            return new XDocument(new XElement("GlobalSetting", new XElement("Setting"), toolbar));
         }
 
         public DefaultProject Project
@@ -195,6 +210,8 @@ namespace eBook.Tests
             PlayFunction.DrawingType = DrawingType.None;
             BookUtility.ExamFinishObject = null;
             BookInfoList.BookInfo.ExamInfo = _exam;
+            for (int i = 0; _options != null && i < Options.Length; i++)
+                Options[i].SetValue(null, _options[i]);
         }
     }
 }

@@ -1,10 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Text.Json;
 using System.Windows;
 using System.Windows.Browser;
 using System.Windows.Controls;
+using System.Windows.Input;
 using System.Windows.Threading;
 using System.Xml.Linq;
+using eBook.Control;
 using eBook.Model;
 using eBook.Utility;
 using Xunit;
@@ -80,6 +84,69 @@ namespace eBook.Tests
             Assert.True(Shown(PageOf(screen, 0)));
             Assert.False(Shown(PageOf(screen, 1)));
             Assert.Equal(PlayState.Playing, PlayFunction.playState);
+        }
+
+        // The integrating start: UseExternalInformation in the reader's settings (with the iPad
+        // panel and its return button); the page, once the plug-in has loaded, calls StartLoadXML,
+        // answers the request for the reader's information at once and hands over the book it was
+        // asked for once fetched (no bookmarks).
+        static ReadingScreen StartIntegrating(Dictionary<string, object> information, params string[] buttons)
+        {
+            XDocument settings = ReadingScreen.Settings(buttons);
+            settings.Root.Element("Setting").Add(new XAttribute("UseExternalInformation", "True"),
+                new XAttribute("IsUsingiPadStyle", "True"), new XAttribute("IsShowReturnButton", "True"));
+            ReadingScreen reading = new ReadingScreen(settings: settings);
+            MyScriptableManagedType xap = (MyScriptableManagedType)HtmlPage.ScriptableObjects["xap"];
+            HtmlPage.Window.Functions["CommandToWPF"] = a =>
+            {
+                if ((string)a[0] == "RequestExternalInformation")
+                    xap.CommandFromWPF("RequestExternalInformationResult", Utilities.Serialize(information));
+                return null;
+            };
+            HtmlPage.Window.Functions["RequestBookmarkXMLContent"] = a => { xap.SetBookmarkXMLContent("-1", "", ""); return null; };
+            xap.StartLoadXML();
+            XDocument book = ReadingScreen.Book("p1", "p2");
+            foreach (XElement page in book.Descendants("ProcedureSlice"))
+                page.SetAttributeValue("Description", "<p>" + page.Attribute("SliceIdentifier").Value + "</p>");
+            xap.SetXMLContent(book.ToString(), "", "");
+            return reading;
+        }
+
+        // Once the page has answered with the login, the host and that it records the reading,
+        // the book's opening, each page turned and the leaving reach the page as records.
+        [Fact]
+        public void TheIntegratingStartAsksThePageAndRecordsTheReadingOnIt()
+        {
+            int before = HtmlPage.Window.Invocations.Count;
+            using ReadingScreen reading = StartIntegrating(new Dictionary<string, object> {
+                { "LoginID", "ann" }, { "HostURL", "http://school.example/" }, { "BookName", "bk42" }, { "IsRecordByExternal", "True" } }, "NextPage");
+            Assert.Contains(HtmlPage.Window.Invocations.Skip(before), c => c.Key == "RequestXMLContent");
+            Assert.Contains(HtmlPage.Window.Invocations.Skip(before), c => c.Key == "CommandToWPF" && (string)c.Value[0] == "RequestExternalInformation");
+
+            reading.Click("NextPage");
+            var returnPanel = ((Panel)PlayFunction.CalvaVo.Content).Children.OfType<iPadToolbarPanel>().Single();
+            UIElement returnButton = ((Panel)returnPanel.FindName("wpBox")).Children.Single();
+            returnButton.ReportMouseLeftButtonDown(new MouseButtonEventArgs());
+            returnButton.ReportMouseLeftButtonUp(new MouseButtonEventArgs());
+
+            string[] routes = { "books/open", "books/read", "books/close" };
+            var records = HtmlPage.Window.Invocations.Skip(before).Where(c => c.Key == "SendLearningRecordByWPF" && routes.Contains((string)c.Value[1]))
+                .Select(c => (Route: (string)c.Value[1], Json: JsonDocument.Parse((string)c.Value[0]).RootElement)).ToList();
+            Assert.Equal(routes, records.Select(r => r.Route));
+            Assert.All(records, r => Assert.Equal("bk42", r.Json.GetProperty("book_ID").GetString()));
+            Assert.All(records, r => Assert.Equal("ann@school.example", r.Json.GetProperty("actor_idValue").GetString()));
+            Assert.Equal(new[] { 0, 2, 2 }, records.Select(r => r.Json.GetProperty("book_page").GetInt32()));
+        }
+
+        // The toolbar's Connect entry makes its button only when the page's answer enables sync.
+        [Fact]
+        public void TheConnectButtonIsMadeWhenThePageEnablesSync()
+        {
+            foreach (bool sync in new[] { true, false })
+            {
+                using ReadingScreen reading = StartIntegrating(new Dictionary<string, object> { { "DefaultEnableSync", sync } }, "Connect");
+                Assert.Equal(sync, PlayFunction.toolBarSetting.Buttons.Any(b => b.state == "Connect"));
+            }
         }
 
         // Only the player's own launch pages may start it: eBook-plus.html always, SPlayer.html

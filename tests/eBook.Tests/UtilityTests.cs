@@ -236,8 +236,15 @@ namespace eBook.Tests
             try
             {
                 Config.SelectedLaunchMode = LaunchMode.Learning;
-                ReadBookConfig("<Setting BookPathName='Books' BookXMLFileName='main.xml' Lang='zh-CHS' ShowClueDefault='0' SinglePageTurn='1' ThumbScale=''/>");
+                // The player's options among them: an alignment by its name in any case, a size as
+                // width,height; one not given keeps its default.
+                ReadBookConfig("<Setting BookPathName='Books' BookXMLFileName='main.xml' Lang='zh-CHS' ShowClueDefault='0' SinglePageTurn='1' ThumbScale=''" +
+                    " scrrenSyncVersion='1.6' ToolBarDefaultAlignment='bottom' DefaultTextobjectV3Size='300.5,200'/>");
                 Assert.Equal("Books/main.xml", Config.BookXML);
+                Assert.Equal(1.6, Config.scrrenSyncVersion);
+                Assert.Equal(VerticalAlignment.Bottom, Config.ToolBarDefaultAlignment);
+                Assert.Equal(new Size(300.5, 200), Config.DefaultTextobjectV3Size);
+                Assert.Equal("normal", Config.JumpViewDefaultMode);
                 Assert.Equal("Books/Resource/", Config.BookResourcePath);
                 Assert.Equal(AnswerHint.Hidden, PlayFunction.AnswerHintSwitch);
                 Assert.Equal("0", Config.SinglePageTurn);
