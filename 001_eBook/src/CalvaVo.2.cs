@@ -509,6 +509,8 @@ namespace eBook {
                 }
                 XElement element = null;
                 element = PlayFunction.GetProfileElement(null);
+                if (element != null && element.Element("BookMarkList") != null)
+                    this.AddBookMark(element.Element("BookMarkList").Elements("BookMarkObject"));
             }
             if (ToolBar==null)
             {

@@ -254,8 +254,8 @@ namespace eBook
                 procedureSlice = CurrentProject.ProcedureList.ProcedureSlice[0];
                 IMotherboard motherBoard = procedureSlice.Motherboard;
 
-                PlayFunction.motherBoardWidth = motherBoard.Bounds.Width;
-                PlayFunction.motherboardHeight = motherBoard.Bounds.Height;
+                PlayFunction.motherBoardWidth = motherBoard.OriginMotherboardWidth;
+                PlayFunction.motherboardHeight = motherBoard.OriginMotherboardHeight;
             }
 
       

@@ -115,7 +115,7 @@ namespace eBook
         public void btnZoomIn_Click()
         {
             if (!PlayFunction.CanChangeRaioAndLayoutState) return;
-
+            ToolBar.Slider.Value = Math.Min(ToolBar.Slider.Maximum, ToolBar.Slider.Value + EnvironmentSetting.ZoomInterval);
         }
 
         private void btnZoomOut_Click(object sender, RoutedEventArgs e)
@@ -125,6 +125,7 @@ namespace eBook
         public void btnZoomOut_Click()
         {
             if (!PlayFunction.CanChangeRaioAndLayoutState) return;
+            ToolBar.Slider.Value = Math.Max(ToolBar.Slider.Minimum, ToolBar.Slider.Value - EnvironmentSetting.ZoomInterval);
         }
 
         private void InitContextMenu()

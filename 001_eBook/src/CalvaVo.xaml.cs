@@ -167,21 +167,25 @@ namespace eBook
             SyncExamButtonGrid1 = new Grid();
             TeacherExamBoardControl = new eBook.Control.TeacherExamBoard();
             SyncExamButtonGrid1.Children.Add(TeacherExamBoardControl);
+            SyncExamButtonGrid1.Visibility = TeacherExamBoardControl.Visibility = Visibility.Collapsed;
             LayoutRoot.Children.Add(SyncExamButtonGrid1);
 
             SyncExamButtonGrid2 = new Grid();
             StudentExamBoardControl = new eBook.Control.StudentExamBoard();
             SyncExamButtonGrid2.Children.Add(StudentExamBoardControl);
+            SyncExamButtonGrid2.Visibility = Visibility.Collapsed;
             LayoutRoot.Children.Add(SyncExamButtonGrid2);
 
             ScreenShotButtonGrid = new Grid();
             ScreenShotButtonBoardControl = new eBook.Control.ScreenShotButtonBoard();
             ScreenShotButtonGrid.Children.Add(ScreenShotButtonBoardControl);
+            ScreenShotButtonGrid.Visibility = Visibility.Collapsed;
             LayoutRoot.Children.Add(ScreenShotButtonGrid);
 
             MusicRecodeGrid = new Grid();
             MusicRecodeControl = new eBook.Control.MusicRecodeBoard();
             MusicRecodeGrid.Children.Add(MusicRecodeControl);
+            MusicRecodeGrid.Visibility = Visibility.Collapsed;
             LayoutRoot.Children.Add(MusicRecodeGrid);
 
             iPadToolsPanel = new eBook.Control.iPadToolbarPanel();

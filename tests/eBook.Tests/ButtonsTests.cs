@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Windows;
@@ -44,6 +45,49 @@ namespace eBook.Tests
             Assert.True(content.IsFullScreen);
             reading.Click("FullScreen");
             Assert.False(content.IsFullScreen);
+        }
+
+        // ZoomIn and ZoomOut move the zoom slider a step of the zoom interval, which zooms the
+        // screen as the slider does, and stop at the slider's ends.
+        [Fact]
+        public void ZoomInAndZoomOutStepTheZoomSliderWithinItsRange()
+        {
+            using ReadingScreen reading = ReadingScreen.OpenBook(2, "ZoomIn", "ZoomOut");
+            Slider slider = (Slider)CalvaVo.ToolBar.FindName("Slider");
+            GlobalSetting zoom = reading.Screen.EnvironmentSetting;
+
+            reading.Click("ZoomIn");
+            Assert.Equal(1 + zoom.ZoomInterval, zoom.ScaleX, 9);
+            reading.Click("ZoomOut");
+            reading.Click("ZoomOut");
+            Assert.Equal(1 - zoom.ZoomInterval, zoom.ScaleY, 9);
+            Assert.Equal(slider.Value, zoom.ScaleX);
+
+            slider.Value = slider.Maximum - zoom.ZoomInterval / 2;
+            reading.Click("ZoomIn");
+            reading.Click("ZoomIn");
+            Assert.Equal(slider.Maximum, zoom.ScaleX);
+            slider.Value = slider.Minimum + zoom.ZoomInterval / 2;
+            reading.Click("ZoomOut");
+            Assert.Equal(slider.Minimum, zoom.ScaleX);
+        }
+
+        // The layout button cycles proportional, stretched and full screen; each time round the
+        // proportional layout fits 800 by 600 pages into a 1000 by 700 area at the same size.
+        [Fact]
+        public void TheLayoutButtonFitsThePagesProportionallyAtTheSameSizeEveryTimeRound()
+        {
+            using ReadingScreen reading = ReadingScreen.OpenBook(2, "AdjustBookLayout");
+            Application.Current.Host.Content.ActualWidth = 1000;
+            Application.Current.Host.Content.ActualHeight = 700;
+
+            for (int round = 0; round < 2; round++)
+            {
+                for (int click = 0; click < 3; click++)
+                    reading.Click("AdjustBookLayout");
+                Assert.Equal(LayoutState.Proportional, PlayFunction.SinglePageLayoutState);
+                Assert.Equal(new[] { 933.0, 700 }, new[] { Math.Round(PlayFunction.PlayControlProperty.PlayControlWidth), PlayFunction.PlayControlProperty.PlayControlHeight });
+            }
         }
 
         [Fact]
@@ -117,6 +161,40 @@ namespace eBook.Tests
             Assert.True(red.isPressed);
         }
 
+        // The element of the reading screen that takes the reader's presses on the pages.
+        static Canvas PageArea(CalvaVo screen)
+        {
+            Grid content = ((Panel)screen.Content).Children.OfType<Grid>().First().Children.OfType<Grid>().Single().Children.OfType<Grid>().Single();
+            return content.Children.OfType<Canvas>().First();
+        }
+
+        // On a flip book the text button makes a text box where the reader presses on the page
+        // (over a picture on it), then goes back to selecting.
+        [Fact]
+        public void TheTextButtonMakesATextBoxWhereThePageIsPressed()
+        {
+            Config.OverPage = true;
+            try
+            {
+                using ReadingScreen reading = ReadingScreen.OpenBook(2, "Text");
+                DefaultMotherboard page = (DefaultMotherboard)reading.Project.ProcedureList.ProcedureSlice[0].Motherboard;
+                page.ImageSection.LoadWhiteboardObject(new[] { XElement.Parse("<WhiteboardObject FormatterType='Dorsatro.AddIns.Whiteboard.RectangleObjectFormatter' Identifier='picture' " +
+                    "BoundaryPoint.Bounds.Location.X='0' BoundaryPoint.Bounds.Location.Y='0' BoundaryPoint.Bounds.Size.Width='800' BoundaryPoint.Bounds.Size.Height='600' " +
+                    "InitialTargetSize.Width='800' InitialTargetSize.Height='600' BorderColor='255' BorderStyle='Solid' BorderWidth='1' Brush='0' ShapeStyle='Rectangle'/>") });
+
+                reading.Click("Text");
+                PageArea(reading.Screen).ReportMouseLeftButtonDown(new MouseButtonEventArgs(new Point(100, 100)));
+                PageArea(reading.Screen).ReportMouseLeftButtonUp(new MouseButtonEventArgs(new Point(300, 150)));
+
+                Assert.Single(page.Children.OfType<TextObjectV3O>());
+                Assert.Equal(DrawingType.None, PlayFunction.DrawingType);
+            }
+            finally
+            {
+                Config.OverPage = false;
+            }
+        }
+
         [Fact]
         public void ADisabledButtonIgnoresItsClickAndANameWithoutACaseMakesNoButton()
         {
@@ -156,6 +234,40 @@ namespace eBook.Tests
             {
                 Config.AutoLoadLastSetting = autoLoad;
                 GlobalSetting.eBookIsolatedStorage.DeleteFile(profile);
+            }
+        }
+
+        // The grid of the reading screen that holds a board.
+        static Grid Board<T>(CalvaVo screen)
+        {
+            return ((Panel)screen.Content).Children.OfType<Grid>().Single(g => g.Children.OfType<T>().Any());
+        }
+
+        // The teacher's and student's exam boards, the recording board and the screenshot board
+        // start hidden; the first press of each board's button opens it.
+        [Fact]
+        public void TheBoardsStartHiddenAndTheFirstPressOfTheirButtonsOpensThem()
+        {
+            PlayFunction.SocketConnectStates connection = PlayFunction.SocketConnectState;
+            PlayFunction.SocketConnectState = PlayFunction.SocketConnectStates.Sender;
+            try
+            {
+                using ReadingScreen reading = ReadingScreen.OpenBook(2, "SyncExamMenu", "MusicRecode", "ScreenShot");
+                CalvaVo screen = reading.Screen;
+                Assert.All(new[] { Board<TeacherExamBoard>(screen), Board<StudentExamBoard>(screen), Board<MusicRecodeBoard>(screen), Board<ScreenShotButtonBoard>(screen) },
+                    b => Assert.Equal(Visibility.Collapsed, b.Visibility));
+
+                reading.Click("SyncExamMenu");
+                reading.Click("MusicRecode");
+                Assert.Equal(Visibility.Visible, Board<TeacherExamBoard>(screen).Visibility);
+                Assert.Equal(Visibility.Visible, Board<MusicRecodeBoard>(screen).Visibility);
+                reading.Click("ScreenShot");
+                Assert.Equal(Visibility.Visible, Board<ScreenShotButtonBoard>(screen).Visibility);
+                Assert.Equal(Visibility.Collapsed, Board<MusicRecodeBoard>(screen).Visibility);
+            }
+            finally
+            {
+                PlayFunction.SocketConnectState = connection;
             }
         }
 

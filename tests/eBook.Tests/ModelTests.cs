@@ -145,6 +145,23 @@ namespace eBook.Tests
             Assert.Equal(2, changes);
         }
 
+        // Two intro objects on a page are shown on it; a tap on each opens its window, the other
+        // one's window closing.
+        [Fact]
+        public void IntroObjectsOnAPageAreShownAndATapOpensEach()
+        {
+            string intro = string.Format(Thing, "IntroductionObject", "{0}").Replace("<ImageList/>", "");
+            DefaultProject project = LoadBook(string.Format(intro, "i1") + At(string.Format(intro, "i2"), 200));
+            IntroductionObject[] intros = Board(project, 0).ImageSection.Children.OfType<IntroductionObject>().ToArray();
+            Assert.Equal(new[] { "i1", "i2" }, intros.Select(i => i.Identifier));
+
+            Tap(project, 0, 30, 30);
+            Assert.True(intros[0].isOpening);
+            Tap(project, 0, 220, 220);
+            Assert.Equal(new[] { false, true }, intros.Select(i => i.isOpening));
+            Assert.Same(Board(project, 0).ImageSection, intros[1].LayerCanvas.Parent);
+        }
+
         // A page's own messages written right to left are shown right-aligned with their runs
         // in reverse order, the correct message as the error message.
         [Fact]
@@ -204,6 +221,21 @@ namespace eBook.Tests
             List<SingleStepRecord> steps = SingletonOperationRecorder.Instance.SingleOperationRecord.StepsRecord;
             Assert.Contains(steps, st => st.stepArgsInSlice.identifier == "r1" && st.stepArgsInSlice.answer == "Y" && st.stepID == 0);
             Assert.Equal(Enumerable.Range(0, steps.Count), steps.Select(st => st.StepSequenceNumber));
+        }
+
+        // In an exam a right tap is recorded once by its page and once by its group; a wrong tap
+        // (on the page's error-limit area) once.
+        [Fact]
+        public void InAnExamARightTapIsRecordedByItsPageAndItsGroupAndAWrongTapOnce()
+        {
+            DefaultProject project = OperateBook(string.Format(Touch, "r1") + At(string.Format(Thing, "LimitedRangeObject", "area"), 200), Answers, "<ExamInfo IsExam='1'/>");
+            List<SingleStepRecord> steps = SingletonOperationRecorder.Instance.SingleOperationRecord.StepsRecord;
+            int before = steps.Count;
+
+            Tap(project, 0, 30, 30);
+            Tap(project, 0, 220, 220);
+
+            Assert.Equal(new[] { "Y", "Y", "N" }, steps.Skip(before).Select(st => st.stepArgsInSlice.answer));
         }
 
         // The tracking log the page asks for holds a slide per page read, with its actions, and

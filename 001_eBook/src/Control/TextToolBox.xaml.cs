@@ -298,8 +298,8 @@ namespace eBook.Control
                 // creates every swatch that way.
                 Model.PlayFunction.FontColor=((((Rectangle)sender).Fill) as System.Windows.Media.SolidColorBrush);
 
-                if (((CalvaVo)App.Current.RootVisual).WhiteboardDrawing != null)
-                    ((CalvaVo)App.Current.RootVisual).WhiteboardDrawing.ChangeTextColor(Model.PlayFunction.FontColor);
+                if (Model.PlayFunction.CalvaVo.WhiteboardDrawing != null)
+                    Model.PlayFunction.CalvaVo.WhiteboardDrawing.ChangeTextColor(Model.PlayFunction.FontColor);
             }
         }
 
@@ -320,8 +320,8 @@ namespace eBook.Control
                 {
                     // The items are ints, so parsing their text always succeeds.
                     Model.PlayFunction.FontSize = Double.Parse(item_value);
-                    if (((CalvaVo)App.Current.RootVisual).WhiteboardDrawing != null)
-                        ((CalvaVo)App.Current.RootVisual).WhiteboardDrawing.ChangeFontSize(Model.PlayFunction.FontSize);
+                    if (Model.PlayFunction.CalvaVo.WhiteboardDrawing != null)
+                        Model.PlayFunction.CalvaVo.WhiteboardDrawing.ChangeFontSize(Model.PlayFunction.FontSize);
                 }
             }
         }
@@ -335,8 +335,8 @@ namespace eBook.Control
                 if (Config.OverPage)
                 {
                     Model.PlayFunction.FontFamily = new FontFamily(item_value);
-                    if (((CalvaVo)App.Current.RootVisual).WhiteboardDrawing != null)
-                        ((CalvaVo)App.Current.RootVisual).WhiteboardDrawing.ChangeFontFamily(Model.PlayFunction.FontFamily);
+                    if (Model.PlayFunction.CalvaVo.WhiteboardDrawing != null)
+                        Model.PlayFunction.CalvaVo.WhiteboardDrawing.ChangeFontFamily(Model.PlayFunction.FontFamily);
                 }
             }
         }

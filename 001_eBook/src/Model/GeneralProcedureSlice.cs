@@ -1423,7 +1423,6 @@ namespace eBook.Model
                     {
                         IsCorrect = SequenceProcess(wbObject);
                         SelectInGroup(wbObject);
-                        IsCorrect = SequenceProcess(wbObject);
                     }
                     else
                     {

@@ -1025,6 +1025,14 @@ namespace eBook.Model
                                 wbobj.LoadXML(el);
                                 wbobj.DrawObject();
                                 break;
+                            case "Dorsatro.AddIns.Whiteboard.IntroductionObjectFormatter":
+                                wbobj = new IntroductionObject();
+                                wbobj.ProcedureSliceType = _procedureSliceType;
+                                this.Children.Add(wbobj);
+                                wbobj.Initial();
+                                wbobj.LoadXML(el);
+                                wbobj.DrawObject();
+                                break;
                             case "Dorsatro.AddIns.Whiteboard.ConnectorObjectFormatter":
                                 wbobj = new ConnectorObject();
                                 wbobj.ProcedureSliceType = _procedureSliceType;

@@ -386,16 +386,16 @@ namespace eBook.Model
             double areaWidth = p.WidthLimit * (widthRate > 0 ? widthRate : 1);
             double areaHeight = p.HeightLimit * (heightRate > 0 ? heightRate : 1);
 
-            // The design size of the pages: the first page's motherboard, or the size recorded
-            // before when no project is given.
+            // The design size of the pages: the first page's own (its Bounds are rescaled with the
+            // layout), or the size recorded before when no project is given.
             double pageWidth = motherBoardWidth;
             double pageHeight = motherboardHeight;
             if (project != null && project.ProcedureList != null && project.ProcedureList.ProcedureSlice.Count > 0
                 && project.ProcedureList.ProcedureSlice[0].Motherboard != null)
             {
-                Rect bounds = project.ProcedureList.ProcedureSlice[0].Motherboard.Bounds;
-                pageWidth = bounds.Width;
-                pageHeight = bounds.Height;
+                IMotherboard motherboard = project.ProcedureList.ProcedureSlice[0].Motherboard;
+                pageWidth = motherboard.OriginMotherboardWidth;
+                pageHeight = motherboard.OriginMotherboardHeight;
             }
             double designWidth = pageWidth * pageCount;
             double designHeight = pageHeight;

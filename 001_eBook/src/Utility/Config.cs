@@ -914,10 +914,10 @@ namespace eBook.Utility
                 {
                     Uri u = new Uri(source);
 
-                    // Keeps everything up to the last backslash, including it, so the result is
-                    // the folder of the hosting page; it is empty when the page is not a local
-                    // file.
-                    ss = u.LocalPath.Substring(0, u.LocalPath.LastIndexOf("\\")) + "\\";
+                    // Keeps everything up to the last separator (a backslash or a slash), including
+                    // it, so the result is the folder of the hosting page; it is empty when the
+                    // page is not a local file.
+                    ss = u.LocalPath.Substring(0, u.LocalPath.LastIndexOfAny(new char[] { '\\', '/' }) + 1);
                 }
                 return ss;
             }
