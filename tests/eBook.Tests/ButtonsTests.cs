@@ -168,31 +168,25 @@ namespace eBook.Tests
             return content.Children.OfType<Canvas>().First();
         }
 
-        // On a flip book the text button makes a text box where the reader presses on the page
-        // (over a picture on it), then goes back to selecting.
+        // On a flip book (OverPage) the text button makes a text box where the reader presses on
+        // the page (over a picture on it), then goes back to selecting.
         [Fact]
         public void TheTextButtonMakesATextBoxWhereThePageIsPressed()
         {
-            Config.OverPage = true;
-            try
-            {
-                using ReadingScreen reading = ReadingScreen.OpenBook(2, "Text");
-                DefaultMotherboard page = (DefaultMotherboard)reading.Project.ProcedureList.ProcedureSlice[0].Motherboard;
-                page.ImageSection.LoadWhiteboardObject(new[] { XElement.Parse("<WhiteboardObject FormatterType='Dorsatro.AddIns.Whiteboard.RectangleObjectFormatter' Identifier='picture' " +
-                    "BoundaryPoint.Bounds.Location.X='0' BoundaryPoint.Bounds.Location.Y='0' BoundaryPoint.Bounds.Size.Width='800' BoundaryPoint.Bounds.Size.Height='600' " +
-                    "InitialTargetSize.Width='800' InitialTargetSize.Height='600' BorderColor='255' BorderStyle='Solid' BorderWidth='1' Brush='0' ShapeStyle='Rectangle'/>") });
+            XDocument book = ReadingScreen.Book("p0", "p1");
+            book.Descendants("WhiteboardObjectList").First().Add(XElement.Parse("<WhiteboardObject FormatterType='Dorsatro.AddIns.Whiteboard.RectangleObjectFormatter' Identifier='picture' " +
+                "BoundaryPoint.Bounds.Location.X='0' BoundaryPoint.Bounds.Location.Y='0' BoundaryPoint.Bounds.Size.Width='800' BoundaryPoint.Bounds.Size.Height='600' " +
+                "InitialTargetSize.Width='800' InitialTargetSize.Height='600' BorderColor='255' BorderStyle='Solid' BorderWidth='1' Brush='0' ShapeStyle='Rectangle'/>"));
+            XDocument settings = ReadingScreen.Settings("Text");
+            settings.Root.Element("Setting").SetAttributeValue("OverPage", "True");
+            using ReadingScreen reading = new ReadingScreen(book, settings);
 
-                reading.Click("Text");
-                PageArea(reading.Screen).ReportMouseLeftButtonDown(new MouseButtonEventArgs(new Point(100, 100)));
-                PageArea(reading.Screen).ReportMouseLeftButtonUp(new MouseButtonEventArgs(new Point(300, 150)));
+            reading.Click("Text");
+            PageArea(reading.Screen).ReportMouseLeftButtonDown(new MouseButtonEventArgs(new Point(100, 100)));
+            PageArea(reading.Screen).ReportMouseLeftButtonUp(new MouseButtonEventArgs(new Point(300, 150)));
 
-                Assert.Single(page.Children.OfType<TextObjectV3O>());
-                Assert.Equal(DrawingType.None, PlayFunction.DrawingType);
-            }
-            finally
-            {
-                Config.OverPage = false;
-            }
+            Assert.Single(reading.Project.ProcedureList.ProcedureSlice[0].Motherboard.Children.OfType<TextObjectV3O>());
+            Assert.Equal(DrawingType.None, PlayFunction.DrawingType);
         }
 
         [Fact]
