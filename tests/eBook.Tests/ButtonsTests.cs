@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using System.Windows;
@@ -73,7 +72,8 @@ namespace eBook.Tests
         }
 
         // The layout button cycles proportional, stretched and full screen; each time round the
-        // proportional layout fits 800 by 600 pages into a 1000 by 700 area at the same size.
+        // proportional layout fits the 800 by 600 pages into the area above the toolbar (wider
+        // than 4:3) at its full height.
         [Fact]
         public void TheLayoutButtonFitsThePagesProportionallyAtTheSameSizeEveryTimeRound()
         {
@@ -85,8 +85,9 @@ namespace eBook.Tests
             {
                 for (int click = 0; click < 3; click++)
                     reading.Click("AdjustBookLayout");
+                PlayContolProperties layout = PlayFunction.PlayControlProperty;
                 Assert.Equal(LayoutState.Proportional, PlayFunction.SinglePageLayoutState);
-                Assert.Equal(new[] { 933.0, 700 }, new[] { Math.Round(PlayFunction.PlayControlProperty.PlayControlWidth), PlayFunction.PlayControlProperty.PlayControlHeight });
+                Assert.Equal(new[] { layout.HeightLimit * 800 / 600, layout.HeightLimit }, new[] { layout.PlayControlWidth, layout.PlayControlHeight });
             }
         }
 

@@ -155,9 +155,9 @@ namespace eBook.Tests
             IntroductionObject[] intros = Board(project, 0).ImageSection.Children.OfType<IntroductionObject>().ToArray();
             Assert.Equal(new[] { "i1", "i2" }, intros.Select(i => i.Identifier));
 
-            Tap(project, 0, 30, 30);
+            Tap(project, 0, intros[0].OBJ_X + 5, intros[0].OBJ_Y + 5);
             Assert.True(intros[0].isOpening);
-            Tap(project, 0, 220, 220);
+            Tap(project, 0, intros[1].OBJ_X + 5, intros[1].OBJ_Y + 5);
             Assert.Equal(new[] { false, true }, intros.Select(i => i.isOpening));
             Assert.Same(Board(project, 0).ImageSection, intros[1].LayerCanvas.Parent);
         }
