@@ -1,5 +1,7 @@
+using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows;
 using System.Windows.Browser;
 using System.Windows.Controls;
@@ -17,8 +19,15 @@ using Xunit;
 namespace eBook.Tests
 {
     // The toolbar buttons' click functions and their click handling, as a button runs them.
-    public class ButtonsTests
+    public class ButtonsTests : IDisposable
     {
+        readonly bool overPageBefore = Config.OverPage;
+
+        public void Dispose()
+        {
+            Config.OverPage = overPageBefore;
+        }
+
         [Fact]
         public void TheExplorerButtonsClickAsksThePageToOpenTheExplorer()
         {
@@ -210,6 +219,26 @@ namespace eBook.Tests
             }
         }
 
+        // A page holding a Flash object turns, and the page's script is handed the object's movie
+        // to show over it.
+        [Fact]
+        public void APageWithAFlashObjectTurnsAndItsMovieIsShownOverIt()
+        {
+            XDocument book = ReadingScreen.Book("p1", "p2");
+            book.Descendants("WhiteboardObjectList").Last().Add(XElement.Parse("<WhiteboardObject FormatterType='Dorsatro.AddIns.Whiteboard.FlashObjectFormatter' Identifier='f' " +
+                "BoundaryPoint.Bounds.Location.X='100' BoundaryPoint.Bounds.Location.Y='100' BoundaryPoint.Bounds.Size.Width='400' BoundaryPoint.Bounds.Size.Height='300' " +
+                "InitialTargetSize.Width='800' InitialTargetSize.Height='600' BorderColor='255' BorderStyle='Solid' BorderWidth='0' ShapeStyle='Rectangle' Description='' FlashFileName='intro.swf' FlashFileNameMapping=''/>"));
+            using ReadingScreen reading = new ReadingScreen(book);
+            int before = HtmlPage.Window.Invocations.Count;
+
+            reading.Click("NextPage");
+
+            Assert.Equal(1, reading.Screen.CurrentProjectSliceIndex);
+            var calls = HtmlPage.Window.Invocations.Skip(before).Select(c => c.Key + "(" + string.Join(",", c.Value) + ")").ToList();
+            Assert.Contains("changeFlash(Resource\\intro.swf,1)", calls);
+            Assert.Contains("showflash(1)", calls);
+        }
+
         [Fact]
         public void TheDoublePageButtonsTurnTheFlipBookASpreadAtATime()
         {
@@ -281,6 +310,139 @@ namespace eBook.Tests
             Assert.Equal(Visibility.Visible, screen.switchJump.Visibility);
             reading.Click("JumpPage");
             Assert.Equal(Visibility.Collapsed, screen.switchJump.Visibility);
+        }
+
+        // The zoom slider of the toolbar, which the zooms play to their value.
+        static Slider Zoom()
+        {
+            return (Slider)CalvaVo.ToolBar.FindName("Slider");
+        }
+
+        // Narrow pages (200 by 600, a spread half as wide as the plug-in area of 1024 by 768) zoom
+        // in twice: from ZoomUp, ZoomDown and each corner of the corner-zoom button, once time
+        // passes.
+        [Theory]
+        [InlineData("ZoomUp", -1)]
+        [InlineData("ZoomDown", -1)]
+        [InlineData("ZoomButtonGrid", 0)]
+        [InlineData("ZoomButtonGrid", 1)]
+        [InlineData("ZoomButtonGrid", 2)]
+        [InlineData("ZoomButtonGrid", 3)]
+        public void TheZoomButtonsZoomThePageOnceTimePasses(string button, int corner)
+        {
+            XDocument book = ReadingScreen.Book("p1", "p2");
+            foreach (XElement page in book.Descendants("Motherboard"))
+                page.SetAttributeValue("Bounds.Size.Width", "200");
+            using ReadingScreen reading = new ReadingScreen(book, Toolbar(button));
+
+            if (corner < 0)
+                reading.Click(button);
+            else
+            {
+                var cell = (UIElement)((Grid)PlayFunction.toolBarSetting.Buttons.Single(b => b.state == button).Button).Children[corner];
+                cell.ReportMouseLeftButtonDown(new MouseButtonEventArgs(new Point(1, 1)));
+                cell.ReportMouseLeftButtonUp(new MouseButtonEventArgs(new Point(1, 1)));
+            }
+            DispatcherTimer.TickRunning();
+
+            Assert.Equal(2, Zoom().Value);
+        }
+
+        // The reader's settings beside the tests with these buttons added to the toolbar.
+        static XDocument Toolbar(params string[] buttons)
+        {
+            XDocument settings = new XDocument(PlayFunction.DocConfig);
+            XElement toolbar = settings.Root.Element("Toolbar");
+            foreach (string name in buttons)
+                toolbar.Add(new XElement("Button", new XAttribute("Name", name), new XAttribute("Row", "0"),
+                    new XAttribute("Col", toolbar.Elements().Count()), new XAttribute("Group", "1"), new XAttribute("ImageFilename", "")));
+            return settings;
+        }
+
+        // The book with its first page covered by a rectangle of its own, where the page's tools
+        // start a drag, read with the page's drawing layer (OverPage) and these buttons.
+        static ReadingScreen OpenCoveredBook(params string[] buttons)
+        {
+            XDocument book = ReadingScreen.Book("p1", "p2");
+            book.Descendants("WhiteboardObjectList").First().Add(XElement.Parse("<WhiteboardObject FormatterType='Dorsatro.AddIns.Whiteboard.RectangleObjectFormatter' Identifier='r' " +
+                "BoundaryPoint.Bounds.Location.X='0' BoundaryPoint.Bounds.Location.Y='0' BoundaryPoint.Bounds.Size.Width='800' BoundaryPoint.Bounds.Size.Height='600' " +
+                "InitialTargetSize.Width='800' InitialTargetSize.Height='600' BorderColor='255' BorderStyle='Solid' BorderWidth='1' JumpToProcedureSliceIndex='-1' Brush='0' ShapeStyle='Rectangle' " +
+                "ErrorMessageBySelf='' XFileName='' InteractiveType='' PathFileName='' PathUrl='' SimMAGICCoursePathFileName=''><ImageList/></WhiteboardObject>"));
+            Config.OverPage = true;
+            return new ReadingScreen(book, Toolbar(buttons));
+        }
+
+        // A drag of the reader's over the page, as the plug-in reports it: pressed on the screen's
+        // canvas, moved over the drawing layer that captured the mouse (through the middle), let go
+        // on the canvas.
+        static void Drag(CalvaVo screen, double fromX, double fromY, double toX, double toY)
+        {
+            var canvas = (Canvas)typeof(CalvaVo).GetField("CanvasBase", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screen);
+            canvas.ReportMouseLeftButtonDown(new MouseButtonEventArgs(new Point(fromX, fromY)));
+            UIElement layer = canvas.Children.OfType<InkPresenter>().Single();
+            layer.ReportMouseMove(new MouseEventArgs(new Point((fromX + toX) / 2, (fromY + toY) / 2)));
+            layer.ReportMouseMove(new MouseEventArgs(new Point(toX, toY)));
+            canvas.ReportMouseLeftButtonUp(new MouseButtonEventArgs(new Point(toX, toY)));
+        }
+
+        // PartialZoomIn zooms to the region the reader drags, once time passes.
+        [Fact]
+        public void PartialZoomInZoomsToTheDraggedRegionOnceTimePasses()
+        {
+            using ReadingScreen reading = OpenCoveredBook("PartialZoomIn");
+            reading.Click("PartialZoomIn");
+
+            Drag(reading.Screen, 4, 4, 24, 20);
+            DispatcherTimer.TickRunning();
+
+            Assert.Equal(2, Zoom().Value);
+        }
+
+        // Capture shows the region the reader drags, at its size.
+        [Fact]
+        public void CaptureShowsTheDraggedRegion()
+        {
+            using ReadingScreen reading = OpenCoveredBook("Capture");
+            reading.Click("Capture");
+
+            Drag(reading.Screen, 4, 4, 24, 20);
+
+            SnapShotControl shot = reading.Screen.cb;
+            Assert.Equal(Visibility.Visible, shot.Visibility);
+            Image picture = ((Canvas)shot.FindName("PictureBox")).Children.OfType<Image>().Single();
+            Assert.Equal(new[] { 20.0, 16.0 }, new[] { picture.ActualWidth, picture.ActualHeight });
+        }
+
+        // FileExport sends the page the reader marked to the page's script as a JPEG picture of
+        // the page, once the reader has given an address.
+        [Fact]
+        public void FileExportSendsTheMarkedPageAsAJpegPicture()
+        {
+            using ReadingScreen reading = OpenCoveredBook("FileExport");
+            reading.Click("RedBrush");
+            Drag(reading.Screen, 4, 4, 24, 20);
+            string sent = null;
+            HtmlPage.Window.Functions["fileExportImageStr"] = a =>
+            {
+                sent = (string)a[1];
+                new MyScriptableManagedType().WPFgetExportImageStrSuccess((string)a[0]);
+                return null;
+            };
+            try
+            {
+                reading.Click("FileExport");
+                ((TextBox)reading.Screen.fileExportBoard.FindName("EmailTextBlock")).Text = "reader@example.org";
+                ((UIElement)reading.Screen.fileExportBoard.FindName("BtnExport")).ReportMouseLeftButtonDown(new MouseButtonEventArgs());
+                DispatcherTimer.TickRunning();
+            }
+            finally
+            {
+                HtmlPage.Window.Functions.Remove("fileExportImageStr");
+            }
+
+            var page = (FrameworkElement)reading.Project.ProcedureList.ProcedureSlice[0].Motherboard;
+            var jpeg = SixLabors.ImageSharp.Image.Identify(Convert.FromBase64String(sent));
+            Assert.Equal(page.ActualWidth / page.ActualHeight, (double)jpeg.Width / jpeg.Height);
         }
 
         // The toolbar saved (as the save-toolbar button keeps it) and read back makes the same

@@ -1,12 +1,18 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows;
 using System.Windows.Browser;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using System.Windows.Input;
+using System.Windows.Media;
 using System.Windows.Shapes;
 using System.Windows.Threading;
 using System.Xml.Linq;
+using eBook.Control;
 using eBook.Model;
 using eBook.Model.Object.Animation;
 using eBook.Utility;
@@ -46,6 +52,7 @@ namespace eBook.Tests
         ReadingScreen reading;
         readonly bool overPageBefore = Config.OverPage;
         readonly bool trackingBefore = Config.IsFurGallanex;
+        readonly bool coverBefore = Config.ExtendCoverInSinglePage;
 
         public void Dispose()
         {
@@ -53,6 +60,7 @@ namespace eBook.Tests
                 reading.Dispose();
             Config.OverPage = overPageBefore;
             Config.IsFurGallanex = trackingBefore;
+            Config.ExtendCoverInSinglePage = coverBefore;
             SingletonOperationRecorder.Instance.IsRecording = false;
         }
 
@@ -143,6 +151,69 @@ namespace eBook.Tests
             project.CurrentSliceIndex = -3;
             Assert.Equal(0, project.CurrentSliceIndex);
             Assert.Equal(2, changes);
+        }
+
+        // The lines, arrows, ellipses and rectangles a book stores are drawn on their page at
+        // their size, in proportion to the page as it is shown.
+        [Fact]
+        public void AStoredShapeIsDrawnAtItsSizeOnThePage()
+        {
+            string[] kinds = { "LineObject", "ArrowLineObject", "EllipseObject", "RectangleObject" };
+            DefaultProject project = LoadBook(string.Concat(kinds.Select(k => string.Format(Thing, k, k)
+                .Replace("ShapeStyle='Rectangle'", "ShapeStyle='Rectangle' DashStyle='Solid'")
+                .Replace("<ImageList/>", "<Points><Point X='10' Y='10'/><Point X='60' Y='60'/></Points>"))));
+
+            DefaultMotherboard page = Board(project, 1);
+            Assert.All(kinds.Select(k => Item(project, 1, k)), shape =>
+            {
+                Assert.Equal(page.Width * 50 / 1024, shape.OBJ_W, 9);
+                Assert.Equal(page.Height * 50 / 768, shape.OBJ_H, 9);
+            });
+        }
+
+        // A looping picture scroll moves its picture along by itself, a step each frame, as time
+        // passes.
+        [Fact]
+        public void ALoopingPictureScrollMovesByItselfAsTimePasses()
+        {
+            string picture = System.IO.Path.Combine(AppContext.BaseDirectory, "Book", "Resource", "scroll.png");
+            Directory.CreateDirectory(System.IO.Path.GetDirectoryName(picture));
+            using (var image = new SixLabors.ImageSharp.Image<SixLabors.ImageSharp.PixelFormats.Rgba32>(600, 50))
+                SixLabors.ImageSharp.ImageExtensions.SaveAsPng(image, picture);
+            try
+            {
+                DefaultProject project = LoadBook(string.Format(Thing, "PictureScrollObject", "s")
+                    .Replace("XFileName=''", "XFileName='scroll.png' Looping='1' MoveDirection='left'"));
+                var scroll = (PictureScrollObject)Item(project, 1, "s");
+
+                Thread.Sleep(20);
+                DispatcherTimer.TickRunning();
+                double first = Canvas.GetLeft(scroll.ScrollContent);
+                Thread.Sleep(20);
+                DispatcherTimer.TickRunning();
+
+                Assert.True(first < 0);
+                Assert.True(Canvas.GetLeft(scroll.ScrollContent) < first);
+            }
+            finally
+            {
+                File.Delete(picture);
+            }
+        }
+
+        // A video's play button plays it, and pressed again pauses it.
+        [Fact]
+        public void AVideosPlayButtonPlaysItAndPausesIt()
+        {
+            DefaultProject project = LoadBook(string.Format(Thing, "VideoObject", "v").Replace("XFileName=''", "XFileName='' Description='' VideoFileName='clip.wmv'"));
+            Canvas video = Item(project, 1, "v").Children.OfType<Canvas>().Single();
+            ToggleButton play = video.Children.OfType<MediaToolbar>().Single().BtnPlay;
+            MediaElement media = video.Children.OfType<MediaElement>().Single();
+
+            play.ReportClick();
+            Assert.Equal(MediaElementState.Playing, media.CurrentState);
+            play.ReportClick();
+            Assert.Equal(MediaElementState.Paused, media.CurrentState);
         }
 
         // A page's own messages written right to left are shown right-aligned with their runs
@@ -271,6 +342,7 @@ namespace eBook.Tests
         public void ADrawnStrokeSavedWithItsPageLoadsBackAsTheSameObject()
         {
             Config.OverPage = true;
+            Config.ExtendCoverInSinglePage = true;
             DefaultProject project = LoadBook("");
             Draw(project, 1, 50, 80, 150, 120);
 

@@ -70,10 +70,13 @@ namespace eBook.Tests
             DispatcherTimer.Running.Clear();
             FloatableWindow.Opened.Clear();
             PlayFunction.PlayController = null;
+            PlayFunction.OnBookSheetIndexChanged = PlayFunction.OnBookPagesTurnStart = PlayFunction.OnBookPagesTurnEnd = PlayFunction.OnBookDropNoPageTurn = null;
+            PlayFunction.OnBookSave = PlayFunction.OnBookSaveFinish = PlayFunction.JumpPage = PlayFunction.ChangeScale = null;
             PlayFunction.OpMode = OperationMode.Presentation;
             PlayFunction.playState = PlayState.None;
             PlayFunction.OperactionState = PlayFunction.OperactionStates.None;
             PlayFunction.DrawingType = DrawingType.None;
+            PlayFunction.objectInsertType = ObjectInsertType.None;
             BookUtility.ExamFinishObject = null;
             BookInfoList.BookInfo.ExamInfo = null;
             HtmlPage.Document.DocumentUri = new Uri("file:///C:/Books/Plain/" + page);
@@ -83,6 +86,9 @@ namespace eBook.Tests
             try
             {
                 App = new App();
+                // The plug-in's area on the page.
+                App.Host.Content.ActualWidth = 1024;
+                App.Host.Content.ActualHeight = 768;
                 Uri local = App.Host.Source;
                 if (package != null)
                     App.Host.Source = new Uri(package);

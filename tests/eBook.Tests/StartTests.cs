@@ -26,13 +26,13 @@ namespace eBook.Tests
         }
 
         // A page is shown on the screen where the book puts it, all it is in visible; a page put
-        // aside waits off the screen.
+        // aside waits off the screen or beneath the shown one.
         static bool Shown(Canvas page)
         {
             DependencyObject on = page;
             while (on is FrameworkElement && !(on is CalvaVo) && ((FrameworkElement)on).Visibility == Visibility.Visible)
                 on = ((FrameworkElement)on).Parent;
-            return on == PlayFunction.CalvaVo && Canvas.GetLeft(page) > -5000 && page.Visibility == Visibility.Visible;
+            return on == PlayFunction.CalvaVo && Canvas.GetLeft(page) > -5000 && Canvas.GetZIndex(page) >= 0 && page.Visibility == Visibility.Visible;
         }
 
         [Fact]

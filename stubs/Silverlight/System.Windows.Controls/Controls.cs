@@ -1,13 +1,15 @@
 // Stand-in for Silverlight's controls (System.Windows.Controls and .Primitives): Control,
 // ContentControl, UserControl, the buttons, text and image controls, MediaElement, the items
 // controls, Slider, ScrollViewer, Popup and ToolTipService. Properties are plain values, events
-// are declared; what a user would do (click, type, pick) is done by nobody here.
+// are declared; what a user would do (click, type, pick) is done by nobody here. A click (as the
+// host reports it) flips a toggle button, and a radio button checked unchecks its group.
 using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
+using System.Windows.Media.Imaging;
 
 namespace System.Windows.Controls
 {
@@ -119,6 +121,41 @@ namespace System.Windows.Controls
     public class RadioButton : ToggleButton
     {
         public string GroupName { get; set; }
+
+        /// <summary>A click checks a radio button; it never unchecks it.</summary>
+        internal override void OnToggle()
+        {
+            IsChecked = true;
+        }
+
+        /// <summary>
+        /// Checked, it unchecks the others of its group: those with its GroupName under the same
+        /// root, or, without one, those without one beside it in its parent.
+        /// </summary>
+        internal override void OnChecked()
+        {
+            DependencyObject scope = Parent;
+            if (GroupName != null)
+                while (scope is FrameworkElement && ((FrameworkElement)scope).Parent != null)
+                    scope = ((FrameworkElement)scope).Parent;
+            if (scope != null)
+                foreach (RadioButton other in Below(scope))
+                    if (other != this && other.GroupName == GroupName && (GroupName != null || other.Parent == Parent))
+                        other.IsChecked = false;
+            base.OnChecked();
+        }
+
+        static List<RadioButton> Below(DependencyObject scope)
+        {
+            List<RadioButton> found = new List<RadioButton>();
+            foreach (DependencyObject child in VisualTreeHelper.Children(scope))
+            {
+                if (child is RadioButton)
+                    found.Add((RadioButton)child);
+                found.AddRange(Below(child));
+            }
+            return found;
+        }
     }
 
     public class CheckBox : ToggleButton
@@ -135,6 +172,16 @@ namespace System.Windows.Controls
         public ImageSource Source { get; set; }
 
         public Stretch Stretch { get; set; }
+
+        /// <summary>Without a size set, an image is as large as its source's pixels (none: 0).</summary>
+        internal override Size? OwnSize
+        {
+            get
+            {
+                BitmapSource bitmap = Source as BitmapSource;
+                return bitmap == null ? new Size() : new Size(bitmap.PixelWidth, bitmap.PixelHeight);
+            }
+        }
 
         public event EventHandler<ExceptionRoutedEventArgs> ImageFailed;
 
@@ -387,10 +434,29 @@ namespace System.Windows.Controls.Primitives
                 if (_isChecked == value)
                     return;
                 _isChecked = value;
-                RoutedEventHandler handler = value == true ? Checked : value == false ? Unchecked : null;
-                if (handler != null)
-                    handler(this, new RoutedEventArgs());
+                if (value == true)
+                    OnChecked();
+                else if (value == false && Unchecked != null)
+                    Unchecked(this, new RoutedEventArgs());
             }
+        }
+
+        /// <summary>A click flips IsChecked (raising Checked or Unchecked), then raises Click.</summary>
+        protected override void OnClick()
+        {
+            OnToggle();
+            base.OnClick();
+        }
+
+        internal virtual void OnToggle()
+        {
+            IsChecked = IsChecked == false;
+        }
+
+        internal virtual void OnChecked()
+        {
+            if (Checked != null)
+                Checked(this, new RoutedEventArgs());
         }
 
         public event RoutedEventHandler Checked;

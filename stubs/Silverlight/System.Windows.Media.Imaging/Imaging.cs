@@ -1,5 +1,6 @@
-// Stand-in for Silverlight's System.Windows.Media.Imaging: BitmapImage keeps its Uri or stream
-// (nothing is decoded, so its pixel size stays 0), and WriteableBitmap holds a plain pixel array
+// Stand-in for Silverlight's System.Windows.Media.Imaging: BitmapImage keeps its Uri or stream and
+// reads its pixel size from the picture's header (through SixLabors.ImageSharp; a file, or a file of
+// the package, is read; nothing is downloaded), and WriteableBitmap holds a plain pixel array
 // (an element "rendered" into it leaves the pixels blank, as nothing is drawn here).
 using System.IO;
 
@@ -35,16 +36,51 @@ namespace System.Windows.Media.Imaging
             UriSource = uriSource;
         }
 
-        public Uri UriSource { get; set; }
+        Uri _uriSource;
+
+        /// <summary>A file's address, or a package file's (relative); its pixel size is read from it.</summary>
+        public Uri UriSource
+        {
+            get { return _uriSource; }
+            set
+            {
+                _uriSource = value;
+                if (value != null && value.IsAbsoluteUri && value.IsFile && File.Exists(value.LocalPath))
+                    using (Stream file = File.OpenRead(value.LocalPath))
+                        ReadSize(file);
+                else if (value != null && !value.IsAbsoluteUri)
+                {
+                    Resources.StreamResourceInfo package = Application.GetResourceStream(value);
+                    if (package != null)
+                        using (package.Stream)
+                            ReadSize(package.Stream);
+                }
+            }
+        }
 
         public BitmapCreateOptions CreateOptions { get; set; }
 
-        /// <summary>The stream last handed to SetSource.</summary>
-        internal Stream StreamSource { get; private set; }
-
         public override void SetSource(Stream streamSource)
         {
-            StreamSource = streamSource;
+            long start = streamSource.CanSeek ? streamSource.Position : 0;
+            ReadSize(streamSource);
+            if (streamSource.CanSeek)
+                streamSource.Position = start;
+        }
+
+        /// <summary>The picture's pixel size from its header; 0 for what is no picture.</summary>
+        void ReadSize(Stream stream)
+        {
+            SixLabors.ImageSharp.IImageInfo info = null;
+            try
+            {
+                info = SixLabors.ImageSharp.Image.Identify(stream);
+            }
+            catch (SixLabors.ImageSharp.ImageFormatException)
+            {
+            }
+            PixelWidth = info == null ? 0 : info.Width;
+            PixelHeight = info == null ? 0 : info.Height;
         }
 
         public event EventHandler<ExceptionRoutedEventArgs> ImageFailed;
@@ -71,10 +107,19 @@ namespace System.Windows.Media.Imaging
                 Array.Copy(bitmap._pixels, _pixels, _pixels.Length);
         }
 
-        /// <summary>A bitmap the size of the element; nothing is drawn, so its pixels stay blank.</summary>
+        /// <summary>A bitmap the size of the element through the transform (a scale of 2 doubles
+        /// it); nothing is drawn, so its pixels stay blank.</summary>
         public WriteableBitmap(UIElement element, Transform transform)
-            : this((int)Math.Ceiling(element.RenderSize.Width), (int)Math.Ceiling(element.RenderSize.Height))
+            : this((int)Shown(element, transform).Width, (int)Shown(element, transform).Height)
         {
+        }
+
+        static Size Shown(UIElement element, Transform transform)
+        {
+            Rect bounds = new Rect(0, 0, element.RenderSize.Width, element.RenderSize.Height);
+            if (transform != null)
+                bounds = transform.TransformBounds(bounds);
+            return new Size(Math.Ceiling(bounds.Width), Math.Ceiling(bounds.Height));
         }
 
         public int[] Pixels

@@ -648,9 +648,21 @@ namespace System.Windows.Media
         }
     }
 
-    /// <summary>Nothing is drawn here: Rendering is raised by nobody.</summary>
+    /// <summary>Nothing is drawn here: Rendering is raised once each time the host lets time pass (DispatcherTimer.TickRunning).</summary>
     public static class CompositionTarget
     {
         public static event EventHandler Rendering;
+
+        internal static void RaiseRendering()
+        {
+            if (Rendering != null)
+                Rendering(null, EventArgs.Empty);
+        }
+
+        /// <summary>A new plug-in: nothing listens for its frames yet.</summary>
+        internal static void Reset()
+        {
+            Rendering = null;
+        }
     }
 }

@@ -3,7 +3,8 @@
 // hosts the program here: a message box answers OK and keeps its text in Shown; the package's
 // files (GetResourceStream) are read from the program's base directory. No clock runs: a started
 // DispatcherTimer ticks only when the host calls DispatcherTimer.TickRunning() (each running timer
-// ticks once, as if its interval had passed); the dispatcher runs a delegate at once.
+// ticks once, as if its interval had passed, then begun storyboards run to their end and a frame is
+// rendered); the dispatcher runs a delegate at once.
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
@@ -22,9 +23,12 @@ namespace System.Windows
         readonly SilverlightHost _host = new SilverlightHost();
         readonly Window _mainWindow = new Window();
 
+        /// <summary>A new plug-in: no storyboard of an earlier one runs and nothing listens for its frames.</summary>
         public Application()
         {
             _current = this;
+            System.Windows.Media.Animation.Storyboard.Reset();
+            System.Windows.Media.CompositionTarget.Reset();
         }
 
         public static Application Current
@@ -319,12 +323,15 @@ namespace System.Windows.Threading
             Running.Remove(this);
         }
 
-        /// <summary>Time passes: each timer running now ticks once, as its interval had elapsed.</summary>
+        /// <summary>Time passes: each timer running now ticks once, as its interval had elapsed;
+        /// then each storyboard begun runs to its end and a frame is rendered (CompositionTarget.Rendering).</summary>
         public static void TickRunning()
         {
             foreach (DispatcherTimer timer in Running.ToArray())
                 if (timer.IsEnabled && timer.Tick != null)
                     timer.Tick(timer, EventArgs.Empty);
+            System.Windows.Media.Animation.Storyboard.RunBegun();
+            System.Windows.Media.CompositionTarget.RaiseRendering();
         }
     }
 }

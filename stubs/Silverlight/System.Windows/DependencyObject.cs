@@ -76,6 +76,19 @@ namespace System.Windows
             return new DependencyProperty(name, propertyType, ownerType, typeMetadata);
         }
 
+        /// <summary>A property whose value is worked out from the object each time it is read (an actual size).</summary>
+        internal static DependencyProperty RegisterComputed(string name, Type propertyType, Type ownerType, Func<DependencyObject, object> compute)
+        {
+            return new DependencyProperty(name, propertyType, ownerType, null) { Compute = compute };
+        }
+
+        internal Func<DependencyObject, object> Compute { get; private set; }
+
+        internal Type PropertyType
+        {
+            get { return _propertyType; }
+        }
+
         public static DependencyProperty RegisterAttached(string name, Type propertyType, Type ownerType, PropertyMetadata defaultMetadata)
         {
             return new DependencyProperty(name, propertyType, ownerType, defaultMetadata);
@@ -109,6 +122,8 @@ namespace System.Windows
 
         public object GetValue(DependencyProperty dp)
         {
+            if (dp.Compute != null)
+                return dp.Compute(this);
             object value;
             if (_values.TryGetValue(dp, out value))
                 return value;

@@ -1,6 +1,7 @@
 // Stand-in for Silverlight's element base classes (System.Windows): UIElement and FrameworkElement
 // with their properties kept as dependency properties, the routed events declared, and the
-// element tree held by Parent. No rendering or layout: the actual size is the size that was set.
+// element tree held by Parent. No rendering: the actual size comes from the plainest layout (the
+// size set, an image's pixels, the plug-in area for the root visual, else the parent's).
 // An element raises Loaded when it enters the tree under the application's root visual, Unloaded
 // when it leaves it.
 using System.Collections.Generic;
@@ -75,9 +76,11 @@ namespace System.Windows
             set { SetValue(VisibilityProperty, value); }
         }
 
+        /// <summary>An element starts with an identity transform, as Silverlight gives it.</summary>
         protected UIElement()
         {
             IsHitTestVisible = true;
+            RenderTransform = new MatrixTransform();
         }
 
         public Transform RenderTransform { get; set; }
@@ -168,10 +171,10 @@ namespace System.Windows
             DependencyProperty.Register("DataContext", typeof(object), typeof(FrameworkElement), null);
 
         public static readonly DependencyProperty ActualWidthProperty =
-            DependencyProperty.Register("ActualWidth", typeof(double), typeof(FrameworkElement), null);
+            DependencyProperty.RegisterComputed("ActualWidth", typeof(double), typeof(FrameworkElement), d => ((FrameworkElement)d).ActualWidth);
 
         public static readonly DependencyProperty ActualHeightProperty =
-            DependencyProperty.Register("ActualHeight", typeof(double), typeof(FrameworkElement), null);
+            DependencyProperty.RegisterComputed("ActualHeight", typeof(double), typeof(FrameworkElement), d => ((FrameworkElement)d).ActualHeight);
 
         readonly ResourceDictionary _resources = new ResourceDictionary();
 
@@ -187,15 +190,39 @@ namespace System.Windows
             set { SetValue(HeightProperty, value); }
         }
 
-        /// <summary>No layout is done here: the actual size is the size that was set, else 0.</summary>
+        /// <summary>
+        /// The plainest layout: the size set; else the element's own size (an image's pixels); else,
+        /// for the root visual, the plug-in area; else its parent's, as it stretches to fill it.
+        /// </summary>
         public double ActualWidth
         {
-            get { return double.IsNaN(Width) ? 0 : Width; }
+            get { return Laid(true); }
         }
 
         public double ActualHeight
         {
-            get { return double.IsNaN(Height) ? 0 : Height; }
+            get { return Laid(false); }
+        }
+
+        double Laid(bool width)
+        {
+            double set = width ? Width : Height;
+            if (!double.IsNaN(set))
+                return set;
+            Size? own = OwnSize;
+            if (own != null)
+                return width ? own.Value.Width : own.Value.Height;
+            Application application = Application.Current;
+            if (application != null && application.RootVisual == this)
+                return width ? application.Host.Content.ActualWidth : application.Host.Content.ActualHeight;
+            FrameworkElement parent = Parent as FrameworkElement;
+            return parent == null ? 0 : width ? parent.ActualWidth : parent.ActualHeight;
+        }
+
+        /// <summary>The size an element has of itself, without one set; null when it takes its parent's.</summary>
+        internal virtual Size? OwnSize
+        {
+            get { return null; }
         }
 
         internal override Size LayoutSize
