@@ -19,15 +19,8 @@ using Xunit;
 namespace eBook.Tests
 {
     // The toolbar buttons' click functions and their click handling, as a button runs them.
-    public class ButtonsTests : IDisposable
+    public class ButtonsTests
     {
-        readonly bool overPageBefore = Config.OverPage;
-
-        public void Dispose()
-        {
-            Config.OverPage = overPageBefore;
-        }
-
         [Fact]
         public void TheExplorerButtonsClickAsksThePageToOpenTheExplorer()
         {
@@ -318,9 +311,8 @@ namespace eBook.Tests
             return (Slider)CalvaVo.ToolBar.FindName("Slider");
         }
 
-        // Narrow pages (200 by 600, a spread half as wide as the plug-in area of 1024 by 768) zoom
-        // in twice: from ZoomUp, ZoomDown and each corner of the corner-zoom button, once time
-        // passes.
+        // Narrow pages (100 by 600) zoom in twice, the most the zoom goes: from ZoomUp, ZoomDown
+        // and each corner of the corner-zoom button, once time passes.
         [Theory]
         [InlineData("ZoomUp", -1)]
         [InlineData("ZoomDown", -1)]
@@ -332,8 +324,8 @@ namespace eBook.Tests
         {
             XDocument book = ReadingScreen.Book("p1", "p2");
             foreach (XElement page in book.Descendants("Motherboard"))
-                page.SetAttributeValue("Bounds.Size.Width", "200");
-            using ReadingScreen reading = new ReadingScreen(book, Toolbar(button));
+                page.SetAttributeValue("Bounds.Size.Width", "100");
+            using ReadingScreen reading = new ReadingScreen(book, ReadingScreen.Settings(button));
 
             if (corner < 0)
                 reading.Click(button);
@@ -348,17 +340,6 @@ namespace eBook.Tests
             Assert.Equal(2, Zoom().Value);
         }
 
-        // The reader's settings beside the tests with these buttons added to the toolbar.
-        static XDocument Toolbar(params string[] buttons)
-        {
-            XDocument settings = new XDocument(PlayFunction.DocConfig);
-            XElement toolbar = settings.Root.Element("Toolbar");
-            foreach (string name in buttons)
-                toolbar.Add(new XElement("Button", new XAttribute("Name", name), new XAttribute("Row", "0"),
-                    new XAttribute("Col", toolbar.Elements().Count()), new XAttribute("Group", "1"), new XAttribute("ImageFilename", "")));
-            return settings;
-        }
-
         // The book with its first page covered by a rectangle of its own, where the page's tools
         // start a drag, read with the page's drawing layer (OverPage) and these buttons.
         static ReadingScreen OpenCoveredBook(params string[] buttons)
@@ -368,8 +349,9 @@ namespace eBook.Tests
                 "BoundaryPoint.Bounds.Location.X='0' BoundaryPoint.Bounds.Location.Y='0' BoundaryPoint.Bounds.Size.Width='800' BoundaryPoint.Bounds.Size.Height='600' " +
                 "InitialTargetSize.Width='800' InitialTargetSize.Height='600' BorderColor='255' BorderStyle='Solid' BorderWidth='1' JumpToProcedureSliceIndex='-1' Brush='0' ShapeStyle='Rectangle' " +
                 "ErrorMessageBySelf='' XFileName='' InteractiveType='' PathFileName='' PathUrl='' SimMAGICCoursePathFileName=''><ImageList/></WhiteboardObject>"));
-            Config.OverPage = true;
-            return new ReadingScreen(book, Toolbar(buttons));
+            XDocument settings = ReadingScreen.Settings(buttons);
+            settings.Root.Element("Setting").SetAttributeValue("OverPage", "True");
+            return new ReadingScreen(book, settings);
         }
 
         // A drag of the reader's over the page, as the plug-in reports it: pressed on the screen's

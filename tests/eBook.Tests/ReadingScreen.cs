@@ -88,7 +88,7 @@ namespace eBook.Tests
                 App = new App();
                 // The plug-in's area on the page.
                 App.Host.Content.ActualWidth = 1024;
-                App.Host.Content.ActualHeight = 768;
+                App.Host.Content.ActualHeight = 1000;
                 Uri local = App.Host.Source;
                 if (package != null)
                     App.Host.Source = new Uri(package);

@@ -1,6 +1,9 @@
 // Stand-in for Silverlight's panels and element containers (System.Windows.Controls): Panel with
 // its Children, Canvas, Grid, StackPanel, the Toolkit's WrapPanel, Border and InkPresenter. The
-// attached layout properties are kept as dependency properties; nothing is measured or arranged.
+// attached layout properties are kept as dependency properties; nothing is measured or arranged,
+// but a grid gives each child its cell (UIElement.ActualWidth's plainest layout).
+using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Media;
 
 namespace System.Windows.Controls
@@ -168,6 +171,26 @@ namespace System.Windows.Controls
         public static void SetRowSpan(FrameworkElement element, int value)
         {
             element.SetValue(RowSpanProperty, value);
+        }
+
+        /// <summary>
+        /// A child's cell: rows (columns) of pixels keep their size and the others share what is
+        /// left by their stars (an auto one as one star, as nothing is measured).
+        /// </summary>
+        internal override double Room(FrameworkElement child, bool width)
+        {
+            double whole = width ? ActualWidth : ActualHeight;
+            List<GridLength> lengths = width ? _columnDefinitions.Select(c => c.Width).ToList() : _rowDefinitions.Select(r => r.Height).ToList();
+            if (lengths.Count == 0)
+                return whole;
+            double pixels = lengths.Where(l => l.GridUnitType == GridUnitType.Pixel).Sum(l => l.Value);
+            double stars = lengths.Where(l => l.GridUnitType != GridUnitType.Pixel).Sum(l => l.Value);
+            int first = Math.Min((int)child.GetValue(width ? ColumnProperty : RowProperty), lengths.Count - 1);
+            int span = (int)child.GetValue(width ? ColumnSpanProperty : RowSpanProperty);
+            double room = 0;
+            foreach (GridLength length in lengths.Skip(first).Take(span))
+                room += length.GridUnitType == GridUnitType.Pixel ? length.Value : Math.Max(0, whole - pixels) * length.Value / stars;
+            return room;
         }
     }
 

@@ -84,11 +84,6 @@ namespace System.Windows
 
         internal Func<DependencyObject, object> Compute { get; private set; }
 
-        internal Type PropertyType
-        {
-            get { return _propertyType; }
-        }
-
         public static DependencyProperty RegisterAttached(string name, Type propertyType, Type ownerType, PropertyMetadata defaultMetadata)
         {
             return new DependencyProperty(name, propertyType, ownerType, defaultMetadata);

@@ -192,7 +192,8 @@ namespace System.Windows
 
         /// <summary>
         /// The plainest layout: the size set; else the element's own size (an image's pixels); else,
-        /// for the root visual, the plug-in area; else its parent's, as it stretches to fill it.
+        /// for the root visual, the plug-in area; else the room its parent gives it (the parent's
+        /// size, a grid's cell), as it stretches to fill it.
         /// </summary>
         public double ActualWidth
         {
@@ -216,7 +217,13 @@ namespace System.Windows
             if (application != null && application.RootVisual == this)
                 return width ? application.Host.Content.ActualWidth : application.Host.Content.ActualHeight;
             FrameworkElement parent = Parent as FrameworkElement;
-            return parent == null ? 0 : width ? parent.ActualWidth : parent.ActualHeight;
+            return parent == null ? 0 : parent.Room(this, width);
+        }
+
+        /// <summary>The width (or height) this element gives a child of its: all of its own.</summary>
+        internal virtual double Room(FrameworkElement child, bool width)
+        {
+            return width ? ActualWidth : ActualHeight;
         }
 
         /// <summary>The size an element has of itself, without one set; null when it takes its parent's.</summary>
