@@ -6,6 +6,7 @@ using System.Windows;
 using System.Windows.Browser;
 using System.Windows.Controls;
 using System.Windows.Input;
+using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using System.Xml.Linq;
 using eBook.Buttons;
@@ -339,8 +340,27 @@ namespace eBook.Tests
             Assert.Contains("showflash(1)", calls);
         }
 
+        // The page-number box: a click on the page number opens the box; the number the reader
+        // types there (over the number shown) turns to that page.
         [Fact]
-        public void TheDoublePageButtonsTurnTheFlipBookASpreadAtATime()
+        public void ANumberTypedInThePageNumberBoxTurnsToThatPage()
+        {
+            using ReadingScreen reading = ReadingScreen.OpenBook(4, "Presentation", "PageNumber");
+            reading.Click("Presentation");
+            reading.Click("PageNumber");
+            Assert.Equal(Visibility.Visible, PageNumber.Input.Visibility);
+
+            PageNumber.Input.ReportKeyDown(new KeyEventArgs(Key.Back));
+            PageNumber.Input.ReportTextInput(new TextCompositionEventArgs("3"));
+
+            Assert.Equal(2, reading.Screen.CurrentProjectSliceIndex);
+            Assert.True(Shown(reading.Screen, 2));
+            Assert.Equal("3", PageNumber.Show.Text);
+            Assert.Equal(Visibility.Collapsed, PageNumber.Input.Visibility);
+        }
+
+        [Fact]
+        public void TheDoublePageButtonsTurnTheFlipBookASpreadAtATimeAndPresentationReturnsToSinglePages()
         {
             using ReadingScreen reading = ReadingScreen.OpenBook(6, "Presentation", "Presentation2", "PrevPage", "NextPage");
             CalvaVo screen = reading.Screen;
@@ -359,6 +379,10 @@ namespace eBook.Tests
             reading.Click("PrevPage");
             Assert.Equal(new[] { 1, 2 }, new[] { screen.flipContent.LeftPageIndex, screen.flipContent.RightPageIndex });
             Assert.Equal(1, screen.CurrentProjectSliceIndex);
+
+            reading.Click("Presentation");
+            Assert.IsType<PresentationPlayFunctionsControl1>(PlayFunction.PlayController);
+            Assert.True(Shown(screen, screen.CurrentProjectSliceIndex));
         }
 
         // Played, the book turns a page at each tick of the page's clock until stopped, and stops
@@ -532,6 +556,74 @@ namespace eBook.Tests
             var page = (FrameworkElement)reading.Project.ProcedureList.ProcedureSlice[0].Motherboard;
             var jpeg = SixLabors.ImageSharp.Image.Identify(Convert.FromBase64String(sent));
             Assert.Equal(page.ActualWidth / page.ActualHeight, (double)jpeg.Width / jpeg.Height);
+        }
+
+        // The print button opens the print preview with a box for each page; once the reader
+        // ticks a page and prints, it goes to the page's printing (the JPEG mode sends it there).
+        [Fact]
+        public void ThePrintPreviewSendsTheTickedPageToBePrintedWhenTheReaderPrints()
+        {
+            using ReadingScreen reading = ReadingScreen.OpenBook(3, "Printer");
+            string mode = Config.PrinterMode;
+            Config.PrinterMode = "ToWPF";
+            try
+            {
+                reading.Click("Printer");
+                PrintPreview preview = ChildWindow.Opened.OfType<PrintPreview>().Single();
+                var pages = ((ListBox)preview.FindName("PageListBox")).Items.Cast<ListBoxItem>().Select(i => (CheckBox)((FrameworkElement)i.Content).FindName("printed")).ToList();
+                Assert.Equal(3, pages.Count);
+                pages[0].IsChecked = true;
+                int before = HtmlPage.Window.Invocations.Count;
+
+                ControlTests.Press(preview, "OKButton");
+
+                Assert.Empty(ChildWindow.Opened);
+                Assert.Equal(new object[] { 0 }, HtmlPage.Window.Invocations.Skip(before).Where(c => c.Key == "silverlightSendBitmapByteToWPF").Select(c => c.Value[0]));
+            }
+            finally
+            {
+                Config.PrinterMode = mode;
+            }
+        }
+
+        // The picture the reader picks is put on the page where the reader presses next (over an
+        // area of the book, where a press is taken as one on the page).
+        [Fact]
+        public void TheInsertedPictureIsPutWhereTheReaderPressesNext()
+        {
+            XDocument book = ReadingScreen.Book("p0");
+            book.Descendants("WhiteboardObjectList").First().Add(XElement.Parse("<WhiteboardObject FormatterType='Dorsatro.AddIns.Whiteboard.InteractiveTouchRectangleObjectFormatter' " +
+                "Identifier='area' BoundaryPoint.Bounds.Location.X='50' BoundaryPoint.Bounds.Location.Y='50' BoundaryPoint.Bounds.Size.Width='200' BoundaryPoint.Bounds.Size.Height='200' " +
+                "InitialTargetSize.Width='800' InitialTargetSize.Height='600' BorderColor='255' BorderStyle='Solid' BorderWidth='1' JumpToProcedureSliceIndex='-1'/>"));
+            XDocument settings = ReadingScreen.Settings("InsertPicture");
+            settings.Root.Element("Setting").SetAttributeValue("OverPage", "True");
+            using ReadingScreen reading = new ReadingScreen(book, settings);
+            string picture = Path.GetFullPath("picked.png");
+            using (Stream file = File.Create(picture))
+                new EditableImage(4, 3).GetStream().CopyTo(file);
+            OpenFileDialog.Picked.Enqueue(picture);
+            reading.Click("InsertPicture");
+
+            var screen = (Canvas)typeof(CalvaVo).GetField("CanvasBase", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(reading.Screen);
+            screen.ReportMouseLeftButtonDown(new MouseButtonEventArgs(new Point(100, 120)));
+            screen.ReportMouseLeftButtonUp(new MouseButtonEventArgs(new Point(100, 120)));
+
+            PictureObjectV2 placed = ((Canvas)reading.Project.ProcedureList.ProcedureSlice[0].Motherboard).Children.OfType<PictureObjectV2>().Single();
+            Assert.Equal(new Point(100, 120), new Point(placed.OBJ_X, placed.OBJ_Y));
+        }
+
+        // The insert-object window's Browse takes the file the reader picks as the attachment's path.
+        [Fact]
+        public void BrowsingInTheInsertObjectWindowTakesThePickedFile()
+        {
+            using ReadingScreen reading = ReadingScreen.OpenBook(2, "InsertObject");
+            reading.Click("InsertObject");
+            InsertObject window = ((Grid)FloatableWindow.Opened.Single().Content).Children.OfType<InsertObject>().Single();
+            OpenFileDialog.Picked.Enqueue(@"C:\Users\reader\notes.pdf");
+
+            ControlTests.Press(window, "btnFileOpen");
+
+            Assert.Equal(@"C:\Users\reader\notes.pdf", ((TextBox)window.FindName("FilePath")).Text);
         }
 
         // The toolbar saved (as the save-toolbar button keeps it) and read back makes the same

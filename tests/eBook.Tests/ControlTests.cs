@@ -79,7 +79,7 @@ namespace eBook.Tests
         }
 
         // The password window that App puts over a book: a book with no lock lets the reader in
-        // at once; a locked one asks, refuses a wrong password and lets the right one in.
+        // at once; a locked one asks, refuses a wrong password and lets the right one in on Enter.
         [Fact]
         public void ALockedBookOpensOnlyWithItsPassword()
         {
@@ -109,8 +109,9 @@ namespace eBook.Tests
                 Assert.Equal("", password.Password);
                 Assert.Equal(Visibility.Visible, locked.Visibility);
 
-                password.Password = "s3same";
-                PressLabelled(locked, "OK");
+                // The reader types the password in its box and presses Enter there.
+                password.ReportTextInput(new TextCompositionEventArgs("s3same"));
+                password.ReportKeyDown(new KeyEventArgs(Key.Enter));
                 Assert.Equal(2, passed);
                 Assert.Equal("s3same", locked.Password);
                 Assert.Equal(Visibility.Collapsed, locked.Visibility);

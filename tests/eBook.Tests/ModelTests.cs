@@ -309,6 +309,23 @@ namespace eBook.Tests
             Assert.Equal(new[] { "Y", "Y", "N" }, steps.Skip(before).Select(st => st.stepArgsInSlice.answer));
         }
 
+        // An exam's finish area: a tap on it shows the score window with the section's score and
+        // the message of the rule the score meets, until the reader closes it.
+        [Fact]
+        public void TheFinishAreaShowsTheSectionsScoreWithItsRulesMessageUntilClosed()
+        {
+            string finish = At(string.Format(Thing, "ExamFinishRectangleObject", "end"), 200).Replace("><ImageList/>",
+                " TestTime='5:00'><ImageList/><RuleList><Rule Operand='PartGrade' Operator='greater' Target='5' message='Well done'/></RuleList>");
+            DefaultProject project = OperateBook(string.Format(Touch, "r1") + finish, Answers, "<ExamInfo IsExam='1' GroupCount='3' TotalScore='30'/>");
+            Tap(project, 0, 30, 30);
+            Tap(project, 0, 220, 220);
+
+            ScoreCaculateWindow score = ChildWindow.Opened.OfType<ScoreCaculateWindow>().Single();
+            Assert.Equal(new[] { "Hai raggiunto 10 punti", "Well done" }, new[] { "tbScore", "tbMessage" }.Select(n => ((TextBlock)score.FindName(n)).Text));
+            ControlTests.Press(score, "OKButton");
+            Assert.Empty(ChildWindow.Opened);
+        }
+
         // The tracking log the page asks for holds a slide per page read, with its actions, and
         // the answers of the page being read.
         [Fact]

@@ -69,6 +69,7 @@ namespace eBook.Tests
             CalvaVo.ReleaseAllStatic();
             DispatcherTimer.Running.Clear();
             FloatableWindow.Opened.Clear();
+            ChildWindow.Opened.Clear();
             PlayFunction.PlayController = null;
             PlayFunction.OnBookSheetIndexChanged = PlayFunction.OnBookPagesTurnStart = PlayFunction.OnBookPagesTurnEnd = PlayFunction.OnBookDropNoPageTurn = null;
             PlayFunction.OnBookSave = PlayFunction.OnBookSaveFinish = PlayFunction.JumpPage = PlayFunction.ChangeScale = null;
@@ -197,6 +198,7 @@ namespace eBook.Tests
             TouchHelper.EnableInput(false);
             DispatcherTimer.Running.Clear();
             FloatableWindow.Opened.Clear();
+            ChildWindow.Opened.Clear();
             PlayFunction.DocConfig = _settings;
             PlayFunction.DocIndex = _book;
             Config.indexXDocument = _index;

@@ -1,8 +1,9 @@
 // Replacement for SLMitsuControls, the page-flip book control of the double-page view. Kept plain
 // (nothing is drawn or animated): UCBook holds the pages that its IDataProvider gives, shows the
-// current sheet's two pages in LPage and RPage, and turns sheets with the same events, in the
-// same order, that a finished page-turn animation raises.
+// current sheet's two pages in LPage and RPage, each held in a ContentControl, and turns sheets
+// with the same events, in the same order, that a finished page-turn animation raises.
 using System;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Shapes;
@@ -65,12 +66,14 @@ namespace SLMitsuControls
                 OnPageTurnEnd(this, EventArgs.Empty);
         }
 
+        /// <summary>Shows the page held in a ContentControl of its own, its only child.</summary>
         internal void Show(object page)
         {
+            foreach (ContentControl holder in Children.OfType<ContentControl>())
+                holder.Content = null;
             Children.Clear();
-            UIElement element = page as UIElement;
-            if (element != null)
-                Children.Add(element);
+            if (page is UIElement)
+                Children.Add(new ContentControl { Content = page });
         }
     }
 

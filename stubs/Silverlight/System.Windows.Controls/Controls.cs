@@ -1,8 +1,9 @@
 // Stand-in for Silverlight's controls (System.Windows.Controls and .Primitives): Control,
 // ContentControl, UserControl, the buttons, text and image controls, MediaElement, the items
 // controls, Slider, ScrollViewer, Popup and ToolTipService. Properties are plain values, events
-// are declared; what a user would do (click, type, pick) is done by nobody here. A click (as the
-// host reports it) flips a toggle button, and a radio button checked unchecks its group.
+// are declared; the reader's clicks and typing come from the host's reports (ReportClick,
+// ReportTextInput, ReportKeyDown): a click flips a toggle button, and a radio button checked
+// unchecks its group; text typed into a text or password box goes at its end.
 using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Controls.Primitives;
@@ -286,6 +287,19 @@ namespace System.Windows.Controls
         public void SelectAll()
         {
         }
+
+        /// <summary>Typing goes at the end of the text, as the reader's caret stands there; Back takes the last character off.</summary>
+        internal override void TakeText(string text)
+        {
+            if (!IsReadOnly)
+                Text += text;
+        }
+
+        internal override void TakeKey(Key key)
+        {
+            if (key == Key.Back && !IsReadOnly && Text.Length > 0)
+                Text = Text.Substring(0, Text.Length - 1);
+        }
     }
 
     public sealed class PasswordBox : Control
@@ -296,6 +310,18 @@ namespace System.Windows.Controls
         {
             get { return _password; }
             set { _password = value ?? ""; }
+        }
+
+        /// <summary>Typing goes at the end of the password; Back takes the last character off.</summary>
+        internal override void TakeText(string text)
+        {
+            Password += text;
+        }
+
+        internal override void TakeKey(Key key)
+        {
+            if (key == Key.Back && Password.Length > 0)
+                Password = Password.Substring(0, Password.Length - 1);
         }
     }
 

@@ -1,8 +1,9 @@
 // Stand-in for Silverlight's media element, the SDK's ChildWindow, Label, DataGrid, DataPager,
 // Page and file dialogs, the Toolkit's BusyIndicator, ContextMenu and ContextMenuService, and WebBrowser
 // (System.Windows.Controls, System.Windows.Navigation). Nothing plays or is shown: a media
-// element only keeps its state; a child window opens and closes as the program asks; a file
-// dialog is answered by nobody (ShowDialog gives false).
+// element only keeps its state; a child window opens and closes as the program asks, the open
+// ones kept in ChildWindow.Opened for the host to answer; a file dialog answers with the file the
+// host names as picked (OpenFileDialog.Picked, SaveFileDialog.Picked), else the reader cancelled.
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -95,6 +96,9 @@ namespace System.Windows.Controls
     {
         bool? _dialogResult;
 
+        /// <summary>The windows open now, in the order they were opened, as the screen would show them.</summary>
+        public static readonly List<ChildWindow> Opened = new List<ChildWindow>();
+
         public ChildWindow()
         {
             HasCloseButton = true;
@@ -132,6 +136,7 @@ namespace System.Windows.Controls
             if (IsOpen)
                 return;
             IsOpen = true;
+            Opened.Add(this);
             OnOpened();
         }
 
@@ -147,6 +152,7 @@ namespace System.Windows.Controls
                 return;
             }
             IsOpen = false;
+            Opened.Remove(this);
             OnClosed(EventArgs.Empty);
         }
 
@@ -290,9 +296,12 @@ namespace System.Windows.Controls
         }
     }
 
-    /// <summary>Nobody picks a file here: ShowDialog answers false and File stays null.</summary>
+    /// <summary>The reader's pick stands in the host's Picked: ShowDialog answers true with the first file named there, else false (cancelled) and File stays null.</summary>
     public sealed class OpenFileDialog
     {
+        /// <summary>The files the reader picks in the dialogs to come, one a dialog, as the host names them.</summary>
+        public static readonly Queue<string> Picked = new Queue<string>();
+
         public string Filter { get; set; }
 
         public int FilterIndex { get; set; }
@@ -308,13 +317,21 @@ namespace System.Windows.Controls
 
         public bool? ShowDialog()
         {
-            return false;
+            if (Picked.Count == 0)
+                return false;
+            File = new FileInfo(Picked.Dequeue());
+            return true;
         }
     }
 
-    /// <summary>Nobody picks a file here: ShowDialog answers false and OpenFile has nothing to open.</summary>
+    /// <summary>The reader's pick stands in the host's Picked: ShowDialog answers true with the first file named there, else false (cancelled); OpenFile creates that file.</summary>
     public sealed class SaveFileDialog
     {
+        string _file;
+
+        /// <summary>The files the reader names to save to in the dialogs to come, one a dialog, as the host names them.</summary>
+        public static readonly Queue<string> Picked = new Queue<string>();
+
         public string Filter { get; set; }
 
         public int FilterIndex { get; set; }
@@ -323,12 +340,17 @@ namespace System.Windows.Controls
 
         public bool? ShowDialog()
         {
-            return false;
+            if (Picked.Count == 0)
+                return false;
+            _file = Picked.Dequeue();
+            return true;
         }
 
         public Stream OpenFile()
         {
-            throw new InvalidOperationException("No file was chosen.");
+            if (_file == null)
+                throw new InvalidOperationException("No file was chosen.");
+            return File.Create(_file);
         }
     }
 }

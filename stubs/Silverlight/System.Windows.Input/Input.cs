@@ -1,6 +1,6 @@
 // Stand-in for Silverlight's System.Windows.Input: the mouse, key, text and touch event arguments,
-// keys, cursors and the keyboard state. Nothing raises input here; an event's arguments carry the
-// position they were made with.
+// keys, cursors and the keyboard state. Input is raised only by the host's reports (the elements'
+// Report... methods, Touch.ReportFrame); an event's arguments carry the position they were made with.
 namespace System.Windows.Input
 {
     public enum Key

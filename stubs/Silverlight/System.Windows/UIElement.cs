@@ -3,7 +3,7 @@
 // element tree held by Parent. No rendering: the actual size comes from the plainest layout (the
 // size set, an image's pixels, the plug-in area for the root visual, else the parent's).
 // An element raises Loaded when it enters the tree under the application's root visual, Unloaded
-// when it leaves it.
+// when it leaves it. Keys and typing that the host reports on an element go up the tree from it.
 using System.Collections.Generic;
 using System.Windows.Data;
 using System.Windows.Input;
@@ -129,6 +129,48 @@ namespace System.Windows
         public void ReportMouseMove(MouseEventArgs e) { if (MouseMove != null) MouseMove(this, e); }
         public void ReportMouseLeftButtonDown(MouseButtonEventArgs e) { if (MouseLeftButtonDown != null) MouseLeftButtonDown(this, e); }
         public void ReportMouseLeftButtonUp(MouseButtonEventArgs e) { if (MouseLeftButtonUp != null) MouseLeftButtonUp(this, e); }
+
+        // What the plug-in does when the reader types or presses a key while this element has the
+        // focus: the element takes it first (a text box its text), then the event goes from it up
+        // the tree, as Silverlight routes it, until a handler marks it handled. No Silverlight API
+        // has these; they stand for the keyboard.
+        public void ReportKeyDown(KeyEventArgs e)
+        {
+            TakeKey(e.Key);
+            for (UIElement element = this; element != null && !e.Handled; element = element.ParentElement)
+                if (element.KeyDown != null)
+                    element.KeyDown(element, e);
+        }
+
+        public void ReportKeyUp(KeyEventArgs e)
+        {
+            for (UIElement element = this; element != null && !e.Handled; element = element.ParentElement)
+                if (element.KeyUp != null)
+                    element.KeyUp(element, e);
+        }
+
+        public void ReportTextInput(TextCompositionEventArgs e)
+        {
+            TakeText(e.Text);
+            for (UIElement element = this; element != null && !e.Handled; element = element.ParentElement)
+                if (element.TextInput != null)
+                    element.TextInput(element, e);
+        }
+
+        /// <summary>What a key pressed on this element does to it before the event is raised.</summary>
+        internal virtual void TakeKey(Key key)
+        {
+        }
+
+        /// <summary>What text typed on this element does to it before the event is raised.</summary>
+        internal virtual void TakeText(string text)
+        {
+        }
+
+        UIElement ParentElement
+        {
+            get { return this is FrameworkElement ? ((FrameworkElement)this).Parent as UIElement : null; }
+        }
 
         public bool CaptureMouse()
         {
