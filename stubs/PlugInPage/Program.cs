@@ -29,7 +29,7 @@ namespace PlugInPage
     static class Program
     {
         static int messages, calls;
-        static readonly HashSet<FloatableWindow> windows = new HashSet<FloatableWindow>();
+        static readonly HashSet<ContentControl> windows = new HashSet<ContentControl>();
 
         static int Main(string[] args)
         {
@@ -88,6 +88,9 @@ namespace PlugInPage
                 Console.WriteLine("  message: " + message.Key + (message.Value == "" ? "" : " (" + message.Value + ")"));
             messages = MessageBox.Shown.Count;
             foreach (FloatableWindow window in FloatableWindow.Opened)
+                if (windows.Add(window))
+                    Console.WriteLine("  window: " + window.GetType().Name + (window.Title == null ? "" : " (" + window.Title + ")"));
+            foreach (ChildWindow window in ChildWindow.Opened)
                 if (windows.Add(window))
                     Console.WriteLine("  window: " + window.GetType().Name + (window.Title == null ? "" : " (" + window.Title + ")"));
             foreach (KeyValuePair<string, object[]> call in HtmlPage.Window.Invocations.Skip(calls))
