@@ -511,9 +511,10 @@ namespace eBook.Tests
             Assert.Equal(2, Zoom().Value);
         }
 
-        // Capture shows the region the reader drags, at its size.
+        // Capture shows the region the reader drags, at its size; its Save writes it as a PNG
+        // picture to the file the reader names.
         [Fact]
-        public void CaptureShowsTheDraggedRegion()
+        public void CaptureShowsTheDraggedRegionAndSavesItToTheNamedFile()
         {
             using ReadingScreen reading = OpenCoveredBook("Capture");
             reading.Click("Capture");
@@ -524,6 +525,13 @@ namespace eBook.Tests
             Assert.Equal(Visibility.Visible, shot.Visibility);
             Image picture = ((Canvas)shot.FindName("PictureBox")).Children.OfType<Image>().Single();
             Assert.Equal(new[] { 20.0, 16.0 }, new[] { picture.ActualWidth, picture.ActualHeight });
+
+            string file = Path.GetFullPath("capture.png");
+            SaveFileDialog.Picked.Enqueue(file);
+            ControlTests.Press(shot, "OKButton");
+            var saved = SixLabors.ImageSharp.Image.Identify(file);
+            Assert.Equal(new[] { 20, 16 }, new[] { saved.Width, saved.Height });
+            Assert.Equal(Visibility.Collapsed, shot.Visibility);
         }
 
         // FileExport sends the page the reader marked to the page's script as a JPEG picture of
@@ -572,7 +580,7 @@ namespace eBook.Tests
                 PrintPreview preview = ChildWindow.Opened.OfType<PrintPreview>().Single();
                 var pages = ((ListBox)preview.FindName("PageListBox")).Items.Cast<ListBoxItem>().Select(i => (CheckBox)((FrameworkElement)i.Content).FindName("printed")).ToList();
                 Assert.Equal(3, pages.Count);
-                pages[0].IsChecked = true;
+                pages[0].ReportClick();
                 int before = HtmlPage.Window.Invocations.Count;
 
                 ControlTests.Press(preview, "OKButton");
@@ -586,18 +594,11 @@ namespace eBook.Tests
             }
         }
 
-        // The picture the reader picks is put on the page where the reader presses next (over an
-        // area of the book, where a press is taken as one on the page).
+        // The picture the reader picks is put on the page where the reader presses next.
         [Fact]
         public void TheInsertedPictureIsPutWhereTheReaderPressesNext()
         {
-            XDocument book = ReadingScreen.Book("p0");
-            book.Descendants("WhiteboardObjectList").First().Add(XElement.Parse("<WhiteboardObject FormatterType='Dorsatro.AddIns.Whiteboard.InteractiveTouchRectangleObjectFormatter' " +
-                "Identifier='area' BoundaryPoint.Bounds.Location.X='50' BoundaryPoint.Bounds.Location.Y='50' BoundaryPoint.Bounds.Size.Width='200' BoundaryPoint.Bounds.Size.Height='200' " +
-                "InitialTargetSize.Width='800' InitialTargetSize.Height='600' BorderColor='255' BorderStyle='Solid' BorderWidth='1' JumpToProcedureSliceIndex='-1'/>"));
-            XDocument settings = ReadingScreen.Settings("InsertPicture");
-            settings.Root.Element("Setting").SetAttributeValue("OverPage", "True");
-            using ReadingScreen reading = new ReadingScreen(book, settings);
+            using ReadingScreen reading = OpenCoveredBook("InsertPicture");
             string picture = Path.GetFullPath("picked.png");
             using (Stream file = File.Create(picture))
                 new EditableImage(4, 3).GetStream().CopyTo(file);
