@@ -172,10 +172,11 @@ namespace eBook.Tests
             return content.Children.OfType<Canvas>().First();
         }
 
-        // On a flip book (OverPage) the text button makes a text box where the reader presses on
-        // the page (over a picture on it), then goes back to selecting.
+        // On a flip book (OverPage) the text button makes a text box where the reader drags on the
+        // page (over a picture on it), then goes back to selecting; what is typed into the box is
+        // saved with the page.
         [Fact]
-        public void TheTextButtonMakesATextBoxWhereThePageIsPressed()
+        public void TheTextButtonMakesATextBoxWhereThePageIsDraggedAndItKeepsWhatIsTyped()
         {
             XDocument book = ReadingScreen.Book("p0", "p1");
             book.Descendants("WhiteboardObjectList").First().Add(XElement.Parse("<WhiteboardObject FormatterType='Dorsatro.AddIns.Whiteboard.RectangleObjectFormatter' Identifier='picture' " +
@@ -186,11 +187,18 @@ namespace eBook.Tests
             using ReadingScreen reading = new ReadingScreen(book, settings);
 
             reading.Click("Text");
-            PageArea(reading.Screen).ReportMouseLeftButtonDown(new MouseButtonEventArgs(new Point(100, 100)));
-            PageArea(reading.Screen).ReportMouseLeftButtonUp(new MouseButtonEventArgs(new Point(300, 150)));
-
-            Assert.Single(reading.Project.ProcedureList.ProcedureSlice[0].Motherboard.Children.OfType<TextObjectV3O>());
+            Canvas page = PageArea(reading.Screen);
+            page.ReportMouseLeftButtonDown(new MouseButtonEventArgs(new Point(100, 100)));
+            // The drawing layer over the page takes the drag.
+            page.Children.OfType<InkPresenter>().Single().ReportMouseMove(new MouseEventArgs(new Point(300, 150)));
+            page.ReportMouseLeftButtonUp(new MouseButtonEventArgs(new Point(300, 150)));
+            TextObjectV3O textBox = reading.Project.ProcedureList.ProcedureSlice[0].Motherboard.Children.OfType<TextObjectV3O>().Single();
             Assert.Equal(DrawingType.None, PlayFunction.DrawingType);
+            textBox.rtf.ReportTextInput(new TextCompositionEventArgs("Hello"));
+
+            XElement saved = ((GeneralProcedureSlice)reading.Project.ProcedureList.ProcedureSlice[0]).SaveUserSettings().Descendants("WhiteboardObject").Single();
+            Assert.Equal("200", saved.Attribute("BoundaryPoint.Bounds.Size.Width").Value);
+            Assert.Contains("Hello", saved.Attribute("Rtf").Value);
         }
 
         [Fact]
@@ -206,27 +214,40 @@ namespace eBook.Tests
             Assert.Throws<System.Collections.Generic.KeyNotFoundException>(() => ButtonController.Controller.CreateButton("NoSuchButton"));
         }
 
+        // The bookmarks on the reading screen's bookmark panel.
+        static BookMarkObject[] Bookmarks(CalvaVo screen)
+        {
+            return ((Panel)screen.Content).Children.OfType<StackPanel>().SelectMany(p => p.Children.OfType<BookMarkObject>()).ToArray();
+        }
+
         // Leaving the book through the toolbar's exit saves the reader's profile (the page they
-        // were on and the screen's scale) into the store, then closes the page.
+        // were on, the screen's scale and the bookmarks) into the store, then closes the page; the
+        // next start puts the bookmarks back.
         [Fact]
         public void LeavingTheBookSavesTheReadersProfileAndClosesThePage()
         {
             string autoLoad = Config.AutoLoadLastSetting;
             Config.AutoLoadLastSetting = "1";
             string profile = PlayFunction.LoginUserName + ".xml";
-            XDocument settings = ReadingScreen.Settings("ToolBarExitEbookButton");
+            XDocument settings = ReadingScreen.Settings("BookMark", "ToolBarExitEbookButton");
             settings.Root.Element("Setting").SetAttributeValue("NoticeLoadLastReadingIndex", "1");
             try
             {
-                using ReadingScreen reading = new ReadingScreen(ReadingScreen.Book("p0", "p1"), settings);
-                int before = HtmlPage.Window.Invocations.Count;
+                using (ReadingScreen reading = new ReadingScreen(ReadingScreen.Book("p0", "p1"), settings))
+                {
+                    int before = HtmlPage.Window.Invocations.Count;
+                    reading.Click("BookMark");
 
-                reading.Click("ToolBarExitEbookButton");
+                    reading.Click("ToolBarExitEbookButton");
 
-                XElement saved = XDocument.Parse(GlobalSetting.eBookIsolatedStorage.GetFileContent(profile)).Descendants("Profile").Single();
-                Assert.Equal("0", saved.Attribute("LastReadingIndex").Value);
-                Assert.Equal(PlayFunction.CalvaVo.EnvironmentSetting.ScaleX.ToString(), saved.Attribute("ScaleX").Value);
-                Assert.Contains(HtmlPage.Window.Invocations.Skip(before), c => c.Key == "Windowclose");
+                    XElement saved = XDocument.Parse(GlobalSetting.eBookIsolatedStorage.GetFileContent(profile)).Descendants("Profile").Single();
+                    Assert.Equal("0", saved.Attribute("LastReadingIndex").Value);
+                    Assert.Equal(PlayFunction.CalvaVo.EnvironmentSetting.ScaleX.ToString(), saved.Attribute("ScaleX").Value);
+                    Assert.Contains(HtmlPage.Window.Invocations.Skip(before), c => c.Key == "Windowclose");
+                }
+
+                using (ReadingScreen reading = new ReadingScreen(ReadingScreen.Book("p0", "p1"), settings))
+                    Assert.Equal(0, Bookmarks(reading.Screen).Single().JumpToIndex);
             }
             finally
             {
@@ -613,18 +634,25 @@ namespace eBook.Tests
             Assert.Equal(new Point(100, 120), new Point(placed.OBJ_X, placed.OBJ_Y));
         }
 
-        // The insert-object window's Browse takes the file the reader picks as the attachment's path.
+        // The insert-object window's Browse takes the file the reader picks as the attachment's
+        // path; OK puts the attachment on the page, served from a folder of this machine (its path
+        // written with slashes), and closes the window.
         [Fact]
-        public void BrowsingInTheInsertObjectWindowTakesThePickedFile()
+        public void AnObjectIsInsertedFromTheFilePickedInTheInsertObjectWindow()
         {
             using ReadingScreen reading = ReadingScreen.OpenBook(2, "InsertObject");
+            HtmlPage.Document.DocumentUri = new Uri("file:///home/reader/books/eBook-plus.html");
             reading.Click("InsertObject");
             InsertObject window = ((Grid)FloatableWindow.Opened.Single().Content).Children.OfType<InsertObject>().Single();
             OpenFileDialog.Picked.Enqueue(@"C:\Users\reader\notes.pdf");
 
             ControlTests.Press(window, "btnFileOpen");
-
             Assert.Equal(@"C:\Users\reader\notes.pdf", ((TextBox)window.FindName("FilePath")).Text);
+            ControlTests.Press(window, "btnEnter");
+
+            AttachmentObject inserted = ((Canvas)reading.Project.ProcedureList.ProcedureSlice[0].Motherboard).Children.OfType<AttachmentObject>().Single();
+            Assert.EndsWith("/reader/notes.pdf", inserted.FilePath);
+            Assert.Empty(FloatableWindow.Opened);
         }
 
         // The toolbar saved (as the save-toolbar button keeps it) and read back makes the same

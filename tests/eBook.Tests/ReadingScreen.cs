@@ -71,6 +71,7 @@ namespace eBook.Tests
             FloatableWindow.Opened.Clear();
             ChildWindow.Opened.Clear();
             PlayFunction.PlayController = null;
+            PlayFunction.toolBarSetting = null;
             PlayFunction.OnBookSheetIndexChanged = PlayFunction.OnBookPagesTurnStart = PlayFunction.OnBookPagesTurnEnd = PlayFunction.OnBookDropNoPageTurn = null;
             PlayFunction.OnBookSave = PlayFunction.OnBookSaveFinish = PlayFunction.JumpPage = PlayFunction.ChangeScale = null;
             PlayFunction.OpMode = OperationMode.Presentation;

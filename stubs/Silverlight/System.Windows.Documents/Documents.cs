@@ -1,7 +1,8 @@
 // Stand-in for Silverlight's System.Windows.Documents and RichTextBox: text elements (Run,
 // Paragraph, ...) as plain objects in collections, and a rich text box whose Xaml is kept as the
-// string it was given (no elements are made from it or written to it). Selecting all selects the
-// text of its runs, paragraph by paragraph; the selection keeps the formatting applied to it.
+// string it was given (no elements are made from it); text typed into it goes into its Xaml as a
+// run at the end. Selecting all selects the text of its runs, paragraph by paragraph; the
+// selection keeps the formatting applied to it.
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
@@ -153,6 +154,23 @@ namespace System.Windows.Controls
         public event RoutedEventHandler SelectionChanged;
 
         public event ContentChangedEventHandler ContentChanged;
+
+        /// <summary>Typing goes at the end, as the reader's caret stands there: a run in the last
+        /// paragraph of the Xaml (one made when there is none); the content has changed.</summary>
+        internal override void TakeText(string text)
+        {
+            if (IsReadOnly)
+                return;
+            XNamespace presentation = "http://schemas.microsoft.com/winfx/2006/xaml/presentation";
+            XElement section = string.IsNullOrEmpty(Xaml) ? new XElement(presentation + "Section") : XElement.Parse(Xaml);
+            XElement paragraph = section.DescendantsAndSelf().LastOrDefault(e => e.Name.LocalName == "Paragraph");
+            if (paragraph == null)
+                section.Add(paragraph = new XElement(presentation + "Paragraph"));
+            paragraph.Add(new XElement(presentation + "Run", new XAttribute("Text", text)));
+            Xaml = section.ToString(SaveOptions.DisableFormatting);
+            if (ContentChanged != null)
+                ContentChanged(this, new ContentChangedEventArgs());
+        }
 
         public void SelectAll()
         {
