@@ -323,6 +323,7 @@ namespace eBook {
                 {
                     CanvasBase.MouseLeftButtonDown += this.CanvasBase_MouseLeftButtonDown;
                     CanvasBase.MouseLeftButtonUp += this.CanvasBase_MouseLeftButtonUp;
+                    WhiteboardDrawing = new WhiteboardDrawingV2();
                 }
                 #region 電子黑板相關
 

@@ -493,8 +493,8 @@ namespace eBook.Tests
         }
 
         // The book with its first page covered by a rectangle of its own, where the page's tools
-        // start a drag, read with the page's drawing layer (OverPage) and these buttons.
-        static ReadingScreen OpenCoveredBook(params string[] buttons)
+        // start a drag, read with or without the page's drawing layer (OverPage) and these buttons.
+        static ReadingScreen OpenCoveredBook(bool overPage, params string[] buttons)
         {
             XDocument book = ReadingScreen.Book("p1", "p2");
             book.Descendants("WhiteboardObjectList").First().Add(XElement.Parse("<WhiteboardObject FormatterType='Dorsatro.AddIns.Whiteboard.RectangleObjectFormatter' Identifier='r' " +
@@ -502,7 +502,7 @@ namespace eBook.Tests
                 "InitialTargetSize.Width='800' InitialTargetSize.Height='600' BorderColor='255' BorderStyle='Solid' BorderWidth='1' JumpToProcedureSliceIndex='-1' Brush='0' ShapeStyle='Rectangle' " +
                 "ErrorMessageBySelf='' XFileName='' InteractiveType='' PathFileName='' PathUrl='' SimMAGICCoursePathFileName=''><ImageList/></WhiteboardObject>"));
             XDocument settings = ReadingScreen.Settings(buttons);
-            settings.Root.Element("Setting").SetAttributeValue("OverPage", "True");
+            settings.Root.Element("Setting").SetAttributeValue("OverPage", overPage.ToString());
             return new ReadingScreen(book, settings);
         }
 
@@ -519,11 +519,24 @@ namespace eBook.Tests
             canvas.ReportMouseLeftButtonUp(new MouseButtonEventArgs(new Point(toX, toY)));
         }
 
+        // The pen draws a stroke on the page where the reader drags, the page's drawing layer off
+        // as the shipped settings have it.
+        [Fact]
+        public void ThePenDrawsAStrokeWhereTheReaderDragsOnThePage()
+        {
+            using ReadingScreen reading = OpenCoveredBook(false);
+            reading.Click("RedBrush");
+
+            Drag(reading.Screen, 50, 50, 120, 90);
+
+            Assert.Single(((Canvas)reading.Project.ProcedureList.ProcedureSlice[0].Motherboard).Children.OfType<BrushObjectV2>());
+        }
+
         // PartialZoomIn zooms to the region the reader drags, once time passes.
         [Fact]
         public void PartialZoomInZoomsToTheDraggedRegionOnceTimePasses()
         {
-            using ReadingScreen reading = OpenCoveredBook("PartialZoomIn");
+            using ReadingScreen reading = OpenCoveredBook(true, "PartialZoomIn");
             reading.Click("PartialZoomIn");
 
             Drag(reading.Screen, 4, 4, 24, 20);
@@ -537,7 +550,7 @@ namespace eBook.Tests
         [Fact]
         public void CaptureShowsTheDraggedRegionAndSavesItToTheNamedFile()
         {
-            using ReadingScreen reading = OpenCoveredBook("Capture");
+            using ReadingScreen reading = OpenCoveredBook(true, "Capture");
             reading.Click("Capture");
 
             Drag(reading.Screen, 4, 4, 24, 20);
@@ -560,7 +573,7 @@ namespace eBook.Tests
         [Fact]
         public void FileExportSendsTheMarkedPageAsAJpegPicture()
         {
-            using ReadingScreen reading = OpenCoveredBook("FileExport");
+            using ReadingScreen reading = OpenCoveredBook(true, "FileExport");
             reading.Click("RedBrush");
             Drag(reading.Screen, 4, 4, 24, 20);
             string sent = null;
@@ -619,7 +632,7 @@ namespace eBook.Tests
         [Fact]
         public void TheInsertedPictureIsPutWhereTheReaderPressesNext()
         {
-            using ReadingScreen reading = OpenCoveredBook("InsertPicture");
+            using ReadingScreen reading = OpenCoveredBook(true, "InsertPicture");
             string picture = Path.GetFullPath("picked.png");
             using (Stream file = File.Create(picture))
                 new EditableImage(4, 3).GetStream().CopyTo(file);
