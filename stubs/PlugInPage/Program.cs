@@ -5,10 +5,11 @@
 // plug-in area's size as a browser window gives it (1024x768), App created and its Startup raised
 // with the page's InitParams (ExtMode=2). Then it reads the reader's actions from standard input,
 // one a line: a toolbar button's name clicks it with the mouse as the plug-in reports a click (the
-// left button down and up on the button's element); "tick" lets time pass (each running timer
-// ticks once); the end of the input ends it. After the start and after each action it prints what
-// the reader would see and what the page got since: the page shown (its number and the count), the
-// message boxes shown, the windows opened and the script calls the page received.
+// left button down and up on the button's element); "tap X Y" presses and lets go the left button
+// at (X, Y) on the page shown; "tick" lets time pass (each running timer ticks once); the end of
+// the input ends it. After the start and after each action it prints what the reader would see and
+// what the page got since: the page shown (its number and the count), the message boxes shown, the
+// windows opened with their texts and the script calls the page received.
 //
 // Usage: PlugInPage <book folder> [launch page, default eBook-plus.html] [query string]
 using System;
@@ -62,8 +63,16 @@ namespace PlugInPage
                 action = action.Trim();
                 if (action.Length == 0)
                     continue;
+                string[] words = action.Split(' ');
                 if (action == "tick")
                     DispatcherTimer.TickRunning();
+                else if (words[0] == "tap" && words.Length == 3 && PageShown().StartsWith("page"))
+                {
+                    UIElement board = (UIElement)PlayFunction.CalvaVo.CurrentProject.ProcedureList.ProcedureSlice[PlayFunction.CalvaVo.CurrentProjectSliceIndex].Motherboard;
+                    Point at = new Point(double.Parse(words[1]), double.Parse(words[2]));
+                    board.ReportMouseLeftButtonDown(new MouseButtonEventArgs(at));
+                    board.ReportMouseLeftButtonUp(new MouseButtonEventArgs(at));
+                }
                 else
                 {
                     eBook.Buttons.ButtonBase button = PlayFunction.toolBarSetting == null ? null
@@ -89,13 +98,23 @@ namespace PlugInPage
             messages = MessageBox.Shown.Count;
             foreach (FloatableWindow window in FloatableWindow.Opened)
                 if (windows.Add(window))
-                    Console.WriteLine("  window: " + window.GetType().Name + (window.Title == null ? "" : " (" + window.Title + ")"));
+                    Console.WriteLine("  window: " + window.GetType().Name + (window.Title == null ? "" : " (" + window.Title + ")") + Texts(window));
             foreach (ChildWindow window in ChildWindow.Opened)
                 if (windows.Add(window))
-                    Console.WriteLine("  window: " + window.GetType().Name + (window.Title == null ? "" : " (" + window.Title + ")"));
+                    Console.WriteLine("  window: " + window.GetType().Name + (window.Title == null ? "" : " (" + window.Title + ")") + Texts(window));
             foreach (KeyValuePair<string, object[]> call in HtmlPage.Window.Invocations.Skip(calls))
                 Console.WriteLine("  script: " + call.Key + "(" + string.Join(", ", call.Value.Select((v, i) => Read(call.Key, i, v))) + ")");
             calls = HtmlPage.Window.Invocations.Count;
+        }
+
+        /// <summary>The texts shown in an element's tree, each after a colon, on one line.</summary>
+        static string Texts(DependencyObject element)
+        {
+            TextBlock text = element as TextBlock;
+            string own = text != null && !string.IsNullOrEmpty(text.Text) ? ": " + text.Text.Replace("\r", "").Replace("\n", " ").Trim() : "";
+            for (int i = 0; i < System.Windows.Media.VisualTreeHelper.GetChildrenCount(element); i++)
+                own += Texts(System.Windows.Media.VisualTreeHelper.GetChild(element, i));
+            return own;
         }
 
         /// <summary>An argument as the page reads it, on one line. CommandToWPF's data is a data

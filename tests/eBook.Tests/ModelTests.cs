@@ -76,13 +76,20 @@ namespace eBook.Tests
 
         // The same book opened in the operating mode (SPlayer.html, lchm=ezo), as a practice the
         // reader answers, once its auto-play timer has started it.
-        DefaultProject OperateBook(string objects, string answers, string exam = null)
+        DefaultProject OperateBook(string objects, string answers, string exam = null, params string[] buttons)
         {
             string page = string.Format(Page, objects, "", answers);
             XDocument book = XDocument.Parse(string.Format(Book, page + page + page));
             if (exam != null)
                 book.Root.Element("Project").Add(new XElement("BookInfoList", XElement.Parse(exam)));
-            reading = new ReadingScreen(book, null, "SPlayer.html", "?lchm=ezo");
+            XDocument settings = null;
+            if (buttons.Length > 0)
+            {
+                // The operating mode's toolbar holding these buttons.
+                settings = ReadingScreen.Settings(buttons);
+                settings.Root.Element("Toolbar").SetAttributeValue("Name", "SO");
+            }
+            reading = new ReadingScreen(book, settings, "SPlayer.html", "?lchm=ezo");
             DispatcherTimer.TickRunning();
             return reading.Project;
         }
@@ -294,19 +301,23 @@ namespace eBook.Tests
             Assert.Equal(Enumerable.Range(0, steps.Count), steps.Select(st => st.StepSequenceNumber));
         }
 
-        // In an exam a right tap is recorded once by its page and once by its group; a wrong tap
-        // (on the page's error-limit area) once.
+        // In an exam each tap is one step: a right tap on its group's object (the group's step
+        // replaces the page's) and a wrong tap on the page's error-limit area; the record button
+        // then scores one right and one wrong tap 50%.
         [Fact]
-        public void InAnExamARightTapIsRecordedByItsPageAndItsGroupAndAWrongTapOnce()
+        public void InAnExamOneRightAndOneWrongTapScoreHalf()
         {
-            DefaultProject project = OperateBook(string.Format(Touch, "r1") + At(string.Format(Thing, "LimitedRangeObject", "area"), 200), Answers, "<ExamInfo IsExam='1'/>");
+            OperateBook(string.Format(Touch, "r1") + At(string.Format(Thing, "LimitedRangeObject", "area"), 200), Answers, "<ExamInfo IsExam='1'/>", "OperactionRecord");
             List<SingleStepRecord> steps = SingletonOperationRecorder.Instance.SingleOperationRecord.StepsRecord;
             int before = steps.Count;
 
-            Tap(project, 0, 30, 30);
-            Tap(project, 0, 220, 220);
+            Tap(reading.Project, 0, 30, 30);
+            Tap(reading.Project, 0, 220, 220);
+            reading.Click("OperactionRecord");
 
-            Assert.Equal(new[] { "Y", "Y", "N" }, steps.Skip(before).Select(st => st.stepArgsInSlice.answer));
+            Assert.Equal(new[] { "Y", "N" }, steps.Skip(before).Select(st => st.stepArgsInSlice.answer));
+            DialogBox result = System.Windows.Controls.FloatableWindow.Opened.OfType<DialogBox>().Single();
+            Assert.StartsWith("答對率: 50.00%", ((TextBlock)result.FindName("lbMessageContent")).Text);
         }
 
         // An exam's finish area: a tap on it shows the score window with the section's score and

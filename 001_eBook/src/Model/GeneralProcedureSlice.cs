@@ -1421,7 +1421,8 @@ namespace eBook.Model
                     else if ((IsInGroup(wbObject.Identifier) && Config.OperationRecordVersion > 1.3 || BookInfoList.BookInfo.ExamInfo.IsExam)
                              && PlayFunction.OperactionState == PlayFunction.OperactionStates.Operacting)
                     {
-                        IsCorrect = SequenceProcess(wbObject);
+                        // The step of a tap on a group's object is recorded by its group alone.
+                        IsCorrect = SequenceProcess(wbObject, !InteractionObjectGroupList.Any(g => g.IsContain(wbObject.Identifier)));
                         SelectInGroup(wbObject);
                     }
                     else
@@ -1498,7 +1499,7 @@ namespace eBook.Model
         /// least one InteractiveTouchRectangleObject or TouchRectangleObject, because element 0 is
         /// read even after a refill.
         /// </summary>
-        public bool SequenceProcess(WhiteboardObjectBase objectBase)
+        public bool SequenceProcess(WhiteboardObjectBase objectBase, bool recordStep = true)
         {
             // The list is sorted on every call, so objectsDuplication[0] is always the object
             // expected next.
@@ -1530,7 +1531,7 @@ namespace eBook.Model
                 if (matchedItems.Count() > 0)
                 {
                     StepInfoOfThisSlice.answer = "Y";
-                    OperationActionLog.StepEvent(StepInfoOfThisSlice);
+                    if (recordStep) OperationActionLog.StepEvent(StepInfoOfThisSlice);
                     // One correlation item and the front expected object are consumed together, so
                     // the next tap is checked against the next order index. For example, after a
                     // correct tap on order 1, objectsDuplication[0] holds order 2.
@@ -1564,7 +1565,7 @@ namespace eBook.Model
                     if (!ignoreError)
                     {
                         StepInfoOfThisSlice.answer = "N";
-                        OperationActionLog.StepEvent(StepInfoOfThisSlice);
+                        if (recordStep) OperationActionLog.StepEvent(StepInfoOfThisSlice);
                         errorlimitobject = objectBase as LimitedRangeObject;
                         sendBookSyncMessage("INTERACTIVE_PROCEDURESLICE_ERROR");
                         if (!BookInfoList.BookInfo.ExamInfo.IsExam)
@@ -1609,7 +1610,7 @@ namespace eBook.Model
                 if (matchedItems.Count() > 0)
                 {
                     StepInfoOfThisSlice.answer = "Y";
-                    OperationActionLog.StepEvent(StepInfoOfThisSlice);
+                    if (recordStep) OperationActionLog.StepEvent(StepInfoOfThisSlice);
                     corelationItemsDuplication.Remove(matchedItems.First());
                     objectsDuplication.RemoveAt(0);
                     ShowHook(objectBase);
@@ -1630,7 +1631,7 @@ namespace eBook.Model
                     if (selectedItems.Count() > 0)
                     {
                         StepInfoOfThisSlice.answer = "Y";
-                        OperationActionLog.StepEvent(StepInfoOfThisSlice);
+                        if (recordStep) OperationActionLog.StepEvent(StepInfoOfThisSlice);
                         corelationItemsDuplication.Remove(selectedItems.First());
                         objectsDuplication.RemoveAt(0);
                         ShowHook(objectBase);
@@ -1642,7 +1643,7 @@ namespace eBook.Model
                     else if (objectBase is LimitedRangeObject)
                     {
                         StepInfoOfThisSlice.answer = "N";
-                        OperationActionLog.StepEvent(StepInfoOfThisSlice);
+                        if (recordStep) OperationActionLog.StepEvent(StepInfoOfThisSlice);
                         errorlimitobject = objectBase as LimitedRangeObject;
                         sendBookSyncMessage("INTERACTIVE_PROCEDURESLICE_ERROR");
                         ShowErrorMessageWindow();
