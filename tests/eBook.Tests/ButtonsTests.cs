@@ -221,15 +221,15 @@ namespace eBook.Tests
         }
 
         // Leaving the book through the toolbar's exit saves the reader's profile (the page they
-        // were on, the screen's scale and the bookmarks) into the store, then closes the page; the
-        // next start puts the bookmarks back.
+        // were on, the screen's scale, the bookmarks and the toolbar, whatever its buttons) into
+        // the store, then closes the page; the next start puts the bookmarks back.
         [Fact]
         public void LeavingTheBookSavesTheReadersProfileAndClosesThePage()
         {
             string autoLoad = Config.AutoLoadLastSetting;
             Config.AutoLoadLastSetting = "1";
             string profile = PlayFunction.LoginUserName + ".xml";
-            XDocument settings = ReadingScreen.Settings("BookMark", "ToolBarExitEbookButton");
+            XDocument settings = ReadingScreen.Settings("BookMark", "ToolBarExitEbookButton", "JumpPage", "Erase", "DeleteAll", "AdjustBookLayout", "DrawingBoard", "InsertObject", "Drag", "PartialZoomIn");
             settings.Root.Element("Setting").SetAttributeValue("NoticeLoadLastReadingIndex", "1");
             try
             {

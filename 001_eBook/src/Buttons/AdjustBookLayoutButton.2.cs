@@ -15,8 +15,6 @@ namespace eBook.Buttons
         /// <param name="bm"></param>
         public AdjustBookLayoutButton(ButtonMove bm)
         {
-            // No ImageFileName is set before setUnPressImage, so the image depends on whatever
-            // ButtonBase already holds.
             this.Button = new System.Windows.Controls.Image();
             Binding buttonToolTip = new Binding();
             buttonToolTip.Source = Localization.AdjustBookLayoutButton;

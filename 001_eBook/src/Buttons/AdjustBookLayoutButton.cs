@@ -12,6 +12,7 @@ namespace eBook.Buttons
     {
         public AdjustBookLayoutButton(ButtonMove bm) 
         {
+            ImageFileName = "btnAdjustBookLayout";
             Button = new System.Windows.Controls.Image();
             System.Windows.Data.Binding binding = new System.Windows.Data.Binding();
             binding.Source = eBook.Resources.Localization.AdjustBookLayoutButton;

@@ -17,6 +17,7 @@ namespace eBook.Buttons
             b.Source = Localization.DragButton;
             b.Mode = BindingMode.OneWay;
             Button.SetBinding(ToolTipService.ToolTipProperty, b);
+            ImageFileName = "btnDrag";
             setUnPressImage();
             (Button as Image).Stretch = Stretch.Fill;
             behavior.Attach(Button);

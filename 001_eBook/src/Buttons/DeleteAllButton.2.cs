@@ -25,8 +25,6 @@ namespace eBook.Buttons
             };
 
             Button.SetBinding(ToolTipService.ToolTipProperty, binding);
-            // ImageFileName is not set before this call, so the unpressed image depends on the
-            // base class default.
             setUnPressImage();
             ((Image)Button).Stretch = Stretch.Uniform;
             this.behavior.Attach(Button);

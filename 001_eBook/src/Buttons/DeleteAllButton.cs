@@ -20,6 +20,7 @@ namespace eBook.Buttons
             // With a Source and no Path, the tooltip shows the localized DeleteAllButton value
             // itself.
             this.Button.SetBinding(ToolTipService.ToolTipProperty, new System.Windows.Data.Binding() { Source = Localization.DeleteAllButton, Mode = System.Windows.Data.BindingMode.OneWay });
+            this.ImageFileName = "btndeleteall";
             this.setUnPressImage();
             (this.Button as Image).Stretch = Stretch.Uniform;
             //for behavior

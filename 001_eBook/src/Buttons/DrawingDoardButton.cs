@@ -24,6 +24,7 @@ namespace eBook.Buttons
             // Constructing this button resets the shared PlayFunction.DrawingBoardState to closed,
             // so creating another instance closes the board state again.
             PlayFunction.DrawingBoardState = Utility.DrawingBoardState.DrawingBoardClose;
+            ImageFileName = "btnDrawingBoard";
             setUnPressImage();
             (this.Button as Image).Stretch = Stretch.Fill;
 

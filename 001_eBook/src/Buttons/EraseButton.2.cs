@@ -24,7 +24,6 @@ namespace eBook.Buttons
             binding.Source = Localization.EraseButton;
             binding.Mode = BindingMode.OneWay;
             Button.SetBinding(ToolTipService.ToolTipProperty, binding);
-            // ImageFileName is never set here before loading the image, unlike the other buttons.
             setUnPressImage();
 
             (Button as Image).Stretch = System.Windows.Media.Stretch.Uniform;

@@ -10,11 +10,12 @@ namespace eBook.Buttons
         #region Constructor
 
         /// <summary>
-        /// Sets no image name here and leaves the base default. The state is the DrawingType name
-        /// "Erase".
+        /// The image name is the one ButtonController gives by default. The state is the
+        /// DrawingType name "Erase".
         /// </summary>
         public EraseButton(ButtonMove bm)
         {
+            ImageFileName = "btndeleteV2_";
             setUnPressImage();
             behavior.Attach(Button);
             buttonClick = new ClickFunction.Erase();

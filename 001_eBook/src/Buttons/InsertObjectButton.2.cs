@@ -24,8 +24,6 @@ namespace eBook.Buttons
             };
             Button.SetBinding(ToolTipService.ToolTipProperty, bind);
 
-            // No ImageFileName is set before the images are loaded, so the image comes from
-            // whatever name the base class already holds.
             this.setUnPressImage();
             (this.Button as System.Windows.Controls.Image).Stretch = System.Windows.Media.Stretch.UniformToFill;
             this.behavior.Attach((System.Windows.DependencyObject)this.Button);

@@ -13,6 +13,7 @@ namespace eBook.Buttons
         /// </summary>
         public InsertObjectButton(ButtonMove bm)
         {
+            ImageFileName = "btnInsertObject";
             Button = new Image();
             Binding bind = new Binding();
             bind.Source = Localization.InsertObjectButton;

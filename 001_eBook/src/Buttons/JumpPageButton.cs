@@ -19,6 +19,7 @@ namespace eBook.Buttons
         {
             // No Image is created here; this.Button is whatever the ImageTextButton constructor
             // left, because the base constructor runs before this body.
+            this.ImageFileName = "btnjumpto";
             this.setUnPressImage();
             this.behavior.Attach(this.Button);
             this.buttonClick = new JumpPage();

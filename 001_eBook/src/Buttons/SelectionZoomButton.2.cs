@@ -17,8 +17,6 @@ namespace eBook.Buttons
             myBinding.Source = Resources.Localization.SelectionZoomButton;
             myBinding.Mode = BindingMode.OneWay;
             Button.SetBinding(ToolTipService.ToolTipProperty, myBinding);
-            // No ImageFileName is set before this call, so it uses whatever name ButtonBase
-            // already holds.
             setUnPressImage();
             (Button as Image).Stretch = System.Windows.Media.Stretch.Uniform;
             behavior.Attach(Button);

@@ -25,6 +25,7 @@ namespace eBook.Buttons
             bd.Source = Localization.SelectionZoomButton;
             bd.Mode = BindingMode.OneWay;
             this.Button.SetBinding(ToolTipService.ToolTipProperty, bd);
+            ImageFileName = "btnSelectionZoom";
             setUnPressImage();
             (this.Button as Image).Stretch = Stretch.Fill;
 
