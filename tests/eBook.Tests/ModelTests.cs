@@ -301,18 +301,18 @@ namespace eBook.Tests
             Assert.Equal(Enumerable.Range(0, steps.Count), steps.Select(st => st.StepSequenceNumber));
         }
 
-        // In an exam each tap is one step: a right tap on its group's object (the group's step
-        // replaces the page's) and a wrong tap on the page's error-limit area; the record button
-        // then scores one right and one wrong tap 50%.
+        // In an exam each tap is one step: a right tap on its group's object (recorded by the
+        // group alone) and a wrong tap on the page's error-limit area; the record button then
+        // scores one right and one wrong tap 50%.
         [Fact]
         public void InAnExamOneRightAndOneWrongTapScoreHalf()
         {
-            OperateBook(string.Format(Touch, "r1") + At(string.Format(Thing, "LimitedRangeObject", "area"), 200), Answers, "<ExamInfo IsExam='1'/>", "OperactionRecord");
+            DefaultProject project = OperateBook(string.Format(Touch, "r1") + At(string.Format(Thing, "LimitedRangeObject", "area"), 200), Answers, "<ExamInfo IsExam='1'/>", "OperactionRecord");
             List<SingleStepRecord> steps = SingletonOperationRecorder.Instance.SingleOperationRecord.StepsRecord;
             int before = steps.Count;
 
-            Tap(reading.Project, 0, 30, 30);
-            Tap(reading.Project, 0, 220, 220);
+            Tap(project, 0, 30, 30);
+            Tap(project, 0, 220, 220);
             reading.Click("OperactionRecord");
 
             Assert.Equal(new[] { "Y", "N" }, steps.Skip(before).Select(st => st.stepArgsInSlice.answer));
