@@ -6,9 +6,10 @@
 // with the page's InitParams (ExtMode=2). Then it reads the reader's actions from standard input,
 // one a line: a toolbar button's name clicks it with the mouse as the plug-in reports a click (the
 // left button down and up on the button's element); "tap X Y" presses and lets go the left button
-// at (X, Y) on the page shown; "tick" lets time pass (each running timer ticks once); the end of
-// the input ends it. After the start and after each action it prints what the reader would see and
-// what the page got since: the page shown (its number and the count), the message boxes shown, the
+// at (X, Y) on the page shown; "resize W H" gives the plug-in area a new size as the browser
+// window does; "tick" lets time pass (each running timer ticks once); the end of the input ends
+// it. After the start and after each action it prints what the reader would see and what the page
+// got since: the page shown (its number and the count), the message boxes shown, the
 // windows opened with their texts and the script calls the page received.
 //
 // Usage: PlugInPage <book folder> [launch page, default eBook-plus.html] [query string]
@@ -66,6 +67,8 @@ namespace PlugInPage
                 string[] words = action.Split(' ');
                 if (action == "tick")
                     DispatcherTimer.TickRunning();
+                else if (words[0] == "resize" && words.Length == 3)
+                    app.Host.Content.ReportResize(double.Parse(words[1]), double.Parse(words[2]));
                 else if (words[0] == "tap" && words.Length == 3 && PageShown().StartsWith("page"))
                 {
                     UIElement board = (UIElement)PlayFunction.CalvaVo.CurrentProject.ProcedureList.ProcedureSlice[PlayFunction.CalvaVo.CurrentProjectSliceIndex].Motherboard;

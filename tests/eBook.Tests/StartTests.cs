@@ -68,6 +68,21 @@ namespace eBook.Tests
             Assert.Equal(new[] { "nxpg", "1" }, Assert.Single(ReadingScreen.PageActionsSince(before)));
         }
 
+        // The browser window resized: the reading screen lays the 800 by 600 pages out again in the
+        // new area at its full height above the bottom toolbar (68.75 high, as at the start).
+        [Fact]
+        public void AResizeLaysThePageOutAgainInTheNewArea()
+        {
+            using ReadingScreen reading = new ReadingScreen();
+
+            reading.App.Host.Content.ReportResize(1400, 700);
+
+            PlayContolProperties layout = PlayFunction.PlayControlProperty;
+            Assert.Equal(841.67, layout.PlayControlWidth, 2);
+            Assert.Equal(631.25, layout.PlayControlHeight, 2);
+            Assert.Equal(631.25, PageOf(reading.Screen, 0).ActualHeight, 2);
+        }
+
         // From SPlayer.html in the learning mode (ezl) the book opens unsplit and hidden until the
         // auto-play timer fires; then its first page shows and plays.
         [Fact]

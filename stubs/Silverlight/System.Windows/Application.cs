@@ -189,6 +189,18 @@ namespace System.Windows
 
         public event EventHandler FullScreenChanged;
         public event EventHandler Resized;
+
+        /// <summary>
+        /// What the plug-in does when the browser window resizes its area: the area takes the new
+        /// size, then Resized is raised. No Silverlight API has it; it stands for the plug-in.
+        /// </summary>
+        public void ReportResize(double width, double height)
+        {
+            ActualWidth = width;
+            ActualHeight = height;
+            if (Resized != null)
+                Resized(this, EventArgs.Empty);
+        }
     }
 
     /// <summary>The out-of-browser window; nothing runs out of the browser here.</summary>
