@@ -1,6 +1,7 @@
 // A plain stand-in for the web page that carries the Silverlight plug-in with the player, and for
 // the plug-in itself. It does the host's part and no more: the page's address in the book's folder
-// (file:///<folder>/<page>, the folder holding Book/index.xml as a web folder would), the page's
+// (file:///<folder>/<page>, the folder holding Book/index.xml as a web folder would; the plug-in's
+// package is ClientBin/eBook.xap beside it, the book's pictures in ClientBin/Resource), the page's
 // script functions App calls at the start (getQueryString, BrowserTypeValue, BrowserType), the
 // plug-in area's size as a browser window gives it (1024x768), App created and its Startup raised
 // with the page's InitParams (ExtMode=2). Then it reads the reader's actions from standard input,

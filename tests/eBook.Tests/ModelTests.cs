@@ -225,6 +225,24 @@ namespace eBook.Tests
             }
         }
 
+        // A reader's own book keeps its pictures beside its page, in the package's folder
+        // (ClientBin/Resource); a page turned to reads its picture from there at its size.
+        [Fact]
+        public void APagesPictureBesideThePageIsReadAtItsSize()
+        {
+            string page = string.Format(Page, "", "", "").Replace("ImageFileName=''", "ImageFileName='p.png'");
+            reading = new ReadingScreen(XDocument.Parse(string.Format(Book, page + page + page)));
+            string picture = new Uri(HtmlPage.Document.DocumentUri, "ClientBin/Resource/p.png").LocalPath;
+            Directory.CreateDirectory(System.IO.Path.GetDirectoryName(picture));
+            using (var image = new SixLabors.ImageSharp.Image<SixLabors.ImageSharp.PixelFormats.Rgba32>(300, 200))
+                SixLabors.ImageSharp.ImageExtensions.SaveAsPng(image, picture);
+
+            reading.Click("NextPage");
+
+            var shown = Board(reading.Project, 1).ImageSection.Original;
+            Assert.Equal((300, 200), (shown.PixelWidth, shown.PixelHeight));
+        }
+
         // A video's play button plays it, and pressed again pauses it.
         [Fact]
         public void AVideosPlayButtonPlaysItAndPausesIt()

@@ -48,7 +48,7 @@ namespace eBook.Tests
         /// <summary>The book given (else the test book) opened from the page given with its query
         /// string, e.g. SPlayer.html with ?lchm=ezo for the operating mode; with the reader's
         /// settings given (else those shipped with the player), and the application package served
-        /// from the address given (else from disk).</summary>
+        /// from the address given (else beside the page, in the book's folder).</summary>
         public ReadingScreen(XDocument book = null, XDocument settings = null, string page = "eBook-plus.html", string query = "", string package = null)
         {
             foreach (string name in PageFunctions)
@@ -81,7 +81,7 @@ namespace eBook.Tests
             PlayFunction.objectInsertType = ObjectInsertType.None;
             BookUtility.ExamFinishObject = null;
             BookInfoList.BookInfo.ExamInfo = null;
-            HtmlPage.Document.DocumentUri = new Uri("file:///C:/Books/Plain/" + page);
+            HtmlPage.Document.DocumentUri = new Uri(Path.Combine(_bookFolder, page));
             HtmlPage.Window.Functions["getQueryString"] = a => query;
             HtmlPage.Window.Functions["BrowserTypeValue"] = a => "mozilla/5.0 (windows nt 10.0)";
             HtmlPage.Window.Functions["BrowserType"] = a => "CHROME";

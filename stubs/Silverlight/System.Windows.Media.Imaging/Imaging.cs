@@ -45,8 +45,10 @@ namespace System.Windows.Media.Imaging
             set
             {
                 _uriSource = value;
-                if (value != null && value.IsAbsoluteUri && value.IsFile && File.Exists(value.LocalPath))
-                    using (Stream file = File.OpenRead(value.LocalPath))
+                // A file's path may be written with '\', which Windows takes as a separator.
+                string path = value != null && value.IsAbsoluteUri && value.IsFile ? value.LocalPath.Replace('\\', Path.DirectorySeparatorChar) : null;
+                if (path != null && File.Exists(path))
+                    using (Stream file = File.OpenRead(path))
                         ReadSize(file);
                 else if (value != null && !value.IsAbsoluteUri)
                 {

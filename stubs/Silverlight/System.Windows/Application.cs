@@ -158,7 +158,8 @@ namespace System.Windows
 
         public SilverlightHost()
         {
-            Source = new Uri("file:///ClientBin/eBook.xap");
+            // The page's object tag names the package beside the page.
+            Source = new Uri(Browser.HtmlPage.Document.DocumentUri, "ClientBin/eBook.xap");
         }
 
         /// <summary>The application package's address, beside the page (HtmlDocument.DocumentUri).</summary>
