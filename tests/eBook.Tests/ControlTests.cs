@@ -243,9 +243,9 @@ namespace eBook.Tests
 
         // A search from the toolbar's search window lists each place in the book's text (its text
         // locations in the package: page 2 reads "The cat sat.") that holds the words, under the
-        // grid's two columns.
+        // grid's two columns; a press on a result's row goes to its page and marks the place there.
         [Fact]
-        public void ASearchListsThePlacesThatHoldTheWords()
+        public void ASearchListsThePlacesThatHoldTheWordsAndAResultPressedGoesToItsPage()
         {
             string textFile = System.IO.Path.Combine(AppContext.BaseDirectory, "Book", "textlocation.xml");
             System.IO.File.WriteAllText(textFile, "<EzSTEP><Project><ProcedureSliceList><ProcedureSlice SliceIdentifier='p1'><TextPositionList width='800' height='600'>" +
@@ -264,6 +264,12 @@ namespace eBook.Tests
                 Assert.True(SpinWait.SpinUntil(() => results.Columns.Count == 2 && results.Columns[1].Header != null, TimeSpan.FromSeconds(30)), "no results came");
                 Assert.Equal(new[] { "2 The cat sat." }, results.ItemsSource.Cast<SearchResultData>().Select(r => r.PageNumber + " " + r.Content));
                 Assert.Equal(new object[] { Localization.PageNumberButton, Localization.Content }, results.Columns.Select(c => c.Header));
+
+                Assert.Equal(0, reading.Screen.CurrentProjectSliceIndex);
+                MouseUp(results.Rows.Single());
+                Assert.Equal(1, reading.Screen.CurrentProjectSliceIndex);
+                Assert.Same(reading.Project.ProcedureList.ProcedureSlice[1].Motherboard, window.Anchor.Parent);
+                Assert.Equal(Visibility.Visible, window.Anchor.Visibility);
             }
             finally
             {

@@ -2,7 +2,8 @@
 // Page and file dialogs, the Toolkit's BusyIndicator, ContextMenu and ContextMenuService, and WebBrowser
 // (System.Windows.Controls, System.Windows.Navigation). Nothing plays or is shown: a media
 // element only keeps its state; a child window opens and closes as the program asks, the open
-// ones kept in ChildWindow.Opened for the host to answer; a file dialog answers with the file the
+// ones kept in ChildWindow.Opened for the host to answer; a data grid makes a row for each item
+// it shows, kept in DataGrid.Rows for the host to press; a file dialog answers with the file the
 // host names as picked (OpenFileDialog.Picked, SaveFileDialog.Picked), else the reader cancelled.
 using System.Collections;
 using System.Collections.Generic;
@@ -207,12 +208,39 @@ namespace System.Windows.Controls
         public System.Windows.Data.Binding Binding { get; set; }
     }
 
-    /// <summary>The SDK's DataGrid: the items are held; no rows are made or shown.</summary>
+    /// <summary>The SDK's DataGrid: setting the items makes a row for each item shown (a paged
+    /// view's current page), the item its DataContext, and raises LoadingRow for each; nothing is drawn.</summary>
     public class DataGrid : Control
     {
         readonly List<DataGridColumn> _columns = new List<DataGridColumn>();
+        readonly List<DataGridRow> _rows = new List<DataGridRow>();
+        IEnumerable _itemsSource;
 
-        public IEnumerable ItemsSource { get; set; }
+        /// <summary>The rows made for the items shown, in their order, for the host to press.</summary>
+        public IList<DataGridRow> Rows
+        {
+            get { return _rows; }
+        }
+
+        public IEnumerable ItemsSource
+        {
+            get { return _itemsSource; }
+            set
+            {
+                _itemsSource = value;
+                _rows.Clear();
+                if (value == null)
+                    return;
+                foreach (object item in value)
+                {
+                    DataGridRow row = new DataGridRow();
+                    row.DataContext = item;
+                    _rows.Add(row);
+                    if (LoadingRow != null)
+                        LoadingRow(this, new DataGridRowEventArgs(row));
+                }
+            }
+        }
 
         public object SelectedItem { get; set; }
 
