@@ -628,6 +628,43 @@ namespace eBook.Tests
             }
         }
 
+        // A ticked page not yet loaded is sent to the page's printing once its picture (beside the
+        // page) is read as time passes, the page answering each, and then the printing starts.
+        [Fact]
+        public void ATickedPageNotYetLoadedIsSentOnceItsPictureIsRead()
+        {
+            XDocument book = ReadingScreen.Book("p1", "p2", "p3");
+            foreach (XElement section in book.Descendants("MotherboardSectionObject"))
+                section.SetAttributeValue("ImageFileName", "p.png");
+            XDocument settings = ReadingScreen.Settings("Printer");
+            settings.Root.Element("Setting").SetAttributeValue("PrinterMode", "ToWPF");
+            HtmlPage.Window.Functions["silverlightSendBitmapByteToWPF"] = a => { new MyScriptableManagedType().WPFgetBitmapByteSuccess(a[0].ToString()); return null; };
+            try
+            {
+                using ReadingScreen reading = new ReadingScreen(book, settings);
+                string picture = new Uri(HtmlPage.Document.DocumentUri, "ClientBin/Resource/p.png").LocalPath;
+                Directory.CreateDirectory(Path.GetDirectoryName(picture));
+                using (var image = new SixLabors.ImageSharp.Image<SixLabors.ImageSharp.PixelFormats.Rgba32>(8, 6))
+                    SixLabors.ImageSharp.ImageExtensions.SaveAsPng(image, picture);
+                reading.Click("Printer");
+                PrintPreview preview = ChildWindow.Opened.OfType<PrintPreview>().Single();
+                var pages = ((ListBox)preview.FindName("PageListBox")).Items.Cast<ListBoxItem>().Select(i => (CheckBox)((FrameworkElement)i.Content).FindName("printed")).ToList();
+                pages[0].ReportClick();
+                pages[2].ReportClick();
+                int before = HtmlPage.Window.Invocations.Count;
+
+                ControlTests.Press(preview, "OKButton");
+                DispatcherTimer.TickRunning();
+
+                Assert.Equal(new[] { "silverlightSendBitmapByteToWPF 0", "silverlightSendBitmapByteToWPF 2", "startPrint " },
+                    HtmlPage.Window.Invocations.Skip(before).Where(c => c.Key == "silverlightSendBitmapByteToWPF" || c.Key == "startPrint").Select(c => c.Key + " " + c.Value.FirstOrDefault()));
+            }
+            finally
+            {
+                HtmlPage.Window.Functions.Remove("silverlightSendBitmapByteToWPF");
+            }
+        }
+
         // The picture the reader picks is put on the page where the reader presses next.
         [Fact]
         public void TheInsertedPictureIsPutWhereTheReaderPressesNext()

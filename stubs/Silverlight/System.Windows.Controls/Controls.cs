@@ -170,7 +170,29 @@ namespace System.Windows.Controls
             Stretch = Stretch.Uniform;
         }
 
-        public ImageSource Source { get; set; }
+        ImageSource _source;
+
+        /// <summary>The image raises ImageOpened or ImageFailed when the picture it shows is read.</summary>
+        public ImageSource Source
+        {
+            get { return _source; }
+            set
+            {
+                if (_source != null)
+                    _source.Reported -= Report;
+                _source = value;
+                if (value != null)
+                    value.Reported += Report;
+            }
+        }
+
+        void Report(ExceptionRoutedEventArgs failed)
+        {
+            if (failed == null && ImageOpened != null)
+                ImageOpened(this, new RoutedEventArgs());
+            else if (failed != null && ImageFailed != null)
+                ImageFailed(this, failed);
+        }
 
         public Stretch Stretch { get; set; }
 

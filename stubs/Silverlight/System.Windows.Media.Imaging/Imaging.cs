@@ -1,7 +1,11 @@
 // Stand-in for Silverlight's System.Windows.Media.Imaging: BitmapImage keeps its Uri or stream and
 // reads its pixel size from the picture's header (through SixLabors.ImageSharp; a file, or a file of
 // the package, is read; nothing is downloaded), and WriteableBitmap holds a plain pixel array
-// (an element "rendered" into it leaves the pixels blank, as nothing is drawn here).
+// (an element "rendered" into it leaves the pixels blank, as nothing is drawn here). A BitmapImage
+// given a UriSource reports it when the host lets time pass (DispatcherTimer.TickRunning): its
+// ImageOpened, or ImageFailed when no picture was read, then those of the brushes and images
+// showing it.
+using System.Collections.Generic;
 using System.IO;
 
 namespace System.Windows.Media.Imaging
@@ -36,7 +40,11 @@ namespace System.Windows.Media.Imaging
             UriSource = uriSource;
         }
 
+        /// <summary>The bitmaps given a UriSource since time last passed.</summary>
+        static readonly List<BitmapImage> Given = new List<BitmapImage>();
+
         Uri _uriSource;
+        bool _read;
 
         /// <summary>A file's address, or a package file's (relative); its pixel size is read from it.</summary>
         public Uri UriSource
@@ -44,6 +52,7 @@ namespace System.Windows.Media.Imaging
             get { return _uriSource; }
             set
             {
+                Give(value);
                 _uriSource = value;
                 // A file's path may be written with '\', which Windows takes as a separator.
                 string path = value != null && value.IsAbsoluteUri && value.IsFile ? value.LocalPath.Replace('\\', Path.DirectorySeparatorChar) : null;
@@ -83,6 +92,37 @@ namespace System.Windows.Media.Imaging
             }
             PixelWidth = info == null ? 0 : info.Width;
             PixelHeight = info == null ? 0 : info.Height;
+            _read = info != null;
+        }
+
+        /// <summary>A source given (none: nothing to report) is reported when time passes.</summary>
+        void Give(Uri uriSource)
+        {
+            _read = false;
+            Given.Remove(this);
+            if (uriSource != null)
+                Given.Add(this);
+        }
+
+        /// <summary>Time passes: each bitmap given a source reports it opened or failed.</summary>
+        internal static void ReportGiven()
+        {
+            foreach (BitmapImage bitmap in Given.ToArray())
+                if (Given.Remove(bitmap))
+                {
+                    ExceptionRoutedEventArgs failed = bitmap._read ? null : new ExceptionRoutedEventArgs(new Exception("AG_E_NETWORK_ERROR"));
+                    if (failed == null && bitmap.ImageOpened != null)
+                        bitmap.ImageOpened(bitmap, new RoutedEventArgs());
+                    else if (failed != null && bitmap.ImageFailed != null)
+                        bitmap.ImageFailed(bitmap, failed);
+                    bitmap.Report(failed);
+                }
+        }
+
+        /// <summary>A new plug-in: no bitmap of an earlier one reports.</summary>
+        internal static void Reset()
+        {
+            Given.Clear();
         }
 
         public event EventHandler<ExceptionRoutedEventArgs> ImageFailed;

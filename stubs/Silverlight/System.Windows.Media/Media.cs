@@ -148,7 +148,29 @@ namespace System.Windows.Media
 
     public sealed class ImageBrush : TileBrush
     {
-        public ImageSource ImageSource { get; set; }
+        ImageSource _imageSource;
+
+        /// <summary>The brush raises ImageOpened or ImageFailed when the picture it shows is read.</summary>
+        public ImageSource ImageSource
+        {
+            get { return _imageSource; }
+            set
+            {
+                if (_imageSource != null)
+                    _imageSource.Reported -= Report;
+                _imageSource = value;
+                if (value != null)
+                    value.Reported += Report;
+            }
+        }
+
+        void Report(ExceptionRoutedEventArgs failed)
+        {
+            if (failed == null && ImageOpened != null)
+                ImageOpened(this, new RoutedEventArgs());
+            else if (failed != null && ImageFailed != null)
+                ImageFailed(this, failed);
+        }
 
         public event EventHandler<ExceptionRoutedEventArgs> ImageFailed;
 
@@ -157,6 +179,15 @@ namespace System.Windows.Media
 
     public abstract class ImageSource : DependencyObject
     {
+        /// <summary>The brushes and images showing this source, told that its picture was read
+        /// (null) or failed.</summary>
+        internal event Action<ExceptionRoutedEventArgs> Reported;
+
+        internal void Report(ExceptionRoutedEventArgs failed)
+        {
+            if (Reported != null)
+                Reported(failed);
+        }
     }
 
     /// <summary>Turns a Uri string (as written in XAML) into a BitmapImage of that Uri.</summary>

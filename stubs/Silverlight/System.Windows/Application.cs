@@ -23,12 +23,13 @@ namespace System.Windows
         readonly SilverlightHost _host = new SilverlightHost();
         readonly Window _mainWindow = new Window();
 
-        /// <summary>A new plug-in: no storyboard of an earlier one runs and nothing listens for its frames.</summary>
+        /// <summary>A new plug-in: no storyboard or picture of an earlier one runs or reports, and nothing listens for its frames.</summary>
         public Application()
         {
             _current = this;
             System.Windows.Media.Animation.Storyboard.Reset();
             System.Windows.Media.CompositionTarget.Reset();
+            System.Windows.Media.Imaging.BitmapImage.Reset();
         }
 
         public static Application Current
@@ -337,13 +338,15 @@ namespace System.Windows.Threading
         }
 
         /// <summary>Time passes: each timer running now ticks once, as its interval had elapsed;
-        /// then each storyboard begun runs to its end and a frame is rendered (CompositionTarget.Rendering).</summary>
+        /// then each storyboard begun runs to its end, each picture given is reported opened or
+        /// failed, and a frame is rendered (CompositionTarget.Rendering).</summary>
         public static void TickRunning()
         {
             foreach (DispatcherTimer timer in Running.ToArray())
                 if (timer.IsEnabled && timer.Tick != null)
                     timer.Tick(timer, EventArgs.Empty);
             System.Windows.Media.Animation.Storyboard.RunBegun();
+            System.Windows.Media.Imaging.BitmapImage.ReportGiven();
             System.Windows.Media.CompositionTarget.RaiseRendering();
         }
     }
