@@ -629,9 +629,12 @@ namespace eBook.Tests
         }
 
         // A ticked page not yet loaded is sent to the page's printing once its picture (beside the
-        // page) is read as time passes, the page answering each, and then the printing starts.
-        [Fact]
-        public void ATickedPageNotYetLoadedIsSentOnceItsPictureIsRead()
+        // page) is read as time passes, or once it is found that it can't be read, the page
+        // answering each, and then the printing starts.
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void ATickedPageNotYetLoadedIsSentOnceItsPictureIsReadOrFails(bool pictureThere)
         {
             XDocument book = ReadingScreen.Book("p1", "p2", "p3");
             foreach (XElement section in book.Descendants("MotherboardSectionObject"))
@@ -645,7 +648,8 @@ namespace eBook.Tests
                 string picture = new Uri(HtmlPage.Document.DocumentUri, "ClientBin/Resource/p.png").LocalPath;
                 Directory.CreateDirectory(Path.GetDirectoryName(picture));
                 using (var image = new SixLabors.ImageSharp.Image<SixLabors.ImageSharp.PixelFormats.Rgba32>(8, 6))
-                    SixLabors.ImageSharp.ImageExtensions.SaveAsPng(image, picture);
+                    if (pictureThere)
+                        SixLabors.ImageSharp.ImageExtensions.SaveAsPng(image, picture);
                 reading.Click("Printer");
                 PrintPreview preview = ChildWindow.Opened.OfType<PrintPreview>().Single();
                 var pages = ((ListBox)preview.FindName("PageListBox")).Items.Cast<ListBoxItem>().Select(i => (CheckBox)((FrameworkElement)i.Content).FindName("printed")).ToList();

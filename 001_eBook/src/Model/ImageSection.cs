@@ -178,10 +178,12 @@ namespace eBook.Model
         #region Constructor Zone
         public ImageSection()
         {
-            // Removing before adding keeps the handler attached exactly once, even if this runs
+            // Removing before adding keeps each handler attached exactly once, even if this runs
             // again for the same brush.
             ThumbBrush.ImageOpened -= Thumb_ImageOpened;
             ThumbBrush.ImageOpened += Thumb_ImageOpened;
+            ThumbBrush.ImageFailed -= ThumbBrush_ImageFailed;
+            ThumbBrush.ImageFailed += ThumbBrush_ImageFailed;
         }
 
         /// <summary>
