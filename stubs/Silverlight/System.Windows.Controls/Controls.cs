@@ -176,22 +176,12 @@ namespace System.Windows.Controls
         public ImageSource Source
         {
             get { return _source; }
-            set
-            {
-                if (_source != null)
-                    _source.Reported -= Report;
-                _source = value;
-                if (value != null)
-                    value.Reported += Report;
-            }
+            set { _source = ImageSource.Show(_source, value, Report); }
         }
 
         void Report(ExceptionRoutedEventArgs failed)
         {
-            if (failed == null && ImageOpened != null)
-                ImageOpened(this, new RoutedEventArgs());
-            else if (failed != null && ImageFailed != null)
-                ImageFailed(this, failed);
+            ImageSource.Raise(this, ImageOpened, ImageFailed, failed);
         }
 
         public Stretch Stretch { get; set; }

@@ -111,10 +111,7 @@ namespace System.Windows.Media.Imaging
                 if (Given.Remove(bitmap))
                 {
                     ExceptionRoutedEventArgs failed = bitmap._read ? null : new ExceptionRoutedEventArgs(new Exception("AG_E_NETWORK_ERROR"));
-                    if (failed == null && bitmap.ImageOpened != null)
-                        bitmap.ImageOpened(bitmap, new RoutedEventArgs());
-                    else if (failed != null && bitmap.ImageFailed != null)
-                        bitmap.ImageFailed(bitmap, failed);
+                    Raise(bitmap, bitmap.ImageOpened, bitmap.ImageFailed, failed);
                     bitmap.Report(failed);
                 }
         }

@@ -154,22 +154,12 @@ namespace System.Windows.Media
         public ImageSource ImageSource
         {
             get { return _imageSource; }
-            set
-            {
-                if (_imageSource != null)
-                    _imageSource.Reported -= Report;
-                _imageSource = value;
-                if (value != null)
-                    value.Reported += Report;
-            }
+            set { _imageSource = ImageSource.Show(_imageSource, value, Report); }
         }
 
         void Report(ExceptionRoutedEventArgs failed)
         {
-            if (failed == null && ImageOpened != null)
-                ImageOpened(this, new RoutedEventArgs());
-            else if (failed != null && ImageFailed != null)
-                ImageFailed(this, failed);
+            ImageSource.Raise(this, ImageOpened, ImageFailed, failed);
         }
 
         public event EventHandler<ExceptionRoutedEventArgs> ImageFailed;
@@ -187,6 +177,25 @@ namespace System.Windows.Media
         {
             if (Reported != null)
                 Reported(failed);
+        }
+
+        /// <summary>A brush or image showing value instead of old: it is told of value's picture only.</summary>
+        internal static ImageSource Show(ImageSource old, ImageSource value, Action<ExceptionRoutedEventArgs> report)
+        {
+            if (old != null)
+                old.Reported -= report;
+            if (value != null)
+                value.Reported += report;
+            return value;
+        }
+
+        /// <summary>Raises the sender's opened event, or its failed event when the picture failed.</summary>
+        internal static void Raise(object sender, EventHandler<RoutedEventArgs> opened, EventHandler<ExceptionRoutedEventArgs> failing, ExceptionRoutedEventArgs failed)
+        {
+            if (failed == null && opened != null)
+                opened(sender, new RoutedEventArgs());
+            else if (failed != null && failing != null)
+                failing(sender, failed);
         }
     }
 
