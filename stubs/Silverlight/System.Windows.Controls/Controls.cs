@@ -630,6 +630,12 @@ namespace System.Windows.Controls.Primitives
 
         public double VerticalOffset { get; set; }
 
+        /// <summary>The child lies at the popup's offsets, not aligned.</summary>
+        internal override Point Place(FrameworkElement child)
+        {
+            return new Point(HorizontalOffset, VerticalOffset);
+        }
+
         public event EventHandler Closed;
     }
 }

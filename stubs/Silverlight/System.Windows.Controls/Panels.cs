@@ -1,7 +1,9 @@
 // Stand-in for Silverlight's panels and element containers (System.Windows.Controls): Panel with
 // its Children, Canvas, Grid, StackPanel, the Toolkit's WrapPanel, Border and InkPresenter. The
-// attached layout properties are kept as dependency properties; nothing is measured or arranged,
-// but a grid gives each child its cell (UIElement.ActualWidth's plainest layout).
+// attached layout properties are kept as dependency properties; nothing is measured, but each
+// child gets its room and place of the plainest layout (UIElement.ActualWidth, FrameworkElement.Place):
+// a grid's cell, a canvas's Left/Top, a stack panel's after the children before it, a border's inside
+// its thickness and padding.
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Media;
@@ -80,6 +82,12 @@ namespace System.Windows.Controls
         public static void SetTop(UIElement element, double length)
         {
             element.SetValue(TopProperty, length);
+        }
+
+        /// <summary>A canvas's child lies at its Left and Top, not aligned.</summary>
+        internal override Point Place(FrameworkElement child)
+        {
+            return new Point(GetLeft(child), GetTop(child));
         }
 
         public static int GetZIndex(UIElement element)
@@ -179,16 +187,28 @@ namespace System.Windows.Controls
         /// </summary>
         internal override double Room(FrameworkElement child, bool width)
         {
+            return Cell(child, width, false);
+        }
+
+        /// <summary>A child's cell's corner: after the rows (columns) before it.</summary>
+        internal override Point Place(FrameworkElement child)
+        {
+            return new Point(Aligned(child, true) + Cell(child, true, true), Aligned(child, false) + Cell(child, false, true));
+        }
+
+        /// <summary>The length of a child's cell, or (before) of the rows (columns) before it.</summary>
+        double Cell(FrameworkElement child, bool width, bool before)
+        {
             double whole = width ? ActualWidth : ActualHeight;
             List<GridLength> lengths = width ? _columnDefinitions.Select(c => c.Width).ToList() : _rowDefinitions.Select(r => r.Height).ToList();
             if (lengths.Count == 0)
-                return whole;
+                return before ? 0 : whole;
             double pixels = lengths.Where(l => l.GridUnitType == GridUnitType.Pixel).Sum(l => l.Value);
             double stars = lengths.Where(l => l.GridUnitType != GridUnitType.Pixel).Sum(l => l.Value);
             int first = Math.Min((int)child.GetValue(width ? ColumnProperty : RowProperty), lengths.Count - 1);
             int span = (int)child.GetValue(width ? ColumnSpanProperty : RowSpanProperty);
             double room = 0;
-            foreach (GridLength length in lengths.Skip(first).Take(span))
+            foreach (GridLength length in before ? lengths.Take(first) : lengths.Skip(first).Take(span))
                 room += length.GridUnitType == GridUnitType.Pixel ? length.Value : Math.Max(0, whole - pixels) * length.Value / stars;
             return room;
         }
@@ -203,6 +223,16 @@ namespace System.Windows.Controls
     public class StackPanel : Panel
     {
         public Orientation Orientation { get; set; }
+
+        /// <summary>A child lies after the shown children before it, in its room across.</summary>
+        internal override Point Place(FrameworkElement child)
+        {
+            bool across = Orientation == Orientation.Horizontal;
+            double after = 0;
+            foreach (FrameworkElement before in Children.TakeWhile(c => c != child).OfType<FrameworkElement>().Where(c => c.Visibility == Visibility.Visible))
+                after += across ? before.ActualWidth + before.Margin.Left + before.Margin.Right : before.ActualHeight + before.Margin.Top + before.Margin.Bottom;
+            return across ? new Point(after, Aligned(child, false)) : new Point(Aligned(child, true), after);
+        }
     }
 
     /// <summary>The Silverlight Toolkit's WrapPanel.</summary>
@@ -250,6 +280,13 @@ namespace System.Windows.Controls
         public CornerRadius CornerRadius { get; set; }
 
         public Thickness Padding { get; set; }
+
+        /// <summary>The child lies inside the border's thickness and padding.</summary>
+        internal override Point Place(FrameworkElement child)
+        {
+            Point aligned = base.Place(child);
+            return new Point(aligned.X + BorderThickness.Left + Padding.Left, aligned.Y + BorderThickness.Top + Padding.Top);
+        }
     }
 
     public class InkPresenter : Canvas

@@ -1,7 +1,9 @@
 // Stand-in for Silverlight's element base classes (System.Windows): UIElement and FrameworkElement
 // with their properties kept as dependency properties, the routed events declared, and the
 // element tree held by Parent. No rendering: the actual size comes from the plainest layout (the
-// size set, an image's pixels, the plug-in area for the root visual, else the parent's).
+// size set, an image's pixels, the plug-in area for the root visual, else the parent's), and so
+// does an element's place in its parent (FrameworkElement.Place, its margin, then its render
+// transform), through which TransformToVisual maps points.
 // An element raises Loaded when it enters the tree under the application's root visual, Unloaded
 // when it leaves it. Keys and typing that the host reports on an element go up the tree from it.
 using System.Collections.Generic;
@@ -181,10 +183,57 @@ namespace System.Windows
         {
         }
 
-        /// <summary>No layout is done here: the transform between two elements is the identity.</summary>
+        /// <summary>
+        /// Maps this element's points into visual's (null: the plug-in area) through the places
+        /// of the elements between them: up to their common ancestor, then down to visual. The top
+        /// of a tree shown in the plug-in (the root visual, an open popup or child window) lies at
+        /// the plug-in area's corner; elements of two trees not both shown there cannot be mapped.
+        /// </summary>
         public GeneralTransform TransformToVisual(UIElement visual)
         {
-            return new MatrixTransform();
+            List<UIElement> below = new List<UIElement>();
+            for (UIElement element = visual; element != null; element = element.ParentElement)
+                below.Add(element);
+            Matrix up = Matrix.Identity;
+            UIElement top = this, at = this;
+            for (; at != null && !below.Contains(at); at = at.ParentElement)
+            {
+                up = Matrix.Multiply(up, at.ToParent);
+                top = at;
+            }
+            if (at == null && visual != null && !(Shown(top) && Shown(below[below.Count - 1])))
+                throw new ArgumentException("The element is not in the visual's tree.");
+            Matrix down = Matrix.Identity;
+            foreach (UIElement element in below)
+                if (element != at)
+                    down = Matrix.Multiply(down, element.ToParent);
+                else
+                    break;
+            return new MatrixTransform { Matrix = Matrix.Multiply(up, down.Invert()) };
+        }
+
+        static bool Shown(UIElement top)
+        {
+            Controls.Primitives.Popup popup = top as Controls.Primitives.Popup;
+            Controls.ChildWindow window = top as Controls.ChildWindow;
+            return (Application.Current != null && top == Application.Current.RootVisual) || (popup != null && popup.IsOpen) || (window != null && window.IsOpen);
+        }
+
+        /// <summary>This element's points in its parent's: its place there, then its render transform about its origin.</summary>
+        internal Matrix ToParent
+        {
+            get
+            {
+                FrameworkElement element = this as FrameworkElement;
+                FrameworkElement parent = element == null ? null : element.Parent as FrameworkElement;
+                Point place = parent == null ? new Point() : parent.Place(element);
+                Thickness margin = element == null ? new Thickness() : element.Margin;
+                Point origin = new Point(RenderTransformOrigin.X * RenderSize.Width, RenderTransformOrigin.Y * RenderSize.Height);
+                Matrix matrix = new Matrix(1, 0, 0, 1, -origin.X, -origin.Y);
+                if (RenderTransform != null)
+                    matrix = Matrix.Multiply(matrix, RenderTransform.MatrixValue);
+                return Matrix.Multiply(matrix, new Matrix(1, 0, 0, 1, origin.X + place.X + margin.Left, origin.Y + place.Y + margin.Top));
+            }
         }
 
         public void UpdateLayout()
@@ -266,6 +315,24 @@ namespace System.Windows
         internal virtual double Room(FrameworkElement child, bool width)
         {
             return width ? ActualWidth : ActualHeight;
+        }
+
+        /// <summary>
+        /// Where a child of this element lies in it, before the child's margin: at its corner, and a
+        /// child smaller than its room aligned in it (Center, or Stretch with a size of its own: half
+        /// the room left over; Right/Bottom: all of it).
+        /// </summary>
+        internal virtual Point Place(FrameworkElement child)
+        {
+            return new Point(Aligned(child, true), Aligned(child, false));
+        }
+
+        internal double Aligned(FrameworkElement child, bool width)
+        {
+            Thickness margin = child.Margin;
+            double left = Room(child, width) - (width ? child.ActualWidth + margin.Left + margin.Right : child.ActualHeight + margin.Top + margin.Bottom);
+            int alignment = width ? (int)child.HorizontalAlignment : (int)child.VerticalAlignment;
+            return left <= 0 || alignment == 0 ? 0 : alignment == 2 ? left : left / 2;
         }
 
         /// <summary>The size an element has of itself, without one set; null when it takes its parent's.</summary>
