@@ -319,8 +319,8 @@ namespace System.Windows
 
         /// <summary>
         /// Where a child of this element lies in it, before the child's margin: at its corner, and a
-        /// child smaller than its room aligned in it (Center, or Stretch with a size of its own: half
-        /// the room left over; Right/Bottom: all of it).
+        /// child smaller than its room aligned in it (Center: half the room left over; Right/Bottom:
+        /// all of it).
         /// </summary>
         internal virtual Point Place(FrameworkElement child)
         {
@@ -332,7 +332,7 @@ namespace System.Windows
             Thickness margin = child.Margin;
             double left = Room(child, width) - (width ? child.ActualWidth + margin.Left + margin.Right : child.ActualHeight + margin.Top + margin.Bottom);
             int alignment = width ? (int)child.HorizontalAlignment : (int)child.VerticalAlignment;
-            return left <= 0 || alignment == 0 ? 0 : alignment == 2 ? left : left / 2;
+            return left <= 0 || alignment == 0 || alignment == 3 ? 0 : alignment == 2 ? left : left / 2;
         }
 
         /// <summary>The size an element has of itself, without one set; null when it takes its parent's.</summary>
