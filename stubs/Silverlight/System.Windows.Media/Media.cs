@@ -671,7 +671,7 @@ namespace System.Windows.Media
             return element == null ? null : element.Parent;
         }
 
-        /// <summary>No layout is done here: no element is found at a point.</summary>
+        /// <summary>Nothing is hit-tested here: no element is found at a point.</summary>
         public static IEnumerable<UIElement> FindElementsInHostCoordinates(Point intersectingPoint, UIElement subtree)
         {
             return new List<UIElement>();

@@ -331,8 +331,8 @@ namespace System.Windows
         {
             Thickness margin = child.Margin;
             double left = Room(child, width) - (width ? child.ActualWidth + margin.Left + margin.Right : child.ActualHeight + margin.Top + margin.Bottom);
-            int alignment = width ? (int)child.HorizontalAlignment : (int)child.VerticalAlignment;
-            return left <= 0 || alignment == 0 || alignment == 3 ? 0 : alignment == 2 ? left : left / 2;
+            int alignment = width ? (int)child.HorizontalAlignment : (int)child.VerticalAlignment; // Left, Center, Right, Stretch
+            return left <= 0 ? 0 : alignment == 1 ? left / 2 : alignment == 2 ? left : 0;
         }
 
         /// <summary>The size an element has of itself, without one set; null when it takes its parent's.</summary>
