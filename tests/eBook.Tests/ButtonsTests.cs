@@ -188,10 +188,11 @@ namespace eBook.Tests
 
             reading.Click("Text");
             Canvas page = PageArea(reading.Screen);
-            page.ReportMouseLeftButtonDown(new MouseButtonEventArgs(new Point(100, 100)));
+            page.ReportMouseLeftButtonDown(new MouseButtonEventArgs(FromPage(reading.Screen, page, 100, 100)));
             // The drawing layer over the page takes the drag.
-            page.Children.OfType<InkPresenter>().Single().ReportMouseMove(new MouseEventArgs(new Point(300, 150)));
-            page.ReportMouseLeftButtonUp(new MouseButtonEventArgs(new Point(300, 150)));
+            UIElement layer = page.Children.OfType<InkPresenter>().Single();
+            layer.ReportMouseMove(new MouseEventArgs(FromPage(reading.Screen, layer, 300, 150)));
+            page.ReportMouseLeftButtonUp(new MouseButtonEventArgs(FromPage(reading.Screen, page, 300, 150)));
             TextObjectV3O textBox = reading.Project.ProcedureList.ProcedureSlice[0].Motherboard.Children.OfType<TextObjectV3O>().Single();
             Assert.Equal(DrawingType.None, PlayFunction.DrawingType);
             textBox.rtf.ReportTextInput(new TextCompositionEventArgs("Hello"));
@@ -508,15 +509,22 @@ namespace eBook.Tests
 
         // A drag of the reader's over the page, as the plug-in reports it: pressed on the screen's
         // canvas, moved over the drawing layer that captured the mouse (through the middle), let go
-        // on the canvas.
+        // on the canvas; the points are pixels from the page's corner.
         static void Drag(CalvaVo screen, double fromX, double fromY, double toX, double toY)
         {
             var canvas = (Canvas)typeof(CalvaVo).GetField("CanvasBase", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screen);
-            canvas.ReportMouseLeftButtonDown(new MouseButtonEventArgs(new Point(fromX, fromY)));
             UIElement layer = canvas.Children.OfType<InkPresenter>().Single();
-            layer.ReportMouseMove(new MouseEventArgs(new Point((fromX + toX) / 2, (fromY + toY) / 2)));
-            layer.ReportMouseMove(new MouseEventArgs(new Point(toX, toY)));
-            canvas.ReportMouseLeftButtonUp(new MouseButtonEventArgs(new Point(toX, toY)));
+            canvas.ReportMouseLeftButtonDown(new MouseButtonEventArgs(FromPage(screen, canvas, fromX, fromY)));
+            layer.ReportMouseMove(new MouseEventArgs(FromPage(screen, layer, (fromX + toX) / 2, (fromY + toY) / 2)));
+            layer.ReportMouseMove(new MouseEventArgs(FromPage(screen, layer, toX, toY)));
+            canvas.ReportMouseLeftButtonUp(new MouseButtonEventArgs(FromPage(screen, canvas, toX, toY)));
+        }
+
+        // The point on an element that lies (x, y) pixels from the corner of the page shown.
+        static Point FromPage(CalvaVo screen, UIElement on, double x, double y)
+        {
+            Point corner = ((UIElement)screen.CurrentProject.ProcedureList.ProcedureSlice[screen.CurrentProjectSliceIndex].Motherboard).TransformToVisual(on).Transform(new Point());
+            return new Point(corner.X + x, corner.Y + y);
         }
 
         // The pen draws a stroke on the page where the reader drags, the page's drawing layer off
@@ -681,8 +689,8 @@ namespace eBook.Tests
             reading.Click("InsertPicture");
 
             var screen = (Canvas)typeof(CalvaVo).GetField("CanvasBase", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(reading.Screen);
-            screen.ReportMouseLeftButtonDown(new MouseButtonEventArgs(new Point(100, 120)));
-            screen.ReportMouseLeftButtonUp(new MouseButtonEventArgs(new Point(100, 120)));
+            screen.ReportMouseLeftButtonDown(new MouseButtonEventArgs(FromPage(reading.Screen, screen, 100, 120)));
+            screen.ReportMouseLeftButtonUp(new MouseButtonEventArgs(FromPage(reading.Screen, screen, 100, 120)));
 
             PictureObjectV2 placed = ((Canvas)reading.Project.ProcedureList.ProcedureSlice[0].Motherboard).Children.OfType<PictureObjectV2>().Single();
             Assert.Equal(new Point(100, 120), new Point(placed.OBJ_X, placed.OBJ_Y));

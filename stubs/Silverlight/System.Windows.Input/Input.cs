@@ -1,6 +1,7 @@
 // Stand-in for Silverlight's System.Windows.Input: the mouse, key, text and touch event arguments,
 // keys, cursors and the keyboard state. Input is raised only by the host's reports (the elements'
-// Report... methods, Touch.ReportFrame); an event's arguments carry the position they were made with.
+// Report... methods, Touch.ReportFrame). The host reports a mouse point on the element it reports
+// to; GetPosition maps it from there into the element asked about (null: the plug-in area).
 namespace System.Windows.Input
 {
     public enum Key
@@ -67,10 +68,14 @@ namespace System.Windows.Input
             _position = position;
         }
 
-        /// <summary>No layout is done here: the position is the one the event was made with.</summary>
+        /// <summary>The element the host reported the point on; none for a point made without a report.</summary>
+        internal UIElement ReportedOn { get; set; }
+
+        /// <summary>The point mapped from the element it was reported on into relativeTo; a point
+        /// made without a report is given as it is.</summary>
         public Point GetPosition(UIElement relativeTo)
         {
-            return _position;
+            return ReportedOn == null ? _position : ReportedOn.TransformToVisual(relativeTo).Transform(_position);
         }
     }
 

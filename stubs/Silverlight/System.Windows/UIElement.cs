@@ -124,13 +124,14 @@ namespace System.Windows
         public event TextCompositionEventHandler TextInput;
         public event TextCompositionEventHandler TextInputUpdate;
 
-        // What the plug-in does when the mouse acts over this element: it raises the element's
-        // event. No Silverlight API has these; they stand for the mouse.
-        public void ReportMouseEnter(MouseEventArgs e) { if (MouseEnter != null) MouseEnter(this, e); }
-        public void ReportMouseLeave(MouseEventArgs e) { if (MouseLeave != null) MouseLeave(this, e); }
-        public void ReportMouseMove(MouseEventArgs e) { if (MouseMove != null) MouseMove(this, e); }
-        public void ReportMouseLeftButtonDown(MouseButtonEventArgs e) { if (MouseLeftButtonDown != null) MouseLeftButtonDown(this, e); }
-        public void ReportMouseLeftButtonUp(MouseButtonEventArgs e) { if (MouseLeftButtonUp != null) MouseLeftButtonUp(this, e); }
+        // What the plug-in does when the mouse acts over this element (or on the element that
+        // captured it): it raises the element's event, the point given on this element. No
+        // Silverlight API has these; they stand for the mouse.
+        public void ReportMouseEnter(MouseEventArgs e) { e.ReportedOn = this; if (MouseEnter != null) MouseEnter(this, e); }
+        public void ReportMouseLeave(MouseEventArgs e) { e.ReportedOn = this; if (MouseLeave != null) MouseLeave(this, e); }
+        public void ReportMouseMove(MouseEventArgs e) { e.ReportedOn = this; if (MouseMove != null) MouseMove(this, e); }
+        public void ReportMouseLeftButtonDown(MouseButtonEventArgs e) { e.ReportedOn = this; if (MouseLeftButtonDown != null) MouseLeftButtonDown(this, e); }
+        public void ReportMouseLeftButtonUp(MouseButtonEventArgs e) { e.ReportedOn = this; if (MouseLeftButtonUp != null) MouseLeftButtonUp(this, e); }
 
         // What the plug-in does when the reader types or presses a key while this element has the
         // focus: the element takes it first (a text box its text), then the event goes from it up
