@@ -740,5 +740,30 @@ namespace eBook.Tests
             XElement withoutToolBox = setting.GetToolBarSetting(MessageBoxResult.No);
             Assert.Equal("False", withoutToolBox.Attribute("ToolBox").Value);
         }
+
+        // With movable buttons, a button pressed on the bottom bar and let go over the right bar
+        // moves to the right bar, and the toolbar's settings save it there. Its drag behaviour
+        // captures the mouse, so the plug-in reports the release on the button too.
+        [Fact]
+        public void AButtonDraggedFromTheBottomBarToTheRightBarIsSavedInTheRightBar()
+        {
+            XDocument settings = ReadingScreen.Settings("NextPage");
+            XElement toolbar = settings.Root.Element("Toolbar");
+            toolbar.SetAttributeValue("Right", "True");
+            toolbar.SetAttributeValue("ButtonMoveable", "True");
+            foreach (XElement entry in toolbar.Elements())
+                entry.SetAttributeValue("Group", "4");
+            using ReadingScreen reading = new ReadingScreen(ReadingScreen.Book("p1", "p2"), settings);
+            FrameworkElement button = PlayFunction.toolBarSetting.Buttons.Single(b => b.state == "NextPage").Button;
+            var right = (UIElement)CalvaVo.ToolBar.FindName("RightToolBar");
+
+            button.ReportMouseLeftButtonDown(new MouseButtonEventArgs(new Point(5, 5)));
+            // A drag, not a click.
+            System.Threading.Thread.Sleep(250);
+            button.ReportMouseLeftButtonUp(new MouseButtonEventArgs(right.TransformToVisual(button).Transform(new Point(10, 10))));
+
+            Assert.Same(right, button.Parent);
+            Assert.Equal("3", PlayFunction.toolBarSetting.GetToolBarSetting().Elements("Button").Single(e => e.Attribute("Name").Value == "NextPage").Attribute("Group").Value);
+        }
     }
 }
