@@ -1,6 +1,7 @@
 // Replacement for SLMitsuControls, the page-flip book control of the double-page view. Kept plain
 // (nothing is drawn or animated): UCBook holds the pages that its IDataProvider gives, shows the
-// current sheet's two pages in LPage and RPage, each held in a ContentControl, and turns sheets
+// current sheet's two pages side by side, LPage in the left half of the book's area and RPage in
+// the right (the sheet a grid of two equal columns), each held in a ContentControl, and turns sheets
 // with the same events, in the same order, that a finished page-turn animation raises.
 using System;
 using System.Linq;
@@ -88,7 +89,12 @@ namespace SLMitsuControls
             RPage = new BookPage();
             LShadow = new Rectangle();
             RShadow = new Rectangle();
-            Canvas sheet = new Canvas();
+            // Two equal columns: LPage and LShadow in the left one, RPage and RShadow in the right.
+            Grid sheet = new Grid();
+            sheet.ColumnDefinitions.Add(new ColumnDefinition());
+            sheet.ColumnDefinitions.Add(new ColumnDefinition());
+            Grid.SetColumn(RPage, 1);
+            Grid.SetColumn(RShadow, 1);
             sheet.Children.Add(LPage);
             sheet.Children.Add(RPage);
             sheet.Children.Add(LShadow);
