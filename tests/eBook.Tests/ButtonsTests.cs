@@ -540,6 +540,35 @@ namespace eBook.Tests
             Assert.Single(((Canvas)reading.Project.ProcedureList.ProcedureSlice[0].Motherboard).Children.OfType<BrushObjectV2>());
         }
 
+        // In the double-page view the pen's stroke is kept on the page of the spread it is drawn
+        // over: the left page in the book's left half, the right page in its right half.
+        [Fact]
+        public void APenStrokeOverEitherPageOfASpreadIsKeptOnThatPage()
+        {
+            XDocument book = ReadingScreen.Book("p1", "p2", "p3", "p4");
+            foreach (XElement list in book.Descendants("WhiteboardObjectList"))
+                list.Add(XElement.Parse("<WhiteboardObject FormatterType='Dorsatro.AddIns.Whiteboard.RectangleObjectFormatter' Identifier='r' " +
+                    "BoundaryPoint.Bounds.Location.X='0' BoundaryPoint.Bounds.Location.Y='0' BoundaryPoint.Bounds.Size.Width='800' BoundaryPoint.Bounds.Size.Height='600' " +
+                    "InitialTargetSize.Width='800' InitialTargetSize.Height='600' BorderColor='255' BorderStyle='Solid' BorderWidth='1' JumpToProcedureSliceIndex='-1' Brush='0' ShapeStyle='Rectangle' " +
+                    "ErrorMessageBySelf='' XFileName='' InteractiveType='' PathFileName='' PathUrl='' SimMAGICCoursePathFileName=''><ImageList/></WhiteboardObject>"));
+            XDocument settings = ReadingScreen.Settings("Presentation", "Presentation2", "NextPage");
+            settings.Root.Element("Setting").SetAttributeValue("OverPage", "True");
+            using ReadingScreen reading = new ReadingScreen(book, settings);
+            reading.Click("Presentation");
+            reading.Click("Presentation2");
+            reading.Click("NextPage");
+            reading.Click("RedBrush");
+            var slices = reading.Project.ProcedureList.ProcedureSlice;
+            double width = ((Canvas)slices[1].Motherboard).Width;
+
+            // From the left page's corner: over its middle, then a page's width on, over the right page's.
+            Drag(reading.Screen, width / 2, 300, width / 2 + 40, 330);
+            Drag(reading.Screen, width * 1.5, 300, width * 1.5 + 40, 330);
+
+            Assert.Single(((Canvas)slices[1].Motherboard).Children.OfType<BrushObjectV2>());
+            Assert.Single(((Canvas)slices[2].Motherboard).Children.OfType<BrushObjectV2>());
+        }
+
         // PartialZoomIn zooms to the region the reader drags, once time passes.
         [Fact]
         public void PartialZoomInZoomsToTheDraggedRegionOnceTimePasses()
