@@ -2,14 +2,18 @@
 // the plug-in's SilverlightHost and Content, Deployment, Window, MessageBox and Clipboard. Nothing
 // hosts the program here: a message box answers OK and keeps its text in Shown; the package's
 // files (GetResourceStream) are read from the program's base directory. No clock runs: a started
-// DispatcherTimer ticks only when the host calls DispatcherTimer.TickRunning() (each running timer
-// ticks once, as if its interval had passed, then begun storyboards run to their end and a frame is
-// rendered); the dispatcher runs a delegate at once.
+// DispatcherTimer ticks only when the host calls DispatcherTimer.TickRunning() (the tree is laid
+// out, then each running timer ticks once, as if its interval had passed, begun storyboards run to
+// their end and a frame is rendered); the dispatcher runs a delegate at once. A layout pass (after
+// Startup, the plug-in's first frame, and each time time passes) raises SizeChanged on each element
+// whose size differs from the one it last reported.
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Reflection;
+using System.Windows.Controls;
 using System.Windows.Markup;
+using System.Windows.Media;
 using System.Windows.Resources;
 using System.Windows.Threading;
 using System.Xml.Linq;
@@ -89,6 +93,27 @@ namespace System.Windows
         {
             if (Startup != null)
                 Startup(this, new StartupEventArgs(initParams));
+            LayOut();
+        }
+
+        /// <summary>A layout pass of the plug-in's tree (the root visual's and the open child
+        /// windows'): each element whose size differs from the one it last reported raises SizeChanged.</summary>
+        internal static void LayOut()
+        {
+            if (_current == null)
+                return;
+            LayOut(_current._rootVisual);
+            foreach (ChildWindow window in ChildWindow.Opened.ToArray())
+                LayOut(window);
+        }
+
+        static void LayOut(DependencyObject reference)
+        {
+            FrameworkElement element = reference as FrameworkElement;
+            if (element != null)
+                element.ReportSize();
+            foreach (DependencyObject child in new List<DependencyObject>(VisualTreeHelper.Children(reference)))
+                LayOut(child);
         }
 
         /// <summary>
@@ -337,11 +362,13 @@ namespace System.Windows.Threading
             Running.Remove(this);
         }
 
-        /// <summary>Time passes: each timer running now ticks once, as its interval had elapsed;
-        /// then each storyboard begun runs to its end, each picture given is reported opened or
-        /// failed, and a frame is rendered (CompositionTarget.Rendering).</summary>
+        /// <summary>Time passes: the tree is laid out, as the frames before any interval ends lay
+        /// it out (Application.LayOut); each timer running now ticks once, as its interval had
+        /// elapsed; then each storyboard begun runs to its end, each picture given is reported
+        /// opened or failed, and a frame is rendered (CompositionTarget.Rendering).</summary>
         public static void TickRunning()
         {
+            Application.LayOut();
             foreach (DispatcherTimer timer in Running.ToArray())
                 if (timer.IsEnabled && timer.Tick != null)
                     timer.Tick(timer, EventArgs.Empty);

@@ -432,6 +432,18 @@ namespace System.Windows
         public event RoutedEventHandler Loaded;
         public event RoutedEventHandler Unloaded;
         public event SizeChangedEventHandler SizeChanged;
+
+        Size _reported;
+
+        /// <summary>In a layout pass (Application.LayOut): raises SizeChanged when the laid-out size differs from the one last reported (at first 0x0).</summary>
+        internal void ReportSize()
+        {
+            Size previous = _reported;
+            _reported = new Size(ActualWidth, ActualHeight);
+            if (_reported != previous && SizeChanged != null)
+                SizeChanged(this, new SizeChangedEventArgs(previous, _reported));
+        }
+
         public event EventHandler LayoutUpdated;
 
         /// <summary>The names of the XAML that Application.LoadComponent (or XamlReader.Load) built this element from.</summary>
