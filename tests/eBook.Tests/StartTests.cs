@@ -83,6 +83,34 @@ namespace eBook.Tests
             Assert.Equal(631.25, PageOf(reading.Screen, 0).ActualHeight, 2);
         }
 
+        // Hide pressed, the hidden bottom bar comes back when the pointer (reported on the screen's
+        // grid, whose MouseMove the toolbar hooks) reaches the bottom edge; after the window is
+        // resized and time passes, the bars' rectangles are taken again (ToolBarV3's SizeChanged)
+        // and it comes back at the new edge.
+        [Fact]
+        public void AHiddenBottomBarComesBackAtTheBottomEdgeBeforeAndAfterAResize()
+        {
+            using ReadingScreen reading = ReadingScreen.OpenBook(2, "Hide");
+            Grid screen = (Grid)reading.Screen.Content;
+            Grid bottom = (Grid)CalvaVo.ToolBar.FindName("bottomToolBar");
+            reading.App.Host.Content.ReportResize(1000, 700);
+            reading.Click("Hide");
+            DispatcherTimer.TickRunning();
+            Assert.Equal(0, bottom.Opacity);
+
+            screen.ReportMouseMove(new MouseEventArgs(new Point(500, 695)));
+            DispatcherTimer.TickRunning();
+            Assert.Equal(1, bottom.Opacity);
+
+            screen.ReportMouseMove(new MouseEventArgs(new Point(500, 300)));
+            reading.App.Host.Content.ReportResize(1400, 1000);
+            DispatcherTimer.TickRunning();
+            Assert.Equal(0, bottom.Opacity);
+            screen.ReportMouseMove(new MouseEventArgs(new Point(700, 995)));
+            DispatcherTimer.TickRunning();
+            Assert.Equal(1, bottom.Opacity);
+        }
+
         // From SPlayer.html in the learning mode (ezl) the book opens unsplit and hidden until the
         // auto-play timer fires; then its first page shows and plays.
         [Fact]
