@@ -193,7 +193,7 @@ namespace System.Windows.Input
             _points.AddRange(points);
         }
 
-        /// <summary>The frame's points; no layout runs here, so positions are not made relative.</summary>
+        /// <summary>The frame's points as the host gave them, on the plug-in area (the player asks with null); not made relative to another element.</summary>
         public TouchPointCollection GetTouchPoints(UIElement relativeTo)
         {
             return _points;
