@@ -1,7 +1,8 @@
 // Stand-in for Silverlight's System.Windows.Input: the mouse, key, text and touch event arguments,
 // keys, cursors and the keyboard state. Input is raised only by the host's reports (the elements'
 // Report... methods, Touch.ReportFrame). The host reports a mouse point on the element it reports
-// to; GetPosition maps it from there into the element asked about (null: the plug-in area).
+// to; the point is fixed on the plug-in area then, and GetPosition maps it from there into the
+// element asked about as it lies at the call (null: the plug-in area).
 namespace System.Windows.Input
 {
     public enum Key
@@ -68,14 +69,22 @@ namespace System.Windows.Input
             _position = position;
         }
 
-        /// <summary>The element the host reported the point on; none for a point made without a report.</summary>
-        internal UIElement ReportedOn { get; set; }
+        /// <summary>The pointer's place on the plug-in area, fixed when the host reports the point on an
+        /// element; none for a point made without a report.</summary>
+        Point? _onArea;
 
-        /// <summary>The point mapped from the element it was reported on into relativeTo; a point
-        /// made without a report is given as it is.</summary>
+        internal UIElement ReportedOn
+        {
+            set { _onArea = value.TransformToVisual(null).Transform(_position); }
+        }
+
+        /// <summary>The pointer's place on the plug-in area mapped into relativeTo as it lies now; a
+        /// point made without a report is given as it is.</summary>
         public Point GetPosition(UIElement relativeTo)
         {
-            return ReportedOn == null ? _position : ReportedOn.TransformToVisual(relativeTo).Transform(_position);
+            if (_onArea == null)
+                return _position;
+            return relativeTo == null ? _onArea.Value : relativeTo.TransformToVisual(null).Inverse.Transform(_onArea.Value);
         }
     }
 
