@@ -569,6 +569,39 @@ namespace eBook.Tests
             Assert.Single(((Canvas)slices[2].Motherboard).Children.OfType<BrushObjectV2>());
         }
 
+        // With the select tool, a rectangle of the reader's dragged on the page follows the
+        // pointer and is saved where it is let go. The plug-in reports the press, the moves and
+        // the release on the rectangle (under the pointer, then holding the mouse), each point in
+        // its coordinates as it lies then.
+        [Fact]
+        public void AReadersRectangleDraggedWithTheSelectToolFollowsThePointerAndIsSavedThere()
+        {
+            XDocument settings = ReadingScreen.Settings("ObjectSelecting");
+            settings.Root.Element("Setting").SetAttributeValue("OverPage", "True");
+            settings.Root.Element("Setting").SetAttributeValue("UsingTransform", "True");
+            using ReadingScreen reading = new ReadingScreen(ReadingScreen.Book("p1", "p2"), settings);
+            reading.App.Host.Content.ReportResize(1000, 700);
+            var slice = (GeneralProcedureSlice)reading.Project.ProcedureList.ProcedureSlice[0];
+            ((DefaultMotherboard)slice.Motherboard).LoadObjectsFromXML(new[] { XElement.Parse("<WhiteboardObject FormatterType='RectangleObject' Identifier='r1' " +
+                "BoundaryPoint.Bounds.Location.X='100' BoundaryPoint.Bounds.Location.Y='100' BoundaryPoint.Bounds.Size.Width='120' BoundaryPoint.Bounds.Size.Height='80' " +
+                "InitialTargetSize.Width='800' InitialTargetSize.Height='600' PixelSize='1' BorderColor='255' BorderStyle='Solid' BorderWidth='1' ShapeStyle='Rectangle'/>") });
+            RectangleObjectV2 r1 = ((Canvas)slice.Motherboard).Children.OfType<RectangleObjectV2>().Single();
+            reading.Click("RedBrush");
+            reading.Click("ObjectSelecting");
+
+            r1.ReportMouseLeftButtonDown(new MouseButtonEventArgs(FromPage(reading.Screen, r1, 150, 130)));
+            r1.ReportMouseMove(new MouseEventArgs(FromPage(reading.Screen, r1, 190, 160)));
+            r1.ReportMouseMove(new MouseEventArgs(FromPage(reading.Screen, r1, 230, 200)));
+            r1.ReportMouseLeftButtonUp(new MouseButtonEventArgs(FromPage(reading.Screen, r1, 230, 200)));
+
+            // The page is shown scaled (UsingTransform), so the place is exact to a few digits.
+            Assert.Equal(180, Canvas.GetLeft(r1), 6);
+            Assert.Equal(170, Canvas.GetTop(r1), 6);
+            XElement saved = slice.SaveUserSettings().Descendants("WhiteboardObject").Single(o => (string)o.Attribute("Identifier") == "r1");
+            Assert.Equal(180, (double)saved.Attribute("BoundaryPoint.Bounds.Location.X"), 6);
+            Assert.Equal(170, (double)saved.Attribute("BoundaryPoint.Bounds.Location.Y"), 6);
+        }
+
         // PartialZoomIn zooms to the region the reader drags, once time passes.
         [Fact]
         public void PartialZoomInZoomsToTheDraggedRegionOnceTimePasses()
