@@ -72,19 +72,29 @@ namespace System.Windows.Input
         /// <summary>The pointer's place on the plug-in area, fixed when the host reports the point on an
         /// element; none for a point made without a report.</summary>
         Point? _onArea;
+        /// <summary>The top of the tree the point was reported on, then.</summary>
+        UIElement _reportedTop;
 
         internal UIElement ReportedOn
         {
-            set { _onArea = value.TransformToVisual(null).Transform(_position); }
+            set
+            {
+                _onArea = value.TransformToVisual(null).Transform(_position);
+                _reportedTop = value.Top;
+            }
         }
 
         /// <summary>The pointer's place on the plug-in area mapped into relativeTo as it lies now; a
-        /// point made without a report is given as it is.</summary>
+        /// point made without a report is given as it is. As TransformToVisual, an element of
+        /// another tree than the one reported on, with the two not both shown, cannot be mapped.</summary>
         public Point GetPosition(UIElement relativeTo)
         {
-            if (_onArea == null)
-                return _position;
-            return relativeTo == null ? _onArea.Value : relativeTo.TransformToVisual(null).Inverse.Transform(_onArea.Value);
+            if (_onArea == null || relativeTo == null)
+                return _onArea ?? _position;
+            UIElement top = relativeTo.Top;
+            if (top != _reportedTop && !(UIElement.Shown(top) && UIElement.Shown(_reportedTop)))
+                throw new ArgumentException("The element is not in the visual's tree.");
+            return relativeTo.TransformToVisual(null).Inverse.Transform(_onArea.Value);
         }
     }
 

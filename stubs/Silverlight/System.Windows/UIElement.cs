@@ -175,6 +175,12 @@ namespace System.Windows
             get { return this is FrameworkElement ? ((FrameworkElement)this).Parent as UIElement : null; }
         }
 
+        /// <summary>The top of this element's tree.</summary>
+        internal UIElement Top
+        {
+            get { return ParentElement == null ? this : ParentElement.Top; }
+        }
+
         public bool CaptureMouse()
         {
             return true;
@@ -213,7 +219,7 @@ namespace System.Windows
             return new MatrixTransform { Matrix = Matrix.Multiply(up, down.Invert()) };
         }
 
-        static bool Shown(UIElement top)
+        internal static bool Shown(UIElement top)
         {
             Controls.Primitives.Popup popup = top as Controls.Primitives.Popup;
             Controls.ChildWindow window = top as Controls.ChildWindow;
