@@ -225,6 +225,38 @@ namespace eBook.Tests
             }
         }
 
+        // A tap on a picture of a scroll that does not loop zooms that picture: the scroll's second
+        // tile is kept out of the page, so the tap is read on the tile shown.
+        [Fact]
+        public void ATapOnAPictureScrollThatDoesNotLoopZoomsThePictureTapped()
+        {
+            string folder = System.IO.Path.Combine(AppContext.BaseDirectory, "Book", "Resource");
+            Directory.CreateDirectory(folder);
+            foreach (string name in new[] { "strip", "f0", "f1", "f2" })
+                using (var image = new SixLabors.ImageSharp.Image<SixLabors.ImageSharp.PixelFormats.Rgba32>(name == "strip" ? 600 : 200, 200))
+                    SixLabors.ImageSharp.ImageExtensions.SaveAsPng(image, System.IO.Path.Combine(folder, name + ".png"));
+            try
+            {
+                DefaultProject project = LoadBook(string.Format(Thing, "PictureScrollObject", "s")
+                    .Replace("XFileName=''", "XFileName='strip.png' Looping='0' TapZoom='1'")
+                    .Replace("<ImageList/>", "<ImageList><Images XFileName='f0.png'/><Images XFileName='f1.png'/><Images XFileName='f2.png'/></ImageList>"));
+                var scroll = (PictureScrollObject)Item(project, 0, "s");
+                int before = HtmlPage.Window.Invocations.Count;
+
+                scroll.Frame.ReportMouseLeftButtonDown(new MouseButtonEventArgs(new Point(5, 5)));
+                scroll.Frame.ReportMouseLeftButtonUp(new MouseButtonEventArgs(new Point(5, 5)));
+                DispatcherTimer.TickRunning();
+
+                Assert.Contains(HtmlPage.Window.Invocations.Skip(before), c => (string)c.Value[0] == "SyncPackage"
+                    && System.Text.Encoding.UTF8.GetString((byte[])Utilities.Deserialize((string)c.Value[1], typeof(byte[]))).EndsWith(",s,TAP_ZOOM:f0.png"));
+            }
+            finally
+            {
+                foreach (string name in new[] { "strip", "f0", "f1", "f2" })
+                    File.Delete(System.IO.Path.Combine(folder, name + ".png"));
+            }
+        }
+
         // A reader's own book keeps its pictures beside its page, in the package's folder
         // (ClientBin/Resource); a page turned to reads its picture from there at its size.
         [Fact]
