@@ -123,8 +123,8 @@ namespace eBook
 
             OverPageCanvas = new Canvas();
             ObjectMove = new Canvas();
-            OverPageCanvas.Children.Add(ObjectMove);
             ContentGrid.Children.Add(OverPageCanvas);
+            ContentGrid.Children.Add(ObjectMove);
 
             WaterMarkIMGLeft = new Image();
             WaterMarkIMGRight = new Image();
