@@ -602,6 +602,42 @@ namespace eBook.Tests
             Assert.Equal(170, (double)saved.Attribute("BoundaryPoint.Bounds.Location.Y"), 6);
         }
 
+        // In the double-page view a rectangle of the reader's pressed with the select tool is
+        // carried over both pages on the screen's moving layer: the point grabbed stays under the
+        // pointer and it keeps its drawn size.
+        [Fact]
+        public void AReadersRectangleDraggedInTheDoublePageViewStaysUnderThePointerAtItsSize()
+        {
+            XDocument settings = ReadingScreen.Settings("Presentation", "Presentation2", "NextPage", "ObjectSelecting");
+            settings.Root.Element("Setting").SetAttributeValue("OverPage", "True");
+            settings.Root.Element("Setting").SetAttributeValue("UsingTransform", "True");
+            using ReadingScreen reading = new ReadingScreen(ReadingScreen.Book("p1", "p2", "p3", "p4"), settings);
+            reading.App.Host.Content.ReportResize(1000, 700);
+            reading.Click("Presentation");
+            reading.Click("Presentation2");
+            reading.Click("NextPage");
+            var slice = (GeneralProcedureSlice)reading.Project.ProcedureList.ProcedureSlice[1];
+            ((DefaultMotherboard)slice.Motherboard).LoadObjectsFromXML(new[] { XElement.Parse("<WhiteboardObject FormatterType='RectangleObject' Identifier='r1' SheetOwner='1' " +
+                "BoundaryPoint.Bounds.Location.X='100' BoundaryPoint.Bounds.Location.Y='100' BoundaryPoint.Bounds.Size.Width='120' BoundaryPoint.Bounds.Size.Height='80' " +
+                "InitialTargetSize.Width='800' InitialTargetSize.Height='600' PixelSize='1' BorderColor='255' BorderStyle='Solid' BorderWidth='1' ShapeStyle='Rectangle'/>") });
+            RectangleObjectV2 r1 = ((Canvas)slice.Motherboard).Children.OfType<RectangleObjectV2>().Single();
+            r1.InitialLeftRightMotherBoard();
+            reading.Click("RedBrush");
+            reading.Click("ObjectSelecting");
+            Func<Point, Point> onArea = p => r1.TransformToVisual(null).Transform(p);
+            Point size = new Point(onArea(new Point(r1.Width, r1.Height)).X - onArea(new Point()).X, onArea(new Point(r1.Width, r1.Height)).Y - onArea(new Point()).Y);
+
+            r1.ReportMouseLeftButtonDown(new MouseButtonEventArgs(FromPage(reading.Screen, r1, 150, 130)));
+            r1.ReportMouseMove(new MouseEventArgs(FromPage(reading.Screen, r1, 190, 160)));
+
+            Point pointer = ((UIElement)slice.Motherboard).TransformToVisual(null).Transform(new Point(190, 160));
+            Point grabbed = onArea(new Point(50, 30));
+            Assert.Equal(pointer.X, grabbed.X, 6);
+            Assert.Equal(pointer.Y, grabbed.Y, 6);
+            Assert.Equal(size.X, onArea(new Point(r1.Width, r1.Height)).X - onArea(new Point()).X, 6);
+            Assert.Equal(size.Y, onArea(new Point(r1.Width, r1.Height)).Y - onArea(new Point()).Y, 6);
+        }
+
         // PartialZoomIn zooms to the region the reader drags, once time passes.
         [Fact]
         public void PartialZoomInZoomsToTheDraggedRegionOnceTimePasses()
