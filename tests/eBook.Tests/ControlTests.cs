@@ -355,5 +355,26 @@ namespace eBook.Tests
             Assert.False(again.DialogResult);
             Assert.False(again.RememberAnswer);
         }
+
+        // With ButtonAnimation 1 in the reader's toolbar settings, the pointer entering a toolbar
+        // button grows it to 1.5 about its centre once time passes (ToolBarV3's ButtonScale,
+        // which ButtonBase targets at the button), and leaving it puts it back. While ButtonScale
+        // was empty, entering the button threw ArgumentOutOfRangeException.
+        [Fact]
+        public void AToolbarButtonGrowsWhileThePointerIsOnItWithButtonAnimation1()
+        {
+            XDocument settings = ReadingScreen.Settings("NextPage");
+            settings.Root.Element("Toolbar").SetAttributeValue("ButtonAnimation", "1");
+            using ReadingScreen reading = new ReadingScreen(ReadingScreen.Book("p1", "p2"), settings);
+            FrameworkElement button = PlayFunction.toolBarSetting.Buttons.Single(b => b.state == "NextPage").Button;
+
+            button.ReportMouseEnter(new MouseEventArgs(new Point(5, 5)));
+            System.Windows.Threading.DispatcherTimer.TickRunning();
+            var grown = (CompositeTransform)button.RenderTransform;
+            Assert.Equal(new[] { 1.5, 1.5, 0, 0 }, new[] { grown.ScaleX, grown.ScaleY, grown.TranslateX, grown.TranslateY });
+
+            button.ReportMouseLeave(new MouseEventArgs(new Point(5, 5)));
+            Assert.Null(button.RenderTransform);
+        }
     }
 }
