@@ -50,6 +50,8 @@ namespace eBook.Tests
             Assert.Equal(0, screen.CurrentProjectSliceIndex);
             Assert.True(Shown(PageOf(screen, 0)));
             Assert.False(Shown(PageOf(screen, 1)));
+            // The shipped toolbar's buttons sit on the bar it shows, the bottom one.
+            Assert.All(PlayFunction.toolBarSetting.Buttons, b => Assert.Equal("bottomToolBar", ((FrameworkElement)((FrameworkElement)b.Button).Parent).Name));
         }
 
         // The toolbar's next-page button turns the shown page and tells the other readers (nxpg).
