@@ -202,6 +202,36 @@ namespace eBook.Tests
             Assert.Contains("Hello", saved.Attribute("Rtf").Value);
         }
 
+        // The text tool box, opened from the tool-box button of a text box the reader made with the
+        // text tool, follows the pointer when its bar is dragged: pressed, moved twice and let go,
+        // each reported on the bar (which holds the mouse) in its coordinates as it lies then.
+        [Fact]
+        public void TheTextToolBoxFollowsThePointerWhenItsBarIsDragged()
+        {
+            // A new plug-in has no text tool box yet; one an earlier test's text box made would stay.
+            PlayFunction.textToolBox = null;
+            using ReadingScreen reading = OpenCoveredBook(false, "Text");
+            reading.Click("Text");
+            Drag(reading.Screen, 100, 100, 300, 200);
+            TextObjectV3O textBox = reading.Project.ProcedureList.ProcedureSlice[0].Motherboard.Children.OfType<TextObjectV3O>().Single();
+            // The pointer over the text box shows its bar, whose first button opens the tool box.
+            textBox.ReportMouseEnter(new MouseEventArgs(new Point(10, 10)));
+            var button = ((Grid)typeof(TextObjectV3O).GetField("ButtonGrid", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(textBox)).Children[0];
+            button.ReportMouseLeftButtonDown(new MouseButtonEventArgs(new Point()));
+            button.ReportMouseLeftButtonUp(new MouseButtonEventArgs(new Point()));
+            TextToolBox toolBox = PlayFunction.textToolBox;
+            Assert.Equal(Visibility.Visible, toolBox.Visibility);
+
+            Grid bar = toolBox.dargingBar;
+            bar.ReportMouseLeftButtonDown(new MouseButtonEventArgs(new Point(60, 12)));
+            bar.ReportMouseMove(new MouseEventArgs(new Point(100, 42)));
+            bar.ReportMouseMove(new MouseEventArgs(new Point(100, 42)));
+            bar.ReportMouseLeftButtonUp(new MouseButtonEventArgs(new Point(60, 12)));
+
+            // It was put at 150,100 of the toolbar's canvas and moved by the pointer's (80,60).
+            Assert.Equal(new Point(230, 160), new Point(Canvas.GetLeft(toolBox), Canvas.GetTop(toolBox)));
+        }
+
         [Fact]
         public void ADisabledButtonIgnoresItsClickAndANameWithoutACaseMakesNoButton()
         {

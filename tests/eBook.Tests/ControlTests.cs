@@ -332,53 +332,6 @@ namespace eBook.Tests
             Assert.Null(none.TargetUI);
         }
 
-        // The text tool box, opened from the tool-box button of a text box the reader made with the
-        // text tool, follows the pointer when its bar is dragged: pressed, moved twice and let go,
-        // each reported on the bar (which holds the mouse) in its coordinates as it lies then.
-        [Fact]
-        public void TheTextToolBoxFollowsThePointerWhenItsBarIsDragged()
-        {
-            XDocument book = ReadingScreen.Book("p1", "p2");
-            book.Descendants("WhiteboardObjectList").First().Add(XElement.Parse("<WhiteboardObject FormatterType='Dorsatro.AddIns.Whiteboard.RectangleObjectFormatter' Identifier='picture' " +
-                "BoundaryPoint.Bounds.Location.X='0' BoundaryPoint.Bounds.Location.Y='0' BoundaryPoint.Bounds.Size.Width='800' BoundaryPoint.Bounds.Size.Height='600' " +
-                "InitialTargetSize.Width='800' InitialTargetSize.Height='600' BorderColor='255' BorderStyle='Solid' BorderWidth='1' Brush='0' ShapeStyle='Rectangle'/>"));
-            // A new plug-in has no text tool box yet; one an earlier test's text box made would stay.
-            PlayFunction.textToolBox = null;
-            using ReadingScreen reading = new ReadingScreen(book, ReadingScreen.Settings("Text"));
-            // A point of the plug-in area in an element's coordinates as the element lies now.
-            Point On(UIElement element, double x, double y)
-            {
-                Point corner = element.TransformToVisual(null).Transform(new Point());
-                return new Point(x - corner.X, y - corner.Y);
-            }
-            reading.Click("Text");
-            var canvas = (Canvas)typeof(CalvaVo).GetField("CanvasBase", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(reading.Screen);
-            UIElement layer = canvas.Children.OfType<InkPresenter>().Single();
-            var page = (Canvas)reading.Project.ProcedureList.ProcedureSlice[0].Motherboard;
-            Point from = page.TransformToVisual(null).Transform(new Point(100, 100)), to = page.TransformToVisual(null).Transform(new Point(300, 200));
-            canvas.ReportMouseLeftButtonDown(new MouseButtonEventArgs(On(canvas, from.X, from.Y)));
-            layer.ReportMouseMove(new MouseEventArgs(On(layer, to.X, to.Y)));
-            canvas.ReportMouseLeftButtonUp(new MouseButtonEventArgs(On(canvas, to.X, to.Y)));
-            TextObjectV3O textBox = page.Children.OfType<TextObjectV3O>().Single();
-            // The pointer over the text box shows its bar, whose first button opens the tool box.
-            textBox.ReportMouseEnter(new MouseEventArgs(new Point(10, 10)));
-            var button = ((Grid)typeof(TextObjectV3O).GetField("ButtonGrid", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(textBox)).Children[0];
-            button.ReportMouseLeftButtonDown(new MouseButtonEventArgs(new Point()));
-            button.ReportMouseLeftButtonUp(new MouseButtonEventArgs(new Point()));
-            TextToolBox toolBox = PlayFunction.textToolBox;
-            Assert.Equal(Visibility.Visible, toolBox.Visibility);
-
-            Grid bar = toolBox.dargingBar;
-            Point start = bar.TransformToVisual(null).Transform(new Point(60, 12));
-            bar.ReportMouseLeftButtonDown(new MouseButtonEventArgs(On(bar, start.X, start.Y)));
-            bar.ReportMouseMove(new MouseEventArgs(On(bar, start.X + 40, start.Y + 30)));
-            bar.ReportMouseMove(new MouseEventArgs(On(bar, start.X + 80, start.Y + 60)));
-            bar.ReportMouseLeftButtonUp(new MouseButtonEventArgs(On(bar, start.X + 80, start.Y + 60)));
-
-            // It was put at 150,100 of the toolbar's canvas and moved by the pointer's (80,60).
-            Assert.Equal(new Point(230, 160), new Point(Canvas.GetLeft(toolBox), Canvas.GetTop(toolBox)));
-        }
-
         [Fact]
         public void TheQuestionWindowClosesWithTheAnswerAndRemembersItOnlyWhenTicked()
         {
