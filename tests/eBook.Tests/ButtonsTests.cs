@@ -824,6 +824,35 @@ namespace eBook.Tests
             Assert.Equal(new Point(100, 120), new Point(placed.OBJ_X, placed.OBJ_Y));
         }
 
+        // With the page's drawing layer off, as the shipped settings have it, the picture the
+        // reader picks is put on the page where the reader presses next, and the page saves it
+        // with the picture's path, from which a picture object reads it again.
+        [Fact]
+        public void WithoutTheDrawingLayerTheInsertedPictureIsPutOnThePageAndSavedWithItsPath()
+        {
+            using ReadingScreen reading = OpenCoveredBook(false, "InsertPicture");
+            string picture = Path.GetFullPath("picked.png");
+            using (Stream file = File.Create(picture))
+                new EditableImage(4, 3).GetStream().CopyTo(file);
+            OpenFileDialog.Picked.Enqueue(picture);
+            reading.Click("InsertPicture");
+
+            var screen = (Canvas)typeof(CalvaVo).GetField("CanvasBase", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(reading.Screen);
+            screen.ReportMouseLeftButtonDown(new MouseButtonEventArgs(FromPage(reading.Screen, screen, 100, 120)));
+            screen.ReportMouseLeftButtonUp(new MouseButtonEventArgs(FromPage(reading.Screen, screen, 100, 120)));
+
+            var slice = (GeneralProcedureSlice)reading.Project.ProcedureList.ProcedureSlice[0];
+            PictureObjectV2 placed = ((Canvas)slice.Motherboard).Children.OfType<PictureObjectV2>().Single();
+            Assert.Equal(new Point(100, 120), new Point(placed.OBJ_X, placed.OBJ_Y));
+            XElement saved = slice.SaveUserSettings().Descendants("WhiteboardObject").Single();
+            PictureObjectV2 again = new PictureObjectV2();
+            again.LoadXML(saved);
+            again.DrawObject();
+            BitmapImage read = (BitmapImage)again.Children.OfType<Image>().Single().Source;
+            Assert.Equal(picture, read.UriSource.LocalPath);
+            Assert.Equal(4, read.PixelWidth);
+        }
+
         // The insert-object window's Browse takes the file the reader picks as the attachment's
         // path; OK puts the attachment on the page, served from a folder of this machine (its path
         // written with slashes), and closes the window.

@@ -885,10 +885,7 @@ namespace eBook.Model
             if (image == null)
                 return;
 
-            if (Config.OverPage)
-                InsertedPictureObjectV2 = new PictureObjectV2(image);
-            else
-                InsertedPictureObject = new PictureObject(image);
+            InsertedPictureObjectV2 = new PictureObjectV2(image);
             DrawingType = DrawingType.None;
             objectInsertType = ObjectInsertType.Picture;
         }
@@ -904,6 +901,7 @@ namespace eBook.Model
                 stream.CopyTo(bytes);
                 InsertPicture(Base64.ByteArrayToImage(bytes.ToArray()));
             }
+            ((PictureObjectV2)InsertedPictureObjectV2).ImageFilePath = IO.TryToGetRelatedUri(dialog.File.FullName);
         }
 
         /// <summary>
@@ -914,17 +912,7 @@ namespace eBook.Model
             if (string.IsNullOrEmpty(path))
                 return;
 
-            if (Config.OverPage)
-            {
-                InsertedVideoObjectV2 = new VideoObjectV2(path);
-            }
-            else
-            {
-                MediaElement media = new MediaElement();
-                media.AutoPlay = false;
-                media.Source = new Uri(path, UriKind.RelativeOrAbsolute);
-                InsertedVideoObject = new VideoObject(media);
-            }
+            InsertedVideoObjectV2 = new VideoObjectV2(path);
             DrawingType = DrawingType.None;
             objectInsertType = ObjectInsertType.Video;
         }
