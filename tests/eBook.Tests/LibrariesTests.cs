@@ -578,7 +578,7 @@ namespace eBook.Tests
         }
 
         // An animated GIF picked by the reader is made ready to place at its own size from its
-        // decoded frames, and the book keeps the whole animation under the name it saves.
+        // decoded frames, and the book keeps the whole animation in what it saves.
         [Fact]
         public void AnInsertedGifIsShownAtItsOwnSizeAndSavedWhole()
         {
@@ -589,7 +589,7 @@ namespace eBook.Tests
                 animation.Frames.AddFrame(second.Frames.RootFrame);
                 animation.SaveAsGif(path);
             }
-            Config.OverPage = false;
+            using ReadingScreen reading = new ReadingScreen();
             try
             {
                 using (FileStream file = File.OpenRead(path))
@@ -600,12 +600,11 @@ namespace eBook.Tests
                 File.Delete(path);
             }
 
-            var gif = Assert.IsType<AnimationPictureObject>(PlayFunction.InsertedGifObject);
+            var gif = Assert.IsType<AnimationPictureObjectV2>(PlayFunction.InsertedGifObjectV2);
             Assert.Equal(new System.Windows.Size(16, 8), gif.GifOriginalScaledSize);
             var shown = gif.Children.OfType<GifImageLib.GifImage>().Single();
             Assert.IsType<BitmapImage>(shown.BasedImage.Source);
-            using (Stream kept = GlobalSetting.eBookIsolatedStorage.OpenFile((string)gif.SaveObject().Attribute("XFileName"), FileMode.Open, FileAccess.Read))
-            using (var saved = SixLabors.ImageSharp.Image.Load<Rgba32>(kept))
+            using (var saved = SixLabors.ImageSharp.Image.Load<Rgba32>(Convert.FromBase64String(gif.SaveObject().Value)))
                 Assert.Equal(2, saved.Frames.Count);
         }
     }

@@ -926,10 +926,7 @@ namespace eBook.Model
             if (file == null)
                 return;
 
-            if (Config.OverPage)
-                InsertedGifObjectV2 = new AnimationPictureObjectV2(file);
-            else
-                InsertedGifObject = new AnimationPictureObject(file);
+            InsertedGifObjectV2 = new AnimationPictureObjectV2(file);
             DrawingType = DrawingType.None;
             objectInsertType = ObjectInsertType.Gif;
         }
