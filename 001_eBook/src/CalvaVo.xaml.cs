@@ -123,7 +123,7 @@ namespace eBook
 
             OverPageCanvas = new Canvas();
             ObjectMove = new Canvas();
-            ContentGrid.Children.Add(OverPageCanvas);
+            CanvasBase.Children.Add(OverPageCanvas);
             ContentGrid.Children.Add(ObjectMove);
 
             WaterMarkIMGLeft = new Image();
