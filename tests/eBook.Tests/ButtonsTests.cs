@@ -668,6 +668,38 @@ namespace eBook.Tests
             Assert.Equal(size.Y, onArea(new Point(r1.Width, r1.Height)).Y - onArea(new Point()).Y, 6);
         }
 
+        // Let go across the middle of the spread, the rectangle goes onto the layer over both
+        // pages, which lies on the left page in its units, and is saved where it was let go.
+        [Fact]
+        public void AReadersRectangleLetGoAcrossTheMiddleOfTheSpreadIsSavedWhereItWasLetGo()
+        {
+            XDocument settings = ReadingScreen.Settings("Presentation", "Presentation2", "NextPage", "ObjectSelecting");
+            settings.Root.Element("Setting").SetAttributeValue("OverPage", "True");
+            settings.Root.Element("Setting").SetAttributeValue("UsingTransform", "True");
+            using ReadingScreen reading = new ReadingScreen(ReadingScreen.Book("p1", "p2", "p3", "p4"), settings);
+            reading.App.Host.Content.ReportResize(1000, 700);
+            reading.Click("Presentation");
+            reading.Click("Presentation2");
+            reading.Click("NextPage");
+            var slice = (GeneralProcedureSlice)reading.Project.ProcedureList.ProcedureSlice[1];
+            ((DefaultMotherboard)slice.Motherboard).LoadObjectsFromXML(new[] { XElement.Parse("<WhiteboardObject FormatterType='RectangleObject' Identifier='r1' SheetOwner='1' " +
+                "BoundaryPoint.Bounds.Location.X='100' BoundaryPoint.Bounds.Location.Y='100' BoundaryPoint.Bounds.Size.Width='120' BoundaryPoint.Bounds.Size.Height='80' " +
+                "InitialTargetSize.Width='800' InitialTargetSize.Height='600' PixelSize='1' BorderColor='255' BorderStyle='Solid' BorderWidth='1' ShapeStyle='Rectangle'/>") });
+            RectangleObjectV2 r1 = ((Canvas)slice.Motherboard).Children.OfType<RectangleObjectV2>().Single();
+            r1.InitialLeftRightMotherBoard();
+            reading.Click("RedBrush");
+            reading.Click("ObjectSelecting");
+
+            r1.ReportMouseLeftButtonDown(new MouseButtonEventArgs(FromPage(reading.Screen, r1, 150, 130)));
+            r1.ReportMouseMove(new MouseEventArgs(FromPage(reading.Screen, r1, 790, 200)));
+            r1.ReportMouseLeftButtonUp(new MouseButtonEventArgs(FromPage(reading.Screen, r1, 790, 200)));
+            r1.AddToLeftPage();
+
+            XElement saved = slice.SaveUserSettings().Descendants("WhiteboardObject").Single(o => (string)o.Attribute("Identifier") == "r1");
+            Assert.Equal(740, (double)saved.Attribute("BoundaryPoint.Bounds.Location.X"), 6);
+            Assert.Equal(170, (double)saved.Attribute("BoundaryPoint.Bounds.Location.Y"), 6);
+        }
+
         // PartialZoomIn zooms to the region the reader drags, once time passes.
         [Fact]
         public void PartialZoomInZoomsToTheDraggedRegionOnceTimePasses()
