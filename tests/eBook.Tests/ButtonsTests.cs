@@ -599,6 +599,41 @@ namespace eBook.Tests
             Assert.Single(((Canvas)slices[2].Motherboard).Children.OfType<BrushObjectV2>());
         }
 
+        // A book of four pages in a 1000x700 area, the drawing layer over the pages and the pages
+        // shown scaled (OverPage, UsingTransform), the toolbar holding these buttons.
+        static ReadingScreen OpenScaledBook(params string[] buttons)
+        {
+            XDocument settings = ReadingScreen.Settings(buttons);
+            settings.Root.Element("Setting").SetAttributeValue("OverPage", "True");
+            settings.Root.Element("Setting").SetAttributeValue("UsingTransform", "True");
+            ReadingScreen reading = new ReadingScreen(ReadingScreen.Book("p1", "p2", "p3", "p4"), settings);
+            reading.App.Host.Content.ReportResize(1000, 700);
+            return reading;
+        }
+
+        // The reader's rectangle r1 at 100,100 (120x80) of the page, loaded on it as the reader's
+        // profile loads it (on a spread, bound to both pages), then the select tool taken.
+        static RectangleObjectV2 SelectReadersRectangle(ReadingScreen reading, int page, bool spread)
+        {
+            var board = (DefaultMotherboard)reading.Project.ProcedureList.ProcedureSlice[page].Motherboard;
+            board.LoadObjectsFromXML(new[] { XElement.Parse("<WhiteboardObject FormatterType='RectangleObject' Identifier='r1' SheetOwner='" + (page + 1) / 2 + "' " +
+                "BoundaryPoint.Bounds.Location.X='100' BoundaryPoint.Bounds.Location.Y='100' BoundaryPoint.Bounds.Size.Width='120' BoundaryPoint.Bounds.Size.Height='80' " +
+                "InitialTargetSize.Width='800' InitialTargetSize.Height='600' PixelSize='1' BorderColor='255' BorderStyle='Solid' BorderWidth='1' ShapeStyle='Rectangle'/>") });
+            RectangleObjectV2 r1 = board.Children.OfType<RectangleObjectV2>().Single();
+            if (spread)
+                r1.InitialLeftRightMotherBoard();
+            reading.Click("RedBrush");
+            reading.Click("ObjectSelecting");
+            return r1;
+        }
+
+        // Where the reader's rectangle is saved on its page.
+        static Point Saved(ReadingScreen reading, int page)
+        {
+            XElement saved = ((GeneralProcedureSlice)reading.Project.ProcedureList.ProcedureSlice[page]).SaveUserSettings().Descendants("WhiteboardObject").Single(o => (string)o.Attribute("Identifier") == "r1");
+            return new Point((double)saved.Attribute("BoundaryPoint.Bounds.Location.X"), (double)saved.Attribute("BoundaryPoint.Bounds.Location.Y"));
+        }
+
         // With the select tool, a rectangle of the reader's dragged on the page follows the
         // pointer and is saved where it is let go. The plug-in reports the press, the moves and
         // the release on the rectangle (under the pointer, then holding the mouse), each point in
@@ -606,98 +641,54 @@ namespace eBook.Tests
         [Fact]
         public void AReadersRectangleDraggedWithTheSelectToolFollowsThePointerAndIsSavedThere()
         {
-            XDocument settings = ReadingScreen.Settings("ObjectSelecting");
-            settings.Root.Element("Setting").SetAttributeValue("OverPage", "True");
-            settings.Root.Element("Setting").SetAttributeValue("UsingTransform", "True");
-            using ReadingScreen reading = new ReadingScreen(ReadingScreen.Book("p1", "p2"), settings);
-            reading.App.Host.Content.ReportResize(1000, 700);
-            var slice = (GeneralProcedureSlice)reading.Project.ProcedureList.ProcedureSlice[0];
-            ((DefaultMotherboard)slice.Motherboard).LoadObjectsFromXML(new[] { XElement.Parse("<WhiteboardObject FormatterType='RectangleObject' Identifier='r1' " +
-                "BoundaryPoint.Bounds.Location.X='100' BoundaryPoint.Bounds.Location.Y='100' BoundaryPoint.Bounds.Size.Width='120' BoundaryPoint.Bounds.Size.Height='80' " +
-                "InitialTargetSize.Width='800' InitialTargetSize.Height='600' PixelSize='1' BorderColor='255' BorderStyle='Solid' BorderWidth='1' ShapeStyle='Rectangle'/>") });
-            RectangleObjectV2 r1 = ((Canvas)slice.Motherboard).Children.OfType<RectangleObjectV2>().Single();
-            reading.Click("RedBrush");
-            reading.Click("ObjectSelecting");
+            using ReadingScreen reading = OpenScaledBook("ObjectSelecting");
+            RectangleObjectV2 r1 = SelectReadersRectangle(reading, 0, false);
 
             r1.ReportMouseLeftButtonDown(new MouseButtonEventArgs(FromPage(reading.Screen, r1, 150, 130)));
             r1.ReportMouseMove(new MouseEventArgs(FromPage(reading.Screen, r1, 190, 160)));
             r1.ReportMouseMove(new MouseEventArgs(FromPage(reading.Screen, r1, 230, 200)));
             r1.ReportMouseLeftButtonUp(new MouseButtonEventArgs(FromPage(reading.Screen, r1, 230, 200)));
 
-            // The page is shown scaled (UsingTransform), so the place is exact to a few digits.
+            // The page is shown scaled, so the place is exact to a few digits.
             Assert.Equal(180, Canvas.GetLeft(r1), 6);
             Assert.Equal(170, Canvas.GetTop(r1), 6);
-            XElement saved = slice.SaveUserSettings().Descendants("WhiteboardObject").Single(o => (string)o.Attribute("Identifier") == "r1");
-            Assert.Equal(180, (double)saved.Attribute("BoundaryPoint.Bounds.Location.X"), 6);
-            Assert.Equal(170, (double)saved.Attribute("BoundaryPoint.Bounds.Location.Y"), 6);
+            Assert.Equal(180, Saved(reading, 0).X, 6);
+            Assert.Equal(170, Saved(reading, 0).Y, 6);
         }
 
         // In the double-page view a rectangle of the reader's pressed with the select tool is
         // carried over both pages on the screen's moving layer: the point grabbed stays under the
-        // pointer and it keeps its drawn size.
+        // pointer and it keeps its drawn size. Let go across the middle of the spread, it goes onto
+        // the layer over both pages, which lies on the left page in its units, and is saved where
+        // it was let go.
         [Fact]
-        public void AReadersRectangleDraggedInTheDoublePageViewStaysUnderThePointerAtItsSize()
+        public void AReadersRectangleDraggedOverASpreadStaysUnderThePointerAndIsSavedWhereItIsLetGo()
         {
-            XDocument settings = ReadingScreen.Settings("Presentation", "Presentation2", "NextPage", "ObjectSelecting");
-            settings.Root.Element("Setting").SetAttributeValue("OverPage", "True");
-            settings.Root.Element("Setting").SetAttributeValue("UsingTransform", "True");
-            using ReadingScreen reading = new ReadingScreen(ReadingScreen.Book("p1", "p2", "p3", "p4"), settings);
-            reading.App.Host.Content.ReportResize(1000, 700);
+            using ReadingScreen reading = OpenScaledBook("Presentation", "Presentation2", "NextPage", "ObjectSelecting");
             reading.Click("Presentation");
             reading.Click("Presentation2");
             reading.Click("NextPage");
-            var slice = (GeneralProcedureSlice)reading.Project.ProcedureList.ProcedureSlice[1];
-            ((DefaultMotherboard)slice.Motherboard).LoadObjectsFromXML(new[] { XElement.Parse("<WhiteboardObject FormatterType='RectangleObject' Identifier='r1' SheetOwner='1' " +
-                "BoundaryPoint.Bounds.Location.X='100' BoundaryPoint.Bounds.Location.Y='100' BoundaryPoint.Bounds.Size.Width='120' BoundaryPoint.Bounds.Size.Height='80' " +
-                "InitialTargetSize.Width='800' InitialTargetSize.Height='600' PixelSize='1' BorderColor='255' BorderStyle='Solid' BorderWidth='1' ShapeStyle='Rectangle'/>") });
-            RectangleObjectV2 r1 = ((Canvas)slice.Motherboard).Children.OfType<RectangleObjectV2>().Single();
-            r1.InitialLeftRightMotherBoard();
-            reading.Click("RedBrush");
-            reading.Click("ObjectSelecting");
+            RectangleObjectV2 r1 = SelectReadersRectangle(reading, 1, true);
+            var page = (UIElement)reading.Project.ProcedureList.ProcedureSlice[1].Motherboard;
             Func<Point, Point> onArea = p => r1.TransformToVisual(null).Transform(p);
-            Point size = new Point(onArea(new Point(r1.Width, r1.Height)).X - onArea(new Point()).X, onArea(new Point(r1.Width, r1.Height)).Y - onArea(new Point()).Y);
+            Func<Point> size = () => new Point(onArea(new Point(r1.Width, r1.Height)).X - onArea(new Point()).X, onArea(new Point(r1.Width, r1.Height)).Y - onArea(new Point()).Y);
+            Point before = size();
 
             r1.ReportMouseLeftButtonDown(new MouseButtonEventArgs(FromPage(reading.Screen, r1, 150, 130)));
             r1.ReportMouseMove(new MouseEventArgs(FromPage(reading.Screen, r1, 190, 160)));
 
-            Point pointer = ((UIElement)slice.Motherboard).TransformToVisual(null).Transform(new Point(190, 160));
-            Point grabbed = onArea(new Point(50, 30));
+            Point pointer = page.TransformToVisual(null).Transform(new Point(190, 160)), grabbed = onArea(new Point(50, 30));
             Assert.Equal(pointer.X, grabbed.X, 6);
             Assert.Equal(pointer.Y, grabbed.Y, 6);
-            Assert.Equal(size.X, onArea(new Point(r1.Width, r1.Height)).X - onArea(new Point()).X, 6);
-            Assert.Equal(size.Y, onArea(new Point(r1.Width, r1.Height)).Y - onArea(new Point()).Y, 6);
-        }
+            Assert.Equal(before.X, size().X, 6);
+            Assert.Equal(before.Y, size().Y, 6);
 
-        // Let go across the middle of the spread, the rectangle goes onto the layer over both
-        // pages, which lies on the left page in its units, and is saved where it was let go.
-        [Fact]
-        public void AReadersRectangleLetGoAcrossTheMiddleOfTheSpreadIsSavedWhereItWasLetGo()
-        {
-            XDocument settings = ReadingScreen.Settings("Presentation", "Presentation2", "NextPage", "ObjectSelecting");
-            settings.Root.Element("Setting").SetAttributeValue("OverPage", "True");
-            settings.Root.Element("Setting").SetAttributeValue("UsingTransform", "True");
-            using ReadingScreen reading = new ReadingScreen(ReadingScreen.Book("p1", "p2", "p3", "p4"), settings);
-            reading.App.Host.Content.ReportResize(1000, 700);
-            reading.Click("Presentation");
-            reading.Click("Presentation2");
-            reading.Click("NextPage");
-            var slice = (GeneralProcedureSlice)reading.Project.ProcedureList.ProcedureSlice[1];
-            ((DefaultMotherboard)slice.Motherboard).LoadObjectsFromXML(new[] { XElement.Parse("<WhiteboardObject FormatterType='RectangleObject' Identifier='r1' SheetOwner='1' " +
-                "BoundaryPoint.Bounds.Location.X='100' BoundaryPoint.Bounds.Location.Y='100' BoundaryPoint.Bounds.Size.Width='120' BoundaryPoint.Bounds.Size.Height='80' " +
-                "InitialTargetSize.Width='800' InitialTargetSize.Height='600' PixelSize='1' BorderColor='255' BorderStyle='Solid' BorderWidth='1' ShapeStyle='Rectangle'/>") });
-            RectangleObjectV2 r1 = ((Canvas)slice.Motherboard).Children.OfType<RectangleObjectV2>().Single();
-            r1.InitialLeftRightMotherBoard();
-            reading.Click("RedBrush");
-            reading.Click("ObjectSelecting");
-
-            r1.ReportMouseLeftButtonDown(new MouseButtonEventArgs(FromPage(reading.Screen, r1, 150, 130)));
             r1.ReportMouseMove(new MouseEventArgs(FromPage(reading.Screen, r1, 790, 200)));
             r1.ReportMouseLeftButtonUp(new MouseButtonEventArgs(FromPage(reading.Screen, r1, 790, 200)));
             r1.AddToLeftPage();
 
-            XElement saved = slice.SaveUserSettings().Descendants("WhiteboardObject").Single(o => (string)o.Attribute("Identifier") == "r1");
-            Assert.Equal(740, (double)saved.Attribute("BoundaryPoint.Bounds.Location.X"), 6);
-            Assert.Equal(170, (double)saved.Attribute("BoundaryPoint.Bounds.Location.Y"), 6);
+            Assert.Equal(740, Saved(reading, 1).X, 6);
+            Assert.Equal(170, Saved(reading, 1).Y, 6);
         }
 
         // PartialZoomIn zooms to the region the reader drags, once time passes.
