@@ -828,25 +828,6 @@ namespace eBook.Tests
             }
         }
 
-        // The picture the reader picks is put on the page where the reader presses next.
-        [Fact]
-        public void TheInsertedPictureIsPutWhereTheReaderPressesNext()
-        {
-            using ReadingScreen reading = OpenCoveredBook(true, "InsertPicture");
-            string picture = Path.GetFullPath("picked.png");
-            using (Stream file = File.Create(picture))
-                new EditableImage(4, 3).GetStream().CopyTo(file);
-            OpenFileDialog.Picked.Enqueue(picture);
-            reading.Click("InsertPicture");
-
-            var screen = (Canvas)typeof(CalvaVo).GetField("CanvasBase", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(reading.Screen);
-            screen.ReportMouseLeftButtonDown(new MouseButtonEventArgs(FromPage(reading.Screen, screen, 100, 120)));
-            screen.ReportMouseLeftButtonUp(new MouseButtonEventArgs(FromPage(reading.Screen, screen, 100, 120)));
-
-            PictureObjectV2 placed = ((Canvas)reading.Project.ProcedureList.ProcedureSlice[0].Motherboard).Children.OfType<PictureObjectV2>().Single();
-            Assert.Equal(new Point(100, 120), new Point(placed.OBJ_X, placed.OBJ_Y));
-        }
-
         // With the page's drawing layer off, as the shipped settings have it, the picture the
         // reader picks is put on the page where the reader presses next, and the page saves it
         // with the picture's path, from which a picture object reads it again.
