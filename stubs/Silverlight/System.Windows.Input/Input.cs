@@ -75,13 +75,11 @@ namespace System.Windows.Input
         /// <summary>The top of the tree the point was reported on, then.</summary>
         UIElement _reportedTop;
 
-        internal UIElement ReportedOn
+        /// <summary>The host reports the point on this element: it is fixed on the plug-in area.</summary>
+        internal void FixOn(UIElement element)
         {
-            set
-            {
-                _onArea = value.TransformToVisual(null).Transform(_position);
-                _reportedTop = value.Top;
-            }
+            _onArea = element.TransformToVisual(null).Transform(_position);
+            _reportedTop = element.Top;
         }
 
         /// <summary>The pointer's place on the plug-in area mapped into relativeTo as it lies now; a
@@ -91,8 +89,7 @@ namespace System.Windows.Input
         {
             if (_onArea == null || relativeTo == null)
                 return _onArea ?? _position;
-            UIElement top = relativeTo.Top;
-            if (top != _reportedTop && !(UIElement.Shown(top) && UIElement.Shown(_reportedTop)))
+            if (!UIElement.Meet(relativeTo.Top, _reportedTop))
                 throw new ArgumentException("The element is not in the visual's tree.");
             return relativeTo.TransformToVisual(null).Inverse.Transform(_onArea.Value);
         }

@@ -127,11 +127,11 @@ namespace System.Windows
         // What the plug-in does when the mouse acts over this element (or on the element that
         // captured it): it raises the element's event, the point given on this element. No
         // Silverlight API has these; they stand for the mouse.
-        public void ReportMouseEnter(MouseEventArgs e) { e.ReportedOn = this; if (MouseEnter != null) MouseEnter(this, e); }
-        public void ReportMouseLeave(MouseEventArgs e) { e.ReportedOn = this; if (MouseLeave != null) MouseLeave(this, e); }
-        public void ReportMouseMove(MouseEventArgs e) { e.ReportedOn = this; if (MouseMove != null) MouseMove(this, e); }
-        public void ReportMouseLeftButtonDown(MouseButtonEventArgs e) { e.ReportedOn = this; if (MouseLeftButtonDown != null) MouseLeftButtonDown(this, e); }
-        public void ReportMouseLeftButtonUp(MouseButtonEventArgs e) { e.ReportedOn = this; if (MouseLeftButtonUp != null) MouseLeftButtonUp(this, e); }
+        public void ReportMouseEnter(MouseEventArgs e) { e.FixOn(this); if (MouseEnter != null) MouseEnter(this, e); }
+        public void ReportMouseLeave(MouseEventArgs e) { e.FixOn(this); if (MouseLeave != null) MouseLeave(this, e); }
+        public void ReportMouseMove(MouseEventArgs e) { e.FixOn(this); if (MouseMove != null) MouseMove(this, e); }
+        public void ReportMouseLeftButtonDown(MouseButtonEventArgs e) { e.FixOn(this); if (MouseLeftButtonDown != null) MouseLeftButtonDown(this, e); }
+        public void ReportMouseLeftButtonUp(MouseButtonEventArgs e) { e.FixOn(this); if (MouseLeftButtonUp != null) MouseLeftButtonUp(this, e); }
 
         // What the plug-in does when the reader types or presses a key while this element has the
         // focus: the element takes it first (a text box its text), then the event goes from it up
@@ -208,7 +208,7 @@ namespace System.Windows
                 up = Matrix.Multiply(up, at.ToParent);
                 top = at;
             }
-            if (at == null && visual != null && !(Shown(top) && Shown(below[below.Count - 1])))
+            if (at == null && visual != null && !Meet(top, below[below.Count - 1]))
                 throw new ArgumentException("The element is not in the visual's tree.");
             Matrix down = Matrix.Identity;
             foreach (UIElement element in below)
@@ -219,7 +219,14 @@ namespace System.Windows
             return new MatrixTransform { Matrix = Matrix.Multiply(up, down.Invert()) };
         }
 
-        internal static bool Shown(UIElement top)
+        /// <summary>Whether points on two trees, given by their tops, can be mapped into each other:
+        /// one tree, or two trees both shown in the plug-in.</summary>
+        internal static bool Meet(UIElement top, UIElement otherTop)
+        {
+            return top == otherTop || (Shown(top) && Shown(otherTop));
+        }
+
+        static bool Shown(UIElement top)
         {
             Controls.Primitives.Popup popup = top as Controls.Primitives.Popup;
             Controls.ChildWindow window = top as Controls.ChildWindow;
