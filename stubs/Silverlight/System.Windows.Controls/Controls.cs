@@ -456,7 +456,7 @@ namespace System.Windows.Controls.Primitives
         /// <summary>What the plug-in does when the user clicks the button. No Silverlight API has it; it stands for the mouse.</summary>
         public void ReportClick()
         {
-            OnClick();
+            Application.Deliver(OnClick);
         }
     }
 

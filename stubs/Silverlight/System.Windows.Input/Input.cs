@@ -228,8 +228,7 @@ namespace System.Windows.Input
         /// </summary>
         public static void ReportFrame(TouchFrameEventArgs e)
         {
-            if (FrameReported != null)
-                FrameReported(null, e);
+            Application.Deliver(() => { if (FrameReported != null) FrameReported(null, e); });
         }
     }
 }

@@ -120,7 +120,7 @@ namespace System.Windows.Media.Animation
         {
             foreach (Storyboard storyboard in Begun.ToArray())
                 if (Begun.Remove(storyboard))
-                    storyboard.Fill();
+                    Application.Deliver(storyboard.Fill);
         }
 
         /// <summary>A new plug-in: no storyboard runs.</summary>

@@ -6,7 +6,8 @@
 // out, then each running timer ticks once, as if its interval had passed, begun storyboards run to
 // their end and a frame is rendered); the dispatcher runs a delegate at once. A layout pass (after
 // Startup, the plug-in's first frame, and each time time passes) raises SizeChanged on each element
-// whose size differs from the one it last reported.
+// whose size differs from the one it last reported. An exception a program's handler throws in an
+// event the host delivers goes first to UnhandledException (Application.Deliver).
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
@@ -91,9 +92,8 @@ namespace System.Windows
         /// </summary>
         public void RaiseStartup(IDictionary<string, string> initParams)
         {
-            if (Startup != null)
-                Startup(this, new StartupEventArgs(initParams));
-            LayOut();
+            Deliver(() => { if (Startup != null) Startup(this, new StartupEventArgs(initParams)); });
+            Deliver(LayOut);
         }
 
         /// <summary>A layout pass of the plug-in's tree (the root visual's and the open child
@@ -105,6 +105,25 @@ namespace System.Windows
             LayOut(_current._rootVisual);
             foreach (ChildWindow window in ChildWindow.Opened.ToArray())
                 LayOut(window);
+        }
+
+        /// <summary>The plug-in delivering an event to the program's handlers: an exception one
+        /// throws goes to the application's UnhandledException, and once a handler sets Handled
+        /// that delivery ends there; not handled (or no application), it goes on to the host.</summary>
+        internal static void Deliver(Action raise)
+        {
+            try
+            {
+                raise();
+            }
+            catch (Exception ex)
+            {
+                ApplicationUnhandledExceptionEventArgs e = new ApplicationUnhandledExceptionEventArgs(ex, false);
+                if (_current != null && _current.UnhandledException != null)
+                    _current.UnhandledException(_current, e);
+                if (!e.Handled)
+                    throw;
+            }
         }
 
         static void LayOut(DependencyObject reference)
@@ -225,8 +244,7 @@ namespace System.Windows
         {
             ActualWidth = width;
             ActualHeight = height;
-            if (Resized != null)
-                Resized(this, EventArgs.Empty);
+            Application.Deliver(() => { if (Resized != null) Resized(this, EventArgs.Empty); });
         }
     }
 
@@ -368,10 +386,10 @@ namespace System.Windows.Threading
         /// opened or failed, and a frame is rendered (CompositionTarget.Rendering).</summary>
         public static void TickRunning()
         {
-            Application.LayOut();
+            Application.Deliver(Application.LayOut);
             foreach (DispatcherTimer timer in Running.ToArray())
                 if (timer.IsEnabled && timer.Tick != null)
-                    timer.Tick(timer, EventArgs.Empty);
+                    Application.Deliver(() => timer.Tick(timer, EventArgs.Empty));
             System.Windows.Media.Animation.Storyboard.RunBegun();
             System.Windows.Media.Imaging.BitmapImage.ReportGiven();
             System.Windows.Media.CompositionTarget.RaiseRendering();

@@ -127,11 +127,11 @@ namespace System.Windows
         // What the plug-in does when the mouse acts over this element (or on the element that
         // captured it): it raises the element's event, the point given on this element. No
         // Silverlight API has these; they stand for the mouse.
-        public void ReportMouseEnter(MouseEventArgs e) { e.FixOn(this); if (MouseEnter != null) MouseEnter(this, e); }
-        public void ReportMouseLeave(MouseEventArgs e) { e.FixOn(this); if (MouseLeave != null) MouseLeave(this, e); }
-        public void ReportMouseMove(MouseEventArgs e) { e.FixOn(this); if (MouseMove != null) MouseMove(this, e); }
-        public void ReportMouseLeftButtonDown(MouseButtonEventArgs e) { e.FixOn(this); if (MouseLeftButtonDown != null) MouseLeftButtonDown(this, e); }
-        public void ReportMouseLeftButtonUp(MouseButtonEventArgs e) { e.FixOn(this); if (MouseLeftButtonUp != null) MouseLeftButtonUp(this, e); }
+        public void ReportMouseEnter(MouseEventArgs e) { e.FixOn(this); Application.Deliver(() => { if (MouseEnter != null) MouseEnter(this, e); }); }
+        public void ReportMouseLeave(MouseEventArgs e) { e.FixOn(this); Application.Deliver(() => { if (MouseLeave != null) MouseLeave(this, e); }); }
+        public void ReportMouseMove(MouseEventArgs e) { e.FixOn(this); Application.Deliver(() => { if (MouseMove != null) MouseMove(this, e); }); }
+        public void ReportMouseLeftButtonDown(MouseButtonEventArgs e) { e.FixOn(this); Application.Deliver(() => { if (MouseLeftButtonDown != null) MouseLeftButtonDown(this, e); }); }
+        public void ReportMouseLeftButtonUp(MouseButtonEventArgs e) { e.FixOn(this); Application.Deliver(() => { if (MouseLeftButtonUp != null) MouseLeftButtonUp(this, e); }); }
 
         // What the plug-in does when the reader types or presses a key while this element has the
         // focus: the element takes it first (a text box its text), then the event goes from it up
@@ -140,24 +140,33 @@ namespace System.Windows
         public void ReportKeyDown(KeyEventArgs e)
         {
             TakeKey(e.Key);
-            for (UIElement element = this; element != null && !e.Handled; element = element.ParentElement)
-                if (element.KeyDown != null)
-                    element.KeyDown(element, e);
+            Application.Deliver(() =>
+            {
+                for (UIElement element = this; element != null && !e.Handled; element = element.ParentElement)
+                    if (element.KeyDown != null)
+                        element.KeyDown(element, e);
+            });
         }
 
         public void ReportKeyUp(KeyEventArgs e)
         {
-            for (UIElement element = this; element != null && !e.Handled; element = element.ParentElement)
-                if (element.KeyUp != null)
-                    element.KeyUp(element, e);
+            Application.Deliver(() =>
+            {
+                for (UIElement element = this; element != null && !e.Handled; element = element.ParentElement)
+                    if (element.KeyUp != null)
+                        element.KeyUp(element, e);
+            });
         }
 
         public void ReportTextInput(TextCompositionEventArgs e)
         {
             TakeText(e.Text);
-            for (UIElement element = this; element != null && !e.Handled; element = element.ParentElement)
-                if (element.TextInput != null)
-                    element.TextInput(element, e);
+            Application.Deliver(() =>
+            {
+                for (UIElement element = this; element != null && !e.Handled; element = element.ParentElement)
+                    if (element.TextInput != null)
+                        element.TextInput(element, e);
+            });
         }
 
         /// <summary>What a key pressed on this element does to it before the event is raised.</summary>
