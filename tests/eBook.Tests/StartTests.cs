@@ -113,6 +113,22 @@ namespace eBook.Tests
             Assert.Equal(1, bottom.Opacity);
         }
 
+        // A handler of an event the plug-in delivers throws: the error goes to the application's
+        // UnhandledException, which App reports to the page's Log, and the next click still works.
+        [Fact]
+        public void AnErrorInAHandlerOfADeliveredEventGoesToThePagesLogAndTheReaderGoesOn()
+        {
+            using ReadingScreen reading = new ReadingScreen();
+            reading.Screen.MouseLeftButtonDown += (s, e) => throw new InvalidOperationException("broken handler");
+            int before = HtmlPage.Window.Invocations.Count;
+
+            reading.Screen.ReportMouseLeftButtonDown(new MouseButtonEventArgs(new Point(10, 10)));
+            reading.Click("NextPage");
+
+            Assert.Contains(HtmlPage.Window.Invocations.Skip(before), c => c.Key == "Log" && ((string)c.Value[0]).StartsWith("Unhandled Error in Silverlight Application broken handler"));
+            Assert.Equal(1, reading.Screen.CurrentProjectSliceIndex);
+        }
+
         // From SPlayer.html in the learning mode (ezl) the book opens unsplit and hidden until the
         // auto-play timer fires; then its first page shows and plays.
         [Fact]
