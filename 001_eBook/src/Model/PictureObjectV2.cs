@@ -537,12 +537,16 @@ namespace eBook.Model
 
             this.SaveObjectBaseInfo(el);
 
-            // The picture is always saved with an empty XFileName and no Image data, so reloading
-            // it uses ImageFilePath only. This also clears the field on the live object.
-            _xFileName = "";
+            // A picture with a file is saved with an empty XFileName and its ImageFilePath, so
+            // reloading reads the file; one with no file (a captured picture) is saved with its
+            // data, as PictureObject saves it. This also sets the field on the live object.
+            _xFileName = this.ImageFilePath == null ? "Base64String" : "";
             el.Add(new XAttribute("ShapeStyle", "Rectangle"));
             el.Add(new XAttribute("XFileName", _xFileName));
-            el.Add(new XAttribute("ImageFilePath", this.ImageFilePath));
+            if (this.ImageFilePath == null)
+                el.Add(new XAttribute("Image", PlayFunction.GetBase64Image(new WriteableBitmap(this.obj.Source as BitmapSource))));
+            else
+                el.Add(new XAttribute("ImageFilePath", this.ImageFilePath));
 
 
 
