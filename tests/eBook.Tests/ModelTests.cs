@@ -9,6 +9,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
+using System.Windows.Media.Imaging;
 using System.Windows.Shapes;
 using System.Windows.Threading;
 using System.Xml.Linq;
@@ -466,6 +467,24 @@ namespace eBook.Tests
             BrushObjectV2 loaded = Board(project, 2).Children.OfType<BrushObjectV2>().Single();
             Assert.True(loaded.IsUserDrawing);
             Assert.Equal(saved.ToString(), ((GeneralProcedureSlice)project.ProcedureList.ProcedureSlice[2]).SaveUserSettings().ToString());
+        }
+
+        // A picture the host captured (ScreenCaptureViaWPF's, which has no file) is saved with its
+        // page, and read back from what is saved at its place, showing the captured picture.
+        [Fact]
+        public void ACapturedPictureSavedWithItsPageLoadsBackWithItsPicture()
+        {
+            Config.OverPage = true;
+            DefaultProject project = LoadBook("");
+            var capture = new PictureObjectV2(Base64.ByteArrayToImage(((MemoryStream)new EditableImage(40, 30).GetStream()).ToArray()));
+            Board(project, 1).Children.Add(capture);
+            capture.MoveTo(120, 140);
+
+            XElement saved = ((GeneralProcedureSlice)project.ProcedureList.ProcedureSlice[1]).SaveUserSettings();
+            Board(project, 2).LoadObjectsFromXML(saved.Element("WhiteboardObjectList").Elements());
+            PictureObjectV2 loaded = Board(project, 2).Children.OfType<PictureObjectV2>().Single();
+            Assert.Equal(new Point(120, 140), new Point(loaded.OBJ_X, loaded.OBJ_Y));
+            Assert.Equal(40, ((BitmapSource)loaded.Children.OfType<Image>().Single().Source).PixelWidth);
         }
 
         // A note (the pages' objects as NoteUtility writes them) of the whole book replaces the
