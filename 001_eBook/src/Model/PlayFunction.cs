@@ -886,6 +886,9 @@ namespace eBook.Model
                 return;
 
             InsertedPictureObjectV2 = new PictureObjectV2(image);
+            // Placed at the size it is shown at, its pixel size, which the page saves.
+            InsertedPictureObjectV2.OBJ_W = ((BitmapSource)image.Source).PixelWidth;
+            InsertedPictureObjectV2.OBJ_H = ((BitmapSource)image.Source).PixelHeight;
             DrawingType = DrawingType.None;
             objectInsertType = ObjectInsertType.Picture;
         }
@@ -913,6 +916,10 @@ namespace eBook.Model
                 return;
 
             InsertedVideoObjectV2 = new VideoObjectV2(path);
+            // A new clip starts at 150 by 150, as VideoObjectV2 starts one picked in a dialog.
+            InsertedVideoObjectV2.OBJ_W = 150;
+            InsertedVideoObjectV2.OBJ_H = 150;
+            ((VideoObjectV2)InsertedVideoObjectV2).SyncSize();
             DrawingType = DrawingType.None;
             objectInsertType = ObjectInsertType.Video;
         }
@@ -927,6 +934,9 @@ namespace eBook.Model
                 return;
 
             InsertedGifObjectV2 = new AnimationPictureObjectV2(file);
+            // AnimationPictureObjectV2 shows a GIF read from a stream at 160 by 120.
+            InsertedGifObjectV2.OBJ_W = 160;
+            InsertedGifObjectV2.OBJ_H = 120;
             DrawingType = DrawingType.None;
             objectInsertType = ObjectInsertType.Gif;
         }
