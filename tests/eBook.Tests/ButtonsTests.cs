@@ -829,32 +829,45 @@ namespace eBook.Tests
         }
 
         // With the page's drawing layer off, as the shipped settings have it, the picture the
-        // reader picks is put on the page where the reader presses next, and the page saves it
-        // with the picture's path, from which a picture object reads it again.
+        // reader picks is put on the page where the reader presses next, at the size it is shown
+        // at (its pixels); Save keeps the page with the picture's path, and the next start of the
+        // book reads it back there at that size, showing the picture.
         [Fact]
         public void WithoutTheDrawingLayerTheInsertedPictureIsPutOnThePageAndSavedWithItsPath()
         {
-            using ReadingScreen reading = OpenCoveredBook(false, "InsertPicture");
+            // Beside the tests, which outlive each start's book folder.
             string picture = Path.GetFullPath("picked.png");
             using (Stream file = File.Create(picture))
                 new EditableImage(4, 3).GetStream().CopyTo(file);
-            OpenFileDialog.Picked.Enqueue(picture);
-            reading.Click("InsertPicture");
+            string profile = PlayFunction.LoginUserName + ".xml", saved = Path.GetFullPath("notes.xml");
+            try
+            {
+                using (ReadingScreen reading = OpenCoveredBook(false, "InsertPicture", "Save"))
+                {
+                    OpenFileDialog.Picked.Enqueue(picture);
+                    reading.Click("InsertPicture");
+                    var screen = (Canvas)typeof(CalvaVo).GetField("CanvasBase", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(reading.Screen);
+                    screen.ReportMouseLeftButtonDown(new MouseButtonEventArgs(FromPage(reading.Screen, screen, 100, 120)));
+                    screen.ReportMouseLeftButtonUp(new MouseButtonEventArgs(FromPage(reading.Screen, screen, 100, 120)));
+                    SaveFileDialog.Picked.Enqueue(saved);
+                    reading.Click("Save");
+                }
 
-            var screen = (Canvas)typeof(CalvaVo).GetField("CanvasBase", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(reading.Screen);
-            screen.ReportMouseLeftButtonDown(new MouseButtonEventArgs(FromPage(reading.Screen, screen, 100, 120)));
-            screen.ReportMouseLeftButtonUp(new MouseButtonEventArgs(FromPage(reading.Screen, screen, 100, 120)));
-
-            var slice = (GeneralProcedureSlice)reading.Project.ProcedureList.ProcedureSlice[0];
-            PictureObjectV2 placed = ((Canvas)slice.Motherboard).Children.OfType<PictureObjectV2>().Single();
-            Assert.Equal(new Point(100, 120), new Point(placed.OBJ_X, placed.OBJ_Y));
-            XElement saved = slice.SaveUserSettings().Descendants("WhiteboardObject").Single();
-            PictureObjectV2 again = new PictureObjectV2();
-            again.LoadXML(saved);
-            again.DrawObject();
-            BitmapImage read = (BitmapImage)again.Children.OfType<Image>().Single().Source;
-            Assert.Equal(picture, read.UriSource.LocalPath);
-            Assert.Equal(4, read.PixelWidth);
+                using (ReadingScreen reading = OpenCoveredBook(false))
+                {
+                    Image shown = ((Canvas)reading.Project.ProcedureList.ProcedureSlice[0].Motherboard).Children.OfType<PictureObject>().Single().Children.OfType<Image>().Single();
+                    Assert.Equal(new Rect(100, 120, 4, 3), new Rect(Canvas.GetLeft(shown), Canvas.GetTop(shown), shown.Width, shown.Height));
+                    BitmapImage read = (BitmapImage)shown.Source;
+                    Assert.Equal(picture, read.UriSource.LocalPath);
+                    Assert.Equal(4, read.PixelWidth);
+                }
+            }
+            finally
+            {
+                GlobalSetting.eBookIsolatedStorage.DeleteFile(profile);
+                File.Delete(picture);
+                File.Delete(saved);
+            }
         }
 
         // The insert-object window's Browse takes the file the reader picks as the attachment's

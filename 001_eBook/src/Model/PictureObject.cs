@@ -70,6 +70,7 @@ namespace eBook.Model
         }
 
         private string _base64String = null;
+        private string _imageFilePath;
         private string _xFileNameMapping;
 
         public string XFileNameMapping
@@ -620,7 +621,10 @@ namespace eBook.Model
             {
                 _base64String = el.Attribute("Image").Value;
             }
-         
+            if (el.Attribute("ImageFilePath") != null)
+            {
+                _imageFilePath = el.Attribute("ImageFilePath").Value;
+            }
         }
 
         public override void DrawObject()
@@ -650,6 +654,12 @@ namespace eBook.Model
                     obj.Source = new ImageSourceConverter().ConvertFromString(imageIdInResource) as ImageSource;
                 }
 
+            }
+            // A picture the reader put on the page: PictureObjectV2 saves it with an empty file
+            // name and its file's path, read as PictureObjectV2 reads it.
+            else if (!String.IsNullOrEmpty(_imageFilePath))
+            {
+                obj.Source = new ImageSourceConverter().ConvertFromString(IO.TryToGetAbsluteUriString(_imageFilePath)) as ImageSource;
             }
             // The Image is added even when no source was set, as with an empty file name. Each
             // call adds a new one.
