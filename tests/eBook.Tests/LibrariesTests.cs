@@ -578,7 +578,8 @@ namespace eBook.Tests
         }
 
         // An animated GIF picked by the reader is made ready to place at its own size from its
-        // decoded frames, and the book keeps the whole animation in what it saves.
+        // decoded frames, and the book keeps the whole animation in what it saves, from which it
+        // is read back at its place.
         [Fact]
         public void AnInsertedGifIsShownAtItsOwnSizeAndSavedWhole()
         {
@@ -604,8 +605,19 @@ namespace eBook.Tests
             Assert.Equal(new System.Windows.Size(16, 8), gif.GifOriginalScaledSize);
             var shown = gif.Children.OfType<GifImageLib.GifImage>().Single();
             Assert.IsType<BitmapImage>(shown.BasedImage.Source);
-            using (var saved = SixLabors.ImageSharp.Image.Load<Rgba32>(Convert.FromBase64String(gif.SaveObject().Value)))
-                Assert.Equal(2, saved.Frames.Count);
+            gif.OBJ_X = 30;
+            gif.OBJ_Y = 20;
+            XElement saved = gif.SaveObject();
+            using (var frames = SixLabors.ImageSharp.Image.Load<Rgba32>(Convert.FromBase64String(saved.Value)))
+                Assert.Equal(2, frames.Frames.Count);
+
+            // Read back as the page loads it with its drawing layer on: at its place, the GIF
+            // at the object's corner.
+            var again = new AnimationPictureObjectV2();
+            again.LoadXML(saved);
+            again.DrawObject();
+            var read = again.Children.OfType<GifImageLib.GifImage>().Single();
+            Assert.Equal(new System.Windows.Rect(30, 20, 160, 120), new System.Windows.Rect(System.Windows.Controls.Canvas.GetLeft(again) + System.Windows.Controls.Canvas.GetLeft(read), System.Windows.Controls.Canvas.GetTop(again) + System.Windows.Controls.Canvas.GetTop(read), read.Width, read.Height));
         }
     }
 }

@@ -97,10 +97,10 @@ namespace GifImageLib
             BasedImage.Source = null;
         }
 
+        /// <summary>Sizes the GIF; its callers place it themselves (Canvas.Left/Top), so x and y
+        /// do not move it.</summary>
         public void SetSize(double x, double y, double width, double height)
         {
-            SetValue(Canvas.LeftProperty, x);
-            SetValue(Canvas.TopProperty, y);
             Width = width;
             Height = height;
         }
