@@ -334,6 +334,11 @@ namespace System.Windows
             get { return new Duration(); }
         }
 
+        public bool HasTimeSpan
+        {
+            get { return _hasTimeSpan; }
+        }
+
         public TimeSpan TimeSpan
         {
             get
