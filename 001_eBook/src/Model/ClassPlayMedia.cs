@@ -81,10 +81,10 @@ namespace eBook.Model
 
         void _timer_Tick(object sender, EventArgs e)
         {
-            // NaturalDuration is zero before the media opens. Skipping here prevents a divide by
-            // zero, but it also means the poll does not restart until the state changes to
-            // Playing.
-            if (MediaElement1.NaturalDuration.TimeSpan.TotalSeconds > 0)
+            // NaturalDuration has no TimeSpan (it is Automatic) until the media opens, so the
+            // length is read only once there is one; a zero length is skipped to prevent a divide
+            // by zero. A skipped tick does not restart the poll until the state changes to Playing.
+            if (MediaElement1.NaturalDuration.HasTimeSpan && MediaElement1.NaturalDuration.TimeSpan.TotalSeconds > 0)
             {
                 // The video slider holds a fraction of the total length. For example, 30 s into a
                 // 120 s clip sets the value to 0.25, so the slider range is expected to be 0 to 1.
