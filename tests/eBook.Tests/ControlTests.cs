@@ -378,10 +378,12 @@ namespace eBook.Tests
         }
 
         // A clip the reader's profile holds on page 1, as the program saves an inserted one (no
-        // file name), comes back at the start as shipped as a v1 VideoObject whose media never
-        // opens; time then passes with no error. Its toolbar's poll read NaturalDuration.TimeSpan,
-        // which has none before the media opens, and threw InvalidOperationException on the first
-        // tick (which the plug-in hands to App's UnhandledException, which logs it to the page).
+        // file name, its file's path), comes back at the start as shipped as a v1 VideoObject
+        // whose media shows that file (it had none) and never opens; time then passes with no
+        // error, and the page saved again still holds the path. Its toolbar's poll read
+        // NaturalDuration.TimeSpan, which has none before the media opens, and threw
+        // InvalidOperationException on the first tick (which the plug-in hands to App's
+        // UnhandledException, which logs it to the page).
         [Fact]
         public void TimePassesOnAPageHoldingAClipThatHasNotOpened()
         {
@@ -395,14 +397,17 @@ namespace eBook.Tests
                     "Name='clip' Identifier='c1' BackColor='0' ForeColor='0' BorderColor='0' BorderStyle='Solid' ShapeStyle='Rectangle' BorderWidth='3' PixelSize='3' " +
                     "BoundaryPoint.Bounds.Location.X='100' BoundaryPoint.Bounds.Location.Y='100' BoundaryPoint.Bounds.Size.Width='150' BoundaryPoint.Bounds.Size.Height='150' " +
                     "InitialTargetSize.Width='800' InitialTargetSize.Height='600' Scale.X='1' Scale.Y='1' IsSelected='0' LayerIndex='1' OrderIndex='1' Visible='true' " +
-                    "VideoFileName='' Description='' />"));
+                    "VideoFileName='' AttachedVideoFilePath='clip.wmv' Description='' />"));
                 GlobalSetting.eBookIsolatedStorage.SaveTxtToFile(profile, saved.ToString());
 
                 using ReadingScreen reading = new ReadingScreen();
-                Assert.Single(((Canvas)reading.Project.ProcedureList.ProcedureSlice[0].Motherboard).Children.OfType<VideoObject>());
+                VideoObject clip = Assert.Single(((Canvas)reading.Project.ProcedureList.ProcedureSlice[0].Motherboard).Children.OfType<VideoObject>());
+                Assert.Equal(new Uri(HtmlPage.Document.DocumentUri, "clip.wmv"), clip.MediaObject.Source);
                 int before = HtmlPage.Window.Invocations.Count;
                 System.Windows.Threading.DispatcherTimer.TickRunning();
                 Assert.DoesNotContain(HtmlPage.Window.Invocations.Skip(before), c => c.Key == "Log" && c.Value[0].ToString().StartsWith("Unhandled Error"));
+                PlayFunction.CalvaVo.SaveProfile();
+                Assert.Equal("clip.wmv", (string)XDocument.Parse(GlobalSetting.eBookIsolatedStorage.GetFileContent(profile)).Descendants("WhiteboardObject").Single().Attribute("AttachedVideoFilePath"));
             }
             finally
             {

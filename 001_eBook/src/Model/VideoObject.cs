@@ -164,6 +164,7 @@ namespace eBook.Model
             get { return _VideoFileName; }
             set { _VideoFileName = value; }
         }
+        public string AttachedVideoFilePath { get; set; }
         #endregion
 
         public VideoObject()
@@ -727,6 +728,8 @@ namespace eBook.Model
                 _RectangleOrderIndex = 0;
             _Description = el.Attribute("Description").Value;
             _VideoFileName = el.Attribute("VideoFileName").Value;
+            if (el.Attribute("AttachedVideoFilePath") != null)
+                AttachedVideoFilePath = el.Attribute("AttachedVideoFilePath").Value;
             // Videos inside attachments and introduction windows carry these two; "1" (or "true"
             // for Fadeout) turns them on.
             AutoPlay = el.Attribute("AutoPlay") != null && el.Attribute("AutoPlay").Value == "1";
@@ -911,10 +914,16 @@ namespace eBook.Model
             }
             else 
             {
-                // With no file name, only an already open stream can be shown.
+                // With no file name, an already open stream is shown, else the attached file of
+                // a clip the reader put on the page (VideoObjectV2 saves it so).
                 if (this._filestream != null)
                 {
                     _media.SetSource(_filestream);
+                    ReAddinCanvas(autoPlay);
+                }
+                else if (!string.IsNullOrEmpty(AttachedVideoFilePath) && _media.Source == null)
+                {
+                    _media.Source = IO.TryToGetAbsluteUri(AttachedVideoFilePath);
                     ReAddinCanvas(autoPlay);
                 }
             }
@@ -1050,6 +1059,8 @@ namespace eBook.Model
             // VideoFileName.
             rtn.Add(new XAttribute("Stream", base64));
             rtn.Add(new XAttribute("Description", _Description));
+            if (!string.IsNullOrEmpty(AttachedVideoFilePath))
+                rtn.Add(new XAttribute("AttachedVideoFilePath", AttachedVideoFilePath));
             return rtn;
         }
 
