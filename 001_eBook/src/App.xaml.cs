@@ -1134,7 +1134,10 @@ namespace eBook
 
 
                     EndpointAddress endpoint = new EndpointAddress(strSessionService);
-                    var m_binding = new System.ServiceModel.BasicHttpBinding(System.ServiceModel.BasicHttpSecurityMode.None);
+                    var m_binding = new System.ServiceModel.BasicHttpBinding(
+                        string.Equals(uriReadingRecordsService.Scheme, "https", StringComparison.OrdinalIgnoreCase)
+                            ? System.ServiceModel.BasicHttpSecurityMode.Transport
+                            : System.ServiceModel.BasicHttpSecurityMode.None);
                     SessionServiceSoapClient sessionproxy = new SessionServiceSoapClient(m_binding, endpoint);
                     sessionproxy.GetPwdCompleted += (Ss, ee) =>
                     {
@@ -1229,6 +1232,21 @@ namespace eBook
 
             }
             
+            int settled = 0;
+            Action onSettled = () =>
+            {
+                if (++settled < imgsrcarr.Count) return;
+
+                cypg.LoadContent();
+
+                if (Config.DefaultFullScreen)
+                {
+                    ///處理全螢幕
+                    Application.Current.Host.Content.IsFullScreen = true;
+                }
+            };
+            if (imgsrcarr.Count == 0) onSettled();
+
             for (int i = 0; i < imgsrcarr.Count; i++)
             {
                 String file = imgsrcarr[i];
@@ -1238,18 +1256,10 @@ namespace eBook
                     cypg.ImagesPreLoaded.PreLoadedImages.Add(temp);
                     cypg.ImagesPreLoaded.PreLoadFileList.Add(file);
 
-                    if (cypg.ImagesPreLoaded.PreLoadFileList.Count == count)
-                    {
-                        cypg.LoadContent();
-
-                        if (Config.DefaultFullScreen)
-                        {
-                            ///處理全螢幕
-                            Application.Current.Host.Content.IsFullScreen = true;
-                        }
-                    }
+                    onSettled();
 
                 };
+                temp.ImageFailed += (ss, ee) => onSettled();
 
                 var imgsrc = Config.GetResourceURI(file).ToString();
                 //指定外部資源路徑時，使用完整的URL
