@@ -157,7 +157,12 @@ namespace eBook.Buttons
             UIElement dest = GetDestUIElement(destPoint);
 
             //If originally at tool box ,it have to stay there only.
-            if (dest is WrapPanel && !inToolBoxable) return;
+            if (dest is WrapPanel && !inToolBoxable)
+            {
+                Button.RenderTransform = null;
+                ButtonMoveing = false;
+                return;
+            }
 
             //We put action in same bar is different with action between different bars.
             if (source.Equals(dest))
@@ -221,9 +226,10 @@ namespace eBook.Buttons
             }
 
             // if source grid need this
-            if (source is WrapPanel && dest == null)
+            if (source is WrapPanel && CalvaVo.ToolBar.ReadyMove.Children.Contains(Button))
             {
-                // A drop outside every container puts a tool box button back into its own panel. A
+                // A tool box button that found no place, outside every container or on a full bar,
+                // goes back into its own panel. A
                 // bar button that is dropped outside stays where it was.
                 CalvaVo.ToolBar.ReadyMove.Children.Remove(Button);
                 (source as WrapPanel).Children.Add(Button);
