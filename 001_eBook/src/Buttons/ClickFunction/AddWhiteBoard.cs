@@ -51,9 +51,8 @@ namespace eBook.Buttons.ClickFunction
                 id++;
             }
             // Children after the whiteboard flip with it, so they hide while it shows. With no
-            // whiteboard, idx stays 0 and every child from index 1 on is flipped before the image
-            // is appended.
-            for (int i = idx + 1; i < motherBoard.Children.Count; i++)
+            // whiteboard, no child is flipped before the image is appended.
+            for (int i = hasn ? idx + 1 : motherBoard.Children.Count; i < motherBoard.Children.Count; i++)
             {
                 UIElement el = motherBoard.Children[i];
                 el.Visibility = el.Visibility ==
