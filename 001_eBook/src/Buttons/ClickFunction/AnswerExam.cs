@@ -92,7 +92,7 @@ namespace eBook.Buttons.ClickFunction
                 {
                     // The expected result is "quizId;quizType;imageFile". For example,
                     // "12;SingleChoice;q.png" gives id 12, type SingleChoice and image q.png.
-                    if (result.Split(new char[] { ';' }).Length < 2)
+                    if (result.Split(new char[] { ';' }).Length < 3)
                     {
                         PopupMessage pm = new PopupMessage();
                         pm.Show(Localization.GetQuestionFail);
