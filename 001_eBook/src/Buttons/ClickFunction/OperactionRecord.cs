@@ -185,11 +185,11 @@ namespace eBook.Buttons.ClickFunction
                                                              {
                                                                  PlayFunction.OperactionState =
                                                                      PlayFunction.OperactionStates.Finish;
-                                                                 if (
+                                                                 if (defprj != null && (
                                                                      defprj.IsGroupExam &&
                                                                      !String.IsNullOrEmpty(Config.ExamWebserviceURL) ||
                                                                      (!defprj.IsGroupExam &&
-                                                                      !String.IsNullOrEmpty(Config.WebserviceURL)))
+                                                                      !String.IsNullOrEmpty(Config.WebserviceURL))))
                                                                  {
                                                                      // The typed login id overwrites LoginID, and the
                                                                      // password is added as a new element under SimMAGIC
@@ -208,7 +208,7 @@ namespace eBook.Buttons.ClickFunction
                                                              }
                                                          if (BookUtility.ExamFinishObject.CorrectMistake)
                                                          {
-                                                             Dictionary<int, string> errorGroups = defprj.GetAllErrorGroupItem();
+                                                             Dictionary<int, string> errorGroups = defprj != null ? defprj.GetAllErrorGroupItem() : new Dictionary<int, string>();
                                                              if (errorGroups.Count > 0)
                                                              {
                                                                  PlayFunction.CalvaVo.errorListWindow.setErrorList(
