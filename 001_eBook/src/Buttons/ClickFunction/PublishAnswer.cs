@@ -31,7 +31,10 @@ namespace eBook.Buttons.ClickFunction
             }
             else
             {
-                Model.PlayFunction.CalvaVo.LayoutRoot.Children.Add(answerSelector);
+                answerSelector.AnswerSelected -= new EventHandler(AnswerSelected);
+                answerSelector.AnswerSelected += new EventHandler(AnswerSelected);
+                if (!Model.PlayFunction.CalvaVo.LayoutRoot.Children.Contains(answerSelector))
+                    Model.PlayFunction.CalvaVo.LayoutRoot.Children.Add(answerSelector);
                 answerSelector.Visibility = Visibility.Visible;
             }
         }
