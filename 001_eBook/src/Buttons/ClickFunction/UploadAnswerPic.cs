@@ -71,9 +71,12 @@ namespace eBook.Buttons.ClickFunction
             }
             else
             {
-                PopupMessage popup = new PopupMessage();
-                popup.Show(Localization.SendAnswerFail);
-                Utilities.Log(Localization.SendAnswerFail + result);
+                PlayFunction.CalvaVo.Dispatcher.BeginInvoke(delegate
+                {
+                    PopupMessage popup = new PopupMessage();
+                    popup.Show(Localization.SendAnswerFail);
+                    Utilities.Log(Localization.SendAnswerFail + result);
+                });
 
             }
         }
