@@ -158,6 +158,8 @@ namespace eBook.Buttons
                 }
                 buttonMove.ContainerList.Clear();
                 Buttons.Clear();
+                ctrlbtnNextPage = null;
+                ctrlbtnThumb = null;
                 // ButtonController keeps every image-changeable button registered below, so it
                 // must be emptied here or the old buttons would stay registered next to the new
                 // ones.
