@@ -687,7 +687,7 @@ namespace eBook
                         Zoomable = false;
                     }
 
-                if (e.Delta.ScaleX != 1 || (e.Delta.ScaleY != 1 && Zoomable))
+                if ((e.Delta.ScaleX != 1 || e.Delta.ScaleY != 1) && Zoomable)
                 {
                     if (PlayFunction.ScreenOpState != ScreenOpState.Drag)
                     {
