@@ -183,7 +183,7 @@ namespace eBook
                         Utilities.Log(ex.Message + ex.StackTrace);
                     }
                     float scaleandscrollstr_f = -1;
-                    float.TryParse(scaleandscrollstr,out scaleandscrollstr_f);
+                    if (!float.TryParse(scaleandscrollstr,out scaleandscrollstr_f)) scaleandscrollstr_f = -1;
                     if (scaleandscrollstr_f != -1)
                     {
                         try
@@ -258,7 +258,7 @@ namespace eBook
                     string[] scaleandscrollstrs16 = temp.Split(';');
                     string scaleandscrollstr2_16 = scaleandscrollstrs16[0];
                     float scaleandscrollstr2_16_f = -1;
-                    float.TryParse(scaleandscrollstr2_16, out scaleandscrollstr2_16_f);
+                    if (!float.TryParse(scaleandscrollstr2_16, out scaleandscrollstr2_16_f)) scaleandscrollstr2_16_f = -1;
                     if (scaleandscrollstr2_16_f != -1)
                     {
                         PlayFunction.ZoomAnimationController.SetZoomRangeDirectly(scaleandscrollstr2_16_f);
@@ -297,7 +297,7 @@ namespace eBook
                     string[] scaleandscrollstrs_16 = scaleandscrollstr_16.Split(';');
                     string scale_16 = scaleandscrollstrs_16[0];
                     float scale_16_f = -1;
-                    float.TryParse(scale_16, out scale_16_f);
+                    if (!float.TryParse(scale_16, out scale_16_f)) scale_16_f = -1;
                     if (scale_16_f != -1)
                     {
                         PlayFunction.ZoomAnimationController.SetZoomRangeDirectly(scale_16_f);
@@ -749,6 +749,13 @@ namespace eBook
 
         void mm_InsertDCExamCompleted(object sender, DCExamService.InsertDCExamCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                Utilities.Log(e.Error.Message + e.Error.StackTrace);
+                return;
+            }
+            if (e.Cancelled)
+                return;
             string result = e.Result.ToString();
         }
 
