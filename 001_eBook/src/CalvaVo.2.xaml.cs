@@ -469,7 +469,7 @@ namespace eBook
                 try
                 {
                     EndpointAddress endpoint = new EndpointAddress(@Config.ReadRecWebserviceURL);
-                    System.ServiceModel.BasicHttpBinding m_basic = new BasicHttpBinding(BasicHttpSecurityMode.None);
+                    System.ServiceModel.BasicHttpBinding m_basic = new BasicHttpBinding(string.Equals(endpoint.Uri.Scheme, "https", StringComparison.OrdinalIgnoreCase) ? BasicHttpSecurityMode.Transport : BasicHttpSecurityMode.None);
                     eBook.ReadRecService.ReadRecordSoapClient ReadRecord_Client = new eBook.ReadRecService.ReadRecordSoapClient(m_basic, endpoint);
                     ReadRecord_Client.InsertReadtimeCompleted += new EventHandler<eBook.ReadRecService.InsertReadtimeCompletedEventArgs>(m_InsertReadtimeCompleted);
                     ReadRecord_Client.InsertReadtimeAsync(readingRecordXML);
@@ -484,7 +484,7 @@ namespace eBook
 
         void m_InsertReadtimeCompleted(object sender, eBook.ReadRecService.InsertReadtimeCompletedEventArgs e)
         {
-            string rec = e.Result.ToString();
+            string rec = (e.Error == null && !e.Cancelled) ? e.Result.ToString() : (e.Error != null ? e.Error.Message : "cancelled");
             Debug.WriteLine("BookReading Rec: " + rec);
             try
             {
