@@ -341,7 +341,7 @@ namespace eBook
                     }
                   
                     float r = -1;
-                    float.TryParse(scaleinfo, out r);
+                    if (!float.TryParse(scaleinfo, out r)) r = -1;
                     if (r != -1)
                     {                        
                         if (PlayFunction.CalvaVo.WhiteboardDrawing != null)
