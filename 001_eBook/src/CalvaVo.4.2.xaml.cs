@@ -333,7 +333,8 @@ namespace eBook
             OverPageCanvas.SetValue(Canvas.LeftProperty, PlayFunction.PlayControlProperty.PlayControlX);
             // The overlay canvas shares the current motherboard's transform, so overlays scale
             // together with the page beneath them.
-            OverPageCanvas.RenderTransform = ((CurrentProject as DefaultProject).CurrentProcedure.Motherboard as Canvas).RenderTransform;
+            if (CurrentProject != null)
+                OverPageCanvas.RenderTransform = ((CurrentProject as DefaultProject).CurrentProcedure.Motherboard as Canvas).RenderTransform;
 
 
             // FlashRefreshMethod runs after the overlay has moved so it sees the final layout.
@@ -358,6 +359,8 @@ namespace eBook
         /// </summary>
         private void Rescaling()
         {
+            if (CurrentProject == null)
+                return;
             foreach (IProcedureSlice p in (CurrentProject as DefaultProject).ProcedureList.ProcedureSlice)
             {
                 p.Motherboard.ReScaling(PlayFunction.PlayControlProperty.MotherboardWidth, PlayFunction.PlayControlProperty.MotherboardHeight, 0);
