@@ -32,7 +32,7 @@ namespace eBook
             DoubleAnimationUsingKeyFrames X_axis_frames = new DoubleAnimationUsingKeyFrames();
             X_axis_frames.BeginTime = TimeSpan.FromSeconds(0);
             Storyboard.SetTarget(X_axis_frames, Button);
-            Storyboard.SetTargetProperty(X_axis_frames, new PropertyPath("Canvas.RenderTransform.ScaleX"));
+            Storyboard.SetTargetProperty(X_axis_frames, new PropertyPath("(UIElement.RenderTransform).(ScaleTransform.ScaleX)"));
             SplineDoubleKeyFrame splinedouble_value = new SplineDoubleKeyFrame();
             splinedouble_value.KeyTime = TimeSpan.FromSeconds(5);
             splinedouble_value.Value = 3;
@@ -41,7 +41,7 @@ namespace eBook
             DoubleAnimationUsingKeyFrames Y_axis_frames = new DoubleAnimationUsingKeyFrames();
             Y_axis_frames.BeginTime = TimeSpan.FromSeconds(0);
             Storyboard.SetTarget(Y_axis_frames, Button);
-            Storyboard.SetTargetProperty(Y_axis_frames, new PropertyPath("Canvas.RenderTransform.ScaleY"));
+            Storyboard.SetTargetProperty(Y_axis_frames, new PropertyPath("(UIElement.RenderTransform).(ScaleTransform.ScaleY)"));
             SplineDoubleKeyFrame splinedouble_value1 = new SplineDoubleKeyFrame();
             splinedouble_value1.KeyTime = TimeSpan.FromSeconds(5);
             splinedouble_value1.Value = 4;
