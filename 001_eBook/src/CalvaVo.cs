@@ -674,7 +674,8 @@ namespace eBook
                 });
 
                 UpZoom();
-                buttonImageControl.ChangeImage();
+                if (buttonImageControl != null)
+                    buttonImageControl.ChangeImage();
                 LatencyTimer2.Start();
             }
 
