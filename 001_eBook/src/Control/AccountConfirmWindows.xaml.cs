@@ -80,6 +80,13 @@ namespace eBook.Control
                 AccountServiceSoapClient asClient = new AccountServiceSoapClient(b, endpoint);
                 asClient.MobileLoginByStringCompleted += (ss, ee) =>
                 {
+                    if (ee.Error != null || ee.Cancelled)
+                    {
+                        //服務無法連線
+                        MessageBox.Show("無法連線至帳號服務，請稍後再試");
+                        this.ShowDialog();
+                        return;
+                    }
                     if (ee.Result == 0)
                     {
                         //登入失敗
