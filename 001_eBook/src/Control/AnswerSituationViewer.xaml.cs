@@ -166,9 +166,6 @@ namespace eBook.Control
                     break;
             }
 
-            var popup = new PopupMessage();
-            popup.Show(e.PlatformKeyCode.ToString());
-
             // 遙控器模式
             if (Config.CurrentAnswerMode == AnswerMode.RemoteControl)
             {
@@ -521,6 +518,10 @@ namespace eBook.Control
         {
             // The panel lives on CanvasBase, whose size OnLayoutUpdated copies.
             PlayFunction.CalvaVo.CanvasBase.Children.Add(this);
+            if (timer != null)
+            {
+                timer.Start();
+            }
             Canvas.SetTop(gridContent, PlayFunction.CalvaVo.CanvasBase.ActualHeight - gridContent.Height);
             PlayFunction.CalvaVo.iPadToolsPanel.Visibility = Visibility.Collapsed;
             if (Config.rightSideiPadToolBar)
@@ -538,6 +539,11 @@ namespace eBook.Control
 
         public void Hide()
         {
+            if (timer != null)
+            {
+                timer.Stop();
+            }
+
             QuestionViewer tmp = new QuestionViewer();
             if (PlayFunction.CalvaVo.CanvasBase.Children.Contains(tmp))
             {
