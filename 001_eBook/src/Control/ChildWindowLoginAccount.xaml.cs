@@ -88,7 +88,12 @@ namespace eBook.Control
 
                 proxy.MobileLoginByStringCompleted += (ss, ee) =>
                 {
-                    if (ee.Result == 0)
+                    if (ee.Error != null)
+                    {
+                        MessageBox.Show(ee.Error.Message);
+                        this.ShowDialog();
+                    }
+                    else if (ee.Result == 0)
                     {
                         MessageBox.Show("帳號或密碼錯誤，請再次輸入");
                         this.ShowDialog();
