@@ -221,6 +221,7 @@ namespace eBook.Control
                 else
                     Model.PlayFunction.CalvaVo.fullScreenVideoControl.setMediaSource(new Uri(furi, UriKind.Absolute));
                 Model.PlayFunction.CalvaVo.fullScreenVideoControl.StartPlayVideo();
+                Model.PlayFunction.CalvaVo.fullScreenVideoControl.FinishEvent -= new EventHandler(FinishEvent);
                 Model.PlayFunction.CalvaVo.fullScreenVideoControl.FinishEvent += new EventHandler(FinishEvent);
             }
             catch (Exception)
@@ -247,6 +248,7 @@ namespace eBook.Control
 
         private void FinishEvent(object sender, EventArgs e)
         {
+            Model.PlayFunction.CalvaVo.fullScreenVideoControl.FinishEvent -= new EventHandler(FinishEvent);
             
             // With SliceIndex 3 and SliceIdentifier "s1" the message is
             // "3,s1,CLOSE_CORRECT_MESSAGE_WINDOW".
