@@ -35,6 +35,7 @@ namespace eBook.Control
             set 
             {
                 flipContentOffset = value;
+                offset = new Point(0, 0);
                 // Changing the content offset moves the Flash rectangle to match, without
                 // reloading its source.
                 ReloadFlashSectionOrObjectOnWhiteboard(currentProcedure, false);
@@ -415,12 +416,13 @@ namespace eBook.Control
             //播放流程片段后重新载入图文区
             if (currentProcedure != null)
             {
-                // Entering a page with a FlashSection saves the current layout, locks ratio and
+                // Entering a page with a FlashSection from one without saves the current layout, locks ratio and
                 // layout changes, and forces Distortion. The saved value must be read before
                 // DoublePageLayoutState is overwritten. The refresh runs before the layout is set,
                 // and the resize runs after it.
                 if(((DefaultMotherboard)currentProcedure.Motherboard).Children.OfType<FlashSection>().Any()){
-                    PlayFunction.PreviousLayoutStateSetting = PlayFunction.DoublePageLayoutState;
+                    if (PlayFunction.CanChangeRaioAndLayoutState)
+                        PlayFunction.PreviousLayoutStateSetting = PlayFunction.DoublePageLayoutState;
                     PlayFunction.CanChangeRaioAndLayoutState = false;                 
                     Debug.WriteLine("[LayoutW22T1] FlashSection Founded");
                     PlayFunction.CalvaVo.btnRefresh_Click();//因為切換上一頁，下一頁目前沒有設定按下輔助功能後，ContentResiz會去設定板面大小，造成衝突所以畫面上會跑版，所以下列的統一設定畫面更新
