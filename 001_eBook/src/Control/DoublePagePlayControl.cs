@@ -49,6 +49,7 @@ namespace eBook.Control
             set
             {
                 flipContentOffset = value;
+                offset = new Point(0, 0);
                 ReloadFlashSectionOrObjectOnWhiteboard(currentProcedure, false);
             }
         }
@@ -337,9 +338,10 @@ namespace eBook.Control
                 // Flash.
                 if ((currentProcedure.Motherboard as DefaultMotherboard).Children.OfType<FlashSection>().Any()) 
                 {
-                    // This runs on every Flash page. So when two Flash pages come one after
-                    // another, the second saves the Distortion state that the first one forced.
-                    PreviousLayoutStateSetting = PlayFunction.DoublePageLayoutState;
+                    // The state is saved only when the page before was not a Flash page, so a
+                    // run of Flash pages keeps the state from before the first one.
+                    if (PlayFunction.CanChangeRaioAndLayoutState)
+                        PreviousLayoutStateSetting = PlayFunction.DoublePageLayoutState;
                     PlayFunction.CanChangeRaioAndLayoutState = false;
                     Debug.WriteLine("[FlashLayout] FlashSection Founded");
                     PlayFunction.CalvaVo.btnRefresh_Click();  //Refresh Page
@@ -1270,6 +1272,7 @@ namespace eBook.Control
                 flip.SetValue(Canvas.LeftProperty, x);
                 flip.SetValue(Canvas.TopProperty, y);
                 flip.SetSize(width, height);
+                offset = new Point(0, 0);
             }
 
             if (!Config.UsingTransform)
