@@ -267,7 +267,8 @@ namespace eBook.Control
                     String localpath = Config.GetResourceURI(FiletoOpenAutomatically).ToString();
                     PlayFunction.CalvaVo.fullScreenVideoControl.setMediaSource(localpath.Substring(0, 1) == "/" ? new System.Uri(localpath, UriKind.Relative) : new System.Uri(localpath, UriKind.Absolute));
                     PlayFunction.CalvaVo.fullScreenVideoControl.StartPlayVideo();
-                    // FinishEvent is attached after playback starts, and once per call.
+                    // FinishEvent is attached after playback starts, at most once per window.
+                    PlayFunction.CalvaVo.fullScreenVideoControl.FinishEvent -= FinishEvent;
                     PlayFunction.CalvaVo.fullScreenVideoControl.FinishEvent += FinishEvent;
                 }
                 catch (Exception ex)
@@ -300,6 +301,7 @@ namespace eBook.Control
         {
             // This sends a sync message such as "3,p12,CLOSE_ERROR_MESSAGE_WINDOW", built from
             // SliceIndex and SliceIdentifier.
+            PlayFunction.CalvaVo.fullScreenVideoControl.FinishEvent -= FinishEvent;
             PlayFunction.PlayController.AriseBookSyncMessage(SliceIndex + "," + SliceIdentifier + ",CLOSE_ERROR_MESSAGE_WINDOW");
             this.OnClosed(new System.EventArgs());
         }
