@@ -266,9 +266,9 @@ namespace eBook.Control
 						}
 					}
 
-					// Add throws if two marked pages share a file name. A page with no
+					// Two marked pages may share a file name. A page with no
 					// ImageSection keeps the name found on the previous page.
-					Config.exportImgDic.Add(currentImageSectionImageFileName, ""); 
+					if (currentImageSectionImageFileName != null) Config.exportImgDic[currentImageSectionImageFileName] = ""; 
 					// An unloaded board continues the chain later from ImageLoadedEvent via
 					// LoadAndExport. A loaded board is rendered and the next page is handled at
 					// once.
