@@ -33,13 +33,12 @@ namespace eBook.Control
 
         public void SetLogText(string log)
         {
-            // Splitting on '\n' and appending the pieces drops the newlines, so the lines run
-            // together in tbText. A '\r' from CRLF input remains.
+            // Each line is appended with its '\r' from CRLF input removed, followed by a line break.
             var actionLogs = log.Split('\n');
             this.tbText.Text = "";
             foreach (var actionLog in actionLogs)
             {
-                this.tbText.Text += actionLog;
+                this.tbText.Text += actionLog.TrimEnd('\r') + Environment.NewLine;
             }
         }
 
