@@ -113,7 +113,9 @@ namespace eBook.Control
 
                // The file is copied into the resource folder first, then the stored path is made
                // relative to the startup folder.
-               eBook.Utility.IO.TryToCopyToResourceFolder(this.FilePath.Text);
+               string copiedPath = eBook.Utility.IO.TryToCopyToResourceFolder(this.FilePath.Text);
+               if (!string.IsNullOrEmpty(copiedPath))
+                   FilePath.Text = copiedPath;
 
                FilePath.Text = eBook.Utility.IO.TryToGetRelatedUri(Config.LocalStartupFolderPath, this.FilePath.Text);
 
