@@ -113,6 +113,12 @@ namespace eBook.Control
 
         private void m_GetEbookNotesCompleted(object sender, ServiceGetMeetingNoteList.GetEbookNotesCompletedEventArgs e)
         {
+            if (e.Error != null || e.Cancelled)
+            {
+                this.btnClearResult.Content = "重新讀取";
+                this.btnClearResult.IsEnabled = true;
+                return;
+            }
             String result = e.Result.ToString();
             OnGetListComplete(result);
 
@@ -201,6 +207,12 @@ namespace eBook.Control
 
         private void m_GetNoteListCompleted(object sender, ServiceGetNotes.GetNoteListCompletedEventArgs e)
         {
+            if (e.Error != null || e.Cancelled)
+            {
+                this.btnClearResult.Content = "重新讀取";
+                this.btnClearResult.IsEnabled = true;
+                return;
+            }
             String result = e.Result.ToString();
             OnGetListComplete(result);
         }
@@ -291,6 +303,7 @@ namespace eBook.Control
         private void w_DownloadStringCompleted(object sender, DownloadStringCompletedEventArgs e)
         {
             DefaultProject project = PlayFunction.CalvaVo.CurrentProject as DefaultProject;
+            if (e.Error != null || e.Cancelled || project == null) return;
 
             String note = e.Result;
             Debug.WriteLine(note);
@@ -330,9 +343,11 @@ namespace eBook.Control
             outputBlock.button1.IsEnabled = true;
             IProject project = PlayFunction.CalvaVo.CurrentProject as IProject;
             DefaultProject dfp = project as DefaultProject;
-            if (dfp != null) dfp.ClearAllWhiteboardObjects();
-
-            dfp.InsertNote(msg);
+            if (dfp != null)
+            {
+                dfp.ClearAllWhiteboardObjects();
+                dfp.InsertNote(msg);
+            }
         }
 
         private void Row_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
