@@ -31,11 +31,12 @@ namespace eBook.Control
                 client.OpenReadAsync(UriX);
                 client.OpenReadCompleted += (s,args) =>
                 {
-                    // Word starts only after an error-free read, and the read stream itself is
-                    // never used.
+                    // The chosen document opens only after an error-free read, and the read stream
+                    // itself is never used.
                     if (args.Error == null)
                     {
-                        AutomationFactory.CreateObject("Word.Application");
+                        dynamic shell = AutomationFactory.CreateObject("Shell.Application");
+                        shell.ShellExecute(UriX.LocalPath);
                     }
                 };
             }
