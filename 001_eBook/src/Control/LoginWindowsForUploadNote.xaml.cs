@@ -84,10 +84,19 @@ namespace eBook.Control
               new XElement("PassWord") { Value = MD5Core.GetHashString(strLoginPw) }
           );
         System.ServiceModel.EndpointAddress endpoint = new System.ServiceModel.EndpointAddress(Config.AccountCheckingService);
-        System.ServiceModel.BasicHttpBinding binding = new System.ServiceModel.BasicHttpBinding(System.ServiceModel.BasicHttpSecurityMode.None);
+        System.ServiceModel.BasicHttpBinding binding = new System.ServiceModel.BasicHttpBinding(String.Equals(endpoint.Uri.Scheme, "https", StringComparison.OrdinalIgnoreCase)
+          ? System.ServiceModel.BasicHttpSecurityMode.Transport
+          : System.ServiceModel.BasicHttpSecurityMode.None);
         AccountServiceSoapClient Client = new AccountServiceSoapClient(binding, endpoint);
         Client.MobileLoginByStringCompleted += (ss, ee) =>
         {
+          if (ee.Error != null || ee.Cancelled)
+          {
+            if (ee.Error != null)
+              MessageBox.Show(ee.Error.Message);
+            ShowDialog();
+            return;
+          }
           if (ee.Result == 0)
           {
             MessageBox.Show("帳號或密碼錯誤，請再次輸入");
