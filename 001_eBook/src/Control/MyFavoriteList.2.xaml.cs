@@ -277,9 +277,9 @@ namespace eBook.Control
 
         private String CheckAddressFormat(String addr)
         {
-            addr = addr.Trim().ToLower();
+            addr = addr.Trim();
             // The scheme text is searched for anywhere in the string, not only at the start.
-            String isHttp = (addr.IndexOf("http://") >= 0 || addr.IndexOf("https://") >= 0) ? "1" : "0";
+            String isHttp = (addr.ToLower().IndexOf("http://") >= 0 || addr.ToLower().IndexOf("https://") >= 0) ? "1" : "0";
 
             if (isHttp == "1")
             {
@@ -369,11 +369,36 @@ namespace eBook.Control
                 foreach (ListBoxItem item in waitingtoremovelist)
                 {
                     lstFavorite.Items.Remove(item);
+                    RemoveFromElementList(item);
                 }
 
                 // The select-all box is reset only when something was removed.
                 this.chkSelectAll.IsChecked = false;
+
+                (PlayControl.PlayController.Project as DefaultProject).IsDirty = true;
             }
+        }
+
+        private void RemoveFromElementList(ListBoxItem item)
+        {
+            if (PlayControl.MyFavoriteElemenmts == null)
+            {
+                return;
+            }
+            TextBlock txt = ((item.Content as StackPanel).Children[0] as CheckBox).Content as TextBlock;
+            String link = ToolTipService.GetToolTip(txt).ToString();
+            List<XElement> pdfList = new List<XElement>();
+            bool removed = false;
+            foreach (XElement element in PlayControl.MyFavoriteElemenmts)
+            {
+                if (!removed && element.Attribute("Comment").Value == txt.Text && element.Attribute("Link").Value == link)
+                {
+                    removed = true;
+                    continue;
+                }
+                pdfList.Add(element);
+            }
+            PlayControl.MyFavoriteElemenmts = pdfList;
         }
 
         private void btnDeleteSelected_Click(object sender, RoutedEventArgs e)
