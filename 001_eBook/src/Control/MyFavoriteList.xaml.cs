@@ -284,8 +284,8 @@ namespace eBook.Control
 
         private string CheckAddressFormat(string addr)
         {
-            addr = addr.Trim().ToLower();
-            string strPossiblyFromUI = (addr.IndexOf("http://") >= 0 || (addr.IndexOf("https://") >= 0)) ? "1" : "0";
+            addr = addr.Trim();
+            string strPossiblyFromUI = (addr.IndexOf("http://", StringComparison.OrdinalIgnoreCase) >= 0 || (addr.IndexOf("https://", StringComparison.OrdinalIgnoreCase) >= 0)) ? "1" : "0";
 
             if (strPossiblyFromUI == "1")
             {
@@ -376,6 +376,22 @@ namespace eBook.Control
 
             if (deleteItems.Count > 0)
             {
+                // Rows are built in the same order as the stored elements, so a row's index is its element's index.
+                if (PlayFunction.MyFavoriteElemenmts != null)
+                {
+                    List<XElement> keepList = new List<XElement>();
+                    int index = 0;
+                    foreach (var xe in PlayFunction.MyFavoriteElemenmts)
+                    {
+                        if (index >= lstFavorite.Items.Count || !deleteItems.Contains(lstFavorite.Items[index] as ListBoxItem))
+                        {
+                            keepList.Add(xe);
+                        }
+                        index++;
+                    }
+                    PlayFunction.MyFavoriteElemenmts = keepList;
+                }
+
                 foreach (var lb in deleteItems)
                 {
                     ListBoxItem lbItem = lb as ListBoxItem;
@@ -383,6 +399,7 @@ namespace eBook.Control
                 }
 
                 chkSelectAll.IsChecked = false;
+                (PlayFunction.PlayController.Project as DefaultProject).IsDirty = true;
             }
         }
 
