@@ -38,6 +38,9 @@ namespace eBook.Control
                     if ( PlayFunction.SelectedObject != null )
                         attObj = PlayFunction.SelectedObject as AttachmentObjectV2;
 
+                if ( attObj == null )
+                    return;
+
                 attObj.FilePath = txt;
 
                 var _path = txt.Split( new char[] { '\\', '/', '.' } );
@@ -112,7 +115,7 @@ namespace eBook.Control
                         };
 
                         var del = new List<XElement>();
-                        foreach ( var el in _ope.Descendants( "Record_A" ).Descendants( "DocumentElement" ).Descendants( "SimMAGIC" ) )
+                        foreach ( var el in _ope.Descendants( "Record_A" ).Descendants( "DocumentElement" ).Descendants( "SimMAGIC" ).Elements() )
                         {
                             var _tmpel = el;
                             if ( !_NoEncryptTags.Contains( _tmpel.Name.LocalName ) )
@@ -141,7 +144,7 @@ namespace eBook.Control
                             "StepTime"
                         };
 
-                        foreach ( var el in _ope.Descendants( "Record_B" ).Descendants( "DocumentElement" ).Descendants( "SimMAGIC" ) )
+                        foreach ( var el in _ope.Descendants( "Record_B" ).Descendants( "DocumentElement" ).Descendants( "SimMAGIC" ).Elements() )
                         {
                             var _tmpel = el;
                             if ( !_NoEncryptTags.Contains( _tmpel.Name.LocalName ) )
@@ -172,7 +175,7 @@ namespace eBook.Control
                             "StepTime"
                         };
 
-                        foreach ( var el in _ope.Descendants( "Record_C" ).Descendants( "DocumentElement" ).Descendants( "SimMAGIC" ) )
+                        foreach ( var el in _ope.Descendants( "Record_C" ).Descendants( "DocumentElement" ).Descendants( "SimMAGIC" ).Elements() )
                         {
                             var _tmpel = el;
                             if ( !_NoEncryptTags.Contains( _tmpel.Name.LocalName ) )
@@ -208,6 +211,11 @@ namespace eBook.Control
                         svClient.InsertExamRecordXMLCompleted
                             += ( s, ee ) =>
                                 {
+                                    if ( ee.Error != null )
+                                    {
+                                        HtmlPage.Window.Invoke( "FailandExit", "與平台溝通失敗，無法記錄操作資訊至平台！錯誤訊息：" + ee.Error.Message );
+                                        return;
+                                    }
                                     Debug.WriteLine( ee.Result.ToString() );
                                     HtmlPage.Window.Invoke( "exitOK" );
                                 };
