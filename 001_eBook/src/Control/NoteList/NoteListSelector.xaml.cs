@@ -70,7 +70,7 @@ namespace eBook.Control.NoteList
 
                     //如果有選到的行, 改變此行的背景色(預設行的NoteData都會是null
 
-                    if ((noteRow.NoteData != null && neusRow.NoteData != null && noteRow.NoteData.Title == neusRow.NoteData.Title) //兩個都不是預設行, 且標題相同
+                    if ((noteRow.NoteData != null && neusRow.NoteData != null && noteRow == neusRow) //兩個都不是預設行, 且為同一行
                         ||                                       //or
                         (noteRow.NoteData == null && Panel.Children.IndexOf(neusRow) == 0)   //neusRow是預設行,且該行是第一行
                         )
