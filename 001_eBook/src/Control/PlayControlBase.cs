@@ -142,6 +142,7 @@ namespace eBook.Control
         {
             // Every call makes a fresh DispatcherTimer and restarts the count. The 10 ms tick is
             // only a poll; Timer_Tick decides when the interval is reached.
+            StopTimer();
             timer = new DispatcherTimer();
             startTime = DateTime.Now;
 
@@ -375,7 +376,7 @@ namespace eBook.Control
             {
                 if (m.CurrentState != MediaElementState.Playing && m.CurrentState != MediaElementState.Opening)
                 {
-                    (m as MediaElement).CurrentStateChanged -= MediaElement1_CurrentStateChanged;
+                    (m as MediaElement).CurrentStateChanged -= Video_MediaElement1_CurrentStateChanged;
 
                     BeginTimer();
                 }
@@ -697,7 +698,7 @@ namespace eBook.Control
                 // 0.6.
                 foreach (var ele in (ps.Motherboard as DefaultMotherboard).Children)
                 {
-                    if (ele is VideoObject)
+                    if (ele is VideoObject && (ele as VideoObject).MediaObject != null)
                     {
                         VideoObject vo = ele as VideoObject;
 
@@ -770,7 +771,7 @@ namespace eBook.Control
                 if(playBgMusic == "0")
                 {
                     vMax = 0.0d;
-                    if(Config.ProjectVersion == "1")
+                    if(Config.ProjectVersion == "1" && BgMusicMediaElement != null)
                     {
                         BgMusicMediaElement.Pause();
                         backgroupMusicState = false;
@@ -778,7 +779,7 @@ namespace eBook.Control
                 }
                 else
                 {
-                    if (Config.ProjectVersion == "1")
+                    if (Config.ProjectVersion == "1" && BgMusicMediaElement != null)
                     {
                         BgMusicMediaElement.Play();
                         backgroupMusicState = true;
@@ -1133,6 +1134,7 @@ namespace eBook.Control
                 StopPlayingMedia();
             }
             // Arise
+            sliceIndex = project.CurrentSliceIndex;
             ArisePageActionEvent((int)PageAction.GoTo, sliceIndex.ToString());
         }
 
