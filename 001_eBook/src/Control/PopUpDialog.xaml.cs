@@ -187,6 +187,13 @@ namespace eBook.Control
             //所以要调整边距
             TopMargin = LTbitmapImage.PixelHeight;
             LeftMargin = LTbitmapImage.PixelWidth;
+            LTbitmapImage.ImageOpened += (s, e) =>
+            {
+                TopMargin = LTbitmapImage.PixelHeight;
+                LeftMargin = LTbitmapImage.PixelWidth;
+                AdjustLayout();
+                if (view != null) Refresh();
+            };
 
             imageSourceURI = imagePath + prefix + "2.png";
             imageSourceUri = new Uri(imageSourceURI, UriKind.RelativeOrAbsolute);
@@ -227,6 +234,13 @@ namespace eBook.Control
             // top-left one. Edge images 2, 4, 6 and 8 set no margin.
             BottomMargin = RBbitmapImage.PixelHeight;
             RightMargin = RBbitmapImage.PixelWidth;
+            RBbitmapImage.ImageOpened += (s, e) =>
+            {
+                BottomMargin = RBbitmapImage.PixelHeight;
+                RightMargin = RBbitmapImage.PixelWidth;
+                AdjustLayout();
+                if (view != null) Refresh();
+            };
 
             AdjustLayout();
         }
