@@ -99,7 +99,8 @@ namespace eBook.Control
             {
                 // Saved before the layout is overwritten below, so it must run first or the
                 // restore would bring back Distortion instead of the user's choice.
-                PreviousLayoutStateSetting = PlayFunction.SinglePageLayoutState;
+                if (PlayFunction.CanChangeRaioAndLayoutState)
+                    PreviousLayoutStateSetting = PlayFunction.SinglePageLayoutState;
                 PlayFunction.CanChangeRaioAndLayoutState = false;
                 System.Diagnostics.Debug.WriteLine("[DevTrace] FlashSection Founded " 
                     + PreviousLayoutStateSetting + " " + PlayFunction.SinglePageLayoutState);
