@@ -268,7 +268,11 @@ namespace eBook.Control
             }
 
             // Raised after currentProcedure is updated, so handlers see the new page.
-            this.OnCurrentSliceIndexChanged(this, EventArgs.Empty);
+            EventHandler handler = this.OnCurrentSliceIndexChanged;
+            if (handler != null)
+            {
+                handler(this, EventArgs.Empty);
+            }
         }
 
         public void SetSliceIndex()
@@ -283,6 +287,8 @@ namespace eBook.Control
             {
                 currentProcedureSliceIndex--;
                 project.CurrentSliceIndex = currentProcedureSliceIndex;
+                PageAnimation.Stop();
+                mediaElement.Stop();
                 LoadNextProcedureSlice();
             }
         }
@@ -296,6 +302,8 @@ namespace eBook.Control
             {
                 currentProcedureSliceIndex++;
                 project.CurrentSliceIndex = currentProcedureSliceIndex;
+                PageAnimation.Stop();
+                mediaElement.Stop();
                 LoadNextProcedureSlice();
             }
             else
@@ -415,7 +423,7 @@ namespace eBook.Control
             foreach (UIElement s in ((PresentationMotherboard)currentProcedureSlice.Motherboard).Children)
             {
                 var s1 = s as PresentationImageSection;
-                if (null == s1) 
+                if (null == s1 || string.IsNullOrEmpty(s1.AudioFileName)) 
                     continue;
                 string audioFilename = Config.BookResourcePath + s1.AudioFileName;
                 StreamResourceInfo wavfileResourceInfo = Application.GetResourceStream(new Uri(audioFilename, UriKind.Relative));
@@ -443,12 +451,15 @@ namespace eBook.Control
         }
 
         /// <summary>
-        /// During auto-play, any state other than Playing counts as the end of the page's media,
-        /// not only a finished clip.
+        /// During auto-play, any state other than Playing, Opening, Buffering or Stopped counts as
+        /// the end of the page's media, not only a finished clip.
         /// </summary>
         private void MediaElement1_CurrentStateChanged(object sender, RoutedEventArgs e)
         {
-            if (playState == PlayState.Playing && MediaElement1.CurrentState != MediaElementState.Playing)
+            if (playState == PlayState.Playing && MediaElement1.CurrentState != MediaElementState.Playing
+                && MediaElement1.CurrentState != MediaElementState.Opening
+                && MediaElement1.CurrentState != MediaElementState.Buffering
+                && MediaElement1.CurrentState != MediaElementState.Stopped)
             {
                 {
                     if (currentProcedureSliceIndex + 1 > project.LastSliceIndex)
