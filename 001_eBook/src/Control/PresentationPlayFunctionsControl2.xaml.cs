@@ -375,6 +375,8 @@ namespace eBook.Control
                 currentProcedureSliceIndex--;
                 // The project's index is kept equal to this one before the pair is redrawn.
                 project.CurrentSliceIndex = currentProcedureSliceIndex;
+                pageAnimation.Stop();
+                mediaElement.Stop();
                 LoadNextProcedureSlice();
             }
         }
@@ -391,6 +393,8 @@ namespace eBook.Control
             {
                 currentProcedureSliceIndex++;
                 project.CurrentSliceIndex = currentProcedureSliceIndex;
+                pageAnimation.Stop();
+                mediaElement.Stop();
                 LoadNextProcedureSlice();
             }
             else
@@ -519,7 +523,7 @@ namespace eBook.Control
             foreach (UIElement ise in ((PresentationMotherboard)ps.Motherboard).Children)
             {
                 var image = ise as PresentationImageSection;
-                if (image == null)
+                if (image == null || string.IsNullOrEmpty(image.AudioFileName))
                     continue;
                 // The file name is appended straight to Config.BookResourcePath and loaded as a
                 // relative resource.
@@ -554,9 +558,9 @@ namespace eBook.Control
 
         private void MediaElement1_CurrentStateChanged(object sender, RoutedEventArgs e)
         {
-            // In play mode any player state other than Playing ends the slide and moves on, or
-            // stops play mode after the last slide.
-            if (playState == PlayState.Playing && MediaElement1.CurrentState != MediaElementState.Playing)
+            // In play mode the player pausing at the end of its media ends the slide and moves on,
+            // or stops play mode after the last slide.
+            if (playState == PlayState.Playing && MediaElement1.CurrentState == MediaElementState.Paused)
             {
                 if ((currentProcedureSliceIndex + 1) > project.LastSliceIndex)
                 {
