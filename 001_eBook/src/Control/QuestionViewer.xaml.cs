@@ -12,7 +12,9 @@ namespace eBook.Control
         public QuestionViewer()
         {
             InitializeComponent();
+            _defaultTitleContent = QuestionTitleLabel.Content;
         }
+        private readonly object _defaultTitleContent;
         private XElement _questionElement;
         public XElement QuestionElement
         {
@@ -31,6 +33,7 @@ namespace eBook.Control
         }
         private void SetQuestion(XElement QuestionElement)
         {
+            QuestionTextBlock.Text = string.Empty;
             if (QuestionElement == null)
             {
                 QuestionTitleLabel.Content = GlobalSetting.GetLocalizationString("NoQuestions");
@@ -46,6 +49,7 @@ namespace eBook.Control
                 QuestionTitleLabel.Content = GlobalSetting.GetLocalizationString("NoQuestions");
                 return;
             }
+            QuestionTitleLabel.Content = _defaultTitleContent;
             QuestionTextBlock.Text = string.Format(GlobalSetting.GetLocalizationString("QuestionName"), QuestionElement.Attribute("QuestionName").Value);
             int i = 0;
             // Each Answer needs an AnswerName attribute; choices are numbered from 1.
