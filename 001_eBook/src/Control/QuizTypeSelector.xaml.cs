@@ -51,6 +51,8 @@ namespace eBook.Control
 
         private void OnLayoutUpdated(object sender, EventArgs eventArgs)
         {
+            if (_target == null)
+                return;
             this.Width = _target.ActualWidth;
             this.Height = _target.ActualHeight;
 
