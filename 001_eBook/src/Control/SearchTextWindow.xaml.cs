@@ -93,7 +93,7 @@ namespace eBook.Control
                         {
 
                             // An empty reply loads nothing.
-                            if (ee.Result != null)
+                            if (ee.Error == null && !ee.Cancelled && ee.Result != null)
                                 if (!String.IsNullOrEmpty(ee.Result))
                                 {
                                     XElement element = XElement.Parse(ee.Result);
