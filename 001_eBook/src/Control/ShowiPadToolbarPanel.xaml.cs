@@ -65,7 +65,7 @@ namespace eBook.Control
                 wpBox.ItemWidth = Math.Round(wpBox.ItemWidth);
 
                 //整个panel
-                gridbone.Width = tempItemHeight + 20; // wpBox item 宽度 + 20 整个布局的宽度
+                gridbone.Width = wpBox.ItemWidth + 20; // wpBox item 宽度 + 20 整个布局的宽度
             }
             catch (Exception ex)
             {
@@ -136,7 +136,7 @@ namespace eBook.Control
             wpBox.ItemWidth = Math.Round(wpBox.ItemWidth);
 
             //整个panel
-            gridbone.Width = tempItemHeight + 20; // wpBox item 宽度 + 20 整个布局的宽度
+            gridbone.Width = wpBox.ItemWidth + 20; // wpBox item 宽度 + 20 整个布局的宽度
         }
 
         public void AddReturnButton()
