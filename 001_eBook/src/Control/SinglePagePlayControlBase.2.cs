@@ -397,7 +397,7 @@ namespace eBook.Control
                 // The previous layout is saved first so it can be restored.
                 if (((Panel)(DefaultMotherboard)currentProcedure.Motherboard).Children.OfType<FlashSection>().Any())
                 {
-                    PreviousLayoutStateSetting = PlayFunction.SinglePageLayoutState;
+                    if (PlayFunction.CanChangeRaioAndLayoutState) PreviousLayoutStateSetting = PlayFunction.SinglePageLayoutState;
                     PlayFunction.CanChangeRaioAndLayoutState = false;
 
                     Debug.WriteLine("[FlashT1] FlashSection Founded");
@@ -911,7 +911,7 @@ namespace eBook.Control
                 mediaElement.Stop();
                 mediaElement.Source = null;
                 // The media element is put one layer below canvasLeft.
-                Canvas.SetZIndex(mediaElement, Canvas.GetZIndex(canvasLeft) - 1);
+                if (canvasLeft != null) Canvas.SetZIndex(mediaElement, Canvas.GetZIndex(canvasLeft) - 1);
             }
            
             PlayFunction.CalvaVo.StopMediaElements();            
@@ -1407,7 +1407,7 @@ namespace eBook.Control
                             if (Utility.Config.ProjectVersion == "1")
                             {
                                 project.CurrentSliceIndex = 0;
-                                flip.book.CurrentSheetIndex = 0;
+                                if (flip != null) flip.book.CurrentSheetIndex = 0;
                             }
                             else
                             {
@@ -1471,7 +1471,7 @@ namespace eBook.Control
                             {
                                 MessageBox.Show(Localization.AllstepCompleteMsg);
                             }
-                            if (CalvaVo.ToolBar.Visibility == Visibility.Visible) CalvaVo.buttonImageControl.ChangeImage();
+                            if (CalvaVo.ToolBar != null && CalvaVo.ToolBar.Visibility == Visibility.Visible) CalvaVo.buttonImageControl.ChangeImage();
                         }
 
                         break;
@@ -1651,11 +1651,11 @@ namespace eBook.Control
                 {
                     // Same slice-to-page mapping as ProcedureActionComplete. For example, slice 1
                     // in "left" mode is page 1.
-                    tmpIndex = currentPageIndex * 2 - 1;
+                    tmpIndex = currentPageIndex == 0 ? 0 : currentPageIndex * 2 - 1;
                 }
                 else
                 {
-                    tmpIndex = (project.LastSliceIndex - currentPageIndex) * 2 - 1;
+                    tmpIndex = currentPageIndex == project.LastSliceIndex ? 0 : (project.LastSliceIndex - currentPageIndex) * 2 - 1;
                 }                
                 flip.JumpTo_SelectedPage(tmpIndex);
                 flip.CurrentSliceIndexChanged += new EventHandler(ProcedureSliceIndexChanged);         
