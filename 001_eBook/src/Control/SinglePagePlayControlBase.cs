@@ -1117,7 +1117,7 @@ namespace eBook.Control
                 mediaElement.Source = null;
                 // The media element is placed one layer under canvasLeft so it does not cover the
                 // page.
-                Canvas.SetZIndex(mediaElement, Canvas.GetZIndex(canvasLeft) - 1);
+                if (canvasLeft != null) Canvas.SetZIndex(mediaElement, Canvas.GetZIndex(canvasLeft) - 1);
             }
             
             //clean the media elements
@@ -1753,7 +1753,7 @@ namespace eBook.Control
                         if (Config.ProjectVersion == "1")
                         {
                             project.CurrentSliceIndex = 0;
-                            flip.book.CurrentSheetIndex = 0;
+                            if (flip != null) flip.book.CurrentSheetIndex = 0;
                         }
                         else
                         {
@@ -1822,7 +1822,7 @@ namespace eBook.Control
                         if (PlayFunction.OpMode == OperationMode.Practice)
                             MessageBox.Show(Localization.AllstepCompleteMsg);
 
-                        if(((UIElement)CalvaVo.ToolBar).Visibility == Visibility.Visible)
+                        if (CalvaVo.ToolBar != null && ((UIElement)CalvaVo.ToolBar).Visibility == Visibility.Visible)
                         CalvaVo.buttonImageControl.ChangeImage();
                     }
                     break;
@@ -2163,13 +2163,12 @@ namespace eBook.Control
             int jumpToPageIndex;
             if (((project as DefaultProject).PageTurnMode) == "left")
             {
-                // This is the left-half page of the current slice, 2k-1. For slice 0 it gives -1,
-                // so JumpTo_SelectedPage receives -1 here; nothing in this method clamps it.
-                jumpToPageIndex = current * 2 - 1;
+                // This is the left-half page of the current slice, 2k-1; slice 0 is page 0.
+                jumpToPageIndex = current == 0 ? 0 : current * 2 - 1;
             }
             else
             {
-                jumpToPageIndex = (project.LastSliceIndex - current) * 2 - 1;
+                jumpToPageIndex = current == project.LastSliceIndex ? 0 : (project.LastSliceIndex - current) * 2 - 1;
             }
             flip.JumpTo_SelectedPage(jumpToPageIndex);
 
