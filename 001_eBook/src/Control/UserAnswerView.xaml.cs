@@ -109,6 +109,10 @@ namespace eBook.Control
             {
                 this.LayoutRoot.Children.Add(answerImage);
             }
+            if (QuestionImageSource != null)
+            {
+                this.LayoutRoot.Children.Add(shortAnswerView);
+            }
 
             // Text viewer is added only for non-empty text. The name tag is added for any non-null
             // name, including an empty one.
