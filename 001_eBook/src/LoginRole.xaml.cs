@@ -251,7 +251,8 @@ namespace eBook
 
         private void btnTextColor_Click(object sender, RoutedEventArgs e)
         {
-            CloseOpenedFloatWindow();
+            if (this.visibleFloatWindow != this.floatWindowWordColorPicker)
+                CloseOpenedFloatWindow();
             this.visibleFloatWindow = this.floatWindowWordColorPicker;
 
             double windowWidth = Model.PlayFunction.PlayControlProperty.WindowWidth;
@@ -278,7 +279,8 @@ namespace eBook
 
         private void btnLineColor_Click(object sender, RoutedEventArgs e)
         {
-            CloseOpenedFloatWindow();
+            if (this.visibleFloatWindow != this.floatWindowLineColorPicker)
+                CloseOpenedFloatWindow();
             this.visibleFloatWindow = this.floatWindowLineColorPicker;
 
             double windowWidth = Model.PlayFunction.PlayControlProperty.WindowWidth;
