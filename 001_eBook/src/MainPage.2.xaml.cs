@@ -487,7 +487,8 @@ namespace eBook
         
         private void btnTextColor_Click(object sender, RoutedEventArgs e)
         {
-            CloseOpenedFloatWindow();
+            if (visibleFloatWindow != floatWindowWordColorPicker)
+                CloseOpenedFloatWindow();
             visibleFloatWindow = floatWindowWordColorPicker;
             Grid gridContent;
             double winWidth = PlayFunction.PlayControlProperty.WindowWidth;
@@ -517,7 +518,8 @@ namespace eBook
 
         private void btnLineColor_Click(object sender, RoutedEventArgs e)
         {
-            CloseOpenedFloatWindow();
+            if (visibleFloatWindow != floatWindowLineColorPicker)
+                CloseOpenedFloatWindow();
             visibleFloatWindow = floatWindowLineColorPicker;
             Grid gridContent;
 
