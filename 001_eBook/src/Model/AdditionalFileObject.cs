@@ -451,7 +451,9 @@ namespace eBook.Model
                                                     DisplayImage.Source = new ImageSourceConverter().ConvertFromString(URIResource) as ImageSource;
                                                 }
 
-                                                if (Utilities.GetRunningOnMode() == LaunchFrom.LocalFile)
+                                                // A window with no stored size yet leaves the picture at its
+                                                // own size, which ImageOpened then reads.
+                                                if (Utilities.GetRunningOnMode() == LaunchFrom.LocalFile && DisplayWindow.Width > 0)
                                                 {
                                                     DisplayImage.Width = DisplayWindow.Width;
                                                     DisplayImage.Height = DisplayWindow.Height;
@@ -624,6 +626,7 @@ namespace eBook.Model
                                         }
                                     };
                                     myDispatcherTimer.Start();
+                                    isOpen = true;
                                     return;
                                 }
                                 // ******************************************************
@@ -1024,6 +1027,7 @@ namespace eBook.Model
                         displayImage = null;
                     }
                     displayImage = new Image();
+                    displayImage.ImageOpened += displayImage_ImageOpened;
                     
                     #region Prepare and set Image's Source
                     isImageOpenedExecuted = false;
