@@ -181,7 +181,7 @@ namespace eBook.Model
             obj.Height = H;
             obj.SetValue(Canvas.LeftProperty, X);
             obj.SetValue(Canvas.TopProperty, Y);
-            if (Config.TranslucentBackgroundOnAction)
+            if (Config.TranslucentBackgroundOnAction && UnderLine != null)
             {
                 UnderLine.Height = H;
                 UnderLine.Width = W;
@@ -198,7 +198,7 @@ namespace eBook.Model
             PathGeometry geoPath = new PathGeometry();
             geoPath.Figures = new PathFigureCollection();
             geoPath.Figures.Add(pFigure);
-            if (Config.TranslucentBackgroundOnAction)
+            if (Config.TranslucentBackgroundOnAction && UnderLine != null)
             {
                 UnderLine.Data = geoPath;
                 UnderLine.SetValue(Canvas.LeftProperty, X);
