@@ -219,7 +219,7 @@ namespace eBook.Model
 
         public AnimationPictureObject(XElement el)
         {
-            base.LoadXML(el);
+            LoadXML(el);
             DrawObject();
         }
 
@@ -561,6 +561,7 @@ namespace eBook.Model
             if (_xFileName == "Base64String")
             {
                 ProjectImage pj = new ProjectImage();
+                obj.SetSoruce(new MemoryStream(Convert.FromBase64String(_base64String)));
             }
             else if (_xFileName != "")
             {
@@ -631,13 +632,34 @@ namespace eBook.Model
             SaveObjectBaseInfo(xe);
             if (string.IsNullOrEmpty(_xFileName))
                 _xFileName = "Base64String";
+            if (_xFileName == "Base64String" && _base64String == null && openFileDialog1 != null)
+                _base64String = ReadBase64(openFileDialog1);
             xe.Add(new XAttribute("ShapeStyle", "Rectangle"));
             xe.Add(new XAttribute("XFileName", _xFileName));
+            if (_xFileName == "Base64String" && _base64String != null)
+                xe.Add(new XAttribute("Image", _base64String));
             return xe;
         }
 
+        private static string ReadBase64(OpenFileDialog dialog)
+        {
+            using (Stream s = dialog.File.OpenRead())
+            {
+                byte[] bytes = new byte[s.Length];
+                int read = 0;
+                while (read < bytes.Length)
+                {
+                    int n = s.Read(bytes, read, bytes.Length - read);
+                    if (n <= 0)
+                        break;
+                    read += n;
+                }
+                return Convert.ToBase64String(bytes, 0, read);
+            }
+        }
+
         /// <summary>
-        /// Clone and the original share the same GifImage, file stream and dialog.
+        /// Clone and the original share the same dialog; the clone gets its own GifImage.
         /// </summary>
         public WhiteboardObjectBase Clone()
         {
@@ -653,7 +675,7 @@ namespace eBook.Model
             if (whiteboardObject != null)
             {
                 CloneProperties(whiteboardObject);
-                whiteboardObject.obj = this.obj;
+                whiteboardObject.obj = new GifImage();
                 whiteboardObject._borderStyle = this._borderStyle;
                 whiteboardObject._shapeStyle = this._shapeStyle;
                 whiteboardObject._borderColor = this._borderColor;
@@ -664,6 +686,21 @@ namespace eBook.Model
                 whiteboardObject._base64String = this._base64String;
                 whiteboardObject._filestream = this._filestream;
                 whiteboardObject.openFileDialog1 = this.openFileDialog1;
+                if (this.openFileDialog1 != null)
+                {
+                    whiteboardObject._filestream = this.openFileDialog1.File.OpenRead();
+                    whiteboardObject.obj.SetSoruce(whiteboardObject._filestream);
+                    whiteboardObject.GifOriginalScaledSize = this.GifOriginalScaledSize;
+                    whiteboardObject.Children.Add(whiteboardObject.obj);
+                }
+                else if (!string.IsNullOrEmpty(this._xFileName))
+                {
+                    whiteboardObject.DrawObject();
+                }
+                whiteboardObject.OBJ_X = this._BoundaryPoint.X;
+                whiteboardObject.OBJ_Y = this._BoundaryPoint.Y;
+                whiteboardObject.OBJ_W = this._BoundaryPoint.Width;
+                whiteboardObject.OBJ_H = this._BoundaryPoint.Height;
             }
         }
 
