@@ -159,15 +159,15 @@ namespace eBook.Model
         /// <param name="el">包含Image在XElement </param>
         public AnimationPictureObjectV2(XElement el)
         {
-            // base.LoadXML is called here, not the override, so XFileName and the base64 text are
-            // not read before DrawObject runs.
-            base.LoadXML(el);
+            // The override LoadXML is called here, so XFileName and the base64 text are read
+            // before DrawObject runs.
+            LoadXML(el);
             DrawObject();
         }
 
         /// <summary>
-        /// The file dialog's stream stays open in _filestream, and no base64 copy is kept, so
-        /// SaveObject writes a null XFileName and empty content for this object.
+        /// The file dialog's stream stays open in _filestream, and a base64 copy is kept so
+        /// SaveObject can write the content for this object.
         /// </summary>
         public AnimationPictureObjectV2(OpenFileDialog openFileDialog)
         {
@@ -186,11 +186,13 @@ namespace eBook.Model
 
             System.IO.FileInfo file = openFileDialog1.File;
             _filestream = openFileDialog1.File.OpenRead();
+            _xFileName = "Base64String";
+            this.ImgContentInBase64 = eBook.Utility.Base64.GetBase64StringFromFileStream(_filestream);
 
             obj = new GifImageLib.GifImage();
             // SetSoruce has to run before BasedImage is read on the next line, because the size
             // comes from the decoded image.
-            obj.SetSoruce(_filestream);
+            obj.SetSoruce(Base64.GetStreamFromBase64String(this.ImgContentInBase64));
             GifOriginalScaledSize = new Size(obj.BasedImage.Width, obj.BasedImage.Height);
             this.Children.Add(obj);
         }
