@@ -167,7 +167,7 @@ namespace eBook.Model
         {
             // DrawObject reads _xFileName, ImgContentInBase64 and the OBJ_ fields, so it has to
             // run after loading.
-            base.LoadXML(el);
+            LoadXML(el);
             DrawObject();
         }
         public AnimationPictureObjectV2(OpenFileDialog openFileDialog)
@@ -183,14 +183,16 @@ namespace eBook.Model
             _OrderIndex = 1;
             _Visible = "true";
 
-            // The opened stream stays in _filestream and becomes the GIF source.
-            // ImgContentInBase64 and _xFileName are left unset here.
+            // The opened file is kept as base64 under the "Base64String" marker, as the FileStream
+            // constructor does, so SaveObject writes the picture.
             openFileDialog1 = openFileDialog;
             FileInfo defInfo = openFileDialog1.File;
             _filestream = openFileDialog1.File.OpenRead();
+            _xFileName = "Base64String";
+            this.ImgContentInBase64 = Base64.GetBase64StringFromFileStream(_filestream);
 
             obj = new GifImageLib.GifImage();
-            obj.SetSoruce(_filestream);
+            obj.SetSoruce(Base64.GetStreamFromBase64String(ImgContentInBase64));
 
             GifOriginalScaledSize = new System.Windows.Size(obj.BasedImage.Width, obj.BasedImage.Height);//存储图片原始大小
 
@@ -624,10 +626,10 @@ namespace eBook.Model
 
             // ShapeStyle is always written as "Rectangle", whatever _shapeStyle holds.
             WhiteboardObjectElement.Add(new XAttribute("ShapeStyle", "Rectangle"));
-            WhiteboardObjectElement.Add(new XAttribute("XFileName", _xFileName));
+            WhiteboardObjectElement.Add(new XAttribute("XFileName", _xFileName ?? ""));
 
             // LoadXML reads this text back through el.Value into ImgContentInBase64.
-            WhiteboardObjectElement.Add(new XText(ImgContentInBase64));
+            WhiteboardObjectElement.Add(new XText(ImgContentInBase64 ?? ""));
             return WhiteboardObjectElement;
         }
 
