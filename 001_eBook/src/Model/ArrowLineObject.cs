@@ -645,7 +645,7 @@ namespace eBook.Model
                 CloneProperties(line);
 
                 line.linePath = new List<Point>();
-                line.linePath = LinePath;
+                line.linePath = new List<Point>(LinePath);
                 line._ScaleX = _ScaleX;
                 line._ScaleY = _ScaleY;
                 line._LineDashStyle = _LineDashStyle;
