@@ -20,10 +20,6 @@ namespace eBook.Model
         {
             _AttachmentInfoList = new List<AttachmentInfo>();
 
-            // The list file is deleted first, so the existence check always fails and each
-            // instance starts with an empty list.
-            GlobalSetting.eBookIsolatedStorage.DeleteFile(_XmlFilename);
-
             if (GlobalSetting.eBookIsolatedStorage.FileExists(_XmlFilename))
             {
                 LoadFile(_XmlFilename);
