@@ -17,7 +17,6 @@ namespace eBook.Model
         public AttachmentManager()
         {
             _AttachmentInfoList = new List<AttachmentInfo>();
-            GlobalSetting.eBookIsolatedStorage.DeleteFile(_XmlFilename);
 
             if (GlobalSetting.eBookIsolatedStorage.FileExists(_XmlFilename))
             {
