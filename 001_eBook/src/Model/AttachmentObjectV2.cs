@@ -266,14 +266,14 @@ namespace eBook.Model
         /// <param name="e"></param>
         void InputFileName_TextInput(object sender, TextCompositionEventArgs e)
         {
-            // The first typed text commits the name and hides the box. Typing therefore ends
-            // editing after a single input event.
+            // Typed text updates the name while the box stays open. Editing ends when the box
+            // loses focus.
             if(!string.IsNullOrEmpty(InputFileName.Text))
             {
                 FileName = InputFileName.Text;
                 _fileName.Text = InputFileName.Text;
-                this.InputFileName.Visibility = Visibility.Collapsed;
-                this._fileName.Visibility = Visibility.Visible;
+                this.InputFileName.Visibility = Visibility.Visible;
+                this._fileName.Visibility = Visibility.Collapsed;
                 isDefaultFileName = false;
             }
         }
@@ -360,7 +360,7 @@ namespace eBook.Model
             {
                 // This is dynamic, so the members below are resolved at run time on the selected
                 // attachment.
-                dynamic ParentObject = null;
+                dynamic ParentObject = this;
                 if (Config.OverPage)
                     if (PlayFunction.SelectedObject != null)
                         ParentObject = PlayFunction.SelectedObject as AttachmentObjectV2;
