@@ -364,9 +364,9 @@ namespace eBook.Model
         {
             XElement xe = new XElement("BookMarkObject");
             _FormatterType = !string.IsNullOrEmpty(_FormatterType) ? _FormatterType : "BookMarkObject";
-            // The identifier is a hash of the type name and the current time, so two bookmarks
-            // saved at the same clock reading get the same value.
-            _Identifier = !string.IsNullOrEmpty(_Identifier) ? _Identifier : MD5Core.GetHashString("BookMarkObject" + DateTime.Now.ToString());
+            // The identifier is a hash of the type name, the current time and a new Guid, so each
+            // bookmark gets its own value.
+            _Identifier = !string.IsNullOrEmpty(_Identifier) ? _Identifier : MD5Core.GetHashString("BookMarkObject" + DateTime.Now.ToString() + Guid.NewGuid().ToString());
             _BackColor = !string.IsNullOrEmpty(_BackColor) ? _BackColor : Colors.Black.ToString();
             _ForeColor = !string.IsNullOrEmpty(_ForeColor) ? _ForeColor : Colors.Black.ToString();
             _Name = !string.IsNullOrEmpty(_Name) ? _Name : "BookMarkObject";
