@@ -8,6 +8,7 @@ using System.Xml.Linq;
 using eBook.Utility;
 using System.Windows.Printing;
 using System.Windows.Controls;
+using System.Globalization;
 
 namespace eBook.Model
 {
@@ -754,15 +755,15 @@ namespace eBook.Model
         {
             baseLoadXML(el);
             // A missing DashStyle attribute, Points element or X/Y attribute throws. Double.Parse
-            // uses the current culture.
+            // uses the invariant culture.
             _LineDashStyle = el.Attribute("DashStyle").Value;
             IEnumerable<XElement> pointNodes = el.Element("Points").Elements("Point");
             Point tmpPoint;
             foreach (XElement pointEl in pointNodes)
             {
                 tmpPoint = new Point();
-                tmpPoint.X = Double.Parse(pointEl.Attribute("X").Value);
-                tmpPoint.Y = Double.Parse(pointEl.Attribute("Y").Value);
+                tmpPoint.X = Double.Parse(pointEl.Attribute("X").Value, CultureInfo.InvariantCulture);
+                tmpPoint.Y = Double.Parse(pointEl.Attribute("Y").Value, CultureInfo.InvariantCulture);
                 // Points are appended to the existing linePath and not used to replace it.
                 this.linePath.Add(tmpPoint);
             }
