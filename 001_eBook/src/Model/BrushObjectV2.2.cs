@@ -66,7 +66,7 @@ namespace eBook.Model
 
         /// <summary>
         /// A new stroke takes its colour, width, dash and opacity from the current PlayFunction
-        /// selection. The identifier and name come from the creation time.
+        /// selection. The identifier and name come from the creation time and a new Guid.
         /// </summary>
         public BrushObjectV2(Polyline line)
         {
@@ -75,8 +75,7 @@ namespace eBook.Model
             obj.Stroke = PlayFunction.SelectedBorderColor;
             _PixelSize = PlayFunction.SelectedBorderWidth;
             obj.StrokeThickness = _PixelSize;
-            // The stored style is still recorded as "Solid" below, whatever dash array the current
-            // selection applies.
+            // The stored style below is recorded from the same selection that sets the dash array.
             obj.StrokeDashArray = PlayFunction.BorderStyleDefinition(PlayFunction.SelectedBorderStyle);
             this.Children.Add(obj);
 
@@ -84,12 +83,13 @@ namespace eBook.Model
                 base.Opacity = PlayFunction.opacityRate;
 
             _FormatterType = "BrushObject";
-            _Identifier = MD5Core.GetHashString("BrushObject" + DateTime.Now.ToString());
+            string uniqueSuffix = DateTime.Now.ToString() + " " + Guid.NewGuid().ToString();
+            _Identifier = MD5Core.GetHashString("BrushObject" + uniqueSuffix);
             _ForeColor = DrawingTool.ToArgb(PlayFunction.SelectedBorderColor.Color).ToString();
             _LineColor = PlayFunction.SelectedBorderColor.Color;
-            _LineDashStyle = "Solid";
+            _LineDashStyle = PlayFunction.SelectedBorderStyle;
             _BackColor = DrawingTool.ToArgb(System.Windows.Media.Colors.Transparent).ToString();
-            _Name = "BrushObject" + DateTime.Now.ToString();
+            _Name = "BrushObject" + uniqueSuffix;
             _IsSelected = "0";
             _LayerIndex = 1;
             _OrderIndex = 1;
