@@ -151,7 +151,7 @@ namespace eBook.Model
 			obj.StrokeDashArray = PlayFunction.BorderStyleDefinition(PlayFunction.SelectedBorderStyle);
 			_LineDashStyle = PlayFunction.SelectedBorderStyle;
 			obj.StrokeThickness = PlayFunction.SelectedBorderWidth;
-			_PixelSize = 2;
+			_PixelSize = PlayFunction.SelectedBorderWidth;
         }
 
         public override void Initial()
@@ -682,8 +682,8 @@ namespace eBook.Model
             {
                 foreach (XElement p in linepath.Elements("Point"))
                 {
-                    p.Attribute("X").Value = ((int)(double.Parse(p.Attribute("X").Value) / ratioX)).ToString();
-                    p.Attribute("Y").Value = ((int)(double.Parse(p.Attribute("Y").Value) / ratioY)).ToString();
+                    p.Attribute("X").Value = ((int)(double.Parse(p.Attribute("X").Value, System.Globalization.CultureInfo.InvariantCulture) / ratioX)).ToString();
+                    p.Attribute("Y").Value = ((int)(double.Parse(p.Attribute("Y").Value, System.Globalization.CultureInfo.InvariantCulture) / ratioY)).ToString();
                 }
                 item.Add(linepath);
             }
