@@ -227,7 +227,7 @@ namespace eBook.Model
 
         /// <summary>
         /// Removes the handlers and nulls the references, so no other member may be called
-        /// afterwards. The slider mouse handlers and the volume binding are left attached.
+        /// afterwards. The slider mouse handlers and the volume binding are removed as well.
         /// </summary>
         public void Dispose()
         {
@@ -238,6 +238,9 @@ namespace eBook.Model
             _mediaToolbar1.BtnPlay.Click -= new RoutedEventHandler(PlayPause_Click);
             _mediaToolbar1.BtnStop.Click -= new RoutedEventHandler(Stop_Click);
             _mediaToolbar1.BtnMute.Click -= new RoutedEventHandler(Mute_Click);
+            _mediaToolbar1.VideoSlider.MouseEnter -= new System.Windows.Input.MouseEventHandler(SlideVideoToPosition_MouseLeftButtonDown);
+            _mediaToolbar1.VideoSlider.MouseLeave -= new System.Windows.Input.MouseEventHandler(SlideVideoToPosition_MouseLeftButtonUp);
+            _mediaToolbar1.VolumeSlider.ClearValue(Slider.ValueProperty);
             _mediaToolbar1 = null;
             
             _timer.Stop();
