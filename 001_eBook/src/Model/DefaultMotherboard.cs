@@ -776,7 +776,7 @@ namespace eBook.Model
                                                 DefaultMotherboard defaultMotherboard = defaultProject.CurrentProcedure.Motherboard as DefaultMotherboard;
                                                 if (defaultMotherboard != null)
                                                 {
-                                                    defaultMotherboard.playGroupPlayerObjectAnimation();
+                                                    isPageturnAnimationPlaying = defaultMotherboard.playGroupPlayerObjectAnimation();
                                                 }
                                             }
                                         }
@@ -1267,8 +1267,9 @@ namespace eBook.Model
                         }
                     }
                     // This runs once per outer element, after its whole list has been converted.
-                    // Entries collected so far are passed to LoadObjectsFromXML.
+                    // Entries collected for that element are passed to LoadObjectsFromXML.
                     this.LoadObjectsFromXML(newEles);
+                    newEles = new List<XElement>();
                 }
             }
         }
