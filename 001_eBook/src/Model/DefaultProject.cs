@@ -544,6 +544,8 @@ namespace eBook.Model
                 doc.Element("Dorsatro.EzSTEP").Element("User").Element("Profile").Element("ProcedureSliceList").Add(value);
             }
 
+            doc.Save(saveFilestream);
+
             FileInfo userFile = new FileInfo(PlayFunction.LoginUserName + ".xml");
 
             IsolatedStorageFileIO.SaveFileToIsolatedstorage(GlobalSetting.eBookIsolatedStorage, userFile);
@@ -680,14 +682,12 @@ namespace eBook.Model
                 foreach (XElement user in users)
                 {
 
-                    // Users are copied up to and including the current login. The loop stops at
-                    // the first match, so any users after it are dropped when the metadata node is
-                    // cleared.
+                    // Every existing user is copied, so none is dropped when the metadata node is
+                    // cleared. A match marks the current login as already present.
                     newUsers.Add(user);
                     if (user.Attribute("Name").Value == PlayFunction.LoginUserName)
                     {
                         isAdd = true;
-                        break;
                     }
 
                 }
@@ -948,7 +948,7 @@ namespace eBook.Model
                 int i = 0;
                 // Slice data is paired to slices by position. The i-th stored ProcedureSlice feeds
                 // the i-th slice in the list, and extra entries on either side are ignored.
-                XElement eleUserStore = doc.Element("Dorsatro.EzSTEP").Element("User").Element("store1").Element("ProcedureSliceList");
+                XElement eleUserStore = doc.Element("Dorsatro.EzSTEP").Element("User").Element("Profile").Element("ProcedureSliceList");
                 var els = eleUserStore.Elements("ProcedureSlice");
 
                 if (els == null)
