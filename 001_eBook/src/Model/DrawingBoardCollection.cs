@@ -285,6 +285,8 @@ using eBook.Model.ObjectV2;
             int tIndex = isWhiteboardExist(Slice);
             if (tIndex < 0)
             {
+                if (OpenedIndex != -1)
+                    PlayFunction.DrawingBoard.blackboard.Children.Remove(DrawingBoardList[OpenedIndex].canvas);
                 newDrawingBoard(Slice);
                 // The new board is the last entry in the list, so its index is Count - 1;
                 // OpenedIndex must be set before ReSizeWindow, which does nothing while it is -1.
