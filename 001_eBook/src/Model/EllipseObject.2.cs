@@ -148,8 +148,8 @@ namespace eBook.Model
             this._Identifier = eBook.Utility.MD5Core.GetHashString(typeof(EllipseObject).Name + DateTime.Now.ToString());
             this._BackColor = eBook.Utility.DrawingTool.ToArgb(Colors.Transparent).ToString();//"Transparent";
             this._ForeColor = eBook.Utility.DrawingTool.ToArgb(Colors.Black).ToString(); //"Black";//手繪的forecolor為黑色
-            // _BorderWidth is not set here, and DrawObject parses it, so it must come from XML or
-            // Clone before DrawObject runs.
+            // _BorderWidth matches the stroke thickness above, since DrawObject parses it.
+            this._BorderWidth = "3";
             this._BorderStyle = "Solid";
             this._BorderColor = eBook.Utility.DrawingTool.ToArgb(Colors.Black).ToString();//"Black"
             this._Name = typeof(EllipseObject).Name + "-" + DateTime.Now.ToString();
@@ -173,7 +173,7 @@ namespace eBook.Model
         public EllipseObject(XElement el)
             : this()
         {
-            base.LoadXML(el);
+            LoadXML(el);
             DrawObject();
         }
 
