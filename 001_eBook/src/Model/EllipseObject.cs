@@ -119,6 +119,7 @@ namespace eBook.Model
             this._LayerIndex = 1;
             this._OrderIndex = 1;
             this._PixelSize = 3.0;
+            this._BorderWidth = this._PixelSize.ToString(PlayFunction.CurrentCultureInfo);
             this._Visible = "true";
             // Removing the handlers before adding them keeps a single subscription per event.
             this.MouseEnter  -= new MouseEventHandler(OnMouseEnter);
@@ -129,7 +130,7 @@ namespace eBook.Model
 
         public EllipseObject(XElement el)
         {
-            base.LoadXML(el); 
+            LoadXML(el); 
             DrawObject();
         }
 
@@ -478,6 +479,7 @@ namespace eBook.Model
             this._PixelSize = w;
             Ellipse el = (Ellipse)this.obj;
             el.StrokeThickness = this._PixelSize;
+            this._BorderWidth = this._PixelSize.ToString(PlayFunction.CurrentCultureInfo);
             if (DirtyEvent != null)
             {
                 DirtyEvent(this, EventArgs.Empty);
@@ -555,7 +557,8 @@ namespace eBook.Model
             SaveObjectBaseInfo(el);
 
             el.Add(new XAttribute("BorderStyle", this._BorderStyle));
-            el.Add(new XAttribute("ShapeStyle", "Ellipse"));
+            el.Add(new XAttribute("ShapeStyle", this._ShapeStyle ?? "Ellipse"));
+            el.Add(new XAttribute("Brush", this._Brush ?? String.Empty));
             el.Add(new XAttribute("BorderColor", this._BorderColor));
             // The width is written from _PixelSize, which SetBorderWidth updates.
             el.Add(new XAttribute("BorderWidth", this._PixelSize));
