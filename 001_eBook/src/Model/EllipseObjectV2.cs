@@ -86,7 +86,7 @@ namespace eBook.Model
         {
             // LoadXML has to run before DrawObject, since DrawObject reads _BorderStyle,
             // _BorderColor, _PixelSize, OBJ_W and OBJ_H.
-            base.LoadXML(el);
+            LoadXML(el);
 
             DrawObject(); 
         }
@@ -107,9 +107,10 @@ namespace eBook.Model
         public override void Paint()
         {
             // Each visual change is copied to its saved field so that SaveObject writes what is
-            // shown. _BorderColor is not updated here, only _ForeColor.
+            // shown. Both _BorderColor and _ForeColor are updated here.
             obj.Stroke = PlayFunction.SelectedBorderColor;
             _ForeColor = DrawingTool.ToArgb(PlayFunction.SelectedBorderColor.Color).ToString();
+            _BorderColor = DrawingTool.ToArgb(PlayFunction.SelectedBorderColor.Color).ToString();
 
             obj.StrokeDashArray = PlayFunction.BorderStyleDefinition(PlayFunction.SelectedBorderStyle);
             _BorderStyle = PlayFunction.SelectedBorderStyle;
