@@ -244,7 +244,7 @@ namespace eBook.Model
         /// </summary>
         public ErasingPictureObject(XElement el)
         {
-            base.LoadXML(el);
+            LoadXML(el);
             DrawObject();
 
             behavior = new MouseDragElementBehavior();
@@ -559,6 +559,7 @@ namespace eBook.Model
                 obj.MouseLeftButtonDown -= obj_MouseLeftButtonDown;
                 obj.MouseLeftButtonUp -= obj_MouseLeftButtonUp;
                 obj.MouseMove -= obj_MouseMove;
+                this.Children.Remove(obj);
             }
 
             #endregion //Reset Erasing Rectangle Env
@@ -730,6 +731,7 @@ namespace eBook.Model
             // what get encoded here.
             WriteableBitmap writeableBimg = new WriteableBitmap(obj.Source as BitmapSource);
             _base64String = PlayFunction.GetBase64Image(writeableBimg);
+            el.Add(new XAttribute("Image", _base64String));
 
             return el;
         }
