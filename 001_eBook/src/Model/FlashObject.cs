@@ -661,7 +661,7 @@ namespace eBook.Model
             XElement el = new XElement("WhiteboardObject");
 
             // ShapeStyle is always written as "Rectangle", whatever value was loaded. Description
-            // and the flash file names are not written here, though LoadXML requires them.
+            // and the flash file names are written too, since LoadXML requires them.
             SaveObjectBaseInfo(el);
 
             el.Add(new XAttribute("BorderStyle", _BorderStyle));
@@ -669,6 +669,9 @@ namespace eBook.Model
             el.Add(new XAttribute("BorderColor", _BorderColor));
             el.Add(new XAttribute("BorderWidth", _PixelSize.ToString()));
             el.Add(new XAttribute("RectangleOrderIndex", _RectangleOrderIndex));
+            el.Add(new XAttribute("Description", _Description ?? string.Empty));
+            el.Add(new XAttribute("FlashFileName", _FlashFileName ?? string.Empty));
+            el.Add(new XAttribute("FlashFileNameMapping", _FlashFileNameMapping ?? string.Empty));
 
             return el;
         }
@@ -695,6 +698,9 @@ namespace eBook.Model
                 m._BorderColor = this._BorderColor;
                 m._BorderWidth = this._BorderWidth;
                 m._RectangleOrderIndex = this._RectangleOrderIndex;
+                m._FlashFileName = this._FlashFileName;
+                m._FlashFileNameMapping = this._FlashFileNameMapping;
+                m._Description = this._Description;
             }
         }
 
