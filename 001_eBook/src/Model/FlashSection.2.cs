@@ -1,5 +1,6 @@
 using System;
 using System.Xml.Linq;
+using System.Globalization;
 
 using System.Windows;
 using System.Windows.Controls;
@@ -167,10 +168,10 @@ namespace eBook.Model
             _InitialTargetSize.Width = width;
             _InitialTargetSize.Height = height;
 
-            // The position is applied only when both coordinates are strictly positive, so a clip
-            // at zero or a negative place keeps its previous Canvas position while its size still
+            // The position is applied only when both coordinates are not negative, so a clip
+            // at a negative place keeps its previous Canvas position while its size still
             // changes.
-            if (templeft > 0 && temptop > 0)
+            if (templeft >= 0 && temptop >= 0)
             {
                 this.SetValue(Canvas.LeftProperty, templeft);
                 this.SetValue(Canvas.TopProperty, temptop);
@@ -184,7 +185,7 @@ namespace eBook.Model
         /// <summary>
         /// Reads placement, scale and file details from one page element. Every attribute except
         /// FlashFirstFrameimage is required, and a missing one fails here before later fields are
-        /// set. Numbers are parsed with the current culture.
+        /// set. Numbers are parsed with the invariant culture.
         /// </summary>
         public void LoadXML(XElement el)
         {
@@ -195,10 +196,10 @@ namespace eBook.Model
 
 
             Rect tempRect = new Rect{
-                X = Double.Parse(el.Attribute("InitialBoundaryPoint.Bounds.Location.X").Value),
-                Y = Double.Parse(el.Attribute("InitialBoundaryPoint.Bounds.Location.Y").Value),
-                    Width=Double.Parse(el.Attribute("InitialBoundaryPoint.Bounds.Size.Width").Value),
-                    Height=Double.Parse(el.Attribute("InitialBoundaryPoint.Bounds.Size.Height").Value)
+                X = Double.Parse(el.Attribute("InitialBoundaryPoint.Bounds.Location.X").Value, CultureInfo.InvariantCulture),
+                Y = Double.Parse(el.Attribute("InitialBoundaryPoint.Bounds.Location.Y").Value, CultureInfo.InvariantCulture),
+                    Width=Double.Parse(el.Attribute("InitialBoundaryPoint.Bounds.Size.Width").Value, CultureInfo.InvariantCulture),
+                    Height=Double.Parse(el.Attribute("InitialBoundaryPoint.Bounds.Size.Height").Value, CultureInfo.InvariantCulture)
                 };
             _InitialBoundaryPoint = tempRect;
 
@@ -207,8 +208,8 @@ namespace eBook.Model
             // zero.
             tempRect = 
                 new Rect {        
-                    Width = Double.Parse(el.Attribute("InitialTargetSize.Width").Value),
-                    Height = Double.Parse(el.Attribute("InitialTargetSize.Height").Value)
+                    Width = Double.Parse(el.Attribute("InitialTargetSize.Width").Value, CultureInfo.InvariantCulture),
+                    Height = Double.Parse(el.Attribute("InitialTargetSize.Height").Value, CultureInfo.InvariantCulture)
                     };
                
             _InitialTargetSize = tempRect;
@@ -217,10 +218,10 @@ namespace eBook.Model
             
             tempRect = 
                 new Rect { 
-                X=Double.Parse(el.Attribute("Bounds.Location.X").Value),
-                Y = Double.Parse(el.Attribute("Bounds.Location.Y").Value),
-                Width = Double.Parse(el.Attribute("Bounds.Size.Width").Value),
-                Height = Double.Parse(el.Attribute("Bounds.Size.Height").Value)
+                X=Double.Parse(el.Attribute("Bounds.Location.X").Value, CultureInfo.InvariantCulture),
+                Y = Double.Parse(el.Attribute("Bounds.Location.Y").Value, CultureInfo.InvariantCulture),
+                Width = Double.Parse(el.Attribute("Bounds.Size.Width").Value, CultureInfo.InvariantCulture),
+                Height = Double.Parse(el.Attribute("Bounds.Size.Height").Value, CultureInfo.InvariantCulture)
                     };
 
 
@@ -228,8 +229,8 @@ namespace eBook.Model
 
             Point tempPt = new Point
                 {
-                    X=Double.Parse(el.Attribute("Scale.X").Value),
-                    Y = Double.Parse(el.Attribute("Scale.Y").Value)                    
+                    X=Double.Parse(el.Attribute("Scale.X").Value, CultureInfo.InvariantCulture),
+                    Y = Double.Parse(el.Attribute("Scale.Y").Value, CultureInfo.InvariantCulture)                    
                     };
             _Scale = tempPt;
             
