@@ -878,6 +878,7 @@ namespace eBook.Model
             {
                 corelationItemsDuplication.Add(item);
             }
+            objectsDuplication = new List<ISequencyRectangle>();
             CopyObjectsToList();
         }
 
