@@ -139,6 +139,7 @@ namespace eBook.Model {
             set { _xFileNameMapping = value; }
         }
         VideoObject VideoInnerObject = null;
+        private DispatcherTimer autoPlayTimer = null;
         public PictureScrollObject scrollpic = new PictureScrollObject();
         public RotationImageObject rotatepic = new RotationImageObject();
         public string isResponseMessage="0";
@@ -343,6 +344,7 @@ namespace eBook.Model {
         /// <param name="img">圖檔路徑</param>
         public IntroductionObject(Image img) {
             // Each handler is removed before it is added, so it is attached only once.
+            Frame = new Canvas();
             _FormatterType = "IntroductionObject";
             _Identifier = MD5Core.GetHashString("IntroductionObject" + DateTime.Now.ToString());
             _BackColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
@@ -366,7 +368,7 @@ namespace eBook.Model {
         public IntroductionObject(XElement el) {
             // LoadXML must come first: DrawObject reads Version, BorderStyle and the layout fields
             // that it sets.
-            base.LoadXML(el);
+            LoadXML(el);
             DrawObject();
         }
         public void ResotrePictureObjectPosition() {
@@ -1517,9 +1519,11 @@ namespace eBook.Model {
                 VideoInnerObject.Visibility = System.Windows.Visibility.Visible;
                 if (VideoInnerObject.AutoPlay) {//添加計時器，自動播放狀態才加入
                     // Autoplay is retried every 500 ms while the window is visible, because one
-                    // StartPlayVideo call may not reach Playing. The timer stops only once the
-                    // player reports Playing, and each opening starts a new timer.
+                    // StartPlayVideo call may not reach Playing. The timer stops once the player
+                    // reports Playing or the window is hidden, and each opening replaces it.
+                    if (autoPlayTimer != null) autoPlayTimer.Stop();
                     DispatcherTimer myDispatcherTimer = new DispatcherTimer();
+                    autoPlayTimer = myDispatcherTimer;
                     myDispatcherTimer.Interval = new TimeSpan(0, 0, 0, 0, 500);
                     myDispatcherTimer.Tick += (sender, ee) =>
                     {
@@ -1542,6 +1546,7 @@ namespace eBook.Model {
             // isOpening is cleared on every call, but the rest runs only while the window is
             // visible, so a second call sends no further CLOSE.
             isOpening = false;
+            if (autoPlayTimer != null) autoPlayTimer.Stop();
             if (popwindow != null) {
                 if (LayerCanvas != null && LayerCanvas.Visibility == Visibility.Visible) {
                     if (VideoInnerObject != null) {
