@@ -64,6 +64,7 @@ namespace eBook.Model
                                 if (corelationItemsDuplication[0].Identifier == ((LightableKeyboardButtonObject)temp).Identifier)
                                 {  
                                     //报告日志:
+                                    StepInfoOfThisSlice.answer = "Y";
                                     OperationActionLog.StepEvent(StepInfoOfThisSlice);
                                     if (_CorrectMode == "NoMsg")
                                     {
@@ -102,6 +103,7 @@ namespace eBook.Model
                             {
                                 // With several expected keys, each one hit is removed from the
                                 // working copy, so AfterCorrect sees only the keys still left.
+                                bool matched = false;
                                 for (int i = 0; i < corelationItemsDuplication.Count; i++)
                                 {
                                     //如果多个键中的某一个点击正确,移除此对象，显示钩子，判断是否点击完成。
@@ -109,13 +111,24 @@ namespace eBook.Model
                                     {
                                        
                                         
+                                        matched = true;
                                         corelationItemsDuplication.RemoveAt(i);
                                         ShowHook(temp);
                                         ShowCorrectMessageWindow(temp as WhiteboardObjectBase);
                                     }
                                 }
 
+                                if (!matched)
+                                {
+                                    //报告日志:
+                                    StepInfoOfThisSlice.answer = "N";
+                                    OperationActionLog.StepEvent(StepInfoOfThisSlice);
+                                    ShowErrorMessageWindow();
+                                    _errorTimeCount++;
+                                    return;
+                                }
                                 //报告日志:
+                                StepInfoOfThisSlice.answer = "Y";
                                 OperationActionLog.StepEvent(StepInfoOfThisSlice);
 
                                 AfterCorrect(temp as WhiteboardObjectBase);
@@ -176,7 +189,7 @@ namespace eBook.Model
                     {
                         if (block is TickImageObject)
                         {
-                            if (((TickImageObject)block).Identifier == ((LightableKeyboardSection)objectBase).Identifier)
+                            if (((TickImageObject)block).Identifier == ((LightableKeyboardButtonObject)objectBase).Identifier)
                             {
                             }
                         }
