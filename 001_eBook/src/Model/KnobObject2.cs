@@ -38,7 +38,11 @@ namespace eBook.Model
         // 用於泝源
         public double Degree1
         {
-            get { return Double.Parse(QuantifyDegreeAsString(_Degree)); }
+            get
+            {
+                double value;
+                return Double.TryParse(QuantifyDegreeAsString(_Degree), out value) ? value : _MinDegree;
+            }
         }
 
         private double _CircleCenterX;
@@ -210,6 +214,7 @@ namespace eBook.Model
         }
         public KnobObject2(XElement el)
         {
+            LoadXML(el);
             DrawObject();
         }
 
