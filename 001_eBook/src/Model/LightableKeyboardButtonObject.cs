@@ -253,18 +253,21 @@ namespace eBook.Model
             _InitialTargetSize.Height = parentH;
 
 
-            // The image cast assumes a background image was found when drawing; without one the
-            // button content is null and this throws.
+            // The image is resized only when a background image was found when drawing; without
+            // one the button content is null and only the button is placed.
             switch (_ShapeStyle)
             {
                 case "Rectangle":
-                    Image tmpImg = (Image)((Button)objButton).Content;
-                    // The image is 95 % of the box so the button border stays visible around it.
-                    tmpImg.Width = _BoundaryPoint.Width * 0.95;
-                    tmpImg.Height = _BoundaryPoint.Height * 0.95;
-                    tmpImg.Stretch = Stretch.Fill;
+                    Image tmpImg = ((Button)objButton).Content as Image;
+                    if (tmpImg != null)
+                    {
+                        // The image is 95 % of the box so the button border stays visible around it.
+                        tmpImg.Width = _BoundaryPoint.Width * 0.95;
+                        tmpImg.Height = _BoundaryPoint.Height * 0.95;
+                        tmpImg.Stretch = Stretch.Fill;
 
-                    tmpImg.Margin = new Thickness(0, 0, 0, 0);
+                        tmpImg.Margin = new Thickness(0, 0, 0, 0);
+                    }
                     
                     ((Button)objButton).Width = tmpObjectWidth;
                     ((Button)objButton).Height = tmpObjectHeight;
@@ -355,6 +358,7 @@ namespace eBook.Model
                             ((Ellipse)objButton).Fill = new SolidColorBrush(Colors.Yellow);
                             break;
                     }
+                    this.Children.Add((Ellipse)objButton);
                     break;
             }
         }
