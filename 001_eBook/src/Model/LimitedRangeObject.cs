@@ -535,6 +535,8 @@ namespace eBook.Model
 
         public override void ShowSequency(bool canShow)
         {
+            // txtSequency exists only when the rectangle was drawn.
+            if (txtSequency == null) return;
             if (canShow)
             {
                 txtSequency.Visibility = Visibility.Visible;
