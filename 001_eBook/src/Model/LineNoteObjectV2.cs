@@ -567,6 +567,10 @@ namespace eBook.Model
             this.IsChangeable = false;
             ((Shape)this.obj).StrokeDashArray = PlayFunction.BorderStyleDefinition(_LineDashStyle);//設定虛實線
 
+            // With no points there is no middle point for the dot and the note.
+            if (this.obj.Points.Count == 0)
+                return;
+
 
             //新增點以供移動
             Ellipse ell = new Ellipse();
