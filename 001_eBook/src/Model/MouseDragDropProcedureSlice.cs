@@ -793,7 +793,7 @@ namespace eBook.Model
                                 {
                                     foreach (UIElement child in HitPracticeImageSection.Children)
                                     {
-                                        if (child is ConnectorObject)
+                                        if (child is ConnectorObject && (child as ConnectorObject).IsCorrect(_objFrom.Identifier, _objTo.Identifier))
                                         {
                                             var cool = HitPracticeImageSection.Children.Where(i => i is PictureObject &&
                                                 (i as PictureObject).Identifier == (child as ConnectorObject).From);
@@ -1535,7 +1535,7 @@ namespace eBook.Model
 
 
         /// <summary>
-        /// Removes at most one connector: the first one that does not start at a PictureObject and
+        /// Removes at most one learner-drawn connector: the first one that does not start at a PictureObject and
         /// whose line through both end centres passes within 20 px of (x, y). The distance is taken
         /// to the whole straight line, so a point on its extension past either end also qualifies.
         /// </summary>
@@ -1561,7 +1561,7 @@ namespace eBook.Model
 
 
 
-                            if (!(whiteboardFrom is PictureObject))
+                            if (connectorObject.IsExamAnswer && !(whiteboardFrom is PictureObject))
                             {
                                 Point startPoint = new Point();
                                 startPoint.X = whiteboardFrom.OBJ_X + whiteboardFrom.OBJ_W / 2;
