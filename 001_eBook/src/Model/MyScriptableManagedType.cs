@@ -458,7 +458,7 @@ namespace eBook.Model
 						List<string> Status = new List<string> { "LoginID", "MaterialID", "StartTime", "EndTime", "Status" };
 						List<string> encodeList = new List<string> { "LoginID", "MaterialID", "StartTime", "EndTime", "Status" };
 						List<XElement> removeList = new List<XElement>();
-						var seterConf = doc.Descendants("Record_A").Descendants("DocumentElement").Descendants("SimMAGIC");
+						var seterConf = doc.Descendants("Record_A").Descendants("DocumentElement").Descendants("SimMAGIC").Elements();
 						foreach (var item in seterConf)
 						{
 							XElement setElement = item;
@@ -473,7 +473,7 @@ namespace eBook.Model
 						}
 						Status = new List<string> { "StepID", "KeyName", "InputAns", "Answer", "StepTime" };
 						encodeList = new List<string> { "StepID", "KeyName", "InputAns", "Answer", "StepTime" };
-						seterConf = doc.Descendants("Record_B").Descendants("DocumentElement").Descendants("SimMAGIC");
+						seterConf = doc.Descendants("Record_B").Descendants("DocumentElement").Descendants("SimMAGIC").Elements();
 						foreach (var item in seterConf)
 						{
 							XElement setElement = item;
@@ -502,7 +502,7 @@ namespace eBook.Model
 							, "Answer"
 							, "StepTime"
 						};
-						seterConf = doc.Descendants("Record_C").Descendants("DocumentElement").Descendants("SimMAGIC");
+						seterConf = doc.Descendants("Record_C").Descendants("DocumentElement").Descendants("SimMAGIC").Elements();
 						foreach (var item in seterConf)
 						{
 							XElement setElement = item;
@@ -536,6 +536,11 @@ namespace eBook.Model
 						SimServiceSoapClient wsClient = new SimServiceSoapClient(binding, ad);
 						wsClient.InsertExamRecordXMLCompleted += (s, ee) =>
 						{
+							if (ee.Error != null)
+							{
+								HtmlPage.Window.Invoke("FailandExit", Localization.FailsToCommunicateWitThePlatform + ee.Error.Message);
+								return;
+							}
 							Debug.WriteLine(ee.Result.ToString());
 							HtmlPage.Window.Invoke("exitOK");
 						};
