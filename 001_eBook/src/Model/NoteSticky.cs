@@ -446,6 +446,8 @@ namespace eBook.Model
         {
             Grid dargingbar = sender as Grid;
             isMouseCaptured = true;
+            mouseVerticalPosition = args.GetPosition(null).Y;
+            mouseHorizontalPosition = args.GetPosition(null).X;
             dargingbar.CaptureMouse();
         }
 
@@ -987,6 +989,12 @@ namespace eBook.Model
             el.Add(new XAttribute("ShapeStyle", "Rectangle"));
             // The type is written as its enum name, which the Type setter compares against.
             el.Add(new XAttribute("Type", type));
+            // LoadXML tells the type apart by the Contents attribute and reads strokes from the
+            // path list element.
+            if (type == NoteStickyType.TextObject)
+                el.Add(new XAttribute("Contents", contentText ?? ""));
+            else if (pointsXML != null)
+                el.Add(new XElement(pointsXML));
 
             string xaml = StringExtensions.MarginFilter(rtf.Xaml.ToString());
             el.Add(new XAttribute("Rtf", xaml));
