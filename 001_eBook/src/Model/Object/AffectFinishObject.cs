@@ -453,6 +453,11 @@ namespace eBook.Model.Object
                                     myDispatcherTimer.Interval = new System.TimeSpan(0, 0, 0, 0, 350);
                                     myDispatcherTimer.Tick += new EventHandler((sender, ee) =>
                                     {
+                                        if (!isOpen)
+                                        {
+                                            myDispatcherTimer.Stop();
+                                            return;
+                                        }
                                         VideoInnerObject.StartPlayVideo();
                                         if (VideoInnerObject.MediaObject.CurrentState == MediaElementState.Playing)
                                         {
@@ -694,6 +699,8 @@ namespace eBook.Model.Object
         /// </summary>
         public override void DrawObject()
         {
+            if (obj != null)
+                this.Children.Remove(obj);
             obj = new Rectangle();
             if (_ShapeStyle == "FillRectangle")
                 obj.Fill = DrawingTool.ColorParser(Brush);
@@ -1040,6 +1047,8 @@ namespace eBook.Model.Object
                     stop2.Color = eBook.Utility.DrawingTool.ToColor(colorstr);
                     stop2.Offset = 1;
                     gradientBrush.GradientStops.Add(stop2);
+                    if (borderbg != null && this.DisplayWindow.Children.Contains(borderbg))
+                        this.DisplayWindow.Children.Remove(borderbg);
                     borderbg = new Border();
                     // On this path the frame is 4 px smaller than 2*borderwidth larger, is shifted
                     // 2 px inward, and has rounded corners. Example: W=400 gives a width of 406
@@ -1051,6 +1060,7 @@ namespace eBook.Model.Object
                     borderbg.CornerRadius = new CornerRadius(borderwidth);
                     Canvas.SetTop(borderbg, -borderwidth + 2);
                     Canvas.SetLeft(borderbg, -borderwidth + 2);
+                    this.DisplayWindow.Children.Insert(0, borderbg);
                 }
             }
             else
