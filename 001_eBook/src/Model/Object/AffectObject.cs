@@ -15,8 +15,8 @@ namespace eBook.Model.Object
 {
     /// <summary>
     /// Invisible rectangular hotspot whose click toggles a hand marker and records the choice for
-    /// the current page in PlayFunction.affectTable. The marker image exists only after DrawObject
-    /// has run.
+    /// the current page in PlayFunction.affectTable. The marker image is created by DrawObject, or
+    /// on first use otherwise.
     /// </summary>
     public class AffectObject : WhiteboardObjectBase, ISaveable, ICloneable, IDeleteable
     {
@@ -243,10 +243,12 @@ namespace eBook.Model.Object
         }
 
         /// <summary>
-        /// Requires imgHand, which only CreateImageObject creates. This throws on an object built
-        /// with the Rectangle constructor unless DrawObject has run.
+        /// Requires imgHand, which only CreateImageObject creates. On an object built with the
+        /// Rectangle constructor it is created here on first use.
         /// </summary>
         public void UpdateImageHand() {
+            if (imgHand == null)
+                CreateImageObject();
             if (isSelected)
                 imgHand.Visibility = System.Windows.Visibility.Visible;
             else
@@ -594,6 +596,9 @@ namespace eBook.Model.Object
                 _BoundaryPoint.Y = newY;
                 _BoundaryPoint.Width = newW;
                 _BoundaryPoint.Height = newH;
+
+                if (imgHand != null)
+                    AdjustTickAndHandPos();
             }
             catch (Exception)
             {
@@ -742,6 +747,8 @@ namespace eBook.Model.Object
             OBJ.Add(new XAttribute("BorderColor", _BorderColor));
             OBJ.Add(new XAttribute("BorderWidth", _PixelSize.ToString()));
             OBJ.Add(new XAttribute("RectangleOrderIndex", _RectangleOrderIndex));
+            OBJ.Add(new XAttribute("AffectValue", AffectValue ?? string.Empty));
+            OBJ.Add(new XAttribute("Brush", _Brush ?? string.Empty));
             return OBJ;
         }
 
