@@ -300,14 +300,16 @@ namespace eBook.Model.Object
                     {
                         string sFilePath = Config.GetResourceURI(SimMAGICCoursePathFileName).ToString();
 
-                        PlayFunction.CalvaVo.MediaElement3.Source = (sFilePath.Substring(0, 1) == "/") ? new Uri(sFilePath, UriKind.Relative) : new Uri(sFilePath, UriKind.Absolute);
-
                         // Unlike the branch above, this toggles on the player's actual state
-                        // instead of a flag.
-                        if (PlayFunction.CalvaVo.MediaElement3.CurrentState == System.Windows.Media.MediaElementState.Playing)
+                        // instead of a flag; another clip playing is replaced by this one.
+                        Uri courseUri = (sFilePath.Substring(0, 1) == "/") ? new Uri(sFilePath, UriKind.Relative) : new Uri(sFilePath, UriKind.Absolute);
+                        if (PlayFunction.CalvaVo.MediaElement3.CurrentState == System.Windows.Media.MediaElementState.Playing && courseUri.Equals(PlayFunction.CalvaVo.MediaElement3.Source))
                             PlayFunction.CalvaVo.MediaElement3.Stop();
                         else
+                        {
+                            PlayFunction.CalvaVo.MediaElement3.Source = courseUri;
                             PlayFunction.CalvaVo.MediaElement3.Play();
+                        }
                     }
                     else
                     {
@@ -339,7 +341,7 @@ namespace eBook.Model.Object
                         string sTarget = PathUrl;
                         int iHttp = PathUrl.ToUpper().IndexOf("HTTP://");
                         int iFtp = PathUrl.ToUpper().IndexOf("FTP://");
-                        int iMailTo = PathUrl.ToUpper().IndexOf("MAILTO://");
+                        int iMailTo = PathUrl.ToUpper().IndexOf("MAILTO:");
                         int iHttps = PathUrl.ToUpper().IndexOf("HTTPS://");
                         int iFile = PathUrl.ToUpper().IndexOf("FILE://");
                         int iSum = iHttp & iFtp & iMailTo & iHttps & iFile;
@@ -418,7 +420,8 @@ namespace eBook.Model.Object
         public void OnMouseLeave()
         {
             if (PlayFunction.DrawingType != DrawingType.None
-                || PlayFunction.ScreenOpState != eBook.Utility.ScreenOpState.Normal)
+                || PlayFunction.ScreenOpState != eBook.Utility.ScreenOpState.Normal
+                || Config.HandCursorOnAction)
             {
                 PlayFunction.IsInActionAbleObject = false;
                 PlayFunction.IsInJumpObject = false;
