@@ -422,7 +422,7 @@ namespace eBook.Model.Object
                         if (rect != null)
                         {
                             //比對正確性
-                            if (rect.Answer.ToLower() == rect.TxtBox.Text.ToLower())
+                            if (rect.IsCaseSensitive ? rect.Answer == rect.TxtBox.Text : rect.Answer.ToLower() == rect.TxtBox.Text.ToLower())
                             {
                                 a.State = AnswerItemStateOption.rightAnsInput;
                             }
@@ -588,9 +588,9 @@ namespace eBook.Model.Object
                             state.UserAnswer = it.TxtBox.Text;
                             it.IsTyping = false;
                         }
-                        // This check is exact and case-sensitive. With no
+                        // Letter case counts only for a case-sensitive box, as when marking. With no
                         // InteractiveTouchRectangleObject in the group, the result stays true.
-                        bool result = state.UserAnswer == it.Answer;
+                        bool result = it.IsCaseSensitive ? state.UserAnswer == it.Answer : string.Equals(state.UserAnswer, it.Answer, StringComparison.CurrentCultureIgnoreCase);
 
                         flag = flag ? result : false;
                     }
