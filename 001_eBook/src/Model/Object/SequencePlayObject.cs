@@ -318,7 +318,8 @@ namespace eBook.Model.Object
             _mediaElement.MediaEnded -= MediaElement3OnMediaEnded; ;
             _mediaElement.MediaEnded += MediaElement3OnMediaEnded;
             isMediaPlaying = true;
-            PlayItemsList[CurrentPlayItemIdx].AdditionalFile.DrawWhenClick();
+            if (PlayItemsList[CurrentPlayItemIdx].AdditionalFile != null)
+                PlayItemsList[CurrentPlayItemIdx].AdditionalFile.DrawWhenClick();
             // After this increment the index points at the next clip, so MediaEnded uses index - 1
             // for the clip that just finished.
             CurrentPlayItemIdx++;
@@ -368,14 +369,17 @@ namespace eBook.Model.Object
                 // Waits the Delay in milliseconds of the clip about to play, not the one that
                 // ended, on the thread raising MediaEnded.
                 System.Threading.Thread.Sleep(PlayItemsList[CurrentPlayItemIdx].Delay);//延遲
-                PlayItemsList[CurrentPlayItemIdx - 1].AdditionalFile.Hidden();
+                if (PlayItemsList[CurrentPlayItemIdx - 1].AdditionalFile != null)
+                    PlayItemsList[CurrentPlayItemIdx - 1].AdditionalFile.Hidden();
                 PlayAudio();
             }
             else
             {
                 // At the end of the list, only the last shown page item is hidden.
-                if (CurrentPlayItemIdx > 0)
+                if (CurrentPlayItemIdx > 0 && PlayItemsList[CurrentPlayItemIdx - 1].AdditionalFile != null)
                     PlayItemsList[CurrentPlayItemIdx - 1].AdditionalFile.Hidden();
+                isMediaPlaying = false;
+                CurrentPlayItemIdx = 0;
             }
         }
         /// <summary>
