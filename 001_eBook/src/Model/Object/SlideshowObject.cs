@@ -43,7 +43,7 @@ namespace eBook.Model.Object
             set
             {
                 _BoundaryPoint.X = value;
-                obj.SetValue(Canvas.LeftProperty, _BoundaryPoint.X);
+                if (obj != null) obj.SetValue(Canvas.LeftProperty, _BoundaryPoint.X);
                 if (this.DirtyEvent != null) { this.DirtyEvent(this, EventArgs.Empty); }
             }
         }
@@ -54,7 +54,7 @@ namespace eBook.Model.Object
             set
             {
                 _BoundaryPoint.Y = value;
-                obj.SetValue(Canvas.TopProperty, _BoundaryPoint.Y);
+                if (obj != null) obj.SetValue(Canvas.TopProperty, _BoundaryPoint.Y);
                 if (this.DirtyEvent != null) { this.DirtyEvent(this, EventArgs.Empty); }
             }
         }
@@ -65,7 +65,7 @@ namespace eBook.Model.Object
             set
             {
                 _BoundaryPoint.Width = value;
-                obj.Width = _BoundaryPoint.Width;
+                if (obj != null) obj.Width = _BoundaryPoint.Width;
                 if (this.DirtyEvent != null) { this.DirtyEvent(this, EventArgs.Empty); }
             }
         }
@@ -76,7 +76,7 @@ namespace eBook.Model.Object
             set
             {
                 _BoundaryPoint.Height = value;
-                obj.Height = _BoundaryPoint.Height;
+                if (obj != null) obj.Height = _BoundaryPoint.Height;
                 if (this.DirtyEvent != null) { this.DirtyEvent(this, EventArgs.Empty); }
             }
         }
@@ -285,6 +285,8 @@ namespace eBook.Model.Object
         {
             BitmapImage bitmapImage = null;
 
+            if (i >= imagesCache.Count)
+                return null;
             bitmapImage = imagesCache[i];
 
             // A null slot is filled on first use. For an empty file name it stays null, and null
