@@ -86,7 +86,7 @@ namespace eBook.Model.ObjectV2
         {
             // The formatter type string names the add-in formatter that handles this object.
             this._FormatterType = "Dorsatro.AddIns.Whiteboard.AudioMemoObjectFormatter";
-            this._Identifier = (new Guid()).ToString();
+            this._Identifier = Guid.NewGuid().ToString();
         }
 
         /// <summary>
@@ -584,6 +584,7 @@ namespace eBook.Model.ObjectV2
             {
                 if (audioElementPlaying == false)
                 {
+                    if (media.Parent == null) this.Children.Add(media);
                     media.Play();
                     audioElementPlaying = true;
                 }
