@@ -184,7 +184,7 @@ namespace eBook.Model.ObjectV2
         /// </summary>
         public PhotoObject(XElement el)
         {
-            base.LoadXML(el);
+            LoadXML(el);
             DrawObject();
         }
         public override void Initial()
