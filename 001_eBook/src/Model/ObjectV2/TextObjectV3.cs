@@ -325,9 +325,9 @@ namespace eBook.Model.ObjectV2
                         }
 
                     }
-                    // An empty result never overwrites Content, so Content keeps its last
-                    // non-empty value. The page note list is refreshed only on a real change.
-                    if (!string.IsNullOrEmpty(c))
+                    // An empty result also overwrites a non-empty Content, so deleted text is not
+                    // kept. The page note list is refreshed only on a real change.
+                    if (!string.IsNullOrEmpty(c) || !string.IsNullOrEmpty(Content))
                     {
                         if (Content != c)
                         {
@@ -740,18 +740,19 @@ namespace eBook.Model.ObjectV2
         {
             // An empty note is deleted without asking. Otherwise deletion needs OK in the
             // confirmation box.
-            if (!HasContent()) Delete();
+            bool deleted = false;
+            if (!HasContent()) deleted = Delete();
             else
             {
                 MessageBoxResult mbr = MessageBox.Show(Localization.ConfirmToDeleteSelectedObjs, "", MessageBoxButton.OKCancel);
-                if (mbr == MessageBoxResult.OK) Delete();
+                if (mbr == MessageBoxResult.OK) deleted = Delete();
             }
             // Runs whether or not the note was deleted, so the page's note list and focus are
             // refreshed after either answer.
             PlayFunction.PlayController.PageNoteObjectsUpdate();
             PlayFunction.CalvaVo.FocusItemRTB.Focus();
             e.Handled = true;
-            if (Config.IsRecordByExternal)
+            if (Config.IsRecordByExternal && deleted)
             {
                 var t = SilverlightLearningRecord.Utility.Enums.NoteType.Undefine;
                 switch (DrawingMode)
@@ -815,6 +816,7 @@ namespace eBook.Model.ObjectV2
         /// </summary>
         /// <param name="el">XML文档</param>
         public TextObjectV3(XElement el)
+            : this()
         {
             base.LoadXML(el);
             LoadXML(el);
@@ -858,6 +860,8 @@ namespace eBook.Model.ObjectV2
         public void DargingBar_MouseLeftButtonDown(object sender, MouseEventArgs args)
         {
             Grid clickedRect = sender as Grid;
+            this.mouseVerticalPosition = args.GetPosition(null).Y;
+            this.mouseHorizontalPosition = args.GetPosition(null).X;
             this.isMouseCaptured = true;
             clickedRect.CaptureMouse();
         }
@@ -1016,7 +1020,7 @@ namespace eBook.Model.ObjectV2
                 _BoundaryPoint.Width = nw;
                 _BoundaryPoint.Height = nh;
                 DragingBar.Width = nw;
-                this.SetSize(new Point(nx, ny), new Point(nw, nh));
+                this.SetSize(new Point(nx, ny + DragingBarHeight), new Point(nx + nw, ny + DragingBarHeight + nh));
             }
             catch (Exception)
             {
@@ -1035,9 +1039,9 @@ namespace eBook.Model.ObjectV2
         {
             double diffW = p2.X - p1.X;
             double diffH = p2.Y - p1.Y;
-            // Only the Top edge uses this limit of 10. When it is hit, the height is taken from
-            // the current rtf height.
-            double minObjectH = 10;
+            // Only the Top edge uses this limit, the title bar height. When it is hit, the
+            // current height is kept.
+            double minObjectH = DragingBarHeight;
 
             switch (corner)
             {
@@ -1045,7 +1049,7 @@ namespace eBook.Model.ObjectV2
                     double neww7 = originH - diffH;
                     if (neww7 <= minObjectH)
                     {
-                        _BoundaryPoint.Height = rtf.Height;
+                        _BoundaryPoint.Height = base.Height;
                     }
                     else
                     {
@@ -1266,10 +1270,10 @@ namespace eBook.Model.ObjectV2
             if (PressentMode == PressentModes.Text)
             {
                 #region 显示文字
-                // Content takes precedence over the XAML. _rtf is used only when Content is empty,
-                // so a note saved with both reloads as one unformatted paragraph of Content at
-                // PlayFunction.FontSize, with "\n" separating the former paragraphs.
-                if (string.IsNullOrEmpty(Content) && !string.IsNullOrEmpty(_rtf))
+                // The XAML takes precedence over Content. Content is used only when _rtf is empty,
+                // and then reloads as one unformatted paragraph at PlayFunction.FontSize, with
+                // "\n" separating the former paragraphs.
+                if (!string.IsNullOrEmpty(_rtf))
                 {
                     //修复Content为空串后读档的问题
                     string tempRtf = _rtf;
@@ -1307,7 +1311,7 @@ namespace eBook.Model.ObjectV2
                 rtf.SetValue(Canvas.TopProperty, DragingBarHeight);
                 DragingBar.Width = OBJ_W;
             #endregion
-                if (this.stickyViewVisibility)
+                if (!this.stickyViewVisibility)
                 {
                     miniicon.Visibility = Visibility.Visible;
                     this.xEmptySpace.Visibility = Visibility.Collapsed;
@@ -1315,7 +1319,7 @@ namespace eBook.Model.ObjectV2
                     this.cover.Visibility = Visibility.Collapsed;
                     this.DragingBar.Visibility = Visibility.Collapsed;
                     this.Visible = "false";
-                    this.isminimize = false;
+                    this.isminimize = true;
                 }
                 else
                 {
@@ -1325,7 +1329,7 @@ namespace eBook.Model.ObjectV2
                     this.cover.Visibility = Visibility.Visible;
                     this.DragingBar.Visibility = Visibility.Visible;
                     this.Visible = "true";
-                    this.isminimize = true;
+                    this.isminimize = false;
                 }
             }
             else if (PressentMode == PressentModes.Draw)
@@ -1423,7 +1427,7 @@ namespace eBook.Model.ObjectV2
                 }
 
                 #endregion
-                if (this.stickyViewVisibility)
+                if (!this.stickyViewVisibility)
                 {
                     miniicon.Visibility = Visibility.Visible;
                     this.xEmptySpace.Visibility = Visibility.Collapsed;
@@ -1431,7 +1435,7 @@ namespace eBook.Model.ObjectV2
                     this.cover.Visibility = Visibility.Collapsed;
                     this.DragingBar.Visibility = Visibility.Collapsed;
                     this.Visible = "false";
-                    this.isminimize = false;
+                    this.isminimize = true;
                 }
                 else
                 {
@@ -1441,7 +1445,7 @@ namespace eBook.Model.ObjectV2
                     this.cover.Visibility = Visibility.Visible;
                     this.DragingBar.Visibility = Visibility.Visible;
                     this.Visible = "true";
-                    this.isminimize = true;
+                    this.isminimize = false;
                 }
                 #endregion
             }
