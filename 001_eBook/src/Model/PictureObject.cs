@@ -232,9 +232,8 @@ namespace eBook.Model
         {
             obj = img;
             _FormatterType = "PictureObject";
-            // The identifier hashes the time as formatted by DateTime.ToString, so two objects
-            // made within the same formatted second get the same value.
-            _Identifier = MD5Core.GetHashString("PictureObject" + DateTime.Now.ToString());
+            // The identifier hashes a new Guid, so each object gets its own value.
+            _Identifier = MD5Core.GetHashString("PictureObject" + Guid.NewGuid().ToString());
             _BackColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             _ForeColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             _PixelSize = 3;
@@ -275,11 +274,11 @@ namespace eBook.Model
 
             try
             {
-                // Every call puts a fresh behavior in the field, and the flag stops a second
-                // Attach to this element.
-                behavior = new MouseDragElementBehavior();
+                // A fresh behavior is put in the field only when none is attached, and the flag
+                // stops a second Attach to this element.
                 if (!isMouseDragBehaviorAttached)
                 {
+                    behavior = new MouseDragElementBehavior();
                     behavior.Attach(this);                    
                     Debug.WriteLine("[eBSLW24T01]: PicObj " + Identifier + " moveable now.");                 
                 }
