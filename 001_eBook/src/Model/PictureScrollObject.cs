@@ -392,12 +392,12 @@ namespace eBook.Model
 
                     CanMovePage = true;
                 }
-                // Sync offset as a fraction of the picture, read from tile2's own Canvas.Left, not
-                // from ScrollContent. With imageWidth 1000 and tile2 at -250 this sends 0.25. When
+                // Sync offset as a fraction of the picture, read from ScrollContent's Canvas.Left
+                // plus tile2's own. With imageWidth 1000 and the strip at -250 this sends 0.25. When
                 // looping, the three copies count as one strip: (250 + 1000) / 3000 ≈ 0.4167.
-                double sendoffsetX_Base = -Canvas.GetLeft(tile2) / imageWidth;
+                double sendoffsetX_Base = -(Canvas.GetLeft(content) + Canvas.GetLeft(tile2)) / imageWidth;
                 if (Looping)
-                    sendoffsetX_Base = (-Canvas.GetLeft(tile2) + imageWidth) / (imageWidth * 3);
+                    sendoffsetX_Base = (-(Canvas.GetLeft(content) + Canvas.GetLeft(tile2)) + imageWidth) / (imageWidth * 3);
                 // Horizontal messages always carry 0 as the Y part.
                 sendBookSyncMessage("SCROLLTO:" + sendoffsetX_Base + ";" + "0");
             }
@@ -454,9 +454,9 @@ namespace eBook.Model
 
                     CanMovePage = true;
                 }
-                double sendoffsetY_Base = -Canvas.GetTop(tile2) / imageHeight;
+                double sendoffsetY_Base = -(Canvas.GetTop(content) + Canvas.GetTop(tile2)) / imageHeight;
                 if (Looping)
-                    sendoffsetY_Base = (-Canvas.GetTop(tile2) + imageHeight) / (imageHeight * 3);
+                    sendoffsetY_Base = (-(Canvas.GetTop(content) + Canvas.GetTop(tile2)) + imageHeight) / (imageHeight * 3);
                 sendBookSyncMessage("SCROLLTO:0" + ";" + sendoffsetY_Base);
             }
         }
@@ -468,7 +468,7 @@ namespace eBook.Model
             {
                 if (!Looping)
                     this._direction = Directions.Paused;
-                else
+                else if (this._direction != Directions.Right)
                     this._direction = Directions.Left;
                 offsetBuffer = 0;
                 this.tile2.Opacity = 1;
@@ -484,14 +484,14 @@ namespace eBook.Model
                     }
                     CanMovePage = true;
                 }
-                else
+                else if (this._direction != Directions.Right)
                     this._direction = Directions.Left;
             }
             else if (Orientation == RotationOrientation.vertical)
             {
                 if (!Looping)
                     this._direction = Directions.Paused;
-                else
+                else if (this._direction != Directions.Down)
                     this._direction = Directions.Up;
 
                 offsetBuffer = 0;
@@ -508,7 +508,7 @@ namespace eBook.Model
                     }
                     CanMovePage = true;
                 }
-                else
+                else if (this._direction != Directions.Down)
                     this._direction = Directions.Up;
             }
         }
@@ -571,7 +571,7 @@ namespace eBook.Model
 
         public PictureScrollObject(XElement el)
         {
-            base.LoadXML(el);
+            this.LoadXML(el);
             DrawObject();
         }
 
@@ -590,8 +590,9 @@ namespace eBook.Model
         public override void Initial()
         {
             base.Initial();
-            // Subscribes without removing first. StartScroll and ReloadPicture remove the handler
-            // before adding it, and ReScaling calls this method on every rescale.
+            // Removes the handler before adding it, as StartScroll and ReloadPicture do, since
+            // ReScaling calls this method on every rescale.
+            CompositionTarget.Rendering -= new EventHandler(CompositionTarget_Rendering);
             CompositionTarget.Rendering += new EventHandler(CompositionTarget_Rendering);
         }
 
@@ -1348,6 +1349,8 @@ namespace eBook.Model
                 }
             }
 
+            if (Frame == null)
+                Frame = new Canvas();
             Frame.Clip = new RectangleGeometry
             {
                 RadiusX = 0,
@@ -1757,7 +1760,7 @@ namespace eBook.Model
                         // 1500 px on a 1500-wide tile give slices of 500, 250 and 750, so a tap at
                         // 600 picks index 1. Null entries are skipped but keep their index. A tap
                         // past every slice leaves index 0.
-                        partH = partH + (AllimagesCache[i].PixelWidth * (tile1.ActualWidth / partW));
+                        partH = partH + (AllimagesCache[i].PixelWidth * (picW / partW));
                         if (partH > imgDistance)
                         {
                             reImgChosen = i;
@@ -1787,7 +1790,7 @@ namespace eBook.Model
                 {
                     if (AllimagesCache[i] != null)
                     {
-                        partH = partH + (AllimagesCache[i].PixelHeight * (tile1.ActualHeight / partW));
+                        partH = partH + (AllimagesCache[i].PixelHeight * (picW / partW));
                         if (partH > imgDistance)
                         {
                             reImgChosen = i;
@@ -2168,12 +2171,12 @@ namespace eBook.Model
                 {
                     if (Looping)
                     {
-                        // Positions the three copies one imageWidth apart around tile2. With
-                        // imageWidth 1000 and offsetX 0.4167, tile2 goes to -1250, tile3 to -250
-                        // and tile1 to -2250.
+                        // Gives each copy the same offset inside its own frame; the frames already
+                        // sit one imageWidth apart. With imageWidth 1000 and offsetX 0.4167, every
+                        // tile goes to -250.
                         Canvas.SetLeft(tile3, -offsetX * imageWidth * 3 + imageWidth);
-                        Canvas.SetLeft(tile2, -offsetX * imageWidth * 3);
-                        Canvas.SetLeft(tile1, -offsetX * imageWidth * 3 - imageWidth);
+                        Canvas.SetLeft(tile2, -offsetX * imageWidth * 3 + imageWidth);
+                        Canvas.SetLeft(tile1, -offsetX * imageWidth * 3 + imageWidth);
                     }
                     else
                     {
@@ -2186,8 +2189,8 @@ namespace eBook.Model
                     if (Looping)
                     {
                         Canvas.SetTop(tile3, -offsetY * imageHeight * 3 + imageHeight);
-                        Canvas.SetTop(tile2, -offsetY * imageHeight * 3);
-                        Canvas.SetTop(tile1, -offsetY * imageHeight * 3 - imageHeight);
+                        Canvas.SetTop(tile2, -offsetY * imageHeight * 3 + imageHeight);
+                        Canvas.SetTop(tile1, -offsetY * imageHeight * 3 + imageHeight);
                     }
                     else
                     {
