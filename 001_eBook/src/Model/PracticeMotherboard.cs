@@ -455,6 +455,7 @@ namespace eBook.Model
                             IntroductionWindow = introductionObject.LayerCanvas;
                             (section).Children.Add(IntroductionWindow);
                             introductionObject.PopWinwodow();
+                            break;
                         }
                     }
 
@@ -582,7 +583,7 @@ namespace eBook.Model
                                     if (olditem.TxtBox != null)
                                     {
                                         olditem.IsTyping = false;
-                                        olditem.TxtBox.LostFocus -= new RoutedEventHandler(OnTextBoxLostFocus);
+                                        olditem.OnTextBoxLostFocusEvent -= new EventHandler(OnTextBoxLostFocus);
                                     }
                                 }
 
@@ -590,6 +591,7 @@ namespace eBook.Model
                         }
                     }
                     Obj.IsTyping = true;
+                    Obj.OnTextBoxLostFocusEvent += new EventHandler(OnTextBoxLostFocus);
                 }
 
 
