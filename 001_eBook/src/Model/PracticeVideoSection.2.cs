@@ -71,7 +71,8 @@ namespace eBook.Model
 
         public new void SetVolume(double volume) 
         {
-            this._ObjMedia.Volume = volume;
+            if (this._ObjMedia != null)
+                this._ObjMedia.Volume = volume;
         }
        
         
