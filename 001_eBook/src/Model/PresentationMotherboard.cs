@@ -115,7 +115,6 @@ namespace eBook.Model
                         }
 
                         this.Children.Add(_Section as UIElement);
-                        this.Background = new SolidColorBrush(Colors.Magenta);
                         (_Section as PresentationImageSection).Initial();
                         (_Section as PresentationImageSection).LoadXML(xe);
                         (_Section as PresentationImageSection).DrawObject();
