@@ -586,7 +586,10 @@ namespace eBook.Model
             }
             else
             {
-                this.obj.Fill = new SolidColorBrush(Colors.Transparent);
+                if (this._ShapeStyle == "FillRectangle")
+                    this.obj.Fill = DrawingTool.ColorParser(Brush);
+                else
+                    this.obj.Fill = new SolidColorBrush(Colors.Transparent);
                 this.obj.Opacity = 1;
             }
         }
@@ -604,7 +607,8 @@ namespace eBook.Model
             XElement element = new XElement("WhiteboardObject");
             SaveObjectBaseInfo(element);
             element.Add(new XAttribute("BorderStyle", _BorderStyle));
-            element.Add(new XAttribute("ShapeStyle", "Rectangle"));
+            element.Add(new XAttribute("ShapeStyle", _ShapeStyle ?? "Rectangle"));
+            element.Add(new XAttribute("Brush", _Brush));
             element.Add(new XAttribute("BorderColor", _BorderColor));
             element.Add(new XAttribute("BorderWidth", _PixelSize.ToString()));
             element.Add(new XAttribute("RectangleOrderIndex", _RectangleOrderIndex));
@@ -638,7 +642,8 @@ namespace eBook.Model
                 to._BorderStyle = this._BorderStyle;
                 to._ShapeStyle = this._ShapeStyle;
                 to._BorderColor = this._BorderColor;
-                to._BorderWidth = this._BorderWidth;
+                to._Brush = this._Brush;
+                to._BorderWidth = this.obj.StrokeThickness;
                 to._RectangleOrderIndex = this._RectangleOrderIndex;
             }
         }
