@@ -210,6 +210,7 @@ namespace eBook.Model
         {
             obj.Stroke = PlayFunction.SelectedBorderColor;
             this._ForeColor = DrawingTool.ToArgb(PlayFunction.SelectedBorderColor.Color).ToString();
+            this._BorderColor = DrawingTool.ToArgb(PlayFunction.SelectedBorderColor.Color).ToString();
 
             //Decorate the border 1.)Border Color            
             obj.StrokeDashArray = PlayFunction.BorderStyleDefinition(PlayFunction.SelectedBorderStyle);
