@@ -181,6 +181,7 @@ namespace eBook.Model
         /// </summary>
         private int AutoplayInterval = 1000;
         private bool looping = false;
+        private bool autoplay = false;
 
         private bool pinchZoomEnable = true;
 
@@ -336,7 +337,7 @@ namespace eBook.Model
         /// </summary>
         public RotationImageObject(XElement el)
         {
-            base.LoadXML(el);
+            this.LoadXML(el);
             this.DrawObject();
         }
 
@@ -632,6 +633,7 @@ namespace eBook.Model
                     // present. Int32.Parse throws on a non-numeric interval.
                     CompositionTarget.Rendering -= new EventHandler(CompositionTarget_Rendering);
                     CompositionTarget.Rendering += new EventHandler(CompositionTarget_Rendering);
+                    autoplay = true;
                     // Starting the clock now makes the first advance wait one full interval.
                     preTime = DateTime.Now.Ticks;
                 }
@@ -810,10 +812,15 @@ namespace eBook.Model
                     tempImage.Source = obj.Source;
 
                 }
-                changeImageLength = Convert.ToInt32(obj.ActualWidth/ rotateImagesFilenameList.Count);
+                changeImageLength = Math.Max(1, Convert.ToInt32(obj.ActualWidth/ rotateImagesFilenameList.Count));
             };
             obj.Source = GetImage(0);
             this.currentPosition = 0;
+            if (autoplay)
+            {
+                CompositionTarget.Rendering -= new EventHandler(CompositionTarget_Rendering);
+                CompositionTarget.Rendering += new EventHandler(CompositionTarget_Rendering);
+            }
             // tempImage is added first so obj draws above it and receives the pointer.
             this.Children.Add(tempImage);
             this.Children.Add(obj);
@@ -1031,6 +1038,15 @@ namespace eBook.Model
 
             el.Add(new XAttribute("ShapeStyle", "Rectangle"));
             el.Add(new XAttribute("XFileName", _xFileName));
+            if (this.rotateImagesList != null)
+                el.Add(new XElement(this.rotateImagesList));
+            el.Add(new XAttribute("Looping", looping ? "1" : "0"));
+            el.Add(new XAttribute("PinchZoom", pinchZoomEnable ? "1" : "0"));
+            if (autoplay)
+            {
+                el.Add(new XAttribute("Autoplay", "1"));
+                el.Add(new XAttribute("AutoplayInterval", AutoplayInterval));
+            }
 
 
             // obj.Source must be a BitmapSource.
@@ -1087,6 +1103,7 @@ namespace eBook.Model
         /// </summary>
         public override void Release()
         {
+            CompositionTarget.Rendering -= new EventHandler(CompositionTarget_Rendering);
             if (this.imagesCache != null)
             {
                 for (int i = 0; i < this.imagesCache.Count; i++)
