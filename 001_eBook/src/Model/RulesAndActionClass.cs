@@ -104,13 +104,17 @@ namespace eBook.Model
             }          
             if (xml.Attribute("Operator") != null)
             {
-                // "lessorequal" is accepted as an alias, in any case. Other names must match an
+                // "lessorequal" and "greaterorequal" are accepted as aliases, in any case. Other names must match an
                 // enum name in exact case because IsDefined is case-sensitive. Unmatched text
                 // leaves equal.
                 var optext = xml.Attribute("Operator").Value.ToLower();
                 if (optext == "equalorless" || optext == "lessorequal")
                 {
                     Operator = OperatorTypes.equalorless;
+                }
+                else if (optext == "greaterorequal")
+                {
+                    Operator = OperatorTypes.greaterorequa1;
                 }
                 else
                 {
