@@ -83,6 +83,7 @@ namespace eBook.Model
             {
                 _BoundaryPoint.X = value;
                 outerRectangle.SetValue(Canvas.LeftProperty, _BoundaryPoint.X);
+                innerRectangle.SetValue(Canvas.LeftProperty, _BoundaryPoint.X);
             }
         }
 
@@ -93,6 +94,7 @@ namespace eBook.Model
             {
                 _BoundaryPoint.Y = value;
                 outerRectangle.SetValue(Canvas.TopProperty, _BoundaryPoint.Y);
+                innerRectangle.SetValue(Canvas.TopProperty, _BoundaryPoint.Y);
             }
         }
 
@@ -103,6 +105,7 @@ namespace eBook.Model
             {
                 _BoundaryPoint.Width = value;
                 outerRectangle.Width = _BoundaryPoint.Width;
+                innerRectangle.Width = _BoundaryPoint.Width;
             }
         }
 
@@ -113,6 +116,7 @@ namespace eBook.Model
             {
                 _BoundaryPoint.Height = value;
                 outerRectangle.Height = _BoundaryPoint.Height;
+                innerRectangle.Height = _BoundaryPoint.Height;
             }
         }
 
@@ -626,6 +630,7 @@ namespace eBook.Model
             elWhiteboardObject.Add(new XAttribute("BorderColor", _BorderColor));
             elWhiteboardObject.Add(new XAttribute("BorderWidth", _PixelSize.ToString()));
             elWhiteboardObject.Add(new XAttribute("RectangleOrderIndex", _RectangleOrderIndex));
+            elWhiteboardObject.Add(new XAttribute("BrushColor", _Brush));
            
             return elWhiteboardObject;
         }
