@@ -59,6 +59,7 @@ namespace eBook.Model
             {
                 _BoundaryPoint.X = value;
                 outerRectangle.SetValue(Canvas.LeftProperty, _BoundaryPoint.X); ;
+                innerRectangle.SetValue(Canvas.LeftProperty, _BoundaryPoint.X);
             }
         }
         public override double OBJ_Y
@@ -71,6 +72,7 @@ namespace eBook.Model
             {
                 _BoundaryPoint.Y = value;
                 outerRectangle.SetValue(Canvas.TopProperty, _BoundaryPoint.Y);
+                innerRectangle.SetValue(Canvas.TopProperty, _BoundaryPoint.Y);
             }
         }
         public override double OBJ_W
@@ -83,6 +85,7 @@ namespace eBook.Model
             {
                 _BoundaryPoint.Width = value;
                 outerRectangle.Width = _BoundaryPoint.Width;
+                innerRectangle.Width = _BoundaryPoint.Width;
             }
         }
         public override double OBJ_H
@@ -95,6 +98,7 @@ namespace eBook.Model
             {
                 _BoundaryPoint.Height = value;
                 outerRectangle.Height = _BoundaryPoint.Height;
+                innerRectangle.Height = _BoundaryPoint.Height;
             }
         }
 
@@ -572,6 +576,7 @@ namespace eBook.Model
                 objectEl.Add(new XAttribute("BorderColor", _BorderColor));
                 objectEl.Add(new XAttribute("BorderWidth", _PixelSize.ToString()));
             objectEl.Add(new XAttribute("RectangleOrderIndex", _RectangleOrderIndex));
+            objectEl.Add(new XAttribute("BrushColor", _Brush));
             return objectEl;
         }
 
