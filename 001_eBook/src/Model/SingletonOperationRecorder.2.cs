@@ -85,8 +85,8 @@ namespace eBook.Model
 
         /// <summary>
         /// Starts a session. With login required and no user yet, recording starts only after the
-        /// login window closes; with login required and a user already set, nothing is started
-        /// here.
+        /// login window closes; with login required and a user already set, recording starts
+        /// right away.
         /// </summary>
         public void enso()
         {
@@ -109,6 +109,11 @@ namespace eBook.Model
 
                     };
                     clw.ShowDialog();
+                }
+                else
+                {
+                    Instance.StartRecording();
+                    if (ReadyToRecord != null) ReadyToRecord(this, EventArgs.Empty);
                 }
                 
             }
@@ -226,9 +231,10 @@ namespace eBook.Model
                     if (Config.AskLoginBeforeOperation)
                     {
                         Debug.WriteLine("[REC] StopRecording");
-                        // With login asked up front, this path never calls SaveRecord, so the
-                        // finished operation is not appended to storage here.
+                        // With login asked up front, the account is already known, so the
+                        // finished operation is appended to storage as it is.
                         IsRecording = false;
+                        SaveRecord();
                         ChildWindowOperationRecordsExporter cworexp = new ChildWindowOperationRecordsExporter();
                         if (string.IsNullOrEmpty(Config.WebserviceURL))
                         {
@@ -260,6 +266,17 @@ namespace eBook.Model
                             };
                             clw.ShowDialog();
                         }
+                        else
+                        {
+                            Debug.WriteLine("[REC] StopRecording");
+                            IsRecording = false;
+                            SaveRecord();
+                            ChildWindowOperationRecordsExporter cworexp = new ChildWindowOperationRecordsExporter();
+                            if (string.IsNullOrEmpty(Config.WebserviceURL))
+                            {
+                                cworexp.Show();
+                            }
+                        }
                     }
                 };
                 // Without the score report, the same stop logic runs immediately instead of on
@@ -271,6 +288,7 @@ namespace eBook.Model
                     {
                         Debug.WriteLine("[REC] StopRecording");
                         IsRecording = false;
+                        SaveRecord();
                         ChildWindowOperationRecordsExporter cworexp = new ChildWindowOperationRecordsExporter();
                         if (string.IsNullOrEmpty(Config.WebserviceURL))
                         {
@@ -279,8 +297,8 @@ namespace eBook.Model
                     }
                     else
                     {
-                        // If a user ID is already set, this branch does nothing, so IsRecording
-                        // stays true and nothing is saved.
+                        // If a user ID is already set, the operation is saved under it right
+                        // away.
                         if (String.IsNullOrEmpty(PlayFunction.PracticingUserID))
                         {
                             ChildWindowLoginWindow clw = new ChildWindowLoginWindow();
@@ -301,6 +319,17 @@ namespace eBook.Model
                                 }
                             };
                             clw.ShowDialog();
+                        }
+                        else
+                        {
+                            Debug.WriteLine("[REC] StopRecording");
+                            IsRecording = false;
+                            SaveRecord();
+                            ChildWindowOperationRecordsExporter cworexp = new ChildWindowOperationRecordsExporter();
+                            if (string.IsNullOrEmpty(Config.WebserviceURL))
+                            {
+                                cworexp.Show();
+                            }
                         }
                     }
                 }
