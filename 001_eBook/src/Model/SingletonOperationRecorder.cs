@@ -385,7 +385,8 @@ namespace eBook.Model
         #region code operation recoder
 
         /// <summary>
-        /// Recording starts here only when no login is asked for, or once the login window closes.
+        /// Recording starts here when no login is asked for or a user is already set, else once
+        /// the login window closes.
         /// </summary>
         public void enso()
         { 
@@ -407,6 +408,12 @@ namespace eBook.Model
                         }
                     };
                     wdLogin.ShowDialog();
+                }
+                else
+                {
+                    Instance.StartRecording();
+                    if (ReadyToRecord != null)
+                        ReadyToRecord(this, EventArgs.Empty);
                 }
             }
             else
@@ -469,16 +476,16 @@ namespace eBook.Model
                     XElement ele = SingletonOperationRecorder.Instance.SingleOperationRecord.GetStepsRecordXmlElementWithAction();
                     int score = SingletonOperationRecorder.Instance.SingleOperationRecord.ScoreOfThisTime();
                     scorewindow.SetScore(score);
-                    // This runs only after the score window closes. SaveRecord runs only in the
-                    // branch where no login is asked before operation and the user ID is still
-                    // empty. In that branch the login is taken now and written into the finished
-                    // record before saving.
+                    // This runs only after the score window closes. Without a login asked before
+                    // the operation and with the user ID still empty, the login is taken now and
+                    // written into the finished record before saving.
                     scorewindow.Closed += new EventHandler(delegate(object ss, EventArgs ess)
                         {
                             if (Config.AskLoginBeforeOperation == true)
                             {
                                 System.Diagnostics.Debug.WriteLine("[REC] StopRecording");
                                 IsRecording = false;
+                                SaveRecord();
 
                                 ChildWindowOperationRecordsExporter a = new ChildWindowOperationRecordsExporter();
                                 // The exporter window is shown only when no web service URL is
@@ -519,6 +526,16 @@ namespace eBook.Model
                                     };
                                     wdLogin.ShowDialog();
                                 }
+                                else
+                                {
+                                    IsRecording = false;
+                                    SaveRecord();
+                                    ChildWindowOperationRecordsExporter a = new ChildWindowOperationRecordsExporter();
+                                    if (string.IsNullOrEmpty(Config.WebserviceURL))
+                                    {
+                                        a.Show();
+                                    }
+                                }
                             }
                         }
                     );
@@ -532,6 +549,7 @@ namespace eBook.Model
                         {
                             System.Diagnostics.Debug.WriteLine("[REC] StopRecording");
                             IsRecording = false;
+                            SaveRecord();
 
                             ChildWindowOperationRecordsExporter a = new ChildWindowOperationRecordsExporter();
                             if (string.IsNullOrEmpty(Config.WebserviceURL))
@@ -566,6 +584,16 @@ namespace eBook.Model
                                     }
                                 };
                                 wdLogin.ShowDialog();
+                            }
+                            else
+                            {
+                                IsRecording = false;
+                                SaveRecord();
+                                ChildWindowOperationRecordsExporter a = new ChildWindowOperationRecordsExporter();
+                                if (string.IsNullOrEmpty(Config.WebserviceURL))
+                                {
+                                    a.Show();
+                                }
                             }
                         }
                     }
