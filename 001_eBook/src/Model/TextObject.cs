@@ -672,7 +672,7 @@ namespace eBook.Model
                     // Removes every Background="..." attribute from the saved XAML before loading
                     // it, so only the box's own background applies. For example, <Run
                     // Background="#FF00FF00" Text="a"/> becomes <Run  Text="a"/>.
-                    while (tempOriginal.Contains("Background"))
+                    while (tempOriginal.Contains("Background=\""))
                     {
                         string temp1 = tempOriginal.Substring(0, tempOriginal.IndexOf("Background=\""));
                         // 12 is the length of Background=" so temp2 starts at the attribute value.
