@@ -358,7 +358,7 @@ namespace eBook.Model
             this.DragingBar.Visibility = Visibility.Visible;
         }
 
-        public TextObjectV2(XElement el)
+        public TextObjectV2(XElement el) : this()
         {
             // The base reads the shared attributes first, then this class reads its own, and only
             // then is the content drawn.
@@ -401,6 +401,8 @@ namespace eBook.Model
         {
             Grid circle = sender as Grid;
             this.isMouseCaptured = true;
+            this.mouseVerticalPosition = args.GetPosition(null).Y;
+            this.mouseHorizontalPosition = args.GetPosition(null).X;
             // Capturing the mouse keeps move events coming while the pointer is outside the bar
             // during a drag.
             circle.CaptureMouse();
@@ -466,8 +468,8 @@ namespace eBook.Model
                 // box 200 by 150 at top 30.
                 _canvasBase.SetValue(Canvas.TopProperty, p2.Y - this.DragingBarHeight);
                 _BoundaryPoint.Y = (p2.Y - this.DragingBarHeight);
-                _canvasBase.Height = Math.Abs(p2.Y - p1.Y + this.DragingBarHeight);
-                _BoundaryPoint.Height = Math.Abs(p2.Y - p1.Y + this.DragingBarHeight);
+                _canvasBase.Height = Math.Abs(p2.Y - p1.Y) + this.DragingBarHeight;
+                _BoundaryPoint.Height = Math.Abs(p2.Y - p1.Y) + this.DragingBarHeight;
             }
             else//往下移動
             {
@@ -565,7 +567,7 @@ namespace eBook.Model
                     //只可以調整制定的最小值
                     if (newH <= minSize)
                     {
-                        this._BoundaryPoint.Height = rtf.Height;
+                        this._BoundaryPoint.Height = rtf.Height + this.DragingBarHeight;
                     }
                     else
                     {
@@ -582,7 +584,7 @@ namespace eBook.Model
                         if (newW <= minSize || newH <= minSize)
                         {
                             this._BoundaryPoint.Width = rtf.Width;
-                            this._BoundaryPoint.Height = rtf.Height;
+                            this._BoundaryPoint.Height = rtf.Height + this.DragingBarHeight;
                         }
                         else
                         {
@@ -620,7 +622,7 @@ namespace eBook.Model
                         if (newW <= minSize || newH <= minSize)
                         {
                             this._BoundaryPoint.Width = rtf.Width;
-                            this._BoundaryPoint.Height = rtf.Height;
+                            this._BoundaryPoint.Height = rtf.Height + this.DragingBarHeight;
                         }
                         else
                         {
@@ -640,7 +642,7 @@ namespace eBook.Model
                         if (newW <= minSize || newH <= minSize)
                         {
                             this._BoundaryPoint.Width = rtf.Width;
-                            this._BoundaryPoint.Height = rtf.Height;
+                            this._BoundaryPoint.Height = rtf.Height + this.DragingBarHeight;
                         }
                         else
                         {
@@ -673,7 +675,7 @@ namespace eBook.Model
                         if (newW <= minSize || newH <= minSize)
                         {
                             this._BoundaryPoint.Width = rtf.Width;
-                            this._BoundaryPoint.Height = rtf.Height;
+                            this._BoundaryPoint.Height = rtf.Height + this.DragingBarHeight;
                         }
                         else
                         {
@@ -689,7 +691,7 @@ namespace eBook.Model
                        //只可以調整制定的最小值
                         if (newH <= minSize)
                         {
-                            this._BoundaryPoint.Height = rtf.Height;
+                            this._BoundaryPoint.Height = rtf.Height + this.DragingBarHeight;
                         }
                         else
                         {
