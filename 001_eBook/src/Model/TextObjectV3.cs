@@ -292,7 +292,7 @@ namespace eBook.Model
 		/// Used when loading a saved page. The base fields must be loaded before this class's
 		/// attributes, and DrawObject needs both to size and fill the box.
 		/// </summary>
-		public TextObjectV3(XElement el)
+		public TextObjectV3(XElement el) : this()
         {
             base.LoadXML(el);
             this.LoadXML(el);
@@ -322,6 +322,8 @@ namespace eBook.Model
 		public void DargingBar_MouseLeftButtonDown(object sender, MouseEventArgs args)
         {
         	Grid rectangle = sender as Grid;
+            mouseVerticalPosition = args.GetPosition(null).Y;
+            mouseHorizontalPosition = args.GetPosition(null).X;
             isMouseCaptured = true;
             rectangle.CaptureMouse();
         }
@@ -466,9 +468,9 @@ namespace eBook.Model
                     tempH1 = originH - dy;
                     if (tempH1 <= limitH)
                     {
-                        // rtf.Height leaves out the drag bar, so this fallback makes the bounds
-                        // one bar height shorter than the object.
-                        this._BoundaryPoint.Height = this.rtf.Height;
+                        // rtf.Height leaves out the drag bar, so this fallback adds the bar
+                        // height back to match the object.
+                        this._BoundaryPoint.Height = this.rtf.Height + this.DragingBarHeight;
                     }
                     else
                     {
@@ -484,7 +486,7 @@ namespace eBook.Model
                     if (tempW1 <= limitW || tempH1 <= limitH)
                     {
                         this._BoundaryPoint.Width = this.rtf.Width;
-                        this._BoundaryPoint.Height = this.rtf.Height;
+                        this._BoundaryPoint.Height = this.rtf.Height + this.DragingBarHeight;
                     }
                     else
                     {
@@ -518,7 +520,7 @@ namespace eBook.Model
                     if (tempW1 <= limitW || tempH1 <= limitH)
                     {
                         this._BoundaryPoint.Width = this.rtf.Width;
-                        this._BoundaryPoint.Height = this.rtf.Height;
+                        this._BoundaryPoint.Height = this.rtf.Height + this.DragingBarHeight;
                     }
                     else
                     {
@@ -536,7 +538,7 @@ namespace eBook.Model
                     if (tempW1 <= limitW || tempH1 <= limitH)
                     {
                         this._BoundaryPoint.Width = this.rtf.Width;
-                        this._BoundaryPoint.Height = this.rtf.Height;
+                        this._BoundaryPoint.Height = this.rtf.Height + this.DragingBarHeight;
                     }
                     else
                     {
@@ -567,7 +569,7 @@ namespace eBook.Model
                     if (tempW1 <= limitW || tempH1 <= limitH)
                     {
                         this._BoundaryPoint.Width = this.rtf.Width;
-                        this._BoundaryPoint.Height = this.rtf.Height;
+                        this._BoundaryPoint.Height = this.rtf.Height + this.DragingBarHeight;
                     }
                     else
                     {
@@ -583,7 +585,7 @@ namespace eBook.Model
                     tempH1 = originH + dy;
                     if (tempH1 <= limitH)
                     {
-                        this._BoundaryPoint.Height = this.rtf.Height;
+                        this._BoundaryPoint.Height = this.rtf.Height + this.DragingBarHeight;
                     }
                     else
                     {
