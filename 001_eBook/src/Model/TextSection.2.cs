@@ -567,9 +567,9 @@ namespace eBook.Model
                 this.Children.Add(rtf);
             }
 
-            // Transform mode applies its layout right away, which reads hasTextSection from the
-            // parent, so the parent must already be a DefaultMotherboard.
-            if ( Config.UsingTransform )
+            // Transform mode applies its layout right away when the parent is already a
+            // DefaultMotherboard, since the layout reads hasTextSection from the parent.
+            if ( Config.UsingTransform && this.Parent is DefaultMotherboard )
                 this.ReScaling(bound2.Width, bound2.Height, ( this.Parent as DefaultMotherboard ).hasTextSection, 0.0, 0.0);
         }
 
