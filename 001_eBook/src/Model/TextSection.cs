@@ -431,9 +431,9 @@ namespace eBook.Model
                 this.Children.Add(rtf);
             }
 
-            // Under transforms the layout is applied at once. The parent must already be a
+            // Under transforms the layout is applied at once when the parent is already a
             // DefaultMotherboard.
-            if (Config.UsingTransform) this.ReScaling(bound2.Width, bound2.Height, (base.Parent as DefaultMotherboard).hasTextSection,0.0, 0.0);
+            if (Config.UsingTransform && base.Parent is DefaultMotherboard) this.ReScaling(bound2.Width, bound2.Height, (base.Parent as DefaultMotherboard).hasTextSection,0.0, 0.0);
         }
 
         /// <summary>
