@@ -149,15 +149,14 @@ namespace eBook.Model
                     _X = x + w2 / 2 - _Width / 2;
                 }
 
-                // Vertically the tick is centred on small boxes but starts at the box centre on
-                // taller ones.
+                // Vertically the tick is centred on the box whatever its height.
                 if (_Height >= h2)
                 {
                     _Y = y + h2 / 2 - _Height / 2;
                 }
                 else
                 {
-                    _Y = y + h2 / 2;
+                    _Y = y + h2 / 2 - _Height / 2;
                 }
 
                 obj.Height = _Height;
