@@ -425,7 +425,19 @@ namespace eBook.Model
             // Forces a 1-pixel solid border and redraws, keeping the stored border colour.
             _BorderWidth = 1.0;
             _BorderStyle = "Solid";
+            if (obj != null)
+                this.Children.Remove(obj);
+            if (imgTick != null)
+                this.Children.Remove(imgTick);
+            if (imgHand != null)
+                this.Children.Remove(imgHand);
             DrawRectangle();
+            // The new rectangle, tick and hand take the place and size the old ones had.
+            obj.Width = _BoundaryPoint.Width;
+            obj.Height = _BoundaryPoint.Height;
+            obj.SetValue(Canvas.LeftProperty, _BoundaryPoint.X);
+            obj.SetValue(Canvas.TopProperty, _BoundaryPoint.Y);
+            AdjustTickAndHandPos();
         }
     }
 }
