@@ -789,7 +789,7 @@ namespace eBook.Model
 
         /// <summary>
         /// Toggles playback. Pause when playing. Otherwise clear the source, because LoadVideo only
-        /// assigns one when Source is null, and then reload through the Loaded path.
+        /// assigns one when Source is null, and then reload it as the Loaded path does, playing.
         /// </summary>
         public void playvideo()
         {
@@ -801,7 +801,11 @@ namespace eBook.Model
             {
                 if (_media != null && _media.Source != null)
                     _media.Source = null;
-                this.VideoObject_Loaded(null, null);
+                this.LoadVideo(true, "iso");
+                if (this._filestream == null)
+                {
+                    this.LoadVideo(true, "uri");
+                }
             }
         }
 
