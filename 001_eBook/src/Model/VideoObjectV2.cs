@@ -793,7 +793,7 @@ namespace eBook.Model
             whiteboardObject.Add(new XAttribute("Description", _Description));
             // If no path is attached, the attribute is written empty, and on load it comes back as
             // an empty string rather than null.
-            whiteboardObject.Add(new XAttribute("AttachedVideoFilePath", AttachedVideoFilePath));
+            whiteboardObject.Add(new XAttribute("AttachedVideoFilePath", AttachedVideoFilePath ?? ""));
             return whiteboardObject;
         }
         #endregion
