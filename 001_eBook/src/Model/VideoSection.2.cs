@@ -465,18 +465,25 @@ namespace eBook.Model
         }
 
         /// <summary>
-        /// Starts a new 10 ms timer each call without stopping a previous one, so repeated calls
-        /// leave several timers ticking.
+        /// Starts a new 10 ms timer each call, stopping any previous one first.
         /// </summary>
         public virtual void BeginTimer()
         {
+            if (timer != null)
+            {
+                timer.Stop();
+                timer.Tick -= Timer_Tick;
+            }
             timer = new DispatcherTimer();
             startTime = DateTime.Now;
             int IntervalSecond = 0;
 
-            IProcedureSlice procedure = (PlayFunction.PlayController.Project as DefaultProject).CurrentProcedure;
-            // This value is not used; Timer_Tick works out the interval again in milliseconds.
-            IntervalSecond = procedure.IntervalSeconds * 100;
+            if (PlayFunction.PlayController.Project as DefaultProject != null)
+            {
+                IProcedureSlice procedure = (PlayFunction.PlayController.Project as DefaultProject).CurrentProcedure;
+                // This value is not used; Timer_Tick works out the interval again in milliseconds.
+                IntervalSecond = procedure.IntervalSeconds * 100;
+            }
 
             timer.Interval = TimeSpan.FromMilliseconds(10);
             timer.Tick += Timer_Tick;
