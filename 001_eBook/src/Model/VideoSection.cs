@@ -469,17 +469,24 @@ namespace eBook.Model
         }
 
         /// <summary>
-        /// Each call creates a new DispatcherTimer and resets startTime, so the delay is measured
-        /// from this call.
+        /// Each call stops any previous timer, creates a new DispatcherTimer and resets startTime,
+        /// so the delay is measured from this call.
         /// </summary>
         public virtual void BeginTimer()
         {
-
+            if (timer != null)
+            {
+                timer.Stop();
+                timer.Tick -= Timer_Tick;
+            }
             timer = new DispatcherTimer();
             startTime = DateTime.Now;
             int _triggerCount = 0;    
-            IProcedureSlice ips = (PlayFunction.PlayController.Project as DefaultProject).CurrentProcedure;
-            _triggerCount = ips.IntervalSeconds * 100;
+            if (PlayFunction.PlayController.Project as DefaultProject != null)
+            {
+                IProcedureSlice ips = (PlayFunction.PlayController.Project as DefaultProject).CurrentProcedure;
+                _triggerCount = ips.IntervalSeconds * 100;
+            }
              
             timer.Interval = TimeSpan.FromMilliseconds(10);
             timer.Tick += new EventHandler(Timer_Tick);
