@@ -1073,11 +1073,11 @@ namespace eBook.Model
                                         double c1ToPoint1Y = nowY - originLineP1.Y;
                                         double c1ToPoint2X = nowX - originLineP2.X;
                                         double c1ToPoint2Y = nowY - originLineP2.Y;
-                                        // The test compares the sum of the signed X and Y offsets,
-                                        // not a true distance. With P1=(0,0), P2=(100,100) and the
+                                        // The test compares the sum of the absolute X and Y offsets,
+                                        // a Manhattan distance. With P1=(0,0), P2=(100,100) and the
                                         // cursor at (95,98), the P1 sum is 193 and the P2 sum is
                                         // 7, so P1 becomes the anchor.
-                                        if (Math.Abs(c1ToPoint1X + c1ToPoint1Y) < Math.Abs(c1ToPoint2X + c1ToPoint2Y))
+                                        if ((Math.Abs(c1ToPoint1X) + Math.Abs(c1ToPoint1Y)) < (Math.Abs(c1ToPoint2X) + Math.Abs(c1ToPoint2Y)))
                                         {
                                             originLinePoint = originLineP2;
                                         }
@@ -1243,6 +1243,7 @@ namespace eBook.Model
                 (objDrawTarget as Canvas).Children.Remove(objDrawObject);
                 selectedItem = null;
                 IsObjectSelected = false;
+                IsMoving = false;
                 objDrawObject = null;
             }
             #endregion
@@ -1363,7 +1364,7 @@ namespace eBook.Model
             {
                 AnimationPictureObject selectGif = selectedItem as AnimationPictureObject;
                 Size originSize = new Size(originObjW, originObjH);
-                // originObjW/H stay (0,0) until some resize saves them; in that state no aspect
+                // originObjW/H are (0,0) unless this press began a resize; in that state no aspect
                 // correction is done.
                 if(!Size.Equals(originSize,new Size(0,0)))
                 {
@@ -1429,10 +1430,12 @@ namespace eBook.Model
                 selectedItem = selectedItem;
             }
 
-            // Resets the line anchor and the stored brush path so the next resize picks them
-            // again.
+            // Resets the line anchor, the stored brush path and the saved size so the next resize
+            // picks them again.
             originLinePoint = new Point(0, 0);
             orgLinePath = null;
+            originObjW = 0;
+            originObjH = 0;
 
             //釋放滑鼠左鍵
             if (objDrawTarget != null)
