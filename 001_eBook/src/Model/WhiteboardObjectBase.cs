@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -422,12 +423,12 @@ namespace eBook.Model
             // changes to the boundary do not move bound2, which keeps the loaded position.
             Rect r;
             r = new Rect();
-            // double.Parse uses the current culture. The values must be in the same number format
-            // that SaveObjectBaseInfo wrote.
-            r.X = double.Parse(el.Attribute("BoundaryPoint.Bounds.Location.X").Value);
-            r.Y = double.Parse(el.Attribute("BoundaryPoint.Bounds.Location.Y").Value);
-            r.Width = double.Parse(el.Attribute("BoundaryPoint.Bounds.Size.Width").Value);
-            r.Height = double.Parse(el.Attribute("BoundaryPoint.Bounds.Size.Height").Value);
+            // double.Parse uses the invariant culture, matching the number format that
+            // SaveObjectBaseInfo wrote.
+            r.X = double.Parse(el.Attribute("BoundaryPoint.Bounds.Location.X").Value, CultureInfo.InvariantCulture);
+            r.Y = double.Parse(el.Attribute("BoundaryPoint.Bounds.Location.Y").Value, CultureInfo.InvariantCulture);
+            r.Width = double.Parse(el.Attribute("BoundaryPoint.Bounds.Size.Width").Value, CultureInfo.InvariantCulture);
+            r.Height = double.Parse(el.Attribute("BoundaryPoint.Bounds.Size.Height").Value, CultureInfo.InvariantCulture);
             this._BoundaryPoint = r;
             // Reference position used by rescaling and resizing.
             bound2 = r;
@@ -439,15 +440,15 @@ namespace eBook.Model
             // Only the size of the initial target is stored, so X and Y are always 0 after
             // loading.
             r = new Rect();
-            r.Width = double.Parse(el.Attribute("InitialTargetSize.Width").Value);
-            r.Height = double.Parse(el.Attribute("InitialTargetSize.Height").Value);
+            r.Width = double.Parse(el.Attribute("InitialTargetSize.Width").Value, CultureInfo.InvariantCulture);
+            r.Height = double.Parse(el.Attribute("InitialTargetSize.Height").Value, CultureInfo.InvariantCulture);
             this._InitialTargetSize = r;
-            this._PixelSize = double.Parse(el.Attribute("PixelSize").Value);
+            this._PixelSize = double.Parse(el.Attribute("PixelSize").Value, CultureInfo.InvariantCulture);
 
             Point p;
             p = new Point();
-            p.X = double.Parse(el.Attribute("Scale.X").Value);
-            p.Y = double.Parse(el.Attribute("Scale.Y").Value);
+            p.X = double.Parse(el.Attribute("Scale.X").Value, CultureInfo.InvariantCulture);
+            p.Y = double.Parse(el.Attribute("Scale.Y").Value, CultureInfo.InvariantCulture);
             this._Scale = p;
 
             this._IsSelected = el.Attribute("IsSelected").Value;
@@ -458,7 +459,7 @@ namespace eBook.Model
             // Opacity is always written on save but optional on load, so elements without it still
             // load.
             if (el.Attribute("Opacity") != null)
-                Opacity = double.Parse(el.Attribute("Opacity").Value);
+                Opacity = double.Parse(el.Attribute("Opacity").Value, CultureInfo.InvariantCulture);
         }
 
         public virtual void LoadXML(XElement el)
@@ -596,10 +597,9 @@ namespace eBook.Model
             whiteboardObjectBase.IsMoveable = this._IsMoveable;
             whiteboardObjectBase.IsEraseable = this._IsEraseable;
             whiteboardObjectBase.IsChangeable = this._IsChangeable;
-            // Assigned after the four permission flags, and the IsUserDrawing setter overwrites
-            // all of them, so the clone ends up with all four flags equal to this value and the
-            // individual flags copied above are replaced.
-            whiteboardObjectBase.IsUserDrawing = this._IsUserDrawing;
+            // Assigned through the field so the four permission flags copied above are kept as
+            // they are.
+            whiteboardObjectBase._IsUserDrawing = this._IsUserDrawing;
             whiteboardObjectBase._CompareField = this._CompareField;
             whiteboardObjectBase._BackupgroundColorWhenEnter = this._BackupgroundColorWhenEnter;
         }
