@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Xml.Linq;
+using System.Globalization;
 using eBook;
 using eBook.Utility;
 using System.Collections.Generic;
@@ -1213,12 +1214,12 @@ namespace eBook.Model
 
             Rect r;
             r = new Rect();
-            // Numbers are read with the current culture's Double.Parse and are written with
-            // XAttribute's invariant format; they match only when both use the same decimal sign.
-            OBJ_X = Double.Parse(el.Attribute("BoundaryPoint.Bounds.Location.X").Value);
-            OBJ_Y = Double.Parse(el.Attribute("BoundaryPoint.Bounds.Location.Y").Value);
-            OBJ_W = Double.Parse(el.Attribute("BoundaryPoint.Bounds.Size.Width").Value);
-            OBJ_H = Double.Parse(el.Attribute("BoundaryPoint.Bounds.Size.Height").Value);
+            // The bounds are read with the invariant culture, matching the invariant format that
+            // XAttribute writes them in.
+            OBJ_X = Double.Parse(el.Attribute("BoundaryPoint.Bounds.Location.X").Value, CultureInfo.InvariantCulture);
+            OBJ_Y = Double.Parse(el.Attribute("BoundaryPoint.Bounds.Location.Y").Value, CultureInfo.InvariantCulture);
+            OBJ_W = Double.Parse(el.Attribute("BoundaryPoint.Bounds.Size.Width").Value, CultureInfo.InvariantCulture);
+            OBJ_H = Double.Parse(el.Attribute("BoundaryPoint.Bounds.Size.Height").Value, CultureInfo.InvariantCulture);
 
             if (el.Attribute("SheetOwner") != null)
                 SheetOwner = Int32.Parse(el.Attribute("SheetOwner").Value);
@@ -1229,16 +1230,16 @@ namespace eBook.Model
             _ForeColor = el.Attribute("ForeColor").Value;
 
             r = new Rect();
-            r.Width = Double.Parse(el.Attribute("InitialTargetSize.Width").Value);
-            r.Height = Double.Parse(el.Attribute("InitialTargetSize.Height").Value);
+            r.Width = Double.Parse(el.Attribute("InitialTargetSize.Width").Value, CultureInfo.InvariantCulture);
+            r.Height = Double.Parse(el.Attribute("InitialTargetSize.Height").Value, CultureInfo.InvariantCulture);
             _InitialTargetSize = r;
 
-            _PixelSize = Double.Parse(el.Attribute("PixelSize").Value);
+            _PixelSize = Double.Parse(el.Attribute("PixelSize").Value, CultureInfo.InvariantCulture);
 
             Point p;
             p = new Point();
-            p.X = Double.Parse(el.Attribute("Scale.X").Value);
-            p.Y = Double.Parse(el.Attribute("Scale.Y").Value);
+            p.X = Double.Parse(el.Attribute("Scale.X").Value, CultureInfo.InvariantCulture);
+            p.Y = Double.Parse(el.Attribute("Scale.Y").Value, CultureInfo.InvariantCulture);
             _Scale = p;
 
             _IsSelected = el.Attribute("IsSelected").Value;
@@ -1247,7 +1248,7 @@ namespace eBook.Model
             _Visible = el.Attribute("Visible").Value;
 
             if (el.Attribute("Opacity") != null)
-                this.Opacity = Double.Parse(el.Attribute("Opacity").Value);
+                this.Opacity = Double.Parse(el.Attribute("Opacity").Value, CultureInfo.InvariantCulture);
         }
 
         /// <summary>
