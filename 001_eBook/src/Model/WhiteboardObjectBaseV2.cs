@@ -1781,11 +1781,13 @@ namespace eBook.Model
 			this.MouseMove -= new MouseEventHandler(WhiteboardObjectBase_MouseMove);
 			this.MouseLeftButtonUp -= new MouseButtonEventHandler(WhiteboardObjectBase_MouseLeftButtonUp);
 			
+            PlayFunction.JumpPage -= new EventHandler(jumpPage);
             PlayFunction.OnBookPagesTurnStart-=PagesAnimationStart;
             PlayFunction.OnBookSheetIndexChanged -= BookSheetIndexChanged;
             PlayFunction.CalvaVo.flipContent.book.OnBookPagesAnimationCompleted -= PagesAnimationCompleted;
             PlayFunction.CalvaVo.DoublePageInit -= DoublePageInit;
             PlayFunction.CalvaVo.SinglePageInit -= AddToLeftPage;
+            PlayFunction.CalvaVo.ExamModeInit -= ExamModeInit;
             PlayFunction.OnBookSave -= AddToLeftPage;
             PlayFunction.OnBookSaveFinish -= RestoreFromLeftPage;
         }
