@@ -555,7 +555,7 @@ namespace eBook.Model {
 		{
 			xElement.Add(new XAttribute("FormatterType", this._FormatterType));
 			xElement.Add(new XAttribute("Identifier", this._Identifier));
-			xElement.Add(new XAttribute("BackColor", this._BackColor));
+			if (this._BackColor != null) xElement.Add(new XAttribute("BackColor", this._BackColor));
 
 			#region BoundaryPoint
 
@@ -569,7 +569,7 @@ namespace eBook.Model {
 
 			#endregion
 
-			xElement.Add(new XAttribute("ForeColor", this._ForeColor));
+			if (this._ForeColor != null) xElement.Add(new XAttribute("ForeColor", this._ForeColor));
 
 			#region InitialTargetSize
 
@@ -588,10 +588,10 @@ namespace eBook.Model {
 
 			#endregion
 
-			xElement.Add(new XAttribute("IsSelected", this._IsSelected));
+			if (this._IsSelected != null) xElement.Add(new XAttribute("IsSelected", this._IsSelected));
 			xElement.Add(new XAttribute("LayerIndex", this._LayerIndex));
 			xElement.Add(new XAttribute("OrderIndex", this._OrderIndex));
-			xElement.Add(new XAttribute("Visible", this._Visible));
+			if (this._Visible != null) xElement.Add(new XAttribute("Visible", this._Visible));
 			// Opacity is saved but Alpha is not, so on reload the saved opacity comes back through
 			// the Opacity attribute.
 			xElement.Add(new XAttribute("Opacity", this.Opacity));
