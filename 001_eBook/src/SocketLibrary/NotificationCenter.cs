@@ -93,7 +93,7 @@ namespace SocketLibrary
             {
                 Dictionary<int, Observer> recOne;
                 if (observerDictionary.TryGetValue(name, out recOne))
-                    foreach (Observer temp in recOne.Values)
+                    foreach (Observer temp in recOne.Values.ToList())
                     {
                         if (temp.Name == name)
                         {
