@@ -94,11 +94,12 @@ namespace eBook.TextEngine
                             where element.Attribute("SliceIdentifier").Value == gps.SliceIdentifier
                             select element.Descendants("TextPositionList").First();
 
-                gps.TextInfoBoundary = GetBoundary(query.First());
+                var textPositionList = query.FirstOrDefault();
 
-                if (query != null)
+                if (textPositionList != null)
                 {
-                    foreach (var textPosition in query.Elements("TextPosition"))
+                    gps.TextInfoBoundary = GetBoundary(textPositionList);
+                    foreach (var textPosition in textPositionList.Elements("TextPosition"))
                     {
                         if (!String.IsNullOrEmpty(textPosition.Value))
                         {
@@ -156,7 +157,7 @@ namespace eBook.TextEngine
                 WebClient webClient = new WebClient();
                 webClient.DownloadStringCompleted += (sender, e) =>
                 {
-                    if (e.Result != null)
+                    if (e.Error == null && !e.Cancelled && e.Result != null)
                     {
                         if (!String.IsNullOrEmpty(e.Result))
                         {
