@@ -46,6 +46,12 @@ namespace eBook.Utility.Book
 
         private void m_SaveNoteForSilverlightCompleted(object sender, SaveNoteForSilverlightCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                Utilities.Log(e.Error.ToString());
+                System.Windows.MessageBox.Show("上傳失敗");
+                return;
+            }
             string sResult = e.Result.ToString();
             System.Windows.MessageBox.Show("上傳成功");
         }
