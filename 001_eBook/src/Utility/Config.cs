@@ -511,7 +511,7 @@ namespace eBook.Utility
             }
 
             // Learning and Operating modes always turn single page turn off, whatever the XML
-            // says; SelectedLaunchMode must be set before Config is first used for this to apply.
+            // says; the SelectedLaunchMode setter applies the same rule when the mode is set.
             if (SelectedLaunchMode == LaunchMode.Learning || SelectedLaunchMode == LaunchMode.Operating)
             {   
                 SinglePageTurn = "0"; 
@@ -898,10 +898,21 @@ namespace eBook.Utility
         public static Size DefaultTextobjectV3Size = new Size(400, 286);
 
 
+        static LaunchMode selectedLaunchMode;
         public static LaunchMode SelectedLaunchMode
         {
-            get;
-            set;
+            get
+            {
+                return selectedLaunchMode;
+            }
+            set
+            {
+                selectedLaunchMode = value;
+                if (value == LaunchMode.Learning || value == LaunchMode.Operating)
+                {
+                    singlePageTurn = "0";
+                }
+            }
         }
 
         public static string LocalStartupFolderPath
