@@ -56,8 +56,8 @@ namespace eBook.Utility
                 timeStampForSafari = DateTime.Now;
                 if (!EnableFlashActionInSafari)
                 {
-                    // Pending values are reset only when a new burst starts, so each burst keeps
-                    // just its last value.
+                    // Pending values are reset when a burst starts and after its replay, so each
+                    // burst keeps just its last value.
                     if (!DTimerForSafari.IsEnabled)
                     {
                         flashobjSourceForSafari = string.Empty;
@@ -116,6 +116,8 @@ namespace eBook.Utility
                 {
                     SetFlashSource(1, flashobjSourceForSafari);
                 }
+                flashobjRectForSafari = new Rect(0, 0, 0, 0);
+                flashobjSourceForSafari = string.Empty;
 
                 EnableFlashActionInSafari = false;
             }
