@@ -1,5 +1,6 @@
 #region
 
+using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO.IsolatedStorage;
@@ -75,14 +76,13 @@ namespace eBook.Utility
                 ScaleY = DefaultScaleY;
             }
             
-            // A rate of 0 also takes this branch, so restoring the defaults hides the animations
-            // even when both defaults are 1.
-            if(rate != 1)
+            // The resulting scales decide the branch, so restoring defaults of 1 shows the animations.
+            if (Math.Abs(ScaleX - 1) > 0.0001 || Math.Abs(ScaleY - 1) > 0.0001)
                 FlashSolution.TempHideAndStopAllFlash();     //flash临时停止，且隐藏
             else
             {
-                // Animations resume only at exactly 1, so a scale that rounds near 1 after
-                // repeated steps keeps them hidden.
+                // Animations resume when the scale is 1 up to rounding, so the small error left by
+                // repeated steps still counts as normal scale.
                 FlashSolution.TempStoppedFlashGo(1);    //flash继续执行
                 PlayFunction.CalvaVo.FlashRefreshMethod(false);
                 PlayFunction.CalvaVo.MakeBookFlipShift(0, 0);
