@@ -50,13 +50,14 @@ namespace eBook.Utility
                 {
                     // The script's return value is passed through unchanged;
                     // TryToCopyToResourceFolder treats "f" as failure. A script error shows a
-                    // message and leaves the result empty.
+                    // message and sets the result to "f".
                     result = (String)((ScriptObject)HtmlPage.Window).Invoke("CopyFile", filefrom, fileto);
                 }
                 catch (Exception err)
                 {
 
                     MessageBox.Show("IO.CopyFile失敗, " + err.Message);
+                    result = "f";
 
                 }
             }
@@ -77,8 +78,10 @@ namespace eBook.Utility
         {
             if (fileinfo != null)
             {
-                StreamReader reader = new StreamReader(fileinfo.OpenRead());
-                return reader.ReadToEnd();
+                using (StreamReader reader = new StreamReader(fileinfo.OpenRead()))
+                {
+                    return reader.ReadToEnd();
+                }
             }
             return string.Empty;
         }
