@@ -41,7 +41,7 @@ namespace eBook.Utility
                     if (newFontsize > 0)
                     {
                         newFontsize = newFontsize * 0.8;
-                        strDstStr = " FontSize=\" " + newFontsize.ToString() + "\" ";
+                        strDstStr = " FontSize=\" " + newFontsize.ToString(CultureInfo.InvariantCulture) + "\" ";
                         strResult = strResult.Replace(mStr, strDstStr);
 
                     }
@@ -101,8 +101,8 @@ namespace eBook.Utility
 
         public static string MarginFilter(this string sSource)
         {
-            string sNew = StringExtensions.SubstitudeString(sSource, @"Margin\s*=\s*\{\s*\d+.*\d*\s*,\s*\d+.*\d*\s*,\s*\d+.*\d*\s*,\s*\d+.*\d*\s*\}", " ");
-            sNew = StringExtensions.SubstitudeString(sNew, @"Margin\s*=\s*\""\s*\d+.*\d*\s*,\s*\d+.*\d*\s*,\s*\d+.*\d*\s*,\s*\d+.*\d*\s*\""", " ");
+            string sNew = StringExtensions.SubstitudeString(sSource, @"Margin\s*=\s*\{\s*\d+\.?\d*\s*,\s*\d+\.?\d*\s*,\s*\d+\.?\d*\s*,\s*\d+\.?\d*\s*\}", " ");
+            sNew = StringExtensions.SubstitudeString(sNew, @"Margin\s*=\s*\""\s*\d+\.?\d*\s*,\s*\d+\.?\d*\s*,\s*\d+\.?\d*\s*,\s*\d+\.?\d*\s*\""", " ");
 
             string newFontFamily = "Portable User Interface";
             string[] WantedFonts = new string[] { "DFKai-SB", "MingLiU", "PMingLiu", "msjh", "Portable User Interface" };
