@@ -57,9 +57,9 @@ namespace eBook.Utility
             get { return direction; }
             set
             {
-                // Only values below 15, the OR of all four flags, are stored. Anything else
+                // Only values up to 15, the OR of all four flags, are stored. Anything else
                 // throws, e.g. 12 (Left | Right) is kept and 16 throws.
-                if (value < (uint)(SwipeDirection.SwipeDirectionUp |
+                if (value <= (uint)(SwipeDirection.SwipeDirectionUp |
                     SwipeDirection.SwipeDirectionDown |
                     SwipeDirection.SwipeDirectionLeft |
                     SwipeDirection.SwipeDirectionRight))
@@ -68,7 +68,7 @@ namespace eBook.Utility
                 }
                 else
                 {
-                    throw new Exception("Invalid Parameter! value must lower than 15");
+                    throw new Exception("Invalid Parameter! value must not exceed 15");
                 }
             }
         }
@@ -194,6 +194,7 @@ namespace eBook.Utility
             {
                 Manipulator2D m = new Manipulator2D(0, (float)e.GetPosition(this.Element).X,
                     (float)e.GetPosition(this.Element).Y);
+                manipulators.Clear();
                 manipulators.Add(m);
                 // UtcNow ticks act as the timestamps from which the processor derives velocities.
                 manipulationProcessor.ProcessManipulators(DateTime.UtcNow.Ticks, manipulators);
