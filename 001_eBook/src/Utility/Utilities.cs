@@ -305,7 +305,7 @@ namespace eBook.Utility {
             string DocumentUri = System.Windows.Browser.HtmlPage.Document.DocumentUri.AbsoluteUri;
             if (DocumentUri.ToLower().Contains("file:///"))
                 launchForm = LaunchFrom.LocalFile;
-            else if (DocumentUri.ToLower().Contains("http://"))
+            else if (DocumentUri.ToLower().Contains("http://") || DocumentUri.ToLower().Contains("https://"))
                 launchForm = LaunchFrom.Platform;
             else
                 launchForm = LaunchFrom.LocalFile;
