@@ -87,13 +87,17 @@ namespace eBook.Utility
             element.MouseLeftButtonDown += MouseLeftButtonDown;
             element.MouseMove += MouseMove;
             element.MouseLeftButtonUp += MouseLeftButtonUp;
-            // All bound elements share this one instance, so each call replaces the target moved
-            // by every earlier binding.
+            // All bound elements share this one instance, so each element's target is kept and
+            // chosen again when that element is pressed.
+            _moveTargets[element] = target;
             MoveTarget = target;
         }
         public void MouseLeftButtonDown(object sender, MouseEventArgs args)
         {
             var ctrl = sender as FrameworkElement;
+            FrameworkElement boundTarget;
+            if (ctrl != null && _moveTargets.TryGetValue(ctrl, out boundTarget))
+                MoveTarget = boundTarget;
             // A null reference element gives coordinates relative to the whole plug-in area, so
             // the deltas do not change as the target moves under the pointer.
             mouseVerticalPosition = args.GetPosition(null).Y;
@@ -142,6 +146,7 @@ namespace eBook.Utility
             mouseHorizontalPosition = -1;
         }
         public FrameworkElement MoveTarget;
+        private readonly Dictionary<FrameworkElement, FrameworkElement> _moveTargets = new Dictionary<FrameworkElement, FrameworkElement>();
         public ViewUtility()
         {
         }
