@@ -69,7 +69,7 @@ namespace eBook.Utility
                         }
                         else
                         {
-                            (PlayFunction.PlayController as DoublePagePlayControl).ReloadFlashSectionOrObjectOnWhiteboard(defaultProject.CurrentProcedure, isSourceChanged);
+                            if(defaultProject != null)(PlayFunction.PlayController as DoublePagePlayControl).ReloadFlashSectionOrObjectOnWhiteboard(defaultProject.CurrentProcedure, isSourceChanged);
                         }
                         break;
                     case OperationMode.Presentation:
@@ -82,11 +82,11 @@ namespace eBook.Utility
                         if (Config.ApplicationExecutingMode == SilverlightExecutingMode.Chrome ||
                             Config.ApplicationExecutingMode == SilverlightExecutingMode.Safari)
                         {
-                            (PlayFunction.PlayController as SinglePagePlayControlBase).ReloadFlashSectionOrObjectOnWhiteboard(defaultProject.CurrentProcedure, true);
+                            if(defaultProject != null)(PlayFunction.PlayController as SinglePagePlayControlBase).ReloadFlashSectionOrObjectOnWhiteboard(defaultProject.CurrentProcedure, true);
                         }
                         else
                         {
-                            (PlayFunction.PlayController as SinglePagePlayControlBase).ReloadFlashSectionOrObjectOnWhiteboard(defaultProject.CurrentProcedure, isSourceChanged);
+                            if(defaultProject != null)(PlayFunction.PlayController as SinglePagePlayControlBase).ReloadFlashSectionOrObjectOnWhiteboard(defaultProject.CurrentProcedure, isSourceChanged);
                         }
                         break;
 
@@ -99,11 +99,11 @@ namespace eBook.Utility
                         if (Config.ApplicationExecutingMode == SilverlightExecutingMode.Chrome ||
                             Config.ApplicationExecutingMode == SilverlightExecutingMode.Safari)
                         {
-                            (PlayFunction.PlayController as SinglePagePlayControlBase).ReloadFlashSectionOrObjectOnWhiteboard(defaultProject.CurrentProcedure, true);
+                            if(defaultProject != null)(PlayFunction.PlayController as SinglePagePlayControlBase).ReloadFlashSectionOrObjectOnWhiteboard(defaultProject.CurrentProcedure, true);
                         }
                         else
                         {
-                            (PlayFunction.PlayController as SinglePagePlayControlBase).ReloadFlashSectionOrObjectOnWhiteboard(defaultProject.CurrentProcedure, isSourceChanged);
+                            if(defaultProject != null)(PlayFunction.PlayController as SinglePagePlayControlBase).ReloadFlashSectionOrObjectOnWhiteboard(defaultProject.CurrentProcedure, isSourceChanged);
                         }
                         break;
                 }
