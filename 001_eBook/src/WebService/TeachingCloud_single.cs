@@ -40,6 +40,10 @@ namespace eBook.WebService
         }
         public void UploadQuestionPicQAType(Image image)
         {
+            if (!ClassIDCheck())
+            {
+                return;
+            }
             var jsonObject = new JsonObject();
             jsonObject.Add("ClassNumber", GlobalSetting.ExternalInformation["ClassID"].ToString());
             jsonObject.Add("ExamImage", Utilities.ToBase64(image.Source as WriteableBitmap));
