@@ -221,7 +221,7 @@ namespace eBook.WebService
         /// </summary>
         private XDocument GetSoapDocument(string functionName, string domain, Dictionary<string, object> parameter, bool isSSL)
         {
-            string scheme = isSSL ? "https" : "http";
+            string scheme = "http";
             XNamespace xsi = scheme + "://www.w3.org/2001/XMLSchema-instance";
             XNamespace xsd = scheme + "://www.w3.org/2001/XMLSchema";
             XNamespace env = scheme + "://schemas.xmlsoap.org/soap/envelope/";
