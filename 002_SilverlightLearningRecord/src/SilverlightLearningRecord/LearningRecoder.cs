@@ -102,7 +102,7 @@ namespace SilverlightLearningRecord
                 {
                     actor_name = LoginUserName,
                     actor_idType = 1,
-                    actor_idValue = LoginID + "@" + HostUrl.Replace("http://", "").TrimEnd('/'),
+                    actor_idValue = HostUrl == null ? null : LoginID + "@" + HostUrl.Replace("http://", "").TrimEnd('/'),
                     object_id = string.IsNullOrEmpty(HostUrl) ? null : new Uri(HostUrl + BookId), 
                     object_name = BookName,
                     book_page = pageIdx,
@@ -140,7 +140,7 @@ namespace SilverlightLearningRecord
                 {
                     actor_name = LoginUserName,
                     actor_idType = 1,
-                    actor_idValue = LoginID + "@" + HostUrl.Replace("http://", "").TrimEnd('/'),
+                    actor_idValue = HostUrl == null ? null : LoginID + "@" + HostUrl.Replace("http://", "").TrimEnd('/'),
                     object_id = string.IsNullOrEmpty(HostUrl) ? null : new Uri(HostUrl + BookId),
                     object_name = BookName,
                     book_page = pageIdx,
@@ -250,7 +250,7 @@ namespace SilverlightLearningRecord
                 {
                     actor_name = LoginUserName,
                     actor_idType = 1,
-                    actor_idValue = LoginID + "@" + HostUrl.Replace("http://", "").TrimEnd('/'),
+                    actor_idValue = HostUrl == null ? null : LoginID + "@" + HostUrl.Replace("http://", "").TrimEnd('/'),
                     object_id = string.IsNullOrEmpty(HostUrl) ? null : new Uri(HostUrl + BookId),
                     object_name = BookName,
                     book_ID = BookId,
