@@ -26,6 +26,42 @@ namespace System.Json
         {
             return new JsonString(value);
         }
+
+        /// <summary>Reads JSON text: an object as a JsonObject, a string as a JsonString, any
+        /// other value kept as its JSON text.</summary>
+        public static JsonValue Load(IO.TextReader textReader)
+        {
+            using (Text.Json.JsonDocument document = Text.Json.JsonDocument.Parse(textReader.ReadToEnd()))
+                return From(document.RootElement);
+        }
+
+        static JsonValue From(Text.Json.JsonElement element)
+        {
+            if (element.ValueKind == Text.Json.JsonValueKind.String)
+                return new JsonString(element.GetString());
+            if (element.ValueKind != Text.Json.JsonValueKind.Object)
+                return new JsonText(element.GetRawText());
+            JsonObject result = new JsonObject();
+            foreach (Text.Json.JsonProperty member in element.EnumerateObject())
+                result.Add(member.Name, From(member.Value));
+            return result;
+        }
+    }
+
+    /// <summary>A number, true, false, null or array, kept as its JSON text.</summary>
+    internal sealed class JsonText : JsonValue
+    {
+        readonly string _text;
+
+        internal JsonText(string text)
+        {
+            _text = text;
+        }
+
+        internal override void Write(StringBuilder builder)
+        {
+            builder.Append(_text);
+        }
     }
 
     /// <summary>A JSON string (Silverlight's JsonPrimitive holding a string).</summary>

@@ -30,14 +30,13 @@ namespace SilverlightLearningRecord.Utility
 
         /// <summary>
         /// A null jsonString throws at GetBytes. The text is encoded as UTF-16 before the
-        /// serializer reads it.
+        /// parser reads it.
         /// </summary>
         public static System.Json.JsonObject DeserializeToJsonObject(string jsonString)
         {
             using (MemoryStream mStream = new MemoryStream(Encoding.Unicode.GetBytes(jsonString)))
             {
-                DataContractJsonSerializer dataContractJsonSerializer = new DataContractJsonSerializer(typeof(System.Json.JsonObject));
-                return (System.Json.JsonObject)dataContractJsonSerializer.ReadObject(mStream);
+                return (System.Json.JsonObject)System.Json.JsonValue.Load(new StreamReader(mStream, Encoding.Unicode));
             }
         }
     }
