@@ -644,7 +644,7 @@ namespace eBook
                 string scaleStr = strs[0];
 
                 double result = -1;
-                double.TryParse(scaleStr, out result);
+                if (!double.TryParse(scaleStr, out result)) result = -1;
                 if (result != -1)
                 {
 
