@@ -54,6 +54,23 @@ namespace eBook.Tests
             Assert.All(PlayFunction.toolBarSetting.Buttons, b => Assert.Equal("bottomToolBar", ((FrameworkElement)((FrameworkElement)b.Button).Parent).Name));
         }
 
+        // With the first pages' pictures read ahead (PreloadImages), the book opens once time
+        // passes, also when a picture cannot be read (the test book's pages name none).
+        [Fact]
+        public void WithPicturesReadAheadTheBookOpensThoughAPictureCannotBeRead()
+        {
+            XDocument settings = ReadingScreen.Settings("NextPage");
+            settings.Root.Element("Setting").Add(new XAttribute("PreloadImages", "2"));
+            using ReadingScreen reading = new ReadingScreen(settings: settings);
+            Assert.Null(reading.Screen.CurrentProject);
+
+            DispatcherTimer.TickRunning();
+
+            Assert.NotNull(reading.Screen.CurrentProject);
+            Assert.Equal(0, reading.Screen.CurrentProjectSliceIndex);
+            Assert.True(Shown(PageOf(reading.Screen, 0)));
+        }
+
         // The toolbar's next-page button turns the shown page and tells the other readers (nxpg).
         [Fact]
         public void TheNextPageButtonTurnsToTheSecondPage()
