@@ -915,6 +915,26 @@ namespace eBook.Tests
             Assert.Equal("False", withoutToolBox.Attribute("ToolBox").Value);
         }
 
+        // An exam's finish page locks the next-page and thumbnail buttons; once the reader has
+        // switched the toolbar, it is the new bar's that are locked when the finish page comes again.
+        [Fact]
+        public void TheFinishPageLocksTheButtonsOfTheToolbarSwitchedTo()
+        {
+            using ReadingScreen reading = ReadingScreen.OpenBook("5:00", 2, "NextPage", "PrevPage", "JumpPage", "SwitchToolBarSetting");
+            reading.Click("SwitchToolBarSetting");
+            ButtonBase next = PlayFunction.toolBarSetting.Buttons.Single(b => b.state == "NextPage");
+            ButtonBase thumbnails = PlayFunction.toolBarSetting.Buttons.Single(b => b.state == "JumpPage");
+
+            reading.Click("NextPage");
+            Assert.Equal(1, reading.Screen.CurrentProjectSliceIndex);
+            reading.Click("PrevPage");
+
+            Assert.Equal(0, reading.Screen.CurrentProjectSliceIndex);
+            Assert.False(next.IsClickable);
+            Assert.Equal(ButtonBase.BtnStatus.Disable, next.ButtonStatus);
+            Assert.False(thumbnails.IsClickable);
+        }
+
         // With movable buttons, a button pressed on the bottom bar and let go over the right bar
         // moves to the right bar, and the toolbar's settings save it there. Its drag behaviour
         // captures the mouse, so the plug-in reports the release on the button too.
