@@ -437,6 +437,40 @@ namespace eBook.Tests
             Assert.True(Shown(screen, screen.CurrentProjectSliceIndex));
         }
 
+        // A spread holding a Flash area shows the book stretched; turning from it straight to
+        // another such spread and then to one without gives back the reader's layout.
+        [Fact]
+        public void AfterTwoFlashSpreadsInARowTheDoublePagesGetTheReadersLayoutBack()
+        {
+            XDocument book = ReadingScreen.Book(Enumerable.Range(0, 8).Select(i => "p" + i).ToArray());
+            var slices = book.Descendants("ProcedureSlice").ToList();
+            foreach (int i in new[] { 1, 3 })
+            {
+                XElement section = new XElement(slices[i].Descendants("MotherboardSectionObject").First());
+                section.SetAttributeValue("FormatterType", "Dorsatro.AddIns.Motherboard.FlashSectionObjectFormatter");
+                section.SetAttributeValue("SwfFileName", "a.swf");
+                section.SetAttributeValue("SwfData", "");
+                section.SetAttributeValue("SwfFileNameMapping", "");
+                section.RemoveNodes();
+                slices[i].Descendants("MotherboardSectionObjectList").Single().Add(section);
+            }
+            XDocument settings = ReadingScreen.Settings("Presentation", "Presentation2", "NextPage");
+            settings.Root.Element("Setting").SetAttributeValue("DoublePageLayoutState", "1");
+            using ReadingScreen reading = new ReadingScreen(book, settings);
+            reading.Click("Presentation");
+            reading.Click("Presentation2");
+            Assert.Equal(LayoutState.Proportional, PlayFunction.DoublePageLayoutState);
+
+            reading.Click("NextPage");
+            Assert.Equal(LayoutState.Distortion, PlayFunction.DoublePageLayoutState);
+            reading.Click("NextPage");
+            Assert.Equal(3, reading.Screen.CurrentProjectSliceIndex);
+            reading.Click("NextPage");
+
+            Assert.Equal(5, reading.Screen.CurrentProjectSliceIndex);
+            Assert.Equal(LayoutState.Proportional, PlayFunction.DoublePageLayoutState);
+        }
+
         // Played, the book turns a page at each tick of the page's clock until stopped, and stops
         // by itself on the last page.
         [Fact]
