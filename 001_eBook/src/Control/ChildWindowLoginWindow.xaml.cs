@@ -253,7 +253,8 @@ namespace eBook.Control
 
                 ws.InsertExamRecordXMLCompleted += (s, ee) =>                
                 {
-                    if (ee.Result)
+                    bool result = ee.Error == null && ee.Result;
+                    if (result)
                     {
                         uploaded = true;
                         MessageBox.Show(eBook.Resources.Localization.UploadRecordIsSuccessed);
@@ -264,7 +265,7 @@ namespace eBook.Control
                         uploaded = false;
                         MessageBox.Show(eBook.Resources.Localization.UploadRecordFailed);
                     }
-                    Utility.Utilities.Log(string.Format("Result:{0}", ee.Result));
+                    Utility.Utilities.Log(string.Format("Result:{0}", result));
                     Utility.Utilities.Log(string.Format("Error:{0}", ee.Error));                    
                     this.Close();
                     
