@@ -437,6 +437,8 @@ namespace eBook.Model
             // a fast drag.
             Grid widget = sender as Grid;
             isMouseCaptured = true;
+            mouseVerticalPosition = args.GetPosition(null).Y;
+            mouseHorizontalPosition = args.GetPosition(null).X;
             widget.CaptureMouse();
         }
 
