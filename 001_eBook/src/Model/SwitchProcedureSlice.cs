@@ -308,7 +308,7 @@ namespace eBook.Model
                                         // absent.
                                         int QuoPos = strURL.ToUpper().IndexOf("HTTP://");
                                         int Qup = strURL.ToUpper().IndexOf("FTP://");
-                                        int Qumt = strURL.ToUpper().IndexOf("MAILTO://");
+                                        int Qumt = strURL.ToUpper().IndexOf("MAILTO:");
                                         int Qups = strURL.ToUpper().IndexOf("HTTPS://");
                                         int Quf = strURL.ToUpper().IndexOf("FILE://");
                                         int aaaaa = QuoPos & Qup & Qumt & Qups & Quf;
