@@ -152,7 +152,7 @@ namespace eBook.Model
                                     string _path = graph.PathUrl;
                                     int indexs = _path.ToUpper().IndexOf("HTTP://");
                                     int indexf = _path.ToUpper().IndexOf("FTP://");
-                                    int indexm = _path.ToUpper().IndexOf("MAILTO://");
+                                    int indexm = _path.ToUpper().IndexOf("MAILTO:");
                                     int indexh = _path.ToUpper().IndexOf("HTTPS://");
                                     int indexfi = _path.ToUpper().IndexOf("FILE://");
                                     // Each IndexOf gives -1 (all bits set) when the scheme is
