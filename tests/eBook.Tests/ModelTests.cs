@@ -161,6 +161,21 @@ namespace eBook.Tests
             Assert.Equal(2, changes);
         }
 
+        // A link to a mail address ("mailto:" with no slashes) opens that address when tapped,
+        // not a web address made of it.
+        [Fact]
+        public void ATappedLinkToAMailAddressOpensTheMailAddress()
+        {
+            string link = string.Format(Thing, "HyperLinkObject", "m1").Replace("InteractiveType=''", "InteractiveType='PathUrl'")
+                .Replace("PathUrl=''", "PathUrl='mailto:reader@example.com'");
+            DefaultProject project = LoadBook(link);
+            HtmlPage.Window.Invocations.Clear();
+
+            Item(project, 1, "m1").ReportMouseLeftButtonDown(new MouseButtonEventArgs(new Point(5, 5)));
+            var opened = HtmlPage.Window.Invocations.Single(i => i.Key == "navigate");
+            Assert.Equal(new Uri("mailto:reader@example.com"), opened.Value[0]);
+        }
+
         // Two intro objects on a page are shown on it; a tap on each opens its window, the other
         // one's window closing.
         [Fact]
