@@ -484,6 +484,32 @@ namespace eBook.Tests
             Assert.Equal(saved.ToString(), ((GeneralProcedureSlice)project.ProcedureList.ProcedureSlice[2]).SaveUserSettings().ToString());
         }
 
+        // A note the reader put on the drawing board is saved with the board and loads back as it
+        // was left: an open note open, a minimized one minimized.
+        [Fact]
+        public void ANoteOnTheDrawingBoardLoadsBackOpenOrMinimizedAsSaved()
+        {
+            Config.OverPage = true;
+            LoadBook("");
+            DrawingBoardCollection boards = PlayFunction.DrawingBoardCollection;
+            foreach (bool minimized in new[] { false, true })
+            {
+                // The note as the note tool makes it, in text mode.
+                boards.newDrawingBoard(1);
+                var note = new eBook.Model.ObjectV2.TextObjectV3() { Type = "Sticky", DrawingMode = eBook.Model.ObjectV2.TextObjectV3.DrawingModes.text, IsUserDrawing = true };
+                note.SetSize(new Point(0, 0), new Point(400, 286));
+                note.PressentMode = eBook.Model.ObjectV2.TextObjectV3.PressentModes.Draw;
+                boards.DrawingBoardList.Last().canvas.Children.Add(note);
+                note.ISminimize = minimized;
+
+                boards.LoadObjectsFromXML(boards.SaveUserSettings().Elements());
+                var loaded = boards.DrawingBoardList.Single().canvas.Children.OfType<eBook.Model.ObjectV2.TextObjectV3>().Single();
+                Assert.Equal(minimized, loaded.ISminimize);
+                Assert.Equal(minimized ? Visibility.Collapsed : Visibility.Visible, loaded.rtf.Visibility);
+                boards.LoadObjectsFromXML(new XElement[0]);
+            }
+        }
+
         // A picture the host captured (ScreenCaptureViaWPF's, which has no file) is saved with its
         // page, and read back from what is saved at its place, showing the captured picture.
         [Fact]
