@@ -72,7 +72,8 @@ namespace eBook.Model
 
         public void SetVolume(double volume)
         {
-            _ObjMedia.Volume = volume;
+            if (_ObjMedia != null)
+                _ObjMedia.Volume = volume;
         }
 
 
