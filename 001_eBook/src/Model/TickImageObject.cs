@@ -152,16 +152,15 @@ namespace eBook.Model
                 {
                     defaultEfectX = efectX + efectW / 2.0 - defaultW / 2.0; 
                 }
-                // An area no taller than the tick centres it vertically, while a taller one puts
-                // the tick's top at the area's middle. For an area at y 200, height 40 gives top
-                // 195 and height 100 gives top 250.
+                // The tick is centred vertically on the area whatever its height. For an area at
+                // y 200, height 40 gives top 195 and height 100 gives top 225.
                 if (defaultH >= efectH)
                 {
                     defaultEfectY = efectY + efectH / 2.0 - defaultH /2.0;
                 }
                 else
                 {
-                    defaultEfectY = efectY + efectH / 2.0 ;    
+                    defaultEfectY = efectY + efectH / 2.0 - defaultH / 2.0;
                 }
                 
 
