@@ -99,9 +99,9 @@ namespace eBook.Model
             obj = img;
 
             _FormatterType = "PictureObject";
-            // The identifier hashes the type name together with the current time as text. Two
-            // pictures created within the same clock tick therefore get the same identifier.
-            _Identifier = MD5Core.GetHashString("PictureObject" + System.DateTime.Now.ToString());
+            // The identifier hashes the type name together with a new Guid, so each picture gets
+            // its own identifier.
+            _Identifier = MD5Core.GetHashString("PictureObject" + System.Guid.NewGuid().ToString());
             _BackColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             _ForeColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             _PixelSize = 3;
