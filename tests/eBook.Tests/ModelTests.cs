@@ -386,6 +386,33 @@ namespace eBook.Tests
             Assert.StartsWith("答對率: 50.00%", ((TextBlock)result.FindName("lbMessageContent")).Text);
         }
 
+        // With the login asked before an operation and the reader logged in already (in an
+        // earlier run), the record button starts recording the run under that login at once.
+        [Fact]
+        public void WithTheLoginAskedFirstAndAReaderLoggedInTheRecordButtonStartsRecording()
+        {
+            OperateBook(string.Format(Touch, "r1"), Answers, null, "OperactionRecord");
+            bool askBefore = Config.AskLoginBeforeOperation;
+            string userBefore = PlayFunction.PracticingUserID;
+            try
+            {
+                Config.AskLoginBeforeOperation = true;
+                PlayFunction.PracticingUserID = "u1";
+                PlayFunction.OperactionState = PlayFunction.OperactionStates.Initial;
+                SingletonOperationRecorder.Instance.IsRecording = false;
+
+                reading.Click("OperactionRecord");
+
+                Assert.True(SingletonOperationRecorder.Instance.IsRecording);
+                Assert.Equal("u1", SingletonOperationRecorder.Instance.SingleOperationRecord.LoginID);
+            }
+            finally
+            {
+                Config.AskLoginBeforeOperation = askBefore;
+                PlayFunction.PracticingUserID = userBefore;
+            }
+        }
+
         // An exam's finish area: a tap on it shows the score window with the section's score and
         // the message of the rule the score meets, until the reader closes it.
         [Fact]
