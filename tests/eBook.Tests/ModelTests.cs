@@ -241,6 +241,35 @@ namespace eBook.Tests
             }
         }
 
+        // A looping picture scroll told by a sync message where another reader's scroll stands
+        // shows its three copies of the picture end to end, with no gap between them.
+        [Fact]
+        public void ALoopingPictureScrollMovedByASyncMessageKeepsItsCopiesEndToEnd()
+        {
+            string picture = System.IO.Path.Combine(AppContext.BaseDirectory, "Book", "Resource", "scroll.png");
+            Directory.CreateDirectory(System.IO.Path.GetDirectoryName(picture));
+            using (var image = new SixLabors.ImageSharp.Image<SixLabors.ImageSharp.PixelFormats.Rgba32>(600, 50))
+                SixLabors.ImageSharp.ImageExtensions.SaveAsPng(image, picture);
+            try
+            {
+                DefaultProject project = LoadBook(string.Format(Thing, "PictureScrollObject", "s")
+                    .Replace("XFileName=''", "XFileName='scroll.png' Looping='1' MoveDirection='left'"));
+                var scroll = (PictureScrollObject)Item(project, 1, "s");
+                DispatcherTimer.TickRunning();
+
+                Board(project, 1).ImageSection.syncWhiteBoradObject("s", "SCROLLTO:" + 0.4 + ";0");
+
+                double[] left = new[] { scroll.tile1, scroll.tile2, scroll.tile3 }.Select(t => t.TransformToVisual(scroll.Frame).Transform(new Point(0, 0)).X).ToArray();
+                Assert.True(scroll.imageWidth > 0);
+                Assert.Equal(scroll.imageWidth, left[1] - left[0], 6);
+                Assert.Equal(scroll.imageWidth, left[2] - left[1], 6);
+            }
+            finally
+            {
+                File.Delete(picture);
+            }
+        }
+
         // A tap on a picture of a scroll that does not loop zooms that picture: the scroll's second
         // tile is kept out of the page, so the tap is read on the tile shown.
         [Fact]
