@@ -41,13 +41,14 @@ namespace eBook.Utility
                 catch (Exception ex) 
                 { 
                     MessageBox.Show("IO.CopyFile失敗, " + ex.Message); 
+                    s = "f";
                 }
             }
             else if (App.Current.HasElevatedPermissions)
             {
             }
 
-            // This is empty when the page call threw or was not made.
+            // This is "f" when the page call threw, and empty when it was not made.
             return s;
         }
 
@@ -56,8 +57,8 @@ namespace eBook.Utility
             // A null FileInfo gives an empty string rather than an exception.
             if (fileinfo != null)
             {
-                StreamReader stmReader = new StreamReader(fileinfo.OpenRead());
-                return stmReader.ReadToEnd();
+                using (StreamReader stmReader = new StreamReader(fileinfo.OpenRead()))
+                    return stmReader.ReadToEnd();
             }
             else
                 return string.Empty;
