@@ -156,6 +156,20 @@ namespace eBook.Tests
         }
 
         [Fact]
+        public void WithNoHostUrlTheBookIsStillOpenedReadAndClosed()
+        {
+            var r = Recorder(null);
+            r.OpenBook("p1", 1);
+            r.BookRead("p2", 2, Enums.BookReadAction.Next);
+            r.CloseBook("p2", 2);
+
+            var sent = Sent();
+            Assert.Equal(new object[] { "books/open", "books/read", "books/close" }, sent.Select(c => c.Value[1]));
+            Assert.Equal("Maths", Json(sent[0]).GetProperty("object_name").GetString());
+            Assert.Equal(2, Json(sent[1]).GetProperty("book_page").GetInt32());
+        }
+
+        [Fact]
         public void AnEmptyHostUrlLeavesTheObjectIdOut()
         {
             Recorder("").OpenBook("p1", 1);
