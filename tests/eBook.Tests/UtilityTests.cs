@@ -218,6 +218,35 @@ namespace eBook.Tests
             center.postNotification(this, "h10-Result", args);
             Assert.Equal(1, calls);
         }
+
+        [Fact]
+        public void AnObserverThatRegistersAnotherWhileNotifiedDoesNotCutOffTheObserversAfterIt()
+        {
+            var center = NotificationCenter.defaultCenter;
+            object first = new object(), second = new object(), joining = new object();
+            var reached = new List<object>();
+            center.registObserver(first, (s, p) =>
+            {
+                reached.Add(first);
+                center.registObserver(joining, (s2, p2) => reached.Add(joining), "PageJoined");
+            }, "PageJoined");
+            center.registObserver(second, (s, p) => reached.Add(second), "PageJoined");
+            try
+            {
+                center.postNotification(this, "PageJoined", null);
+                Assert.Equal(new[] { first, second }, reached);
+
+                reached.Clear();
+                center.postNotification(this, "PageJoined", null);
+                Assert.Equal(new[] { first, second, joining }, reached);
+            }
+            finally
+            {
+                center.removeAllObserver(first);
+                center.removeAllObserver(second);
+                center.removeAllObserver(joining);
+            }
+        }
             // The book's GlobalSetting.xml, as Config reads it on first use (a web start loads it first).
         static void ReadBookConfig(string setting)
         {
