@@ -487,6 +487,32 @@ namespace eBook.Tests
             }
         }
 
+        [Fact]
+        public void APageMissingFromTheBooksTextLocationsLeavesTheWordsOfTheOtherPagesLoaded()
+        {
+            string textFile = Path.Combine(AppContext.BaseDirectory, "Book", "textlocation.xml");
+            try
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(textFile));
+                File.WriteAllText(textFile,
+                    "<EzSTEP><Project><ProcedureSliceList>" +
+                    "<ProcedureSlice SliceIdentifier='p2'><TextPositionList width='600' height='800'><TextPosition left='10' top='100' width='20' height='20'>Two</TextPosition></TextPositionList></ProcedureSlice>" +
+                    "</ProcedureSliceList></Project></EzSTEP>");
+                using ReadingScreen reading = new ReadingScreen(ReadingScreen.Book("p1", "p2"));
+                PlayFunction.TextController.LoadTextInfo();
+                Assert.True(PlayFunction.TextController.HasTextInfo);
+
+                var first = (GeneralProcedureSlice)reading.Project.ProcedureList.ProcedureSlice[0];
+                var second = (GeneralProcedureSlice)reading.Project.ProcedureList.ProcedureSlice[1];
+                Assert.Empty(first.TextPositionInfo);
+                Assert.Equal("Two", second.GetTextInHeightRange(0, 800));
+            }
+            finally
+            {
+                File.Delete(textFile);
+            }
+        }
+
         // The reader's notes on the meeting hub: every page goes to the page's script with the
         // strokes the reader drew (not the book's own), the files the notes refer to and the book.
         [Fact]
