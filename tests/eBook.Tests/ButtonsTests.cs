@@ -498,6 +498,30 @@ namespace eBook.Tests
             Assert.Equal(PlayState.Stopped, PlayFunction.playState);
         }
 
+        // A book of the first version (ProjectVersion 1), played without the page-turn book, goes
+        // from its last page back to its first and plays on, with no error.
+        [Fact]
+        public void AFirstVersionBookPlayedPastItsLastPageStartsAgainAtTheFirst()
+        {
+            XDocument settings = ReadingScreen.Settings("Presentation", "Playing");
+            settings.Root.Element("Setting").SetAttributeValue("ProjectVersion", "1");
+            settings.Root.Element("Setting").SetAttributeValue("SinglePageTurn", "0");
+            using ReadingScreen reading = new ReadingScreen(ReadingScreen.Book("p0", "p1"), settings);
+            CalvaVo screen = reading.Screen;
+            reading.Click("Presentation");
+
+            reading.Click("Playing");
+            int before = HtmlPage.Window.Invocations.Count;
+            DispatcherTimer.TickRunning();
+            Assert.Equal(1, screen.CurrentProjectSliceIndex);
+            DispatcherTimer.TickRunning();
+            Assert.Equal(0, screen.CurrentProjectSliceIndex);
+            Assert.True(Shown(screen, 0));
+            DispatcherTimer.TickRunning();
+            Assert.Equal(1, screen.CurrentProjectSliceIndex);
+            Assert.DoesNotContain(HtmlPage.Window.Invocations.Skip(before), c => c.Key == "Log" && c.Value[0].ToString().StartsWith("Unhandled Error"));
+        }
+
         // The index page is the one the reader's settings name (indexPage, here the third).
         [Fact]
         public void TheCoverBackCoverAndIndexButtonsGoToTheirPagesAndTheThumbnailsOpenAndClose()
