@@ -277,6 +277,32 @@ namespace eBook.Tests
             }
         }
 
+        // The favourites window keeps a link as the reader typed it (http:// put before it), and a
+        // favourite ticked and deleted stays gone when the window opens again.
+        [Fact]
+        public void AFavouriteKeepsItsLinkAsTypedAndADeletedOneStaysGone()
+        {
+            using ReadingScreen reading = ReadingScreen.OpenBook(2, "MyFavorite");
+            reading.Click("MyFavorite");
+            MyFavoriteList window = reading.Screen.myFavorite;
+            var list = (ListBox)window.FindName("lstFavorite");
+            foreach (string name in new[] { "Guide", "Notes" })
+            {
+                ((TextBox)window.FindName("txtComment")).Text = name;
+                ((TextBox)window.FindName("txtLink")).Text = "www.Example.com/" + name + "?Id=A1";
+                Press(window, "btnAddNew");
+            }
+            Func<string[]> shown = () => list.Items.Cast<ListBoxItem>().Select(i => (TextBlock)((CheckBox)((StackPanel)i.Content).Children[0]).Content)
+                .Select(t => t.Text + " " + ToolTipService.GetToolTip(t)).ToArray();
+            Assert.Equal(new[] { "Guide http://www.Example.com/Guide?Id=A1", "Notes http://www.Example.com/Notes?Id=A1" }, shown());
+
+            ((CheckBox)((StackPanel)((ListBoxItem)list.Items[0]).Content).Children[0]).ReportClick();
+            Press(window, "btnDeleteSelected");
+            Assert.Equal(new[] { "Notes http://www.Example.com/Notes?Id=A1" }, shown());
+            reading.Click("MyFavorite");
+            Assert.Equal(new[] { "Notes http://www.Example.com/Notes?Id=A1" }, shown());
+        }
+
         // The toolbar's random number window draws in each row a number from the row's start to its
         // end, and refuses an end below the start.
         [Fact]
