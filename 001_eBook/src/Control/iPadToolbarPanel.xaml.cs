@@ -104,7 +104,7 @@ namespace eBook.Control
         /// <summary>
         /// Splits the height evenly among the buttons. For example, 600 high with 6 buttons gives
         /// items 100 by 100 and a column 120 wide. 400 high with 8 buttons gives items 50 high,
-        /// widened to 90, and a column 70 wide.
+        /// widened to 90, and a column 110 wide.
         /// </summary>
         private void SetLayout(double PrevHeight, double Height)
         {
@@ -137,7 +137,7 @@ namespace eBook.Control
 
             //設定容器大小
           
-            gridbone.Width = ImageWidthHeight + 20;
+            gridbone.Width = (ImageWidthHeight > 0 ? wpBox.ItemWidth : ImageWidthHeight) + 20;
             // The negative margin pushes the button column out of view at Canvas.Left 0; sliding
             // CentrePanel right by closevalue brings it back in.
             ShiftGrid.Margin = new Thickness( -gridbone.Width,0, 0, 0);
