@@ -70,7 +70,7 @@ namespace eBook.Control
         /// <summary>
         /// Shares the height evenly among the buttons, each at least 90 wide. Example: 600 high
         /// with 5 buttons gives 120 x 120 items and gridbone 140 wide. At 300 high, items are 60
-        /// high and 90 wide, and gridbone is 80.
+        /// high and 90 wide, and gridbone is 110.
         /// </summary>
         private void SetLayout(double Height)
         {
@@ -91,7 +91,7 @@ namespace eBook.Control
                     wpBox.ItemHeight = Math.Round(wpBox.ItemHeight, 0);
                     wpBox.ItemWidth = Math.Round(wpBox.ItemWidth, 0);
                 }
-                  gridbone.Width = tmpvalue + 20;
+                  gridbone.Width = (tmpvalue > 0 ? wpBox.ItemWidth : tmpvalue) + 20;
         }
         /// <summary>
         /// Canvas.Left for the closed panel: CentrePanel moves left by the button column's full
