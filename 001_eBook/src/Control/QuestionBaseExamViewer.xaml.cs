@@ -235,7 +235,7 @@ namespace eBook.Control
             }
             else
             {
-                // Only the title label changes here. The question text is left as it was.
+                // The title label says there are no questions, and the question text is cleared.
                 SetQuestion(null);
                 var message = new PopupMessage();
                 message.Show(GlobalSetting.GetLocalizationString("NoQuestions"));
@@ -252,6 +252,7 @@ namespace eBook.Control
         {
             // A null element and an element without QuestionID are treated the same. Send later
             // reads QuestionID, so only elements that have one become SelectedQuestion.
+            QuestionTextBlock.Text = string.Empty;
             if (QuestionElement == null)
             {
                 QuestionTitleLabel.Content = GlobalSetting.GetLocalizationString("NoQuestions");
