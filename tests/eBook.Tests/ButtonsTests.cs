@@ -522,6 +522,24 @@ namespace eBook.Tests
             Assert.DoesNotContain(HtmlPage.Window.Invocations.Skip(before), c => c.Key == "Log" && c.Value[0].ToString().StartsWith("Unhandled Error"));
         }
 
+        // While the book plays, the page's player pausing and then stopping starts the page's clock
+        // again each time, and the book still turns one page at each tick.
+        [Fact]
+        public void ThePlayersPauseAndStopWhilePlayingStillTurnOnePageAtEachTick()
+        {
+            using ReadingScreen reading = ReadingScreen.OpenBook(6, "Presentation", "Playing");
+            CalvaVo screen = reading.Screen;
+            reading.Click("Presentation");
+
+            reading.Click("Playing");
+            PlayFunction.PlayController.MediaElement1.Pause();
+            PlayFunction.PlayController.MediaElement1.Stop();
+            DispatcherTimer.TickRunning();
+            Assert.Equal(1, screen.CurrentProjectSliceIndex);
+            DispatcherTimer.TickRunning();
+            Assert.Equal(2, screen.CurrentProjectSliceIndex);
+        }
+
         // The index page is the one the reader's settings name (indexPage, here the third).
         [Fact]
         public void TheCoverBackCoverAndIndexButtonsGoToTheirPagesAndTheThumbnailsOpenAndClose()
