@@ -187,9 +187,9 @@ namespace eBook.Model
             // This keeps the next call's rates equal to the ones just used.
             _InitialTargetSize.Width = width;
             _InitialTargetSize.Height = height;
-            // If either coordinate is zero or negative, the position is not changed and the area
-            // keeps its previous Canvas.Left and Canvas.Top. The size above is still applied.
-            if (scaleX > 0 && scaleY > 0)
+            // If either coordinate is negative, the position is not changed and the area keeps
+            // its previous Canvas.Left and Canvas.Top. The size above is still applied.
+            if (scaleX >= 0 && scaleY >= 0)
             {
                 this.SetValue(Canvas.LeftProperty, scaleX);
                 this.SetValue(Canvas.TopProperty, scaleY);
