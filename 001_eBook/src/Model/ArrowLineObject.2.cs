@@ -642,9 +642,9 @@ namespace eBook.Model
                 ao.obj = new LineArrow();
                 this.CloneProperties(ao);
                 ao.linePath = new List<Point>();
-                // The clone shares this path list, not a copy, so moving one line also moves the
-                // other's points.
-                ao.linePath = this.LinePath;
+                // The clone gets its own copy of the path, so moving one line leaves the other's
+                // points.
+                ao.linePath = new List<Point>(this.LinePath);
                 ao._ScaleX = this._ScaleX;
                 ao._ScaleY = this._ScaleY;
                 ao._LineDashStyle = _LineDashStyle;
