@@ -638,6 +638,35 @@ namespace eBook.Tests
             Assert.True(Item(project, 0, "r1").isAnimating());
         }
 
+        // With the option to play a page's animations before it turns, a click at the right edge
+        // of the page plays the next step of its animation group and keeps the page; once every
+        // step has played, the click turns the page.
+        [Fact]
+        public void ARightEdgeClickPlaysThePagesNextAnimationStepBeforeTheTurn()
+        {
+            const string Set = "<AnimationSet Sequence='1' Repeat='0' Identifier='a1'><AnimationList WhiteboardObjectIdentifier='r1'>" +
+                "<Animation BoundaryPoint.Location.X='100' BoundaryPoint.Location.Y='10' BoundaryPoint.Size.Width='50' BoundaryPoint.Size.Height='50' " +
+                "Duration='1' Delay='0' Alpha='1' ScaleX='1' ScaleY='1' Rotate='0'/></AnimationList></AnimationSet>";
+            bool playBefore = Config.nextButtonPlayAnimation;
+            Config.nextButtonPlayAnimation = true;
+            try
+            {
+                DefaultProject project = LoadBook(string.Format(Touch, "r1"), "<AnimationGroup>" + Set + "</AnimationGroup>", "", "1.6");
+                DefaultMotherboard board = Board(project, 0);
+
+                Tap(project, 0, board.Width - 10, 100);
+                Assert.True(Item(project, 0, "r1").isAnimating());
+                Assert.Equal(0, reading.Screen.CurrentProjectSliceIndex);
+                DispatcherTimer.TickRunning();
+                Tap(project, 0, board.Width - 10, 100);
+                Assert.NotEqual(0, reading.Screen.CurrentProjectSliceIndex);
+            }
+            finally
+            {
+                Config.nextButtonPlayAnimation = playBefore;
+            }
+        }
+
         [Fact]
         public void StepRecordIsWrittenAsOneSimMagicElementWithItsExtraFields()
         {
