@@ -566,6 +566,35 @@ namespace eBook.Tests
             }
         }
 
+        // Where strokes may be moved (brushObjectMoveable), a stroke the reader paints with the
+        // paint tool takes the width chosen, and is saved and loads back with that width.
+        [Fact]
+        public void AStrokePaintedWithAnotherWidthIsSavedAndLoadsBackWithThatWidth()
+        {
+            double widthBefore = PlayFunction.SelectedBorderWidth;
+            bool moveableBefore = Config.brushObjectMoveable;
+            try
+            {
+                Config.OverPage = true;
+                Config.brushObjectMoveable = true;
+                DefaultProject project = LoadBook("");
+                BrushObjectV2 brush = Draw(project, 1, 50, 80, 150, 120);
+                PlayFunction.SelectedBorderWidth = 6;
+                PlayFunction.DrawingType = DrawingType.Paint;
+                brush.ReportMouseLeftButtonDown(new MouseButtonEventArgs(new Point(60, 90)));
+
+                XElement saved = ((GeneralProcedureSlice)project.ProcedureList.ProcedureSlice[1]).SaveUserSettings();
+                Board(project, 2).LoadObjectsFromXML(saved.Element("WhiteboardObjectList").Elements());
+                Polyline loaded = Board(project, 2).Children.OfType<BrushObjectV2>().Single().Children.OfType<Polyline>().Single();
+                Assert.Equal(6, loaded.StrokeThickness);
+            }
+            finally
+            {
+                PlayFunction.SelectedBorderWidth = widthBefore;
+                Config.brushObjectMoveable = moveableBefore;
+            }
+        }
+
         // A picture the host captured (ScreenCaptureViaWPF's, which has no file) is saved with its
         // page, and read back from what is saved at its place, showing the captured picture.
         [Fact]
