@@ -759,9 +759,9 @@ namespace eBook.Model
             if (pictureObject != null)
             {
                 CloneProperties(pictureObject);
-                // The copy is shallow: the GIF element and the file stream are shared with the
-                // original. Release on either one clears the image both display.
-                pictureObject.obj = obj;
+                // The copy gets its own GIF element, so it shows the picture and moving or
+                // releasing one leaves the other's image.
+                pictureObject.obj = new GifImageLib.GifImage();
 
                 pictureObject._borderStyle = _borderStyle;
                 pictureObject._shapeStyle = _shapeStyle;
@@ -773,6 +773,21 @@ namespace eBook.Model
                 pictureObject._base64String = _base64String;
                 pictureObject._filestream = _filestream;
                 pictureObject.openFileDialog1 = openFileDialog1;
+                if (openFileDialog1 != null)
+                {
+                    pictureObject._filestream = openFileDialog1.File.OpenRead();
+                    pictureObject.obj.SetSoruce(pictureObject._filestream);
+                    pictureObject.GifOriginalScaledSize = GifOriginalScaledSize;
+                    pictureObject.Children.Add(pictureObject.obj);
+                }
+                else if (!string.IsNullOrEmpty(_xFileName))
+                {
+                    pictureObject.DrawObject();
+                }
+                pictureObject.OBJ_X = _BoundaryPoint.X;
+                pictureObject.OBJ_Y = _BoundaryPoint.Y;
+                pictureObject.OBJ_W = _BoundaryPoint.Width;
+                pictureObject.OBJ_H = _BoundaryPoint.Height;
             }
         }
         /* Get Union of r and window rectangle. */
