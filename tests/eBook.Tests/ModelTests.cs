@@ -193,6 +193,35 @@ namespace eBook.Tests
             Assert.Same(Board(project, 0).ImageSection, intros[1].LayerCanvas.Parent);
         }
 
+        // A picture attachment shown on the page with no place and size of its own stored opens,
+        // once its picture has been read, at the picture's size.
+        [Fact]
+        public void APictureAttachmentWithNoStoredSizeOpensAtThePicturesSize()
+        {
+            bool insideBefore = Config.ShowAttachmentInside;
+            Config.ShowAttachmentInside = true;
+            try
+            {
+                DefaultProject project = LoadBook(string.Format(Thing, "AdditionalFileObject", "a1").Replace(" PathFileName=''", " PathFileName='a.png' IsSetLocation='1'"));
+                string picture = new Uri(HtmlPage.Document.DocumentUri, "ClientBin/Resource/a.png").LocalPath;
+                Directory.CreateDirectory(System.IO.Path.GetDirectoryName(picture));
+                using (var image = new SixLabors.ImageSharp.Image<SixLabors.ImageSharp.PixelFormats.Rgba32>(120, 80))
+                    SixLabors.ImageSharp.ImageExtensions.SaveAsPng(image, picture);
+                var attachment = (AdditionalFileObject)Item(project, 0, "a1");
+
+                Tap(project, 0, attachment.OBJ_X + 5, attachment.OBJ_Y + 5);
+                DispatcherTimer.TickRunning();
+                Assert.True(attachment.IsOpen);
+                Assert.Equal((120, 80), (attachment.DisplayWindow.Width, attachment.DisplayWindow.Height));
+                Image shown = attachment.DisplayWindow.Children.OfType<Image>().Single();
+                Assert.Equal((120, 80), (shown.ActualWidth, shown.ActualHeight));
+            }
+            finally
+            {
+                Config.ShowAttachmentInside = insideBefore;
+            }
+        }
+
         // The lines, arrows, ellipses and rectangles a book stores are drawn on their page at
         // their size, in proportion to the page as it is shown.
         [Fact]
