@@ -635,10 +635,9 @@ namespace eBook.Model {
             whiteboardObjectBase.IsMoveable = this._IsMoveable;
             whiteboardObjectBase.IsEraseable = this._IsEraseable;
             whiteboardObjectBase.IsChangeable = this._IsChangeable;
-            // The IsUserDrawing setter overwrites all four capability flags, so because it runs
-            // after them, the copy ends up with all four equal to this object's IsUserDrawing and
-            // not the individual values copied just above.
-            whiteboardObjectBase.IsUserDrawing = this._IsUserDrawing;
+            // Assigned through the field so the four capability flags copied above are kept as
+            // they are.
+            whiteboardObjectBase._IsUserDrawing = this._IsUserDrawing;
             whiteboardObjectBase._CompareField = this._CompareField;
             whiteboardObjectBase._BackupgroundColorWhenEnter = this._BackupgroundColorWhenEnter;
 
