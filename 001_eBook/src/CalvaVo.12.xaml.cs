@@ -724,7 +724,7 @@ namespace eBook
                 EndpointAddress address = new EndpointAddress(Config.externalHostURL + "webservice/DCExamService.asmx");
 
                 // Bind the network address to the service contract.
-                BasicHttpBinding binding = new BasicHttpBinding(BasicHttpSecurityMode.None);
+                BasicHttpBinding binding = new BasicHttpBinding(string.Equals(address.Uri.Scheme, "https", StringComparison.OrdinalIgnoreCase) ? BasicHttpSecurityMode.Transport : BasicHttpSecurityMode.None);
 
                 XDocument recordDocuemnt = new XDocument(new XDeclaration("1.0", "utf-8", "yes"));
 
