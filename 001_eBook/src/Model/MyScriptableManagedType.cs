@@ -532,7 +532,7 @@ namespace eBook.Model
 						String url = Config.WebserviceURL;
 
 						EndpointAddress ad = new EndpointAddress(url);
-						BasicHttpBinding binding = new BasicHttpBinding(BasicHttpSecurityMode.None);
+						BasicHttpBinding binding = new BasicHttpBinding(string.Equals(ad.Uri.Scheme, "https", StringComparison.OrdinalIgnoreCase) ? BasicHttpSecurityMode.Transport : BasicHttpSecurityMode.None);
 						SimServiceSoapClient wsClient = new SimServiceSoapClient(binding, ad);
 						wsClient.InsertExamRecordXMLCompleted += (s, ee) =>
 						{
