@@ -205,7 +205,7 @@ namespace eBook.Control
                     {
                         String url = Config.WebserviceURL;
                         EndpointAddress edAdr = new EndpointAddress( url );
-                        BasicHttpBinding binding = new BasicHttpBinding( BasicHttpSecurityMode.None );
+                        BasicHttpBinding binding = new BasicHttpBinding( string.Equals( edAdr.Uri.Scheme, "https", StringComparison.OrdinalIgnoreCase ) ? BasicHttpSecurityMode.Transport : BasicHttpSecurityMode.None );
                         ServiceReference_NORRIVO.SimServiceSoapClient svClient = new ServiceReference_NORRIVO.SimServiceSoapClient( binding, edAdr );
 
                         svClient.InsertExamRecordXMLCompleted
