@@ -38,7 +38,7 @@ namespace eBook.Utility.Book
         public void SendNote(string SourceURL, XElement upXML)
         {
             EndpointAddress endpointAddress = new EndpointAddress(SourceURL);
-            BasicHttpBinding binding = new BasicHttpBinding();
+            BasicHttpBinding binding = new BasicHttpBinding(string.Equals(endpointAddress.Uri.Scheme, "https", StringComparison.OrdinalIgnoreCase) ? BasicHttpSecurityMode.Transport : BasicHttpSecurityMode.None);
             NoteUploadServiceSoapClient client = new NoteUploadServiceSoapClient(binding, endpointAddress);
             client.SaveNoteForSilverlightCompleted += m_SaveNoteForSilverlightCompleted;
             client.SaveNoteForSilverlightAsync(upXML);
