@@ -695,6 +695,7 @@ namespace eBook.Model
                         introObject.OpenTheIntroductionObjectWindow();
                         introObject.isOpening = true;
                     }
+                    break;
                 }
             }
             GC.Collect();
