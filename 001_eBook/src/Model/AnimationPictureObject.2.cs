@@ -187,9 +187,9 @@ namespace eBook.Model
         public AnimationPictureObject()
         {
             _FormatterType = "AnimationPictureObject";
-            // The identifier is hashed from the type name and the current time as text, so two
-            // objects made within the same clock tick get the same identifier.
-            _Identifier = MD5Core.GetHashString("AnimationPictureObject" + DateTime.Now.ToString());
+            // The identifier is hashed from the type name and a new Guid, so each object gets its
+            // own identifier.
+            _Identifier = MD5Core.GetHashString("AnimationPictureObject" + Guid.NewGuid().ToString());
         }
 
         /// <summary>
@@ -199,7 +199,7 @@ namespace eBook.Model
         public AnimationPictureObject(Image img)
         {
             _FormatterType = "AnimationPictureObject";
-            _Identifier = MD5Core.GetHashString("AnimationPictureObject" + DateTime.Now.ToString());
+            _Identifier = MD5Core.GetHashString("AnimationPictureObject" + Guid.NewGuid().ToString());
             _BackColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             _ForeColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             _OrderIndex = 1;
@@ -230,7 +230,7 @@ namespace eBook.Model
         public AnimationPictureObject(OpenFileDialog openFileDialog)
         {
             _FormatterType = "AnimationPictureObject";
-            _Identifier = MD5Core.GetHashString("AnimationPictureObject" + DateTime.Now.ToString());
+            _Identifier = MD5Core.GetHashString("AnimationPictureObject" + Guid.NewGuid().ToString());
             _BackColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             _ForeColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             _OrderIndex = 1;
@@ -258,7 +258,7 @@ namespace eBook.Model
         public AnimationPictureObject(FileStream filestream)
         {
             _FormatterType = "AnimationPictureObject";
-            _Identifier = MD5Core.GetHashString("AnimationPictureObject" + DateTime.Now.ToString());
+            _Identifier = MD5Core.GetHashString("AnimationPictureObject" + Guid.NewGuid().ToString());
             _BackColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             _ForeColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             _OrderIndex = 1;

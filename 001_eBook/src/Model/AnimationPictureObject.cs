@@ -166,12 +166,12 @@ namespace eBook.Model
         public AnimationPictureObject()
         {
             _FormatterType = "AnimationPictureObject";
-            _Identifier = MD5Core.GetHashString("AnimationPictureObject" + System.DateTime.Now.ToString());
+            _Identifier = MD5Core.GetHashString("AnimationPictureObject" + System.Guid.NewGuid().ToString());
         }
         public AnimationPictureObject(Image img)
         {
             _FormatterType = "AnimationPictureObject";
-            _Identifier = MD5Core.GetHashString("AnimationPictureObject" + System.DateTime.Now.ToString());
+            _Identifier = MD5Core.GetHashString("AnimationPictureObject" + System.Guid.NewGuid().ToString());
             _BackColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             _ForeColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             _PixelSize = 3;
@@ -199,7 +199,7 @@ namespace eBook.Model
         public AnimationPictureObject(OpenFileDialog openFileDialog)
         {
             _FormatterType = "AnimationPictureObject";
-            _Identifier = MD5Core.GetHashString("AnimationPictureObject" + System.DateTime.Now.ToString());
+            _Identifier = MD5Core.GetHashString("AnimationPictureObject" + System.Guid.NewGuid().ToString());
             _BackColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             _ForeColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             _PixelSize = 3;
@@ -225,7 +225,7 @@ namespace eBook.Model
         public AnimationPictureObject(FileStream filestream)
         {
             _FormatterType = "AnimationPictureObject";
-            _Identifier = MD5Core.GetHashString("AnimationPictureObject" + System.DateTime.Now.ToString());
+            _Identifier = MD5Core.GetHashString("AnimationPictureObject" + System.Guid.NewGuid().ToString());
             _BackColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             _ForeColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             _PixelSize = 3;

@@ -122,9 +122,9 @@ namespace eBook.Model
         public AnimationPictureObjectV2()
         {
             _FormatterType = "AnimationPictureObject";
-            // The identifier is hashed from the type name plus the current time, so two objects
-            // made within the same clock tick get the same identifier.
-            _Identifier = MD5Core.GetHashString("AnimationPictureObject" + System.DateTime.Now.ToString());
+            // The identifier is hashed from the type name plus a new Guid, so each object gets its
+            // own identifier.
+            _Identifier = MD5Core.GetHashString("AnimationPictureObject" + System.Guid.NewGuid().ToString());
         }
 
         /// <summary>
@@ -134,7 +134,7 @@ namespace eBook.Model
         public AnimationPictureObjectV2(Image img)
         {
             _FormatterType = "AnimationPictureObject";
-            _Identifier = MD5Core.GetHashString("AnimationPictureObject" + System.DateTime.Now.ToString());
+            _Identifier = MD5Core.GetHashString("AnimationPictureObject" + System.Guid.NewGuid().ToString());
             _BackColor = DrawingTool.ToArgb(System.Windows.Media.Colors.Transparent).ToString();
             _ForeColor = DrawingTool.ToArgb(System.Windows.Media.Colors.Transparent).ToString();
             _PixelSize = 3;
@@ -172,7 +172,7 @@ namespace eBook.Model
         public AnimationPictureObjectV2(OpenFileDialog openFileDialog)
         {
             _FormatterType = "AnimationPictureObject";
-            _Identifier = MD5Core.GetHashString("AnimationPictureObject" + System.DateTime.Now.ToString());
+            _Identifier = MD5Core.GetHashString("AnimationPictureObject" + System.Guid.NewGuid().ToString());
             _BackColor = DrawingTool.ToArgb(System.Windows.Media.Colors.Transparent).ToString();
             _ForeColor = DrawingTool.ToArgb(System.Windows.Media.Colors.Transparent).ToString();
             _PixelSize = 3;
@@ -202,7 +202,7 @@ namespace eBook.Model
         public AnimationPictureObjectV2( FileStream filestream)
         {
             _FormatterType = "AnimationPictureObject";
-            _Identifier = MD5Core.GetHashString("AnimationPictureObject" + System.DateTime.Now.ToString());
+            _Identifier = MD5Core.GetHashString("AnimationPictureObject" + System.Guid.NewGuid().ToString());
             _BackColor = DrawingTool.ToArgb(System.Windows.Media.Colors.Transparent).ToString();
             _ForeColor = DrawingTool.ToArgb(System.Windows.Media.Colors.Transparent).ToString();
             _PixelSize = 3;

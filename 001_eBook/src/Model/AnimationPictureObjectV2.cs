@@ -133,9 +133,8 @@ namespace eBook.Model
         public AnimationPictureObjectV2()
         {
             _FormatterType = "AnimationPictureObject";
-            // Default DateTime text stops at whole seconds, so objects created within the same
-            // second get the same identifier.
-            _Identifier = MD5Core.GetHashString("AnimationPictureObject" + System.DateTime.Now);
+            // A new Guid gives each object its own identifier.
+            _Identifier = MD5Core.GetHashString("AnimationPictureObject" + System.Guid.NewGuid().ToString());
         }
 
         /// <summary>
@@ -145,7 +144,7 @@ namespace eBook.Model
         public AnimationPictureObjectV2(Image img)
         {
             this._FormatterType = "AnimationPictureObject";
-            this._Identifier = MD5Core.GetHashString("AnimationPictureObject" + System.DateTime.Now);
+            this._Identifier = MD5Core.GetHashString("AnimationPictureObject" + System.Guid.NewGuid().ToString());
 
             _BackColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             _ForeColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
@@ -173,7 +172,7 @@ namespace eBook.Model
         public AnimationPictureObjectV2(OpenFileDialog openFileDialog)
         {
             this._FormatterType = "AnimationPictureObject";
-            this._Identifier = MD5Core.GetHashString("AnimationPictureObject" + System.DateTime.Now);
+            this._Identifier = MD5Core.GetHashString("AnimationPictureObject" + System.Guid.NewGuid().ToString());
             _BackColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             _ForeColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             _PixelSize = 3;
@@ -201,7 +200,7 @@ namespace eBook.Model
         public AnimationPictureObjectV2(FileStream filestream)
         {
             this._FormatterType = "AnimationPictureObject";
-            this._Identifier = MD5Core.GetHashString("AnimationPictureObject" + System.DateTime.Now);
+            this._Identifier = MD5Core.GetHashString("AnimationPictureObject" + System.Guid.NewGuid().ToString());
             _BackColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             _ForeColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             _PixelSize = 3;

@@ -246,9 +246,8 @@ namespace eBook.Model
             obj.ArrowSize = 10;
             Children.Add(obj);
             _FormatterType = "ArrowLineObject";
-            // Identifier hashes the type name with the current time, so two lines made within the
-            // same clock tick get the same value.
-            _Identifier = MD5Core.GetHashString("ArrowLineObject" + System.DateTime.Now.ToString());
+            // Identifier hashes the type name with a new Guid, so each line gets its own value.
+            _Identifier = MD5Core.GetHashString("ArrowLineObject" + System.Guid.NewGuid().ToString());
             _ForeColor = DrawingTool.ToArgb(Colors.Black).ToString();
             _LineDashStyle = "Solid";
             _BackColor = DrawingTool.ToArgb(Colors.Transparent).ToString();

@@ -177,7 +177,7 @@ namespace eBook.Model
             obj.ArrowSize = 10;
             this.Children.Add(obj);
             _FormatterType = "ArrowLineObject";
-            _Identifier = MD5Core.GetHashString("ArrowLineObject" + DateTime.Now.ToString());
+            _Identifier = MD5Core.GetHashString("ArrowLineObject" + Guid.NewGuid().ToString());
             _ForeColor = DrawingTool.ToArgb(Colors.Black).ToString();
             _LineDashStyle = "Solid";
             _BackColor = DrawingTool.ToArgb(Colors.Transparent).ToString();

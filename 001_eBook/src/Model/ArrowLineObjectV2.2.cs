@@ -127,9 +127,9 @@ namespace eBook.Model
             // Set values
             //------------------------
             this._FormatterType = "ArrowLineObject";
-            // The identifier is a hash of the type name plus the current time, so two arrows made
-            // within the same clock tick get the same value.
-            this._Identifier = MD5Core.GetHashString(_FormatterType + DateTime.Now.ToString());
+            // The identifier is a hash of the type name plus a new Guid, so each arrow gets its own
+            // value.
+            this._Identifier = MD5Core.GetHashString(_FormatterType + Guid.NewGuid().ToString());
             this._ForeColor = DrawingTool.ToArgb(PlayFunction.SelectedBorderColor.Color).ToString();
             this._LineDashStyle = PlayFunction.SelectedBorderStyle;
             this._BackColor = DrawingTool.ToArgb(Colors.Transparent).ToString();

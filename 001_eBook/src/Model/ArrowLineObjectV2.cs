@@ -52,7 +52,7 @@ namespace eBook.Model
             this.Children.Add(obj);
             // 儲存需要的物件
             _FormatterType = "ArrowLineObject";
-            _Identifier = MD5Core.GetHashString("ArrowLineObject" + DateTime.Now.ToString());
+            _Identifier = MD5Core.GetHashString("ArrowLineObject" + Guid.NewGuid().ToString());
             _ForeColor = DrawingTool.ToArgb(PlayFunction.SelectedBorderColor.Color).ToString();
             _LineDashStyle = PlayFunction.SelectedBorderStyle;
             _BackColor = DrawingTool.ToArgb(Colors.Transparent).ToString();

@@ -85,9 +85,9 @@ namespace eBook.Model
             this.FileType = fileType;
 
             this._FormatterType = "AttachmentObject";
-            // The identifier and name come from the current time, so two objects created within
-            // the same clock tick get the same values.
-            this._Identifier = MD5Core.GetHashString("AttachmentObject" + System.DateTime.Now.ToString());
+            // The identifier comes from a new Guid and the name from the current time, so two
+            // objects created within the same clock tick get the same name only.
+            this._Identifier = MD5Core.GetHashString("AttachmentObject" + System.Guid.NewGuid().ToString());
             this._BackColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             this._ForeColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             this._PixelSize = 3;
@@ -669,7 +669,7 @@ namespace eBook.Model
             this.SetValue(Canvas.TopProperty, this._BoundaryPoint.Y);
 
             newPic._FormatterType = "AttachmentObject";
-            newPic._Identifier = MD5Core.GetHashString("AttachmentObject" + System.DateTime.Now.ToString());
+            newPic._Identifier = MD5Core.GetHashString("AttachmentObject" + System.Guid.NewGuid().ToString());
             newPic._BackColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             newPic._ForeColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             newPic._PixelSize = 3;

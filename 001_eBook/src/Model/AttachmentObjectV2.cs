@@ -47,9 +47,9 @@ namespace eBook.Model
             FilePath = filePath;
             FileType = fileType;
             _FormatterType = "AttachmentObject";
-            // The identifier hashes the type name with the current time. Two objects created
-            // within the same clock tick get the same value.
-            _Identifier = MD5Core.GetHashString(this._FormatterType + DateTime.Now.ToString());
+            // The identifier hashes the type name with a new Guid, so each object gets its own
+            // value.
+            _Identifier = MD5Core.GetHashString(this._FormatterType + Guid.NewGuid().ToString());
             _BackColor = Utility.DrawingTool.ToArgb(Colors.Transparent).ToString();
             _ForeColor = Utility.DrawingTool.ToArgb(Colors.Transparent).ToString();
             _PixelSize = 3;

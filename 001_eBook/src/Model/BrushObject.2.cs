@@ -118,9 +118,9 @@ namespace eBook.Model
             Children.Add(obj);
 
             _FormatterType = "BrushObject";
-            // The identifier and name come from the current time, so two brushes created within
-            // the same clock tick get the same values.
-            _Identifier = MD5Core.GetHashString("BrushObject" + DateTime.Now.ToString());
+            // The identifier comes from a new Guid and the name from the current time, so two
+            // brushes created within the same clock tick get the same name only.
+            _Identifier = MD5Core.GetHashString("BrushObject" + Guid.NewGuid().ToString());
             _ForeColor = DrawingTool.ToArgb(Colors.Black).ToString();
             _LineColor = Colors.Black;
             _LineDashStyle = "Solid";

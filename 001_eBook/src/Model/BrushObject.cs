@@ -233,7 +233,7 @@ namespace eBook.Model
             this.Children.Add(obj);
 
             this._FormatterType = "BrushObject";
-            this._Identifier = MD5Core.GetHashString("BrushObject" + DateTime.Now.ToString());
+            this._Identifier = MD5Core.GetHashString("BrushObject" + Guid.NewGuid().ToString());
 
             //背景與框線顏色設定=黑色
             this._ForeColor = DrawingTool.ToArgb(Colors.Black).ToString();

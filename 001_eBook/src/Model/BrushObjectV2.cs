@@ -111,8 +111,8 @@ namespace eBook.Model
 				base.Opacity = PlayFunction.opacityRate;
 
 			_FormatterType = "BrushObject";
-            // The identifier is a hash of the type name and the current time.
-            _Identifier = MD5Core.GetHashString(_FormatterType + DateTime.Now.ToString());
+            // The identifier is a hash of the type name and a new Guid.
+            _Identifier = MD5Core.GetHashString(_FormatterType + Guid.NewGuid().ToString());
 
             _ForeColor = DrawingTool.ToArgb(PlayFunction.SelectedBorderColor.Color).ToString();
             _LineColor = PlayFunction.SelectedBorderColor.Color;

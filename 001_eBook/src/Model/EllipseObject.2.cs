@@ -145,7 +145,7 @@ namespace eBook.Model
             // identifier.
             this._FormatterType = typeof(EllipseObject).Name;
             //用名稱產生Unique識別碼
-            this._Identifier = eBook.Utility.MD5Core.GetHashString(typeof(EllipseObject).Name + DateTime.Now.ToString());
+            this._Identifier = eBook.Utility.MD5Core.GetHashString(typeof(EllipseObject).Name + Guid.NewGuid().ToString());
             this._BackColor = eBook.Utility.DrawingTool.ToArgb(Colors.Transparent).ToString();//"Transparent";
             this._ForeColor = eBook.Utility.DrawingTool.ToArgb(Colors.Black).ToString(); //"Black";//手繪的forecolor為黑色
             // _BorderWidth matches the stroke thickness above, since DrawObject parses it.

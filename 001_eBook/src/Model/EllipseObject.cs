@@ -108,8 +108,8 @@ namespace eBook.Model
             el.StrokeThickness = 3;
             this.Children.Add(el);
             this._FormatterType = "EllipseObject";
-            // The identifier is built only from the type name and the current time text.
-            this._Identifier = MD5Core.GetHashString(this._FormatterType + DateTime.Now.ToString());
+            // The identifier is built from the type name and a new Guid.
+            this._Identifier = MD5Core.GetHashString(this._FormatterType + Guid.NewGuid().ToString());
             this._BackColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             this._ForeColor = DrawingTool.ToArgb(Colors.Black).ToString();
             this._BorderStyle = "Solid";

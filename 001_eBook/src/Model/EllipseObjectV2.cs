@@ -58,9 +58,9 @@ namespace eBook.Model
 
 
             _FormatterType = "EllipseObject";
-            // The identifier and name both come from the current time, so two ellipses created
-            // within the same clock tick get the same values.
-            _Identifier = MD5Core.GetHashString("EllipseObject" + DateTime.Now.ToString());
+            // The identifier comes from a new Guid and the name from the current time, so two
+            // ellipses created within the same clock tick get the same name only.
+            _Identifier = MD5Core.GetHashString("EllipseObject" + Guid.NewGuid().ToString());
             _BackColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             _ForeColor = DrawingTool.ToArgb(PlayFunction.SelectedBorderColor.Color).ToString();
             _BorderStyle = PlayFunction.SelectedBorderStyle;

@@ -213,7 +213,7 @@ namespace eBook.Model
         {
             obj = img;
             _FormatterType = "PictureObject";
-            _Identifier = MD5Core.GetHashString("PictureObject" + DateTime.Now.ToString());
+            _Identifier = MD5Core.GetHashString("PictureObject" + Guid.NewGuid().ToString());
             _BackColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             _ForeColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             _PixelSize = 3;

@@ -225,9 +225,9 @@ namespace eBook.Model
         public FlashObject(string flashPath)
         {
             _FormatterType = "FlashObject";
-            // The identifier is a hash of a fixed prefix plus the current time, so two objects
-            // created within the same clock tick get the same identifier.
-            _Identifier = MD5Core.GetHashString("RectangleObject" + DateTime.Now.ToString());
+            // The identifier is a hash of a fixed prefix plus a new Guid, so each object gets its
+            // own identifier.
+            _Identifier = MD5Core.GetHashString("RectangleObject" + Guid.NewGuid().ToString());
             _BackColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             _ForeColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             _BorderColor = DrawingTool.ToArgb(Colors.Black).ToString();

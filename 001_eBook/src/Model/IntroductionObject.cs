@@ -346,7 +346,7 @@ namespace eBook.Model {
             // Each handler is removed before it is added, so it is attached only once.
             Frame = new Canvas();
             _FormatterType = "IntroductionObject";
-            _Identifier = MD5Core.GetHashString("IntroductionObject" + DateTime.Now.ToString());
+            _Identifier = MD5Core.GetHashString("IntroductionObject" + Guid.NewGuid().ToString());
             _BackColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             _ForeColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             _PixelSize = 3;

@@ -97,7 +97,7 @@ namespace eBook.Model
             if (PlayFunction.isOpacity)
                 base.Opacity = PlayFunction.opacityRate;
             this._FormatterType = "LineNoteObject";
-            this._Identifier = MD5Core.GetHashString("LineNoteObject" + DateTime.Now.ToString());
+            this._Identifier = MD5Core.GetHashString("LineNoteObject" + Guid.NewGuid().ToString());
             this._ForeColor = DrawingTool.ToArgb(PlayFunction.SelectedBorderColor.Color).ToString();//線條顏色
             this._LineColor = PlayFunction.SelectedBorderColor.Color;
             this._LineDashStyle = "Solid";

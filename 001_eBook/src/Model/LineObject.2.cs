@@ -185,9 +185,9 @@ namespace eBook.Model
             this.Children.Add(this.obj);
 
             this._FormatterType = "LineObject";
-            // The identifier is a hash of the type name plus the current time, so two lines made
-            // within the same clock tick get the same identifier.
-            this._Identifier = MD5Core.GetHashString("LineObject" + DateTime.Now.ToString());
+            // The identifier is a hash of the type name plus a new Guid, so each line gets its own
+            // identifier.
+            this._Identifier = MD5Core.GetHashString("LineObject" + Guid.NewGuid().ToString());
             this._ForeColor = DrawingTool.ToArgb(Colors.Black).ToString();
             this._LineDashStyle = "Solid";
             this._BackColor = DrawingTool.ToArgb(Colors.Transparent).ToString();

@@ -46,8 +46,8 @@ namespace eBook.Model
 
             this.Children.Add(this.obj);
             this._FormatterType = "LineObject";
-            // The identifier is a hash of a fixed prefix and the current time.
-            this._Identifier = MD5Core.GetHashString("LineObject" + DateTime.Now.ToString());
+            // The identifier is a hash of a fixed prefix and a new Guid.
+            this._Identifier = MD5Core.GetHashString("LineObject" + Guid.NewGuid().ToString());
             this._ForeColor = Utility.DrawingTool.ToArgb(Colors.Black).ToString();
             this._LineDashStyle = "Solid";
             this._BackColor = Utility.DrawingTool.ToArgb(Colors.Transparent).ToString();

@@ -57,7 +57,7 @@ namespace eBook.Model
 
             //基本屬性
             this._FormatterType = "LineObject";
-            this._Identifier = MD5Core.GetHashString("LineObject" + DateTime.Now.ToString());
+            this._Identifier = MD5Core.GetHashString("LineObject" + Guid.NewGuid().ToString());
             this._ForeColor = DrawingTool.ToArgb(PlayFunction.SelectedBorderColor.Color).ToString();
             this._LineDashStyle = PlayFunction.SelectedBorderStyle;
             this._BackColor = DrawingTool.ToArgb(Colors.Transparent).ToString();

@@ -70,10 +70,10 @@ namespace eBook.Model
             obj.StrokeDashArray = PlayFunction.BorderStyleDefinition(PlayFunction.SelectedBorderStyle);
             Children.Add(obj);
             _FormatterType = "LineObject";
-            // Identifier and name are built from the default DateTime text, which has no
-            // milliseconds, so two lines made within the same second get the same identifier and
-            // name.
-            _Identifier = MD5Core.GetHashString("LineObject" + DateTime.Now.ToString());
+            // The identifier is built from a new Guid. The name is built from the default DateTime
+            // text, which has no milliseconds, so two lines made within the same second get the
+            // same name.
+            _Identifier = MD5Core.GetHashString("LineObject" + Guid.NewGuid().ToString());
             _ForeColor = eBook.Utility.DrawingTool.ToArgb(PlayFunction.SelectedBorderColor.Color).ToString();
             _LineDashStyle = PlayFunction.SelectedBorderStyle;
             _BackColor = eBook.Utility.DrawingTool.ToArgb(Colors.Transparent).ToString();

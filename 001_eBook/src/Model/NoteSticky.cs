@@ -148,8 +148,8 @@ namespace eBook.Model
             }
 
             _FormatterType = "NoteSticky";
-            // The identifier and the name depend only on the current time in its text form.
-            _Identifier = MD5Core.GetHashString("TextObject" + DateTime.Now.ToString());
+            // The identifier depends on a new Guid, the name only on the current time in its text form.
+            _Identifier = MD5Core.GetHashString("TextObject" + Guid.NewGuid().ToString());
             _BackColor = DrawingTool.ToArgb(System.Windows.Media.Colors.Transparent).ToString();//transparent
             _ForeColor = DrawingTool.ToArgb(System.Windows.Media.Colors.Black).ToString();
             _PixelSize = 1;

@@ -552,7 +552,7 @@ namespace eBook.Model
         public PictureScrollObject(Image img)
         {
             _FormatterType = "PictureScrollObject";
-            _Identifier = MD5Core.GetHashString("PictureScrollObject" + DateTime.Now.ToString());
+            _Identifier = MD5Core.GetHashString("PictureScrollObject" + Guid.NewGuid().ToString());
             _BackColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             _ForeColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             _PixelSize = 3;

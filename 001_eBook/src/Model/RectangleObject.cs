@@ -145,8 +145,8 @@ namespace eBook.Model
             this.Children.Add(this.obj);
 
             base._FormatterType = "RectangleObject";
-            // The identifier is built only from the type name and the current time text.
-            base._Identifier = MD5Core.GetHashString("RectangleObject" + DateTime.Now.ToString());
+            // The identifier is built from the type name and a new Guid.
+            base._Identifier = MD5Core.GetHashString("RectangleObject" + Guid.NewGuid().ToString());
             base._BackColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             base._ForeColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             this._BorderColor = DrawingTool.ToArgb(Colors.Black).ToString();

@@ -159,9 +159,9 @@ namespace eBook.Model
                       
             //Initial the XML-based info.
             this._FormatterType = "RectangleObject";
-            // The identifier hashes the type name with the current time, so two rectangles created
-            // within the same clock tick get the same identifier.
-            this._Identifier = MD5Core.GetHashString(_FormatterType + DateTime.Now.ToString());                                                   
+            // The identifier hashes the type name with a new Guid, so each rectangle gets its own
+            // identifier.
+            this._Identifier = MD5Core.GetHashString(_FormatterType + Guid.NewGuid().ToString());                                                   
             this._BackColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             this._ForeColor = DrawingTool.ToArgb(PlayFunction.SelectedBorderColor.Color).ToString();
             this._BorderColor = DrawingTool.ToArgb(PlayFunction.SelectedBorderColor.Color).ToString();

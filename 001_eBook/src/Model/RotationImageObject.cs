@@ -312,7 +312,7 @@ namespace eBook.Model
         {
             obj = img;
             this._FormatterType = "RotationImageObject";
-            this._Identifier = MD5Core.GetHashString("RotationImageObject" + DateTime.Now.ToString());
+            this._Identifier = MD5Core.GetHashString("RotationImageObject" + Guid.NewGuid().ToString());
             this._BackColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             this._ForeColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             this._PixelSize = 3;

@@ -239,8 +239,8 @@ namespace eBook.Model
             this.Children.Add(_canvasBase);
 
             _FormatterType = "TextObject";
-            // The identifier hashes the type name together with the current time as text.
-            _Identifier = MD5Core.GetHashString("TextObject" + DateTime.Now.ToString());
+            // The identifier hashes the type name together with a new Guid.
+            _Identifier = MD5Core.GetHashString("TextObject" + Guid.NewGuid().ToString());
             _BackColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             _ForeColor = DrawingTool.ToArgb(Colors.Black).ToString();
             _PixelSize = 1;

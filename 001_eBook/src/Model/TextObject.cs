@@ -233,9 +233,10 @@ namespace eBook.Model
             //初始化Content
 
             _FormatterType = "TextObject";
-            // Identifier and name depend on DateTime.Now.ToString(), whose default format ends at
-            // whole seconds. Two objects made in the same second therefore get the same values.
-            _Identifier = MD5Core.GetHashString("TextObject" + DateTime.Now.ToString());
+            // The identifier depends on a new Guid. The name depends on DateTime.Now.ToString(),
+            // whose default format ends at whole seconds, so two objects made in the same second
+            // get the same name.
+            _Identifier = MD5Core.GetHashString("TextObject" + Guid.NewGuid().ToString());
             _BackColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             _ForeColor = DrawingTool.ToArgb(Colors.Black).ToString();
             _PixelSize = 1;

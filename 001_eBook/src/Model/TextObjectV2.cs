@@ -165,9 +165,8 @@ namespace eBook.Model
             this.Children.Add(this._canvasBase);
 
             _FormatterType = "TextObjectV2";
-            // The identifier hashes the current time text, so two boxes created within the same
-            // second get the same identifier.
-            _Identifier = MD5Core.GetHashString("TextObject" + System.DateTime.Now.ToString()); //建立唯一識別碼
+            // The identifier hashes a new Guid, so each box gets its own identifier.
+            _Identifier = MD5Core.GetHashString("TextObject" + System.Guid.NewGuid().ToString()); //建立唯一識別碼
             _BackColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             _ForeColor = DrawingTool.ToArgb(Colors.Black).ToString();
             _PixelSize = 1;

@@ -146,7 +146,7 @@ namespace eBook.Model
 			// The formatter type is "TextObjectV2" even though the class is V3; saved data uses
 			// this string.
 			this._FormatterType = "TextObjectV2";
-			this._Identifier = MD5Core.GetHashString(("TextObject" + DateTime.Now.ToString()));
+			this._Identifier = MD5Core.GetHashString(("TextObject" + Guid.NewGuid().ToString()));
 			this._BackColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
 			this._ForeColor = DrawingTool.ToArgb(Colors.Black).ToString();
 			this._PixelSize = 1;

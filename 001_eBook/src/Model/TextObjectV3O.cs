@@ -378,7 +378,7 @@ namespace eBook.Model
             this.Children.Add(rtf);
 
             _FormatterType = "TextObjectV3O";
-            _Identifier = MD5Core.GetHashString("TextObject" + DateTime.Now.ToString());
+            _Identifier = MD5Core.GetHashString("TextObject" + Guid.NewGuid().ToString());
             _BackColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             _ForeColor = DrawingTool.ToArgb(Colors.Black).ToString();
             _PixelSize = 1;

@@ -544,7 +544,7 @@ namespace eBook.Model
 
             //object base
             _FormatterType = "VideoObject";
-            _Identifier = MD5Core.GetHashString(_FormatterType + DateTime.Now.ToString());
+            _Identifier = MD5Core.GetHashString(_FormatterType + Guid.NewGuid().ToString());
             _BackColor = Utility.DrawingTool.ToArgb(Colors.Transparent).ToString();
             _BorderColor = Utility.DrawingTool.ToArgb(Colors.Transparent).ToString();
             _BorderStyle = "Solid";

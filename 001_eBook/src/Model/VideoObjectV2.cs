@@ -457,7 +457,7 @@ namespace eBook.Model
             _media.AutoPlay = false;
             _media.Stretch = Stretch.Fill;
             _FormatterType = "VideoObject";
-            _Identifier = MD5Core.GetHashString("VideoObject" + DateTime.Now.ToString());
+            _Identifier = MD5Core.GetHashString("VideoObject" + Guid.NewGuid().ToString());
             _BackColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             _BorderColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             _BorderStyle = "Solid";

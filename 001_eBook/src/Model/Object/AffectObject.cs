@@ -157,9 +157,9 @@ namespace eBook.Model.Object
 
             //設定物件基本資訊
             _FormatterType = "AffectObject";
-            // The identifier is an MD5 hash of the type name plus the current time text, and it is
+            // The identifier is an MD5 hash of the type name plus a new Guid, and it is
             // the key used in the affect table.
-            _Identifier = MD5Core.GetHashString(new StringBuilder("AffectObject").Append(System.DateTime.Now.ToString()).ToString());
+            _Identifier = MD5Core.GetHashString(new StringBuilder("AffectObject").Append(System.Guid.NewGuid().ToString()).ToString());
             _BackColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             _ForeColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             _BorderColor = DrawingTool.ToArgb(Colors.Black).ToString();

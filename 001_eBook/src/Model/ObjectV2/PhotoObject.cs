@@ -158,7 +158,7 @@ namespace eBook.Model.ObjectV2
         {
             this.obj = img;
             this._FormatterType = "Dorsatro.AddIns.Whiteboard.PhotoObjectFormatter";
-            this._Identifier = MD5Core.GetHashString("PictureObject" + System.DateTime.Now);
+            this._Identifier = MD5Core.GetHashString("PictureObject" + System.Guid.NewGuid().ToString());
             this._BackColor = DrawingTool.ToArgb(System.Windows.Media.Colors.Transparent).ToString();
             this._ForeColor = DrawingTool.ToArgb(System.Windows.Media.Colors.Transparent).ToString();
             this._PixelSize = 3;

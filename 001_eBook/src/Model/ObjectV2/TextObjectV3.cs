@@ -349,7 +349,7 @@ namespace eBook.Model.ObjectV2
             this.Children.Add(xEmptySpace);
             _FormatterType = "TextObjectV2";
 
-            this._Identifier = MD5Core.GetHashString("TextObject" + DateTime.Now.ToString());
+            this._Identifier = MD5Core.GetHashString("TextObject" + Guid.NewGuid().ToString());
             this._BackColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
             this._ForeColor = DrawingTool.ToArgb(Colors.Black).ToString();
             this._PixelSize = 1;
