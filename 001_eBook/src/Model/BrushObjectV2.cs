@@ -116,7 +116,7 @@ namespace eBook.Model
 
             _ForeColor = DrawingTool.ToArgb(PlayFunction.SelectedBorderColor.Color).ToString();
             _LineColor = PlayFunction.SelectedBorderColor.Color;
-			_LineDashStyle = "Solid";
+			_LineDashStyle = PlayFunction.SelectedBorderStyle;
 			_BackColor = DrawingTool.ToArgb(Colors.Transparent).ToString();
 			_IsSelected = "0";
 			_LayerIndex = 1;
