@@ -13,8 +13,8 @@ namespace eBook.Utility
     {
         public static string MarginFilter(string sSource)
         {
-            string pResult = SubstitudeString(sSource, @"Margin\s*=\s*\{\s*\d+.*\d*\s*,\s*\d+.*\d*\s*,\s*\d+.*\d*\s*,\s*\d+.*\d*\s*\}", " ");
-            pResult = SubstitudeString(pResult, @"Margin\s*=\s*\""\s*\d+.*\d*\s*,\s*\d+.*\d*\s*,\s*\d+.*\d*\s*,\s*\d+.*\d*\s*\""", " ");
+            string pResult = SubstitudeString(sSource, @"Margin\s*=\s*\{\s*\d+\.?\d*\s*,\s*\d+\.?\d*\s*,\s*\d+\.?\d*\s*,\s*\d+\.?\d*\s*\}", " ");
+            pResult = SubstitudeString(pResult, @"Margin\s*=\s*\""\s*\d+\.?\d*\s*,\s*\d+\.?\d*\s*,\s*\d+\.?\d*\s*,\s*\d+\.?\d*\s*\""", " ");
 
             return pResult;
         }
@@ -191,7 +191,7 @@ namespace eBook.Utility
                         sv = sv - 3.9 * FontScale;
                     if (sv > 0)
                     {
-                        strSource = " FontSize=\" " + sv.ToString() + "\" ";
+                        strSource = " FontSize=\" " + sv.ToString(System.Globalization.CultureInfo.InvariantCulture) + "\" ";
                         pResult = pResult.Replace(match, strSource);
                     }
                 }
