@@ -352,7 +352,7 @@ namespace eBook
             String str = HtmlPage.Document.DocumentUri.AbsoluteUri;
             if (str.ToLower().Contains("file:///"))
                 lchFromMode = LaunchFrom.LocalFile;
-            else if (str.ToLower().Contains("http://"))
+            else if (str.ToLower().Contains("http://") || str.ToLower().Contains("https://"))
                 lchFromMode = LaunchFrom.Platform;
             return lchFromMode;
         }
