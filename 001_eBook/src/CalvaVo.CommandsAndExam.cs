@@ -123,8 +123,8 @@ namespace eBook
                     // Stored before the page turn so that OnSliceIndexChanged can still move to
                     // this slice if the turn lands elsewhere.
                     onCliceIndexChangedGoto = prevpage_16;
-                    PrevPage prevpageeeee = new PrevPage();
-                    prevpageeeee.check(onCliceIndexChangedGoto);
+                    PrevPage prevPageClick = new PrevPage();
+                    prevPageClick.check(onCliceIndexChangedGoto);
                     
                     break;
                 case 1011: //先に次のスライスに移行する制御命令を通知
@@ -135,8 +135,8 @@ namespace eBook
                     if (nextpage_16 == -1)
                         return;
                     onCliceIndexChangedGoto = nextpage_16;
-                    NextPage nextpageeeee = new NextPage();
-                    nextpageeeee.check(onCliceIndexChangedGoto);
+                    NextPage nextPageClick = new NextPage();
+                    nextPageClick.check(onCliceIndexChangedGoto);
                     
                     break;
                 case 201:

@@ -335,9 +335,9 @@ namespace eBook
                             }
                         }
                     }
-                    catch(Exception ssss)
+                    catch(Exception ex)
                     {
-                        Utility.Utilities.Log(ssss.Message+ssss.StackTrace);
+                        Utility.Utilities.Log(ex.Message+ex.StackTrace);
                     }
                   
                     float r = -1;
@@ -372,9 +372,9 @@ namespace eBook
                             }
                         }
                     }
-                    catch (Exception ssss)
+                    catch (Exception ex)
                     {
-                        Utility.Utilities.Log(ssss.Message + ssss.StackTrace);
+                        Utility.Utilities.Log(ex.Message + ex.StackTrace);
                     }
 
                     if (PlayFunction.CalvaVo.EnvironmentSetting.ScaleX == 1 &&
@@ -403,9 +403,9 @@ namespace eBook
                             }
 
                         }
-                        catch (Exception sss)
+                        catch (Exception ex)
                         {
-                            Utility.Utilities.Log(sss.Message + sss.StackTrace);
+                            Utility.Utilities.Log(ex.Message + ex.StackTrace);
                         }
                     }
 

@@ -290,12 +290,12 @@ namespace eBook
             StackPanel sp1 = (StackPanel)index_item1.Content;
             foreach (UIElement ui in sp1.Children)
             {
-                TextBlock tntmp = ui as TextBlock;
-                if (tntmp != null)
+                TextBlock textBlock = ui as TextBlock;
+                if (textBlock != null)
                 {
                     // If the last item has no TextBlock, tn is still the local one from above and
                     // the Remove below does nothing.
-                    tn = tntmp;
+                    tn = textBlock;
                     break;
                 }
             }

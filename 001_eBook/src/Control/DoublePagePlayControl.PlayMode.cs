@@ -1695,7 +1695,7 @@ namespace eBook.Control
         public bool prevpageEnable()
         {
             DefaultProject dd = PlayFunction.PlayController.Project as DefaultProject;
-            IProcedureSlice ddd;
+            IProcedureSlice currentProcedure;
             // Slice 0 is a single page, so only its own flag counts. At the last slice an odd
             // slice count means it shares a spread with the slice before, and both must allow the
             // turn. An even count leaves it alone. Example: 7 slices, last index 6, so slices 5
@@ -1703,8 +1703,8 @@ namespace eBook.Control
             if (dd.CurrentSliceIndex == 0)
             {
                 //slice is 0,leftPrevEnable 
-                ddd = (PlayFunction.PlayController.Project as DefaultProject).CurrentProcedure;
-                prevenable = ddd.EnablePrevPage;
+                currentProcedure = (PlayFunction.PlayController.Project as DefaultProject).CurrentProcedure;
+                prevenable = currentProcedure.EnablePrevPage;
             }
             else
             {
@@ -1723,8 +1723,8 @@ namespace eBook.Control
                     else
                     {
                         //has one slice
-                        ddd = (PlayFunction.PlayController.Project as DefaultProject).CurrentProcedure;
-                        prevenable = ddd.EnablePrevPage;
+                        currentProcedure = (PlayFunction.PlayController.Project as DefaultProject).CurrentProcedure;
+                        prevenable = currentProcedure.EnablePrevPage;
                     }
                 }
                 else
@@ -1838,12 +1838,12 @@ namespace eBook.Control
         {
 
             DefaultProject dd = PlayFunction.PlayController.Project as DefaultProject;
-            IProcedureSlice ddd;
+            IProcedureSlice currentProcedure;
             if (dd.CurrentSliceIndex == 0)
             {
                 //slice is 0，leftnextenable
-                ddd = (PlayFunction.PlayController.Project as DefaultProject).CurrentProcedure;
-                nextenable = ddd.EnableNextPage;
+                currentProcedure = (PlayFunction.PlayController.Project as DefaultProject).CurrentProcedure;
+                nextenable = currentProcedure.EnableNextPage;
             }
             else
             {
@@ -1862,8 +1862,8 @@ namespace eBook.Control
                     else
                     {
                         //has one slice
-                        ddd = (PlayFunction.PlayController.Project as DefaultProject).CurrentProcedure;
-                        nextenable = ddd.EnableNextPage;
+                        currentProcedure = (PlayFunction.PlayController.Project as DefaultProject).CurrentProcedure;
+                        nextenable = currentProcedure.EnableNextPage;
                     }
                 }
                 else

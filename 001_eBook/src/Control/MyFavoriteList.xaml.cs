@@ -321,10 +321,10 @@ namespace eBook.Control
         {
             // A null IsChecked from a three-state box counts as unchecked.
             bool ischecked = false;
-            CheckBox abc = sender as CheckBox;
-            if (abc != null)
+            CheckBox checkBox = sender as CheckBox;
+            if (checkBox != null)
             {
-                if (abc.IsChecked == true)
+                if (checkBox.IsChecked == true)
                 {
                     ischecked = true;
                 }

@@ -17,7 +17,7 @@ namespace eBook.Model
 
         private int _connectOrderIndex;
         protected string _Interactivedirec;
-        Brush gg;
+        Brush _stroke;
 
         public string From
         {
@@ -57,7 +57,7 @@ namespace eBook.Model
         }
        
 
-        public Brush Stroke { get => gg; set => gg = value; }
+        public Brush Stroke { get => _stroke; set => _stroke = value; }
 
         protected TextBlock txtSequency = null;
 

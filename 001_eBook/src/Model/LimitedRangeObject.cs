@@ -150,15 +150,15 @@ namespace eBook.Model
             double oh = _BoundaryPoint.Height / _InitialTargetSize.Height;
             double ox = _BoundaryPoint.X / _InitialTargetSize.Width;
             double oy = _BoundaryPoint.Y / _InitialTargetSize.Height;
-            double ncflw = _ParentWidth * ow;                           //w
-            double cflh = _ParentHeight * oh;                           //h
+            double scalW = _ParentWidth * ow;                           //w
+            double scalH = _ParentHeight * oh;                          //h
             double scalX = _ParentWidth * ox;                           //X
             double scalY = _ParentHeight * oy;                          //Y
 
             _BoundaryPoint.X = scalX;
             _BoundaryPoint.Y = scalY;
-            _BoundaryPoint.Width = ncflw;
-            _BoundaryPoint.Height = cflh;
+            _BoundaryPoint.Width = scalW;
+            _BoundaryPoint.Height = scalH;
 
 
 
@@ -176,8 +176,8 @@ namespace eBook.Model
 
                     if (obj != null)
                     {
-                        obj.Width = ncflw;
-                        obj.Height = cflh;
+                        obj.Width = scalW;
+                        obj.Height = scalH;
                         obj.SetValue(Canvas.LeftProperty, (double)scalX);
                         obj.SetValue(Canvas.TopProperty, (double)scalY);
                     }
@@ -187,8 +187,8 @@ namespace eBook.Model
 
                     if (obj != null)
                     {
-                        obj.Width = ncflw;
-                        obj.Height = cflh;
+                        obj.Width = scalW;
+                        obj.Height = scalH;
                         obj.SetValue(Canvas.LeftProperty, (double)scalX);
                         obj.SetValue(Canvas.TopProperty, (double)scalY);
                     }
@@ -197,8 +197,8 @@ namespace eBook.Model
 
                     if (obj != null)
                     {
-                        obj.Width = ncflw;
-                        obj.Height = cflh;
+                        obj.Width = scalW;
+                        obj.Height = scalH;
                         obj.SetValue(Canvas.LeftProperty, (double)scalX);
                         obj.SetValue(Canvas.TopProperty, (double)scalY);
                     }
@@ -208,8 +208,8 @@ namespace eBook.Model
 
                     if (txtBox != null)
                     {
-                        txtBox.Width = ncflw;
-                        txtBox.Height = cflh;
+                        txtBox.Width = scalW;
+                        txtBox.Height = scalH;
                         txtBox.SetValue(Canvas.LeftProperty, (double)scalX);
                         txtBox.SetValue(Canvas.TopProperty, (double)scalY);
 
@@ -223,8 +223,8 @@ namespace eBook.Model
 
                     if (obj != null)
                     {
-                        obj.Width = ncflw;
-                        obj.Height = cflh;
+                        obj.Width = scalW;
+                        obj.Height = scalH;
                         obj.SetValue(Canvas.LeftProperty, (double)scalX);
                         obj.SetValue(Canvas.TopProperty, (double)scalY);
                     }

@@ -605,9 +605,9 @@ namespace eBook.Model
             else if (PlayFunction.OperactionState == PlayFunction.OperactionStates.Finish)
             {
                 //有任一元件被註冊就直接蹦掉
-                IEnumerable<eBook.Buttons.ButtonBase> ccc = PlayFunction.toolBarSetting.Buttons.Where(i => i.state == "OperactionRecord");
+                IEnumerable<eBook.Buttons.ButtonBase> recordButtons = PlayFunction.toolBarSetting.Buttons.Where(i => i.state == "OperactionRecord");
               
-                if (ccc.Count() > 0)
+                if (recordButtons.Count() > 0)
                 {
                     //停止錄製按下後, 只要有一個元件是有註冊錄製動作，就由元件來動作，日後要怎麼改調整的話要改到這一段，control side
                     return;

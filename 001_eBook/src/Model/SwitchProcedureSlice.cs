@@ -311,8 +311,8 @@ namespace eBook.Model
                                         int Qumt = strURL.ToUpper().IndexOf("MAILTO:");
                                         int Qups = strURL.ToUpper().IndexOf("HTTPS://");
                                         int Quf = strURL.ToUpper().IndexOf("FILE://");
-                                        int aaaaa = QuoPos & Qup & Qumt & Qups & Quf;
-                                        if (aaaaa != 0)
+                                        int schemePositions = QuoPos & Qup & Qumt & Qups & Quf;
+                                        if (schemePositions != 0)
                                         {
                                             strURL.Replace("http://", "");
                                             strURL = "http://" + strURL;

@@ -1935,12 +1935,12 @@ namespace eBook.Model
                         Captureobjrectangle.Fill = new SolidColorBrush(Colors.Blue);
                         Captureobjrectangle.Stroke = new SolidColorBrush(Colors.Transparent);
                         objDrawObject = new RectangleObject(Captureobjrectangle);
-                        Rect bbbourderPoint = new Rect();
-                        bbbourderPoint.X = Clicked_X;
-                        bbbourderPoint.Y = Clicked_Y;
-                        bbbourderPoint.Width = 5;
-                        bbbourderPoint.Height = 5;
-                        objDrawObject.BoundaryPoint = bbbourderPoint;
+                        Rect rectangleBoundary = new Rect();
+                        rectangleBoundary.X = Clicked_X;
+                        rectangleBoundary.Y = Clicked_Y;
+                        rectangleBoundary.Width = 5;
+                        rectangleBoundary.Height = 5;
+                        objDrawObject.BoundaryPoint = rectangleBoundary;
                         break;
 
                     case DrawingType.Ellipse:
@@ -1972,12 +1972,12 @@ namespace eBook.Model
                                 objDrawObject = new TextObject(objtextarea);
                             else
                                 objDrawObject = new TextObjectV2();
-                        Rect bbbourderPoin = new Rect();
-                        bbbourderPoin.X = Clicked_X;
-                        bbbourderPoin.Y = Clicked_Y;
-                        bbbourderPoin.Width = 5;
-                        bbbourderPoin.Height = 5;
-                        objDrawObject.BoundaryPoint = bbbourderPoin;
+                        Rect textBoundary = new Rect();
+                        textBoundary.X = Clicked_X;
+                        textBoundary.Y = Clicked_Y;
+                        textBoundary.Width = 5;
+                        textBoundary.Height = 5;
+                        objDrawObject.BoundaryPoint = textBoundary;
                         break;
 
                     default:
