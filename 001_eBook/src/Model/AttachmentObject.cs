@@ -45,7 +45,7 @@ namespace eBook.Model
             set
             {
                 this._BoundaryPoint.X = value;
-                this.SetValue(Canvas.LeftProperty, (double)value);
+                this.SetValue(Canvas.LeftProperty, value);
             }
         }
         public override double OBJ_Y
@@ -54,7 +54,7 @@ namespace eBook.Model
             set
             {
                 this._BoundaryPoint.Y = value;
-                this.SetValue(Canvas.TopProperty, (double)value);
+                this.SetValue(Canvas.TopProperty, value);
             }
         }
         public override double OBJ_W
@@ -611,8 +611,8 @@ namespace eBook.Model
             this._Container.Width = this._BoundaryPoint.Width;
             this._Container.Height = this._BoundaryPoint.Height;
 
-            this.SetValue(Canvas.LeftProperty, (double)(this._BoundaryPoint.X));
-            this.SetValue(Canvas.TopProperty, (double)(this._BoundaryPoint.Y));
+            this.SetValue(Canvas.LeftProperty, this._BoundaryPoint.X);
+            this.SetValue(Canvas.TopProperty, this._BoundaryPoint.Y);
         }
 
         /// <summary>

@@ -95,7 +95,7 @@ namespace eBook.Model
                 List<Point> v = new List<Point>();
                 foreach (Point p in this.obj.Points)
                 {
-                    Point tp = (Point)p;
+                    Point tp = p;
                     v.Add(new Point(tp.X + d, tp.Y));
                 }
 
@@ -103,7 +103,7 @@ namespace eBook.Model
                 this.obj.Points.Clear();
                 foreach (Point p in v)
                 {
-                    Point tp = (Point)p;
+                    Point tp = p;
                     this.obj.Points.Add(tp);
                 }
 
@@ -129,7 +129,7 @@ namespace eBook.Model
                 List<Point> v = new List<Point>();
                 foreach (Point p in this.obj.Points)
                 {
-                    Point tp = (Point)p;
+                    Point tp = p;
                     v.Add(new Point(tp.X, tp.Y + d));
                 }
 
@@ -137,7 +137,7 @@ namespace eBook.Model
                 this.obj.Points.Clear();
                 foreach (Point p in v)
                 {
-                    Point tp = (Point)p;
+                    Point tp = p;
                     this.obj.Points.Add(tp);
                 }
 
@@ -373,7 +373,7 @@ namespace eBook.Model
 
                     foreach (Point var in orgLinepath)
                     {
-                        Point point1 = (Point)var;
+                        Point point1 = var;
                         temp_y = point1.Y / _objH * resizeH;
                         temp = new Point(point1.X, temp_y);
                         linePath.Add(temp);
@@ -382,7 +382,7 @@ namespace eBook.Model
                     topLimit = 9999;
                     foreach (Point var in linePath)
                     {
-                        Point point1 = (Point)var;
+                        Point point1 = var;
                         if (point1.Y < topLimit)
                         {
                             topLimit = point1.Y;
@@ -391,7 +391,7 @@ namespace eBook.Model
 
                     foreach (Point var in linePath)
                     {
-                        Point point1 = (Point)var;
+                        Point point1 = var;
                         // Subtracting (topLimit - _objY) puts the smallest scaled Y back on the
                         // original top edge, whatever the scaling did to it.
                         temp_y = point1.Y - ((topLimit - _objY));
@@ -409,7 +409,7 @@ namespace eBook.Model
 
                     foreach (Point var in orgLinepath)
                     {
-                        Point point1 = (Point)var;
+                        Point point1 = var;
                         temp_y = point1.Y / _objH * resizeH;
                         temp = new Point(point1.X, temp_y);
                         linePath.Add(temp);
@@ -418,7 +418,7 @@ namespace eBook.Model
                     topLimit = 9999;
                     foreach (Point var in linePath)
                     {
-                        Point point1 = (Point)var;
+                        Point point1 = var;
                         if (point1.Y < topLimit)
                         {
                             topLimit = point1.Y;
@@ -427,7 +427,7 @@ namespace eBook.Model
 
                     foreach (Point var in linePath)
                     {
-                        Point point1 = (Point)var;
+                        Point point1 = var;
                         // Adding dy moves the top edge by the drag amount. The height shrank by
                         // the same dy, so the bottom edge stays at _objY + _objH.
                         temp_y = point1.Y - ((topLimit - _objY)) + dy;
@@ -445,7 +445,7 @@ namespace eBook.Model
 
                     foreach (Point var in orgLinepath)
                     {
-                        Point point1 = (Point)var;
+                        Point point1 = var;
                         temp_x = point1.X / _objW * resizeW;
                         temp = new Point(temp_x, point1.Y);
                         linePath.Add(temp);
@@ -454,7 +454,7 @@ namespace eBook.Model
                     leftLimit = 9999;
                     foreach (Point var in linePath)
                     {
-                        Point point1 = (Point)var;
+                        Point point1 = var;
                         if (point1.X < leftLimit)
                         {
                             leftLimit = point1.X;
@@ -463,7 +463,7 @@ namespace eBook.Model
 
                     foreach (Point var in linePath)
                     {
-                        Point point1 = (Point)var;
+                        Point point1 = var;
                         // Adding dx moves the left edge with the drag. The width changed by -dx,
                         // so the right edge stays fixed.
                         temp_x = point1.X - ((leftLimit - _objX)) + dx;
@@ -481,7 +481,7 @@ namespace eBook.Model
 
                     foreach (Point var in orgLinepath)
                     {
-                        Point point1 = (Point)var;
+                        Point point1 = var;
                         temp_x = point1.X / _objW * resizeW;
                         temp = new Point(temp_x, point1.Y);
                         linePath.Add(temp);
@@ -490,7 +490,7 @@ namespace eBook.Model
                     leftLimit = 9999;
                     foreach (Point var in linePath)
                     {
-                        Point point1 = (Point)var;
+                        Point point1 = var;
                         if (point1.X < leftLimit)
                         {
                             leftLimit = point1.X;
@@ -499,7 +499,7 @@ namespace eBook.Model
 
                     foreach (Point var in linePath)
                     {
-                        Point point1 = (Point)var;
+                        Point point1 = var;
                         temp_x = point1.X - ((leftLimit - _objX));
                         temp = new Point(temp_x, point1.Y);
                         this.obj.Points.Add(temp);
@@ -516,7 +516,7 @@ namespace eBook.Model
 
                     foreach (Point var in orgLinepath)
                     {
-                        Point point1 = (Point)var;
+                        Point point1 = var;
                         temp_x = point1.X / _objW * resizeW;
                         temp_y = point1.Y / _objH * resizeH;
                         temp = new Point(temp_x, temp_y);
@@ -526,7 +526,7 @@ namespace eBook.Model
                     leftLimit = 9999;
                     foreach (Point var in linePath)
                     {
-                        Point point1 = (Point)var;
+                        Point point1 = var;
                         if (point1.X < leftLimit)
                         {
                             leftLimit = point1.X;
@@ -535,7 +535,7 @@ namespace eBook.Model
                     topLimit = 9999;
                     foreach (Point var in linePath)
                     {
-                        Point point1 = (Point)var;
+                        Point point1 = var;
                         if (point1.Y < topLimit)
                         {
                             topLimit = point1.Y;
@@ -545,7 +545,7 @@ namespace eBook.Model
 
                     foreach (Point var in linePath)
                     {
-                        Point point1 = (Point)var;
+                        Point point1 = var;
                         temp_x = point1.X - ((leftLimit - _objX)) + dx;
                         temp_y = point1.Y - ((topLimit - _objY)) + dy;
                         temp = new Point(temp_x, temp_y);
@@ -562,7 +562,7 @@ namespace eBook.Model
 
                     foreach (Point var in orgLinepath)
                     {
-                        Point point1 = (Point)var;
+                        Point point1 = var;
                         temp_x = point1.X / _objW * resizeW;
                         temp_y = point1.Y / _objH * resizeH;
                         temp = new Point(temp_x, temp_y);
@@ -572,7 +572,7 @@ namespace eBook.Model
                     leftLimit = 9999;
                     foreach (Point var in linePath)
                     {
-                        Point point1 = (Point)var;
+                        Point point1 = var;
                         if (point1.X < leftLimit)
                         {
                             leftLimit = point1.X;
@@ -581,7 +581,7 @@ namespace eBook.Model
                     topLimit = 9999;
                     foreach (Point var in linePath)
                     {
-                        Point point1 = (Point)var;
+                        Point point1 = var;
                         if (point1.Y < topLimit)
                         {
                             topLimit = point1.Y;
@@ -591,7 +591,7 @@ namespace eBook.Model
 
                     foreach (Point var in linePath)
                     {
-                        Point point1 = (Point)var;
+                        Point point1 = var;
                         temp_x = point1.X - ((leftLimit - _objX));
                         temp_y = point1.Y - ((topLimit - _objY)) + dy;
                         temp = new Point(temp_x, temp_y);
@@ -610,7 +610,7 @@ namespace eBook.Model
 
                     foreach (Point var in orgLinepath)
                     {
-                        Point point1 = (Point)var;
+                        Point point1 = var;
                         temp_x = point1.X / _objW * resizeW;
                         temp_y = point1.Y / _objH * resizeH;
                         temp = new Point(temp_x, temp_y);
@@ -620,7 +620,7 @@ namespace eBook.Model
                     leftLimit = 9999;
                     foreach (Point var in linePath)
                     {
-                        Point point1 = (Point)var;
+                        Point point1 = var;
                         if (point1.X < leftLimit)
                         {
                             leftLimit = point1.X;
@@ -629,7 +629,7 @@ namespace eBook.Model
                     topLimit = 9999;
                     foreach (Point var in linePath)
                     {
-                        Point point1 = (Point)var;
+                        Point point1 = var;
                         if (point1.Y < topLimit)
                         {
                             topLimit = point1.Y;
@@ -639,7 +639,7 @@ namespace eBook.Model
 
                     foreach (Point var in linePath)
                     {
-                        Point point1 = (Point)var;
+                        Point point1 = var;
                         temp_x = point1.X - ((leftLimit - _objX)) + dx;
                         temp_y = point1.Y - ((topLimit - _objY));
                         temp = new Point(temp_x, temp_y);
@@ -656,7 +656,7 @@ namespace eBook.Model
 
                     foreach (Point var in orgLinepath)
                     {
-                        Point point1 = (Point)var;
+                        Point point1 = var;
                         temp_x = point1.X / _objW * resizeW;
                         temp_y = point1.Y / _objH * resizeH;
                         temp = new Point(temp_x, temp_y);
@@ -666,7 +666,7 @@ namespace eBook.Model
                     leftLimit = 9999;
                     foreach (Point var in linePath)
                     {
-                        Point point1 = (Point)var;
+                        Point point1 = var;
                         if (point1.X < leftLimit)
                         {
                             leftLimit = point1.X;
@@ -675,7 +675,7 @@ namespace eBook.Model
                     topLimit = 9999;
                     foreach (Point var in linePath)
                     {
-                        Point point1 = (Point)var;
+                        Point point1 = var;
                         if (point1.Y < topLimit)
                         {
                             topLimit = point1.Y;
@@ -684,7 +684,7 @@ namespace eBook.Model
 
                     foreach (Point var in linePath)
                     {
-                        Point point1 = (Point)var;
+                        Point point1 = var;
                         temp_x = point1.X - ((leftLimit - _objX));
                         temp_y = point1.Y - ((topLimit - _objY));
                         temp = new Point(temp_x, temp_y);

@@ -857,7 +857,7 @@ namespace eBook.Model
             {
                 foreach (var item in objectsDuplication)
                 {
-                    ISequencyRectangle s = (ISequencyRectangle)item;
+                    ISequencyRectangle s = item;
                     temp.Add(s);
                 }
             }
@@ -867,7 +867,7 @@ namespace eBook.Model
             {
                 foreach (var item in objectsDuplication)
                 {
-                    ISequencyRectangle s = (ISequencyRectangle)item;
+                    ISequencyRectangle s = item;
                     temp.Add(s);
                 }
             }

@@ -781,7 +781,7 @@ namespace eBook.Model
                 {
                     case 1:
                         {
-                            return this._zIndex.CompareTo(((WhiteboardObjectBase)comparedObject).Z_Index);
+                            return this._zIndex.CompareTo(comparedObject.Z_Index);
                         }
                     case 2:
                         {
@@ -789,7 +789,7 @@ namespace eBook.Model
                         }
                     default:
                         {
-                            return this._zIndex.CompareTo(((WhiteboardObjectBase)comparedObject).Z_Index);
+                            return this._zIndex.CompareTo(comparedObject.Z_Index);
                         }
                 }
             }

@@ -316,16 +316,16 @@ namespace eBook.Model
         /// </summary>
         public void LoadXML(XElement el)
         {
-            _FormatterType = (el.Attribute("FormatterType") as XAttribute).Value;
-            _Identifier = (el.Attribute("Identifier") as XAttribute).Value;
-            _TargetType = (el.Attribute("TargetType") as XAttribute).Value;
+            _FormatterType = el.Attribute("FormatterType").Value;
+            _Identifier = el.Attribute("Identifier").Value;
+            _TargetType = el.Attribute("TargetType").Value;
 
             Rect aRect = new Rect();
 
-            aRect.X = Double.Parse(((el.Attribute("InitialBoundaryPoint.Bounds.Location.X") as XAttribute).Value), PlayFunction.CurrentCultureInfo);
-            aRect.Y = Double.Parse(((el.Attribute("InitialBoundaryPoint.Bounds.Location.Y") as XAttribute).Value), PlayFunction.CurrentCultureInfo);
-            aRect.Width = Double.Parse(((el.Attribute("InitialBoundaryPoint.Bounds.Size.Width") as XAttribute).Value), PlayFunction.CurrentCultureInfo);
-            aRect.Height = Double.Parse(((el.Attribute("InitialBoundaryPoint.Bounds.Size.Height") as XAttribute).Value), PlayFunction.CurrentCultureInfo);
+            aRect.X = Double.Parse((el.Attribute("InitialBoundaryPoint.Bounds.Location.X").Value), PlayFunction.CurrentCultureInfo);
+            aRect.Y = Double.Parse((el.Attribute("InitialBoundaryPoint.Bounds.Location.Y").Value), PlayFunction.CurrentCultureInfo);
+            aRect.Width = Double.Parse((el.Attribute("InitialBoundaryPoint.Bounds.Size.Width").Value), PlayFunction.CurrentCultureInfo);
+            aRect.Height = Double.Parse((el.Attribute("InitialBoundaryPoint.Bounds.Size.Height").Value), PlayFunction.CurrentCultureInfo);
             _InitialBoundaryPoint = aRect;
             // Rect is a struct, so bound2 gets its own copy. Later changes to
             // _InitialBoundaryPoint do not reach it.
@@ -333,29 +333,29 @@ namespace eBook.Model
 
             // Only the size is read for the target, so X and Y stay 0.
             aRect = new Rect();
-            aRect.Width = Double.Parse(((el.Attribute("InitialTargetSize.Width") as XAttribute).Value), PlayFunction.CurrentCultureInfo);
-            aRect.Height = Double.Parse(((el.Attribute("InitialTargetSize.Height") as XAttribute).Value), PlayFunction.CurrentCultureInfo);
+            aRect.Width = Double.Parse((el.Attribute("InitialTargetSize.Width").Value), PlayFunction.CurrentCultureInfo);
+            aRect.Height = Double.Parse((el.Attribute("InitialTargetSize.Height").Value), PlayFunction.CurrentCultureInfo);
             _InitialTargetSize = aRect;
 
             aRect = new Rect();
-            aRect.X = Double.Parse(((el.Attribute("Bounds.Location.X") as XAttribute).Value), PlayFunction.CurrentCultureInfo);
-            aRect.Y = Double.Parse(((el.Attribute("Bounds.Location.Y") as XAttribute).Value), PlayFunction.CurrentCultureInfo);
-            aRect.Width = Double.Parse(((el.Attribute("Bounds.Size.Width") as XAttribute).Value), PlayFunction.CurrentCultureInfo);
-            aRect.Height = Double.Parse(((el.Attribute("Bounds.Size.Height") as XAttribute).Value), PlayFunction.CurrentCultureInfo);
+            aRect.X = Double.Parse((el.Attribute("Bounds.Location.X").Value), PlayFunction.CurrentCultureInfo);
+            aRect.Y = Double.Parse((el.Attribute("Bounds.Location.Y").Value), PlayFunction.CurrentCultureInfo);
+            aRect.Width = Double.Parse((el.Attribute("Bounds.Size.Width").Value), PlayFunction.CurrentCultureInfo);
+            aRect.Height = Double.Parse((el.Attribute("Bounds.Size.Height").Value), PlayFunction.CurrentCultureInfo);
             _Bounds = aRect;
 
             Point aPoint = new Point();
-            aPoint.X = Double.Parse(((el.Attribute("Scale.X") as XAttribute).Value), PlayFunction.CurrentCultureInfo);
-            aPoint.Y = Double.Parse(((el.Attribute("Scale.Y") as XAttribute).Value), PlayFunction.CurrentCultureInfo);
+            aPoint.X = Double.Parse((el.Attribute("Scale.X").Value), PlayFunction.CurrentCultureInfo);
+            aPoint.Y = Double.Parse((el.Attribute("Scale.Y").Value), PlayFunction.CurrentCultureInfo);
             _Scale = aPoint;
 
-            _BackgroundImage = (el.Attribute("BackgroundImage") as XAttribute).Value;
-            _Name = (el.Attribute("Name") as XAttribute).Value;
-            _Comment = (el.Attribute("Comment") as XAttribute).Value;
-            _AudioFileName = (el.Attribute("AudioFileName") as XAttribute).Value;
-            _AudioData = (el.Attribute("AudioData") as XAttribute).Value;
-            _ImageFileName = (el.Attribute("ImageFileName") as XAttribute).Value;
-            _Image = (el.Attribute("Image") as XAttribute).Value;
+            _BackgroundImage = el.Attribute("BackgroundImage").Value;
+            _Name = el.Attribute("Name").Value;
+            _Comment = el.Attribute("Comment").Value;
+            _AudioFileName = el.Attribute("AudioFileName").Value;
+            _AudioData = el.Attribute("AudioData").Value;
+            _ImageFileName = el.Attribute("ImageFileName").Value;
+            _Image = el.Attribute("Image").Value;
         }
 
         /// <summary>
@@ -364,8 +364,8 @@ namespace eBook.Model
         public void LoadWhiteboard(XElement xElement)
         {
             XElement eleWbase = xElement.Element("Whiteboard");
-            FormatterType = (eleWbase.Attribute("FormatterType") as XAttribute).Value;
-            BackgroundImage = (eleWbase.Attribute("BackgroundImage") as XAttribute).Value;
+            FormatterType = eleWbase.Attribute("FormatterType").Value;
+            BackgroundImage = eleWbase.Attribute("BackgroundImage").Value;
             IEnumerable<XElement> elsWbObj = eleWbase.Element("WhiteboardObjectList").Elements("WhiteboardObject");
             LoadWhiteboardObject(elsWbObj);
         }

@@ -89,7 +89,7 @@ namespace eBook.Model
                     rtf.BorderBrush = new SolidColorBrush(Colors.Black);
 
                     ImageBrush DragingBarImageBrush = new ImageBrush();
-                    DragingBarImageBrush.ImageSource = ((ImageSourceConverter)new ImageSourceConverter()).ConvertFromString(@"/eBook;component/Images/Standard/DragBarBg.png") as ImageSource;
+                    DragingBarImageBrush.ImageSource = new ImageSourceConverter().ConvertFromString(@"/eBook;component/Images/Standard/DragBarBg.png") as ImageSource;
                     DragingBarImageBrush.Stretch = Stretch.Fill;
                     DragingBar.Background = DragingBarImageBrush;
 
@@ -264,7 +264,7 @@ namespace eBook.Model
             {
                 DragingBar.Visibility = Visibility.Collapsed;
                 ImageBrush DragingBarImageBrush = new ImageBrush();
-                DragingBarImageBrush.ImageSource = ((ImageSourceConverter)new ImageSourceConverter()).ConvertFromString(@"/eBook;component/Images/Standard/DragBarBg.png") as ImageSource;
+                DragingBarImageBrush.ImageSource = new ImageSourceConverter().ConvertFromString(@"/eBook;component/Images/Standard/DragBarBg.png") as ImageSource;
                 DragingBarImageBrush.Stretch = Stretch.Fill;
                 DragingBar.Background = DragingBarImageBrush;
             }
