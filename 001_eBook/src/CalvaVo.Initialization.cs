@@ -376,7 +376,7 @@ namespace eBook {
                     searchTextWindow = new SearchTextWindow();
                     searchTextWindow.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
                     searchTextWindow.VerticalAlignment = System.Windows.VerticalAlignment.Top;
-                    searchTextWindow.SetValue(Grid.RowProperty, (int)1);
+                    searchTextWindow.SetValue(Grid.RowProperty, 1);
                     this.LayoutRoot.Children.Add(searchTextWindow);
                     if (this.flipContent != null)
                         Canvas.SetZIndex(searchTextWindow, Canvas.GetZIndex(this.flipContent) + 10);

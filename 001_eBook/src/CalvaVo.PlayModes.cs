@@ -72,7 +72,7 @@ namespace eBook
                     {
                         if (((Canvas)gps.Motherboard).Parent == CanvasLeft)
                         {
-                            CanvasLeft.Children.Remove(((Canvas)gps.Motherboard) as Canvas);
+                            CanvasLeft.Children.Remove((Canvas)gps.Motherboard);
                         }
                         else//清除其他地方的whiteboard
                         {
@@ -367,7 +367,7 @@ namespace eBook
                     {
                         foreach (UIElement item in whiteboard.Children)
                         {
-                            UIElement element = item as UIElement;
+                            UIElement element = item;
                             WhiteboardObjectBase whiteboardObject = element as WhiteboardObjectBase;
                             if (whiteboardObject != null)
                             {
@@ -378,7 +378,7 @@ namespace eBook
                                 {
                                     WhiteboardObjectRecordList record = new WhiteboardObjectRecordList();
                                     record.SliceIndex = whiteboard.SliceIndex;
-                                    record.WhiteboardObject =(WhiteboardObjectBase) ((ICloneable)whiteboardObject).Clone();
+                                    record.WhiteboardObject = ((ICloneable)whiteboardObject).Clone();
                                     whiteboardObjectRecordLists.Add(record);
                                 }
                             }
@@ -390,7 +390,7 @@ namespace eBook
                     {
                         foreach (UIElement item in practiceMotherboard.Children)
                         {
-                            UIElement element = item as UIElement;
+                            UIElement element = item;
                             WhiteboardObjectBase whiteboardObject = element as WhiteboardObjectBase;
                             if (whiteboardObject != null)
                             {
@@ -398,7 +398,7 @@ namespace eBook
                                 {
                                     WhiteboardObjectRecordList record = new WhiteboardObjectRecordList();
                                     record.SliceIndex = practiceMotherboard.SliceIndex;
-                                    record.WhiteboardObject = (WhiteboardObjectBase)((ICloneable)whiteboardObject).Clone();
+                                    record.WhiteboardObject = ((ICloneable)whiteboardObject).Clone();
                                     whiteboardObjectRecordLists.Add(record);
                                 }
                             }
@@ -637,25 +637,25 @@ namespace eBook
                                 // The ball is centred under a page and 5 pixels below the control.
                                 // With PlayControlX 100 and MotherboardWidth 400, x is 300 for the
                                 // left page and 700 for the right.
-                                PageBall.SetValue(Canvas.LeftProperty, (double)PlayFunction.PlayControlProperty.PlayControlX + (double)PlayFunction.PlayControlProperty.MotherboardWidth / 2);
-                                PageBall.SetValue(Canvas.TopProperty, (double)PlayFunction.PlayControlProperty.PlayControlY + (double)PlayFunction.PlayControlProperty.PlayControlHeight + 5);
+                                PageBall.SetValue(Canvas.LeftProperty, PlayFunction.PlayControlProperty.PlayControlX + PlayFunction.PlayControlProperty.MotherboardWidth / 2);
+                                PageBall.SetValue(Canvas.TopProperty, PlayFunction.PlayControlProperty.PlayControlY + PlayFunction.PlayControlProperty.PlayControlHeight + 5);
                             }
                             else
                             {
-                                PageBall.SetValue(Canvas.LeftProperty, (double)PlayFunction.PlayControlProperty.PlayControlX + (double)PlayFunction.PlayControlProperty.MotherboardWidth + (double)PlayFunction.PlayControlProperty.MotherboardWidth / 2);
-                                PageBall.SetValue(Canvas.TopProperty, (double)PlayFunction.PlayControlProperty.PlayControlY + (double)PlayFunction.PlayControlProperty.PlayControlHeight + 5);
+                                PageBall.SetValue(Canvas.LeftProperty, PlayFunction.PlayControlProperty.PlayControlX + PlayFunction.PlayControlProperty.MotherboardWidth + PlayFunction.PlayControlProperty.MotherboardWidth / 2);
+                                PageBall.SetValue(Canvas.TopProperty, PlayFunction.PlayControlProperty.PlayControlY + PlayFunction.PlayControlProperty.PlayControlHeight + 5);
                             }
                             break;
                         case "right":
                             if (currentProject.CurrentSliceIndex % 2 == 1)
                             {
-                                PageBall.SetValue(Canvas.LeftProperty, (double)PlayFunction.PlayControlProperty.PlayControlX + (double)PlayFunction.PlayControlProperty.MotherboardWidth + (double)PlayFunction.PlayControlProperty.MotherboardWidth / 2);
-                                PageBall.SetValue(Canvas.TopProperty, (double)PlayFunction.PlayControlProperty.PlayControlY + (double)PlayFunction.PlayControlProperty.PlayControlHeight + 5);
+                                PageBall.SetValue(Canvas.LeftProperty, PlayFunction.PlayControlProperty.PlayControlX + PlayFunction.PlayControlProperty.MotherboardWidth + PlayFunction.PlayControlProperty.MotherboardWidth / 2);
+                                PageBall.SetValue(Canvas.TopProperty, PlayFunction.PlayControlProperty.PlayControlY + PlayFunction.PlayControlProperty.PlayControlHeight + 5);
                             }
                             else
                             {
-                                PageBall.SetValue(Canvas.LeftProperty, (double)PlayFunction.PlayControlProperty.PlayControlX + (double)PlayFunction.PlayControlProperty.MotherboardWidth / 2);
-                                PageBall.SetValue(Canvas.TopProperty, (double)PlayFunction.PlayControlProperty.PlayControlY + (double)PlayFunction.PlayControlProperty.PlayControlHeight + 5);
+                                PageBall.SetValue(Canvas.LeftProperty, PlayFunction.PlayControlProperty.PlayControlX + PlayFunction.PlayControlProperty.MotherboardWidth / 2);
+                                PageBall.SetValue(Canvas.TopProperty, PlayFunction.PlayControlProperty.PlayControlY + PlayFunction.PlayControlProperty.PlayControlHeight + 5);
                             }
                             break;
                     }
@@ -679,8 +679,8 @@ namespace eBook
                         if (item.CorelationItems.Count > 0)
                         {
                             PlayFunction.ChangePageBallPic("3", PageBall, 20, 20);
-                            PageBall.SetValue(Canvas.LeftProperty, (double)PlayFunction.PlayControlProperty.PlayControlX + (double)PlayFunction.PlayControlProperty.MotherboardWidth / 2);
-                            PageBall.SetValue(Canvas.TopProperty, (double)PlayFunction.PlayControlProperty.PlayControlY + (double)PlayFunction.PlayControlProperty.PlayControlHeight + 5);
+                            PageBall.SetValue(Canvas.LeftProperty, PlayFunction.PlayControlProperty.PlayControlX + PlayFunction.PlayControlProperty.MotherboardWidth / 2);
+                            PageBall.SetValue(Canvas.TopProperty, PlayFunction.PlayControlProperty.PlayControlY + PlayFunction.PlayControlProperty.PlayControlHeight + 5);
                             PageBall.Visibility = Visibility.Visible;
 
                             wait.Begin();

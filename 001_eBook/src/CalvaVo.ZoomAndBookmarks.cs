@@ -806,7 +806,7 @@ namespace eBook
             BookMarkObject vEventObject = sender as BookMarkObject;
             if (vEventObject != null)
             {
-                BookMarkObject TargetEventObject = vEventObject as BookMarkObject;
+                BookMarkObject TargetEventObject = vEventObject;
                 // Removal marks the profile dirty, and auto-save writes it at once.
                 this.BookMarkPanel.Children.Remove(TargetEventObject);
                 _isDirty = true;

@@ -650,7 +650,7 @@ namespace eBook
 
                     PlayFunction.ZoomAnimationController.SetZoomRangeDirectly(result);
                     // At scale 1 the book shift is set back to 0,0.
-                    if (result == (double)1 || PlayFunction.CalvaVo.EnvironmentSetting.ScaleX == 1 && PlayFunction.CalvaVo.EnvironmentSetting.ScaleY == 1)
+                    if (result == 1 || PlayFunction.CalvaVo.EnvironmentSetting.ScaleX == 1 && PlayFunction.CalvaVo.EnvironmentSetting.ScaleY == 1)
                         MakeBookFlipShift(0, 0);
 
                 }

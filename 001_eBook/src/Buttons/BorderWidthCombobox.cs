@@ -63,12 +63,12 @@ namespace eBook.Buttons
 
 
             ColorLine = new Line();
-            ((Line)ColorLine).Stroke = new SolidColorBrush(Colors.Black);
-            ((Line)ColorLine).StrokeThickness = pt;
-            ((Line)ColorLine).X1 = startPoint.X;
-            ((Line)ColorLine).Y1 = startPoint.Y;
-            ((Line)ColorLine).X2 = endPoint.X;
-            ((Line)ColorLine).Y2 = endPoint.Y;
+            ColorLine.Stroke = new SolidColorBrush(Colors.Black);
+            ColorLine.StrokeThickness = pt;
+            ColorLine.X1 = startPoint.X;
+            ColorLine.Y1 = startPoint.Y;
+            ColorLine.X2 = endPoint.X;
+            ColorLine.Y2 = endPoint.Y;
 
 
             var Canvas = new Canvas();
@@ -89,10 +89,10 @@ namespace eBook.Buttons
             // The item is fixed at 80 by 30 because a Canvas reports no size of its own to the
             // panel.
             Panel.Children.Add(Canvas);
-            ((ContentControl)item).Content = Panel;
-            ((ContentControl)item).Width = 80;
-            ((ContentControl)item).Height = 30;
-            ((System.Windows.Controls.Control)item).VerticalContentAlignment = VerticalAlignment.Top;
+            item.Content = Panel;
+            item.Width = 80;
+            item.Height = 30;
+            item.VerticalContentAlignment = VerticalAlignment.Top;
            
             return item;
         }

@@ -562,7 +562,7 @@ namespace eBook.Buttons
             double shrink = 0;
             if (prevMax > 0 && prevMax < 500)
             {
-                shrink = (double)max / (double)prevMax;
+                shrink = max / (double)prevMax;
             }
             else
             {
@@ -593,7 +593,7 @@ namespace eBook.Buttons
         /// </summary>
         void Button_MouseLeave(object sender, MouseEventArgs e)
         {
-            ((FrameworkElement)Button).RenderTransform = null;
+            Button.RenderTransform = null;
         }
         #endregion
 
@@ -815,7 +815,7 @@ namespace eBook.Buttons
             // buttons, which let it bubble.
             if (!IsMargedButton) e.Handled = true;
             //set transform to this status
-            ((FrameworkElement)Button).RenderTransform = null;
+            Button.RenderTransform = null;
             // The hover transform is cleared before the click and the drop, so the drop position
             // is measured on the unscaled button.
             MouseClick.HandleClick(sender, e);

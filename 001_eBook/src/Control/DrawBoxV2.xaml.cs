@@ -125,7 +125,7 @@ namespace eBook.Control
                 byte blue = (byte)System.Convert.ToUInt32(col.Substring(4, 2), 16);
 
                 // Alpha is fixed at 255, so every swatch colour is opaque.
-                SolidColorBrush brush = new SolidColorBrush(Color.FromArgb((byte)255, red, green, blue));
+                SolidColorBrush brush = new SolidColorBrush(Color.FromArgb(255, red, green, blue));
                 colorBorder.Background = brush;
 
                 this.ColorGrid.Children.Add(colorBorder);

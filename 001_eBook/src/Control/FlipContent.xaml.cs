@@ -446,7 +446,7 @@ namespace eBook.Control
                 if ((index_id) < 0) index_id = 0;
                 if ((index_id) > project.LastSliceIndex) index_id = project.LastSliceIndex;
                 //第index頁
-                IProcedureSlice procedureSlice = project.ProcedureList.ProcedureSlice[(int)(index_id)];
+                IProcedureSlice procedureSlice = project.ProcedureList.ProcedureSlice[index_id];
                 WriteableBitmap leftPageBitmap = ((GeneralProcedureSlice)procedureSlice).CopyMotherboard("left");
                 Image image1 = new Image();
                 image1.Source = leftPageBitmap;

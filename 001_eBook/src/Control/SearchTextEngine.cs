@@ -387,7 +387,7 @@ namespace eBook.Control
                         // keyword.
                         foreach (var child in xitem.Descendants())
                         {
-                            var sss = child as XElement;
+                            var sss = child;
                             searched += sss.Value;
                         }
                         double fontsize = 1;
@@ -404,7 +404,7 @@ namespace eBook.Control
                         string first = keyword.Substring(0, 1);
                         foreach (var thechip in xitem.Descendants())
                         {
-                            XElement cc = thechip as XElement;
+                            XElement cc = thechip;
                             if (cc.Value.Contains(first))
                                 chose = cc;
                         }

@@ -196,7 +196,7 @@ namespace eBook.Control
                 Rectangle rect = new Rectangle();
                 rect.Width = 32;
                 rect.Height = 32;
-                rect.Fill = (System.Windows.Media.Brush)new SolidColorBrush(Colors.Black);
+                rect.Fill = new SolidColorBrush(Colors.Black);
 
                 // Row and column come from the grid's column count, so colour 9 lands at row 1,
                 // column 1.
@@ -212,7 +212,7 @@ namespace eBook.Control
                 rect = new Rectangle();
                 rect.Width = 30;
                 rect.Height = 30;
-                rect.Fill = (System.Windows.Media.Brush)new SolidColorBrush(Colorses[i]);
+                rect.Fill = new SolidColorBrush(Colorses[i]);
 
                 ColorsetRow = i / ColorSelecter.ColumnDefinitions.Count;
                 ColorsetCollumn = i % ColorSelecter.ColumnDefinitions.Count;

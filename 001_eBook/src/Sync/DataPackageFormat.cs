@@ -108,7 +108,7 @@ namespace eBook.Sync
             // marks the package as carrying one, so ToBytes wraps the command in a frame of this
             // type.
             this.MessageDataType = (int)themessageDataType;
-            SetSynScreenCommandPac((int)syncCMDType, dataobj);
+            SetSynScreenCommandPac(syncCMDType, dataobj);
         }
 
         /// <summary>

@@ -127,7 +127,7 @@ namespace eBook.Utility
         {
             byte[] imageBytes = Convert.FromBase64String(ss);
             // Returns a new stream at position 0. Invalid Base64 throws FormatException.
-            return (Stream)new MemoryStream(Convert.FromBase64String(ss));
+            return new MemoryStream(Convert.FromBase64String(ss));
         }
 
     }

@@ -176,7 +176,7 @@ namespace eBook.Utility
             // The loop breaks right after Remove, so the index shift never skips an element.
             for (int i = 0; i < Body.Children.Count;i++)
             {
-                UIElement item = Body.Children[i] as UIElement;
+                UIElement item = Body.Children[i];
                 if (item is Image)
                 {
                     Image img = item as Image;

@@ -22,7 +22,7 @@ namespace eBook.Buttons.ClickFunction
             {
                 //2016-02-12. 今天安裝firefox注意到firefox/chrome均有built-in的pdf檔reader，使用本機瀏覽器、系統audio cd播放器. 
                 //20160325 - 讀取本機端資料夾測試通過. Note: use IE's developer tool to debug ScriptSource folder. use firefox will crashed after clicked on .wma file.
-                ((ScriptObject)HtmlPage.Window).Invoke("OpenFileCMDexplorer", new object[] { "explorer.exe", " .\\\\" });
+                HtmlPage.Window.Invoke("OpenFileCMDexplorer", new object[] { "explorer.exe", " .\\\\" });
             }
             catch (Exception)
             {

@@ -121,15 +121,15 @@ namespace eBook.Buttons.ClickFunction
             {
                 case OperationMode.Presentation:
                     pageTurnUnitCount = 1;
-                    ((PlayFunction.PlayController as PresentationPlayFunctionsControl1) as PresentationPlayFunctionsControl1).nextPage();
+                    (PlayFunction.PlayController as PresentationPlayFunctionsControl1).nextPage();
                     break;
                 case OperationMode.Presentation2:
                     pageTurnUnitCount = 2;
-                    ((PlayFunction.PlayController as DoublePagePlayControl) as DoublePagePlayControl).nextPage();
+                    (PlayFunction.PlayController as DoublePagePlayControl).nextPage();
                     break;
                 case OperationMode.Practice:
                     pageTurnUnitCount = 1;
-                    ((PlayFunction.PlayController as PracticePlayFunctionsControl1) as PracticePlayFunctionsControl1).nextPageifAllowed();
+                    (PlayFunction.PlayController as PracticePlayFunctionsControl1).nextPageifAllowed();
                     break;
 
             }

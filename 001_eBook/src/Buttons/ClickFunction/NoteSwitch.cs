@@ -16,7 +16,7 @@ namespace eBook.Buttons.ClickFunction
                     {
                         // Any exception from the script call is swallowed, such as when the host
                         // page has no getNoteList function. The toolbar keeps working either way.
-                        ScriptObject jsfunc = (ScriptObject)HtmlPage.Window;
+                        ScriptObject jsfunc = HtmlPage.Window;
 
                         jsfunc.Invoke("getNoteList");
                     }

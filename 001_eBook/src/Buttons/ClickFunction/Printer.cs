@@ -178,7 +178,7 @@ namespace eBook.Buttons.ClickFunction
                                     else
                                     {
                                         this.img.Source = new WriteableBitmap((FrameworkElement)(currentProject.ProcedureList.ProcedureSlice[page].Motherboard), tg);
-                                        args.PageVisual = (UIElement)img;
+                                        args.PageVisual = img;
                                     }
                                     args.HasMorePages = true;
                                     printedPage++;
@@ -228,7 +228,7 @@ namespace eBook.Buttons.ClickFunction
                                     else
                                     {
                                         this.img.Source = new WriteableBitmap((FrameworkElement)(currentProject.ProcedureList.ProcedureSlice[page].Motherboard), tg);
-                                        args.PageVisual = (UIElement)img;
+                                        args.PageVisual = img;
                                     }
                                     args.HasMorePages = false;
                                     printedPage++;
@@ -297,7 +297,7 @@ namespace eBook.Buttons.ClickFunction
             {
                 if (Config.PrinterMode == "PostScript")
                 {
-                    ((sender as DefaultMotherboard).printEvent).PageVisual = (UIElement)(sender as DefaultMotherboard);
+                    ((sender as DefaultMotherboard).printEvent).PageVisual = sender as DefaultMotherboard;
                 }
                 else if (Config.PrinterMode == "ToWPF")
                 {
@@ -311,7 +311,7 @@ namespace eBook.Buttons.ClickFunction
                 else
                 {
                     this.img.Source = new WriteableBitmap(sender as FrameworkElement, tg);
-                    ((DefaultMotherboard)sender).printEvent.PageVisual = (UIElement)img;
+                    ((DefaultMotherboard)sender).printEvent.PageVisual = img;
                 }
                 if (sender as DefaultMotherboard != null)
                 {
@@ -347,7 +347,7 @@ namespace eBook.Buttons.ClickFunction
         {
             if (Config.PrinterMode == "PostScript")
             {
-                ((sender as DefaultMotherboard).printEvent).PageVisual = (UIElement)(sender as DefaultMotherboard);
+                ((sender as DefaultMotherboard).printEvent).PageVisual = sender as DefaultMotherboard;
             }
             else
             {
@@ -370,7 +370,7 @@ namespace eBook.Buttons.ClickFunction
                 {
                     if (db.printEvent != null)
                     {
-                        db.printEvent.PageVisual = (UIElement)img;
+                        db.printEvent.PageVisual = img;
                         db.printEvent.HasMorePages = false;
                     }
                     db.ImageLoadedEvent -= LoadAndPrintEnd;
@@ -527,7 +527,7 @@ namespace eBook.Buttons.ClickFunction
                         if (forDebugTest)
                             MessageBox.Show("列印完成");
                         eBook.Model.PlayFunction.CalvaVo.inPrintingGrid.Visibility = Visibility.Collapsed;
-                        ScriptObject jScriptObject = (ScriptObject)HtmlPage.Window;
+                        ScriptObject jScriptObject = HtmlPage.Window;
                         jScriptObject.Invoke("startPrint");
                     }
                     catch (Exception)
@@ -561,7 +561,7 @@ namespace eBook.Buttons.ClickFunction
             // define startPrintPrepare.
             try
             {
-                ScriptObject jScriptObject = (ScriptObject)HtmlPage.Window;
+                ScriptObject jScriptObject = HtmlPage.Window;
                 jScriptObject.Invoke("startPrintPrepare");
             }
             catch (Exception) { }
@@ -644,7 +644,7 @@ namespace eBook.Buttons.ClickFunction
             byte[] buffer = ReadFully(ms);
             ms.Flush();
             ms.Close();
-            string data = Convert.ToBase64String(buffer, 0, (int)(buffer.Length));
+            string data = Convert.ToBase64String(buffer, 0, buffer.Length);
             try
             {
                 HtmlPage.Window.Invoke("silverlightSendBitmapByteToWPF", page, data);

@@ -38,12 +38,12 @@ namespace eBook.Buttons.ClickFunction
                 if (textObject2.rtf.BorderBrush.Opacity == 0)
                 {
                     textObject2.rtf.BorderBrush.Opacity = 1;
-                    ((PlayFunction.PlayController.Project as eBook.Model.DefaultProject) as DefaultProject).IsDirty = true;
+                    (PlayFunction.PlayController.Project as eBook.Model.DefaultProject).IsDirty = true;
                 }
                 else
                 {
                     textObject2.rtf.BorderBrush.Opacity = 0;
-                    ((PlayFunction.PlayController.Project as eBook.Model.DefaultProject) as DefaultProject).IsDirty = true;
+                    (PlayFunction.PlayController.Project as eBook.Model.DefaultProject).IsDirty = true;
                 }
             }
             else if (textObject3 != null)
@@ -51,12 +51,12 @@ namespace eBook.Buttons.ClickFunction
                 if (textObject3.rtf.BorderBrush.Opacity == 0)
                 {
                     textObject3.rtf.BorderBrush.Opacity = 1;
-                    ((PlayFunction.PlayController.Project as eBook.Model.DefaultProject) as DefaultProject).IsDirty = true;
+                    (PlayFunction.PlayController.Project as eBook.Model.DefaultProject).IsDirty = true;
                 }
                 else
                 {
                     textObject3.rtf.BorderBrush.Opacity = 0;
-                    ((PlayFunction.PlayController.Project as eBook.Model.DefaultProject) as DefaultProject).IsDirty = true;
+                    (PlayFunction.PlayController.Project as eBook.Model.DefaultProject).IsDirty = true;
                 }
             }
             else if (textObject3o != null)
@@ -64,12 +64,12 @@ namespace eBook.Buttons.ClickFunction
                 if (textObject3o.rtf.BorderBrush.Opacity == 0)
                 {
                     textObject3o.rtf.BorderBrush.Opacity = 1;
-                    ((PlayFunction.PlayController.Project as eBook.Model.DefaultProject) as DefaultProject).IsDirty = true;
+                    (PlayFunction.PlayController.Project as eBook.Model.DefaultProject).IsDirty = true;
                 }
                 else
                 {
                     textObject3o.rtf.BorderBrush.Opacity = 0;
-                    ((PlayFunction.PlayController.Project as eBook.Model.DefaultProject) as DefaultProject).IsDirty = true;
+                    (PlayFunction.PlayController.Project as eBook.Model.DefaultProject).IsDirty = true;
                 }
             }
             else if (noteSticky != null)
@@ -77,12 +77,12 @@ namespace eBook.Buttons.ClickFunction
                 if (noteSticky.rtf.BorderBrush.Opacity == 0)
                 {
                     noteSticky.rtf.BorderBrush.Opacity = 1;
-                    ((PlayFunction.PlayController.Project as eBook.Model.DefaultProject) as DefaultProject).IsDirty = true;
+                    (PlayFunction.PlayController.Project as eBook.Model.DefaultProject).IsDirty = true;
                 }
                 else
                 {
                     noteSticky.rtf.BorderBrush.Opacity = 0;
-                    ((PlayFunction.PlayController.Project as eBook.Model.DefaultProject) as DefaultProject).IsDirty = true;
+                    (PlayFunction.PlayController.Project as eBook.Model.DefaultProject).IsDirty = true;
                 }
             }
         }
