@@ -413,7 +413,7 @@ namespace eBook
         {
             PlayFunction.CalvaVo.RequestedToSendWholeNote();
             // Action 0 reports the current slice index, sent after the notes.
-            PlayFunction.PlayController.ArisePageActionEvent(0, PlayFunction.CalvaVo.CurrentProjectSliceIndex.ToString());
+            PlayFunction.PlayController.ArisePageActionEvent((int)PageAction.GoTo, PlayFunction.CalvaVo.CurrentProjectSliceIndex.ToString());
             // From screen sync 1.6 on, scale and scroll go out as one combined message. Older
             // receivers get the slider value as code 1013, and the shift is then corrected
             // separately.

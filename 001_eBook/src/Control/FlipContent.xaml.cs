@@ -87,7 +87,7 @@ namespace eBook.Control
         {
             // -1 marks a turn to the left and 1 a turn to the right. The current slice index is
             // passed as a string.
-            PlayFunction.PlayController.ArisePageActionEvent(-1, PlayFunction.CalvaVo.CurrentProjectSliceIndex.ToString());
+            PlayFunction.PlayController.ArisePageActionEvent((int)PageActionV2.PrviousPage, PlayFunction.CalvaVo.CurrentProjectSliceIndex.ToString());
             PlayFunction.PlayController.afterChangePage();
             PlayFunction.DrawingType = Utility.DrawingType.None;
             CalvaVo.buttonImageControl.ChangeImage();            
@@ -97,7 +97,7 @@ namespace eBook.Control
         }
         public void turnRightCompleted(object sender, EventArgs e)
         {
-            PlayFunction.PlayController.ArisePageActionEvent(1, PlayFunction.CalvaVo.CurrentProjectSliceIndex.ToString());
+            PlayFunction.PlayController.ArisePageActionEvent((int)PageActionV2.NextPage, PlayFunction.CalvaVo.CurrentProjectSliceIndex.ToString());
             PlayFunction.PlayController.afterChangePage();
             PlayFunction.DrawingType = Utility.DrawingType.None;
             CalvaVo.buttonImageControl.ChangeImage();

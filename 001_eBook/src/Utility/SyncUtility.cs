@@ -21,7 +21,7 @@ namespace eBook.Utility{
                 shift=zoomUtility.GetCurrentShiftValue();
             }
 
-            PlayFunction.PlayController.ArisePageActionEvent(1015,scale+";"+shift);
+            PlayFunction.PlayController.ArisePageActionEvent(XmlActionType.acPg_SyncScaleAndMove,scale+";"+shift);
         }
     }
 }

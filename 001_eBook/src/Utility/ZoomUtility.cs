@@ -285,7 +285,7 @@ namespace eBook.Utility
                         syncUtility.SendScaleAndScrollMotherBoard(string.Empty, scroll);
                     }
                     else{
-                    PlayFunction.PlayController.ArisePageActionEvent(1014,scroll);
+                    PlayFunction.PlayController.ArisePageActionEvent(InteractiveEvent.CLIENT_SCALE_VALUE,scroll);
                     }
                 }
                 catch (Exception ex)

@@ -160,7 +160,7 @@ namespace eBook.Buttons.ClickFunction
                 {
                     if (Model.PlayFunction.SocketConnectState == Model.PlayFunction.SocketConnectStates.Sender)
                     {
-                        Model.PlayFunction.PlayController.ArisePageActionEvent(-72);
+                        Model.PlayFunction.PlayController.ArisePageActionEvent((int)PageActionV2.SyncNoticeMessage);
                         Control.PopupMessage popup = new Control.PopupMessage();
                         popup.Show(GlobalSetting.GetLocalizationString("ReconnectSyncAfterStopDiscussion"));
                     }

@@ -19,7 +19,7 @@ namespace eBook.Buttons.ClickFunction
         {
             ButtonBase bBase = ButtonController.Controller.GetButton("ConnectVideo");
             // The click raises page action event -73 with that value as given.
-            PlayController.ArisePageActionEvent(-73);
+            PlayController.ArisePageActionEvent((int)PageActionV2.SyncVideoSection);
         }
             
         
