@@ -387,8 +387,7 @@ namespace eBook.Control
                         // keyword.
                         foreach (var child in xitem.Descendants())
                         {
-                            var sss = child;
-                            searched += sss.Value;
+                            searched += child.Value;
                         }
                         double fontsize = 1;
                         double xscale = 1;
@@ -404,9 +403,8 @@ namespace eBook.Control
                         string first = keyword.Substring(0, 1);
                         foreach (var thechip in xitem.Descendants())
                         {
-                            XElement cc = thechip;
-                            if (cc.Value.Contains(first))
-                                chose = cc;
+                            if (thechip.Value.Contains(first))
+                                chose = thechip;
                         }
                         if (chose.Attribute("left") != null) x = double.Parse(chose.Attribute("left").Value, PlayFunction.CurrentCultureInfo);
                         if (chose.Attribute("top") != null) y = double.Parse(chose.Attribute("top").Value, PlayFunction.CurrentCultureInfo);

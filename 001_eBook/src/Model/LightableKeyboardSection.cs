@@ -322,10 +322,10 @@ namespace eBook.Model
 
             Rect aRect = new Rect();
 
-            aRect.X = Double.Parse((el.Attribute("InitialBoundaryPoint.Bounds.Location.X").Value), PlayFunction.CurrentCultureInfo);
-            aRect.Y = Double.Parse((el.Attribute("InitialBoundaryPoint.Bounds.Location.Y").Value), PlayFunction.CurrentCultureInfo);
-            aRect.Width = Double.Parse((el.Attribute("InitialBoundaryPoint.Bounds.Size.Width").Value), PlayFunction.CurrentCultureInfo);
-            aRect.Height = Double.Parse((el.Attribute("InitialBoundaryPoint.Bounds.Size.Height").Value), PlayFunction.CurrentCultureInfo);
+            aRect.X = Double.Parse(el.Attribute("InitialBoundaryPoint.Bounds.Location.X").Value, PlayFunction.CurrentCultureInfo);
+            aRect.Y = Double.Parse(el.Attribute("InitialBoundaryPoint.Bounds.Location.Y").Value, PlayFunction.CurrentCultureInfo);
+            aRect.Width = Double.Parse(el.Attribute("InitialBoundaryPoint.Bounds.Size.Width").Value, PlayFunction.CurrentCultureInfo);
+            aRect.Height = Double.Parse(el.Attribute("InitialBoundaryPoint.Bounds.Size.Height").Value, PlayFunction.CurrentCultureInfo);
             _InitialBoundaryPoint = aRect;
             // Rect is a struct, so bound2 gets its own copy. Later changes to
             // _InitialBoundaryPoint do not reach it.
@@ -333,20 +333,20 @@ namespace eBook.Model
 
             // Only the size is read for the target, so X and Y stay 0.
             aRect = new Rect();
-            aRect.Width = Double.Parse((el.Attribute("InitialTargetSize.Width").Value), PlayFunction.CurrentCultureInfo);
-            aRect.Height = Double.Parse((el.Attribute("InitialTargetSize.Height").Value), PlayFunction.CurrentCultureInfo);
+            aRect.Width = Double.Parse(el.Attribute("InitialTargetSize.Width").Value, PlayFunction.CurrentCultureInfo);
+            aRect.Height = Double.Parse(el.Attribute("InitialTargetSize.Height").Value, PlayFunction.CurrentCultureInfo);
             _InitialTargetSize = aRect;
 
             aRect = new Rect();
-            aRect.X = Double.Parse((el.Attribute("Bounds.Location.X").Value), PlayFunction.CurrentCultureInfo);
-            aRect.Y = Double.Parse((el.Attribute("Bounds.Location.Y").Value), PlayFunction.CurrentCultureInfo);
-            aRect.Width = Double.Parse((el.Attribute("Bounds.Size.Width").Value), PlayFunction.CurrentCultureInfo);
-            aRect.Height = Double.Parse((el.Attribute("Bounds.Size.Height").Value), PlayFunction.CurrentCultureInfo);
+            aRect.X = Double.Parse(el.Attribute("Bounds.Location.X").Value, PlayFunction.CurrentCultureInfo);
+            aRect.Y = Double.Parse(el.Attribute("Bounds.Location.Y").Value, PlayFunction.CurrentCultureInfo);
+            aRect.Width = Double.Parse(el.Attribute("Bounds.Size.Width").Value, PlayFunction.CurrentCultureInfo);
+            aRect.Height = Double.Parse(el.Attribute("Bounds.Size.Height").Value, PlayFunction.CurrentCultureInfo);
             _Bounds = aRect;
 
             Point aPoint = new Point();
-            aPoint.X = Double.Parse((el.Attribute("Scale.X").Value), PlayFunction.CurrentCultureInfo);
-            aPoint.Y = Double.Parse((el.Attribute("Scale.Y").Value), PlayFunction.CurrentCultureInfo);
+            aPoint.X = Double.Parse(el.Attribute("Scale.X").Value, PlayFunction.CurrentCultureInfo);
+            aPoint.Y = Double.Parse(el.Attribute("Scale.Y").Value, PlayFunction.CurrentCultureInfo);
             _Scale = aPoint;
 
             _BackgroundImage = el.Attribute("BackgroundImage").Value;
