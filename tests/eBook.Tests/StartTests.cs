@@ -17,7 +17,7 @@ namespace eBook.Tests
 {
     // The player's start as the plug-in runs it: the test stands in for the web page (its address,
     // query string and script functions) and raises Startup; the book is the two-page Book/index.xml
-    // and the reader's settings are those shipped with the player (001_eBook/GlobalSetting.xml).
+    // and the reader's settings are those shipped with the player (eBook/GlobalSetting.xml).
     public class StartTests
     {
         static Canvas PageOf(CalvaVo screen, int index)
