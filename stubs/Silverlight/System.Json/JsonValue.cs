@@ -1,5 +1,6 @@
 // Stand-in for Silverlight's System.Json (no registry serves it): JSON values as the program uses
-// them. A JsonObject holds its members in order and writes itself as JSON text.
+// them. A JsonObject holds its members in order and writes itself as JSON text; JsonValue.Load
+// reads JSON text (through System.Text.Json).
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Text;
