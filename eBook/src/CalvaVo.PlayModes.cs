@@ -365,9 +365,8 @@ namespace eBook
                     PresentationMotherboard whiteboard = (ps.Motherboard as PresentationMotherboard);
                     if (whiteboard != null)
                     {
-                        foreach (UIElement item in whiteboard.Children)
+                        foreach (UIElement element in whiteboard.Children)
                         {
-                            UIElement element = item;
                             WhiteboardObjectBase whiteboardObject = element as WhiteboardObjectBase;
                             if (whiteboardObject != null)
                             {
@@ -388,9 +387,8 @@ namespace eBook
                     PracticeMotherboard practiceMotherboard = (ps.Motherboard as PracticeMotherboard);
                     if (practiceMotherboard != null)
                     {
-                        foreach (UIElement item in practiceMotherboard.Children)
+                        foreach (UIElement element in practiceMotherboard.Children)
                         {
-                            UIElement element = item;
                             WhiteboardObjectBase whiteboardObject = element as WhiteboardObjectBase;
                             if (whiteboardObject != null)
                             {

@@ -49,9 +49,8 @@ namespace eBook.Buttons
         /// </summary>
         public void ChangeImage()
         {
-            foreach (ButtonBase bp in this.Buttons.Values)
+            foreach (ButtonBase b in this.Buttons.Values)
             {
-                ButtonBase b = bp;
                 // Connect buttons are left out of the reset, so this method never clears their
                 // image.
                 if (b is Buttons.Connect) continue;

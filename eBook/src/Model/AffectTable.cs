@@ -122,9 +122,8 @@ namespace eBook.Model
             if (alreadyClickList != null)
             { //if有click過
                 List<XElement> removeGroupList = new List<XElement>();
-                foreach (XElement item in affectGroupList)
+                foreach (XElement groupXEle in affectGroupList)
                 {
-                    XElement groupXEle = item;
                     List<XElement> dataXEleList = groupXEle.Element("AffectData").Elements("Data").ToList();
                     if (alreadyClickList.Count == dataXEleList.Count)
                     {
@@ -145,9 +144,8 @@ namespace eBook.Model
                     }
                 }
 
-                foreach (XElement item2 in removeGroupList)
+                foreach (XElement groupXEle in removeGroupList)
                 {
-                    XElement groupXEle = item2;
                     affectGroupList.Remove(groupXEle);
                 }
 
@@ -168,9 +166,8 @@ namespace eBook.Model
         public bool checkAllCorrect()
         {
             List<XElement> removeGroupList = new List<XElement>();
-            foreach (XElement item in affectGroupList)
+            foreach (XElement groupXEle in affectGroupList)
             {
-                XElement groupXEle = item;
                 List<XElement> dataXEleList = groupXEle.Element("AffectData").Elements("Data").ToList();
                 int count = 0;
                 foreach (XElement data in dataXEleList)
@@ -187,9 +184,8 @@ namespace eBook.Model
                     removeGroupList.Add(groupXEle);
                 }
             }
-            foreach (XElement item2 in removeGroupList)
+            foreach (XElement groupXEle in removeGroupList)
             {
-                XElement groupXEle = item2;
                 affectGroupList.Remove(groupXEle);
             }
 

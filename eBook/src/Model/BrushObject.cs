@@ -93,17 +93,15 @@ namespace eBook.Model
 
                 // 取原始線段
                 List<Point> v = new List<Point>();
-                foreach (Point p in this.obj.Points)
+                foreach (Point tp in this.obj.Points)
                 {
-                    Point tp = p;
                     v.Add(new Point(tp.X + d, tp.Y));
                 }
 
                 // 修改線段
                 this.obj.Points.Clear();
-                foreach (Point p in v)
+                foreach (Point tp in v)
                 {
-                    Point tp = p;
                     this.obj.Points.Add(tp);
                 }
 
@@ -127,17 +125,15 @@ namespace eBook.Model
 
                 // 取原始線段
                 List<Point> v = new List<Point>();
-                foreach (Point p in this.obj.Points)
+                foreach (Point tp in this.obj.Points)
                 {
-                    Point tp = p;
                     v.Add(new Point(tp.X, tp.Y + d));
                 }
 
                 // 修改線段
                 this.obj.Points.Clear();
-                foreach (Point p in v)
+                foreach (Point tp in v)
                 {
-                    Point tp = p;
                     this.obj.Points.Add(tp);
                 }
 
@@ -371,27 +367,24 @@ namespace eBook.Model
                     // receives the shifted ones.
                     this.linePath = new List<Point>();
 
-                    foreach (Point var in orgLinepath)
+                    foreach (Point point1 in orgLinepath)
                     {
-                        Point point1 = var;
                         temp_y = point1.Y / _objH * resizeH;
                         temp = new Point(point1.X, temp_y);
                         linePath.Add(temp);
                     }
 
                     topLimit = 9999;
-                    foreach (Point var in linePath)
+                    foreach (Point point1 in linePath)
                     {
-                        Point point1 = var;
                         if (point1.Y < topLimit)
                         {
                             topLimit = point1.Y;
                         }
                     }
 
-                    foreach (Point var in linePath)
+                    foreach (Point point1 in linePath)
                     {
-                        Point point1 = var;
                         // Subtracting (topLimit - _objY) puts the smallest scaled Y back on the
                         // original top edge, whatever the scaling did to it.
                         temp_y = point1.Y - ((topLimit - _objY));
@@ -407,27 +400,24 @@ namespace eBook.Model
                     this.obj.Points.Clear();
                     this.linePath = new List<Point>();
 
-                    foreach (Point var in orgLinepath)
+                    foreach (Point point1 in orgLinepath)
                     {
-                        Point point1 = var;
                         temp_y = point1.Y / _objH * resizeH;
                         temp = new Point(point1.X, temp_y);
                         linePath.Add(temp);
                     }
 
                     topLimit = 9999;
-                    foreach (Point var in linePath)
+                    foreach (Point point1 in linePath)
                     {
-                        Point point1 = var;
                         if (point1.Y < topLimit)
                         {
                             topLimit = point1.Y;
                         }
                     }
 
-                    foreach (Point var in linePath)
+                    foreach (Point point1 in linePath)
                     {
-                        Point point1 = var;
                         // Adding dy moves the top edge by the drag amount. The height shrank by
                         // the same dy, so the bottom edge stays at _objY + _objH.
                         temp_y = point1.Y - ((topLimit - _objY)) + dy;
@@ -443,27 +433,24 @@ namespace eBook.Model
                     this.obj.Points.Clear();
                     this.linePath = new List<Point>();
 
-                    foreach (Point var in orgLinepath)
+                    foreach (Point point1 in orgLinepath)
                     {
-                        Point point1 = var;
                         temp_x = point1.X / _objW * resizeW;
                         temp = new Point(temp_x, point1.Y);
                         linePath.Add(temp);
                     }
 
                     leftLimit = 9999;
-                    foreach (Point var in linePath)
+                    foreach (Point point1 in linePath)
                     {
-                        Point point1 = var;
                         if (point1.X < leftLimit)
                         {
                             leftLimit = point1.X;
                         }
                     }
 
-                    foreach (Point var in linePath)
+                    foreach (Point point1 in linePath)
                     {
-                        Point point1 = var;
                         // Adding dx moves the left edge with the drag. The width changed by -dx,
                         // so the right edge stays fixed.
                         temp_x = point1.X - ((leftLimit - _objX)) + dx;
@@ -479,27 +466,24 @@ namespace eBook.Model
                     this.obj.Points.Clear();
                     this.linePath = new List<Point>();
 
-                    foreach (Point var in orgLinepath)
+                    foreach (Point point1 in orgLinepath)
                     {
-                        Point point1 = var;
                         temp_x = point1.X / _objW * resizeW;
                         temp = new Point(temp_x, point1.Y);
                         linePath.Add(temp);
                     }
 
                     leftLimit = 9999;
-                    foreach (Point var in linePath)
+                    foreach (Point point1 in linePath)
                     {
-                        Point point1 = var;
                         if (point1.X < leftLimit)
                         {
                             leftLimit = point1.X;
                         }
                     }
 
-                    foreach (Point var in linePath)
+                    foreach (Point point1 in linePath)
                     {
-                        Point point1 = var;
                         temp_x = point1.X - ((leftLimit - _objX));
                         temp = new Point(temp_x, point1.Y);
                         this.obj.Points.Add(temp);
@@ -514,9 +498,8 @@ namespace eBook.Model
                     this.obj.Points.Clear();
                     this.linePath = new List<Point>();
 
-                    foreach (Point var in orgLinepath)
+                    foreach (Point point1 in orgLinepath)
                     {
-                        Point point1 = var;
                         temp_x = point1.X / _objW * resizeW;
                         temp_y = point1.Y / _objH * resizeH;
                         temp = new Point(temp_x, temp_y);
@@ -524,18 +507,16 @@ namespace eBook.Model
                     }
 
                     leftLimit = 9999;
-                    foreach (Point var in linePath)
+                    foreach (Point point1 in linePath)
                     {
-                        Point point1 = var;
                         if (point1.X < leftLimit)
                         {
                             leftLimit = point1.X;
                         }
                     }
                     topLimit = 9999;
-                    foreach (Point var in linePath)
+                    foreach (Point point1 in linePath)
                     {
-                        Point point1 = var;
                         if (point1.Y < topLimit)
                         {
                             topLimit = point1.Y;
@@ -543,9 +524,8 @@ namespace eBook.Model
                     }
 
 
-                    foreach (Point var in linePath)
+                    foreach (Point point1 in linePath)
                     {
-                        Point point1 = var;
                         temp_x = point1.X - ((leftLimit - _objX)) + dx;
                         temp_y = point1.Y - ((topLimit - _objY)) + dy;
                         temp = new Point(temp_x, temp_y);
@@ -560,9 +540,8 @@ namespace eBook.Model
                     this.obj.Points.Clear();
                     this.linePath = new List<Point>();
 
-                    foreach (Point var in orgLinepath)
+                    foreach (Point point1 in orgLinepath)
                     {
-                        Point point1 = var;
                         temp_x = point1.X / _objW * resizeW;
                         temp_y = point1.Y / _objH * resizeH;
                         temp = new Point(temp_x, temp_y);
@@ -570,18 +549,16 @@ namespace eBook.Model
                     }
 
                     leftLimit = 9999;
-                    foreach (Point var in linePath)
+                    foreach (Point point1 in linePath)
                     {
-                        Point point1 = var;
                         if (point1.X < leftLimit)
                         {
                             leftLimit = point1.X;
                         }
                     }
                     topLimit = 9999;
-                    foreach (Point var in linePath)
+                    foreach (Point point1 in linePath)
                     {
-                        Point point1 = var;
                         if (point1.Y < topLimit)
                         {
                             topLimit = point1.Y;
@@ -589,9 +566,8 @@ namespace eBook.Model
                     }
 
 
-                    foreach (Point var in linePath)
+                    foreach (Point point1 in linePath)
                     {
-                        Point point1 = var;
                         temp_x = point1.X - ((leftLimit - _objX));
                         temp_y = point1.Y - ((topLimit - _objY)) + dy;
                         temp = new Point(temp_x, temp_y);
@@ -608,9 +584,8 @@ namespace eBook.Model
                     this.obj.Points.Clear();
                     this.linePath = new List<Point>();
 
-                    foreach (Point var in orgLinepath)
+                    foreach (Point point1 in orgLinepath)
                     {
-                        Point point1 = var;
                         temp_x = point1.X / _objW * resizeW;
                         temp_y = point1.Y / _objH * resizeH;
                         temp = new Point(temp_x, temp_y);
@@ -618,18 +593,16 @@ namespace eBook.Model
                     }
 
                     leftLimit = 9999;
-                    foreach (Point var in linePath)
+                    foreach (Point point1 in linePath)
                     {
-                        Point point1 = var;
                         if (point1.X < leftLimit)
                         {
                             leftLimit = point1.X;
                         }
                     }
                     topLimit = 9999;
-                    foreach (Point var in linePath)
+                    foreach (Point point1 in linePath)
                     {
-                        Point point1 = var;
                         if (point1.Y < topLimit)
                         {
                             topLimit = point1.Y;
@@ -637,9 +610,8 @@ namespace eBook.Model
                     }
 
 
-                    foreach (Point var in linePath)
+                    foreach (Point point1 in linePath)
                     {
-                        Point point1 = var;
                         temp_x = point1.X - ((leftLimit - _objX)) + dx;
                         temp_y = point1.Y - ((topLimit - _objY));
                         temp = new Point(temp_x, temp_y);
@@ -654,9 +626,8 @@ namespace eBook.Model
                     this.obj.Points.Clear();
                     this.linePath = new List<Point>();
 
-                    foreach (Point var in orgLinepath)
+                    foreach (Point point1 in orgLinepath)
                     {
-                        Point point1 = var;
                         temp_x = point1.X / _objW * resizeW;
                         temp_y = point1.Y / _objH * resizeH;
                         temp = new Point(temp_x, temp_y);
@@ -664,27 +635,24 @@ namespace eBook.Model
                     }
 
                     leftLimit = 9999;
-                    foreach (Point var in linePath)
+                    foreach (Point point1 in linePath)
                     {
-                        Point point1 = var;
                         if (point1.X < leftLimit)
                         {
                             leftLimit = point1.X;
                         }
                     }
                     topLimit = 9999;
-                    foreach (Point var in linePath)
+                    foreach (Point point1 in linePath)
                     {
-                        Point point1 = var;
                         if (point1.Y < topLimit)
                         {
                             topLimit = point1.Y;
                         }
                     }
 
-                    foreach (Point var in linePath)
+                    foreach (Point point1 in linePath)
                     {
-                        Point point1 = var;
                         temp_x = point1.X - ((leftLimit - _objX));
                         temp_y = point1.Y - ((topLimit - _objY));
                         temp = new Point(temp_x, temp_y);

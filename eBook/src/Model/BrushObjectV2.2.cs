@@ -229,9 +229,8 @@ namespace eBook.Model
 
                     obj.Points.Clear();
 
-                    foreach (Point p in orgLinepath)
+                    foreach (Point orgp in orgLinepath)
                     {
-                        Point orgp = p;
 
                         // For example, originH = 100 and H = 150 turn Y = 40 into 40 / 100 * 150 =
                         // 60. X is kept.
@@ -249,9 +248,8 @@ namespace eBook.Model
                     if (H <= 10)
                         break;
                     obj.Points.Clear();
-                    foreach (Point p in orgLinepath)
+                    foreach (Point orgp in orgLinepath)
                     {
-                        Point orgp = p;
 
                         double newPointY = orgp.Y / originH * H;
                         Point newPoint = new Point(orgp.X, newPointY);
@@ -275,9 +273,8 @@ namespace eBook.Model
 
                     obj.Points.Clear();
 
-                    foreach (Point p in orgLinepath)
+                    foreach (Point orgp in orgLinepath)
                     {
-                        Point orgp = p;
 
                         // For example, originW = 200 and W = 100 turn X = 50 into 25. Y is kept.
                         double newPointX = orgp.X / originW * W;
@@ -298,9 +295,8 @@ namespace eBook.Model
                         break;
 
                     obj.Points.Clear();
-                    foreach (Point p in orgLinepath)
+                    foreach (Point orgp in orgLinepath)
                     {
-                        Point orgp = p;
 
                         double newPointX = orgp.X / originW * W;
                         Point newPoint = new Point(newPointX, orgp.Y);
@@ -322,9 +318,8 @@ namespace eBook.Model
                         break;
 
                     obj.Points.Clear();
-                    foreach (Point p in orgLinepath)
+                    foreach (Point orgp in orgLinepath)
                     {
-                        Point orgp = p;
 
                         double newPointX = orgp.X / originW * W;
                         double newPointY = orgp.Y / originH * H;
@@ -348,9 +343,8 @@ namespace eBook.Model
                         break;
 
                     obj.Points.Clear();
-                    foreach (Point p in orgLinepath)
+                    foreach (Point orgp in orgLinepath)
                     {
-                        Point orgp = p;
 
                         double newPointX = orgp.X / originW * W;
                         double newPointY = orgp.Y / originH * H;
@@ -373,9 +367,8 @@ namespace eBook.Model
                         break;
 
                     obj.Points.Clear();
-                    foreach (Point p in orgLinepath)
+                    foreach (Point orgp in orgLinepath)
                     {
-                        Point orgp = p;
 
                         double newPointX = orgp.X / originW * W;
                         double newPointY = orgp.Y / originH * H;
@@ -398,9 +391,8 @@ namespace eBook.Model
                         break;
 
                     obj.Points.Clear();
-                    foreach (Point p in orgLinepath)
+                    foreach (Point orgp in orgLinepath)
                     {
-                        Point orgp = p;
 
                         double newPointX = orgp.X / originW * W;
                         double newPointY = orgp.Y / originH * H;

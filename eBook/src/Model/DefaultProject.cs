@@ -748,9 +748,8 @@ namespace eBook.Model
                     loginUser = user;
                     profiles = user.Elements("Profile");
 
-                    foreach (XElement po in profiles)
+                    foreach (XElement currentProfile in profiles)
                     {
-                        XElement currentProfile = po;
                         // Other profiles of this user are kept. The profile with the current name
                         // is replaced by the freshly built one, which is added last.
                         if (currentProfile.Attribute("Name").Value != PlayFunction.ProfileName)
@@ -786,9 +785,8 @@ namespace eBook.Model
             // RemoveNodes clears child elements but keeps attributes, so the user's Name survives.
             curUser.RemoveNodes();
 
-            foreach (XElement pro in newProfiles)
+            foreach (XElement p in newProfiles)
             {
-                XElement p = pro;
                 curUser.Add(p);
             }
 

@@ -85,17 +85,15 @@ namespace eBook.Model
                 double offset = value - this._BoundaryPoint.X;
                 List<Point> tempLinePath = new List<Point>();
 
-                foreach (Point p in this.obj.Points)
+                foreach (Point newpoint in this.obj.Points)
                 {
-                    Point newpoint = p;
                     tempLinePath.Add(new Point(newpoint.X + offset, newpoint.Y));
                 }
                 // The rebuilt list also becomes linePath, which keeps both in step. obj must
                 // already exist.
                 this.obj.Points.Clear();
-                foreach (Point p in tempLinePath)
+                foreach (Point newpoint in tempLinePath)
                 {
-                    Point newpoint = p;
                     this.obj.Points.Add(newpoint);
                 }
 
@@ -119,15 +117,13 @@ namespace eBook.Model
                 double offset = value - this._BoundaryPoint.Y;
                 List<Point> tempLinePath = new List<Point>();
 
-                foreach (Point p in this.obj.Points)
+                foreach (Point newpoint in this.obj.Points)
                 {
-                    Point newpoint = p;
                     tempLinePath.Add(new Point(newpoint.X, newpoint.Y + offset));
                 }
                 this.obj.Points.Clear();
-                foreach (Point p in tempLinePath)
+                foreach (Point newpoint in tempLinePath)
                 {
-                    Point newpoint = p;
                     this.obj.Points.Add(newpoint);
                 }
                 this.linePath = tempLinePath;

@@ -517,9 +517,8 @@ namespace eBook.Model
 						}
 
 						var confdata = doc.Descendants("Record_CONF");
-						foreach (XElement item in confdata)
+						foreach (XElement setElement in confdata)
 						{
-							XElement setElement = item;
 
 							removeList.Add(setElement);
 						}
