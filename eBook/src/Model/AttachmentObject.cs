@@ -653,9 +653,6 @@ namespace eBook.Model
 
         public WhiteboardObjectBase Clone()
         {
-            // From here on, this object's container holds only the button and the text block. The
-            // loop below copies in the container's current child order.
-            this._Container.Children.Remove(this.BackGroundImage);
             AttachmentObject newPic = new AttachmentObject();
 
             newPic._ObjectType = this._ObjectType;
