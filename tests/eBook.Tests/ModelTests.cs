@@ -642,6 +642,20 @@ namespace eBook.Tests
             Assert.Equal(40, ((BitmapSource)loaded.Children.OfType<Image>().Single().Source).PixelWidth);
         }
 
+        // An attachment the reader put on a page (as InsertObject makes it) keeps its icon, which
+        // a double click opens, when it is cloned.
+        [Fact]
+        public void AClonedAttachmentKeepsItsIcon()
+        {
+            DefaultProject project = LoadBook("");
+            var attachment = new AttachmentObject("Document", null, "report", "docs/report.pdf", ".pdf", false);
+            attachment.InitialTargetSize = Board(project, 1).Bounds;
+            Board(project, 1).Children.Add(attachment);
+
+            attachment.Clone();
+            Assert.Single(attachment.Children.OfType<Canvas>().Single().Children.OfType<Image>());
+        }
+
         // A note (the pages' objects as NoteUtility writes them) of the whole book replaces the
         // reader's objects on every page; a page's note replaces those of its page only; an
         // inserted note adds to them.
