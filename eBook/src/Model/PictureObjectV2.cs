@@ -140,7 +140,7 @@ namespace eBook.Model
         /// </summary>
         public PictureObjectV2( XElement el )
         {
-            base.LoadXML(el);
+            LoadXML(el);
             DrawObject();
         }
 
