@@ -260,6 +260,7 @@ namespace eBook.Model
         Image temp;
 
         public ImageSection(string _sliceType)
+            : this()
         {
             _procedureSliceType = _sliceType;
         }
