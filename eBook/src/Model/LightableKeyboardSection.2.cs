@@ -155,8 +155,9 @@ namespace eBook.Model
                 {
                     double ratio_width = _InitialBoundaryPoint.Width / _InitialTargetSize.Width;
                     double ratio_height = _InitialBoundaryPoint.Height / _InitialTargetSize.Height;
-                    // The stored X and Y below exclude the offset, so each call adds the offset
-                    // it is passed exactly once.
+                    // The stored X and Y below already include the offset. DefaultMotherboard
+                    // passes its offset only on its first rescale and then moves its bounds to
+                    // 0,0, so later calls pass 0 and the section stays relative to the page.
                     double ratioX = (_InitialBoundaryPoint.X + (double)offsetX) / _InitialTargetSize.Width;
                     double ratioY = (_InitialBoundaryPoint.Y + (double)offsetY) / _InitialTargetSize.Height;
                     double targetWidth = 0;
@@ -178,15 +179,15 @@ namespace eBook.Model
                     this.SetValue(Canvas.LeftProperty, targetX);
                     this.SetValue(Canvas.TopProperty, targetY);
 
-                    // The current size and the position without the offset are written back as the new "initial" values,
+                    // The current size and position are written back as the new "initial" values,
                     // so each call scales relative to the previous call, not to the XML. For
                     // example, a boundary 200 wide on a target 800 wide gives a ratio of 0.25; at
                     // a parent width of 1000 the section becomes 250 wide, and storing 250/1000
                     // keeps that ratio for the next call.
                     _InitialBoundaryPoint.Width = targetWidth;
                     _InitialBoundaryPoint.Height = targetHeight;
-                    _InitialBoundaryPoint.X = _ParentWidth * _InitialBoundaryPoint.X / _InitialTargetSize.Width;
-                    _InitialBoundaryPoint.Y = _ParentHeight * _InitialBoundaryPoint.Y / _InitialTargetSize.Height;
+                    _InitialBoundaryPoint.X = targetX;
+                    _InitialBoundaryPoint.Y = targetY;
 
                     _InitialTargetSize.Width = width;
                     _InitialTargetSize.Height = height;
