@@ -81,6 +81,9 @@ namespace eBook.Control
             if (IsDesc)
             {
                 CountdownTimeSpan = CountdownTimeSpan.Subtract(new TimeSpan(0, 0, 1));
+                // Counting down ends at zero; the next SetCountdownSecond starts the timer again.
+                if (CountdownTimeSpan <= TimeSpan.Zero)
+                    dispatcherTimer.Stop();
             }
             else
             {
