@@ -224,6 +224,22 @@ namespace eBook.Tests
             Assert.Single(FloatableWindow.Opened.OfType<DialogBox>());
         }
 
+        // The teacher's countdown, started on the page with two seconds, stops at zero.
+        [Fact]
+        public void TheTeachersCountdownStopsAtZero()
+        {
+            using ReadingScreen reading = ReadingScreen.OpenBook(2);
+            var xap = (MyScriptableManagedType)HtmlPage.ScriptableObjects["xap"];
+            xap.SendCountdownCommand("TimeStart:" + Config.RoomID + ",1,2");
+            var canvas = (Canvas)typeof(CalvaVo).GetField("CanvasBase", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(reading.Screen);
+            var clock = canvas.Children.OfType<CountdownClock>().Single();
+
+            for (int i = 0; i < 4; i++)
+                System.Windows.Threading.DispatcherTimer.TickRunning();
+
+            Assert.Equal("00:00:00", ((TextBlock)clock.FindName("tbTime")).Text);
+        }
+
         // The toolbar's size button steps the bars through their four sizes and back.
         [Fact]
         public void TheButtonSizeButtonStepsTheToolbarThroughItsSizes()
