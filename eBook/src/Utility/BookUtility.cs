@@ -34,8 +34,8 @@ namespace eBook.Utility
         
         public BookUtility()
         {
-            // The page is read once here.
-            Page = PlayFunction.CalvaVo;
+            // No page is kept here: the shared instance is made before the screen exists, so it
+            // reads PlayFunction.CalvaVo when asked.
         }
         public BookUtility(CalvaVo Page)
         {
@@ -78,6 +78,7 @@ namespace eBook.Utility
         /// <returns></returns>
         public Size GetCurrentBookSize() 
         {
+            CalvaVo Page = this.Page ?? PlayFunction.CalvaVo;
             Size BookSize = new Size(0,0);
             eBook.Control.FlipContent Flip = null;
             double ballHeight = 0;
