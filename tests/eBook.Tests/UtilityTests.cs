@@ -589,6 +589,20 @@ namespace eBook.Tests
             }
         }
 
+        // The shared BookUtility, made by a new plug-in as it reads the book (before the screen
+        // exists), gives the size of the book on the screen opened after it.
+        [Fact]
+        public void TheSharedBookUtilityMeasuresTheBookOnTheScreenOpenedAfterIt()
+        {
+            typeof(BookUtility).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            using ReadingScreen reading = new ReadingScreen();
+            Canvas page = ((SinglePagePlayControlBase)PlayFunction.PlayController).CanvasLeft;
+            page.Width = 400;
+            page.Height = 600;
+
+            Assert.Equal(new Size(800, 600), BookUtility.Instance.GetCurrentBookSize());
+        }
+
         // The left button pressed and let go over an element, as the plug-in reports it there.
         static void Down(UIElement element, double x, double y)
         {
