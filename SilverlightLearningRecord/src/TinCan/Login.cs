@@ -1,11 +1,13 @@
 using System;
+using System.Runtime.Serialization;
 using SilverlightLearningRecord.Utility;
 
 namespace TinCan
 {
     /// <summary>
-    /// Login record. None of its own members are marked DataMember.
+    /// Login record: its result_time is serialized with BaseAction's members.
     /// </summary>
+    [DataContract]
     public class Login:BaseAction
     {
         /// <summary>
@@ -13,8 +15,8 @@ namespace TinCan
         /// </summary>
         const string ISODateTimeFormat = "s";
         DateTime _result_time;
-        DateTime _timestamp;
 
+        [DataMember]
         public DateTime result_time
         {
             get { return _result_time; }
@@ -22,13 +24,12 @@ namespace TinCan
         }
 
         /// <summary>
-        /// Hides BaseAction.timestamp with a separate field. Code holding a BaseAction reference
-        /// reads the base value instead.
+        /// BaseAction.timestamp, the one that is serialized.
         /// </summary>
         public DateTime timestamp
         {
-            get { return this._timestamp; }
-            set { this._timestamp = value; }
+            get { return base.timestamp; }
+            set { base.timestamp = value; }
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.Serialization;
 using SilverlightLearningRecord.Utility;
 
 namespace TinCan
@@ -6,6 +7,7 @@ namespace TinCan
     /// <summary>
     /// Logout record, shaped the same as Login.
     /// </summary>
+    [DataContract]
     public class Logout:BaseAction
     {
         /// <summary>
@@ -13,8 +15,8 @@ namespace TinCan
         /// </summary>
         const string ISODateTimeFormat = "s";
         DateTime _result_time;
-        DateTime _timestamp;
 
+        [DataMember]
         public DateTime result_time
         {
             get { return _result_time; }
@@ -22,12 +24,12 @@ namespace TinCan
         }
 
         /// <summary>
-        /// Hides BaseAction.timestamp. The two values are stored independently.
+        /// BaseAction.timestamp, the one that is serialized.
         /// </summary>
         public DateTime timestamp
         {
-            get { return this._timestamp; }
-            set { this._timestamp = value; }
+            get { return base.timestamp; }
+            set { base.timestamp = value; }
         }
     }
 }

@@ -14,7 +14,6 @@ namespace SilverlightLearningRecord.Actions
         DateTime _result_time;
         int _result_stayTime;
         string _result_prePage;
-        DateTime _timestamp;
         #endregion
 
         #region Properties
@@ -43,14 +42,12 @@ namespace SilverlightLearningRecord.Actions
         }
 
         /// <summary>
-        /// Hides BaseAction.timestamp. This value and the base one are separate fields, and both
-        /// are marked DataMember.
+        /// BaseAction.timestamp, the one that is serialized.
         /// </summary>
-        [DataMember]
         public DateTime timestamp
         {
-            get { return this._timestamp; }
-            set { this._timestamp = value; }
+            get { return base.timestamp; }
+            set { base.timestamp = value; }
         }
         #endregion
     }

@@ -20,7 +20,7 @@ namespace SilverlightLearningRecord.Utility
         string _object_description;
         /// <summary>
         /// Stays DateTime.MinValue unless it is assigned. Some derived classes declare their own
-        /// timestamp, which hides this one.
+        /// timestamp, which reads and writes this one.
         /// </summary>
         DateTime _timestamp;
         #endregion
