@@ -150,7 +150,7 @@ namespace eBook.Control
                     XElement tempNode;
                     List<string> reqList = new List<string>() { "LoginID", "MaterialID", "StartTime", "EndTime", "Status" };
                     List<string> encryList = new List<string>() { "LoginID", "MaterialID", "StartTime", "EndTime", "Status" };
-                    foreach (XElement element in Record.Descendants("Record_A").Descendants("DocumentElement").Descendants("SimMAGIC"))
+                    foreach (XElement element in Record.Descendants("Record_A").Descendants("DocumentElement").Descendants("SimMAGIC").Elements())
                     {
                         tempNode = element;
                         if (reqList.Contains(tempNode.Name.LocalName))
@@ -163,7 +163,7 @@ namespace eBook.Control
                     }
                     reqList = new List<string>() { "StepID", "KeyName", "InputAns", "Answer", "StepTime" };
                     encryList = new List<string>() { "StepID", "KeyName", "InputAns", "Answer", "StepTime" };
-                    foreach (XElement element in Record.Descendants("Record_B").Descendants("DocumentElement").Descendants("SimMAGIC"))
+                    foreach (XElement element in Record.Descendants("Record_B").Descendants("DocumentElement").Descendants("SimMAGIC").Elements())
                     {
                         tempNode = element;
                         if (reqList.Contains(tempNode.Name.LocalName))
@@ -176,7 +176,7 @@ namespace eBook.Control
                     }
                     reqList = new List<string>() { "StepID", "StepName", "KeyName", "InputAns", "Answer","StepTime" };
                     encryList = new List<string>() { "StepID", "StepName", "KeyName", "InputAns", "Answer", "StepTime" };
-                    foreach (XElement element in Record.Descendants("Record_C").Descendants("DocumentElement").Descendants("SimMAGIC"))
+                    foreach (XElement element in Record.Descendants("Record_C").Descendants("DocumentElement").Descendants("SimMAGIC").Elements())
                     {
                         tempNode = element;
                         if (reqList.Contains(tempNode.Name.LocalName))
