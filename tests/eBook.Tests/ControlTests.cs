@@ -240,6 +240,23 @@ namespace eBook.Tests
             Assert.Equal("00:00:00", ((TextBlock)clock.FindName("tbTime")).Text);
         }
 
+        // With safe transfer, the record of the exam, finalized as the record button does it,
+        // keeps the fields the platform reads, encrypted (the run's login among them).
+        [Fact]
+        public void WithSafeTransferTheFinalizedRecordKeepsItsFieldsEncrypted()
+        {
+            using ReadingScreen reading = ReadingScreen.OpenBook("5:00", 2);
+            Config.SaftyTransfer = true;
+            PlayFunction.PracticingUserID = "s01";
+            var login = new ChildWindowLoginWindow();
+
+            login.FinalizeOperactionRecord();
+
+            XElement run = login.Record.Element("Record_A").Element("DocumentElement").Element("SimMAGIC");
+            Assert.Equal(new[] { "LoginID", "MaterialID", "StartTime", "EndTime", "Status" }, run.Elements().Select(e => e.Name.LocalName));
+            Assert.Equal("s01", new Security().Decrypt(run.Element("LoginID").Value));
+        }
+
         // The toolbar's size button steps the bars through their four sizes and back.
         [Fact]
         public void TheButtonSizeButtonStepsTheToolbarThroughItsSizes()
