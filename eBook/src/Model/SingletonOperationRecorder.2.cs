@@ -403,13 +403,13 @@ namespace eBook.Model
                         this.singleOperationRecord.GetStepsRecordXmlElement().Nodes());
 
                     // GetStepsRecordXmlElementWithAction returns null when no step has an action
-                    // item, so a null from the first save leaves this document null.
+                    // item; such a run adds none, and a first save keeps an empty root.
+                    XElement stepsWithAction =
+                        this.singleOperationRecord.GetStepsRecordXmlElementWithAction() ?? new XElement("DocumentElement");
                     if (this.XEStepsRecordwithAction == null)
-                        this.XEStepsRecordwithAction =
-                        this.singleOperationRecord.GetStepsRecordXmlElementWithAction();
+                        this.XEStepsRecordwithAction = stepsWithAction;
                     else
-                        this.XEStepsRecordwithAction.LastNode.AddAfterSelf(
-                        this.singleOperationRecord.GetStepsRecordXmlElementWithAction().Nodes());
+                        this.XEStepsRecordwithAction.Add(stepsWithAction.Nodes());
 
 
                     IsolatedStorageFile userStoreForApplication =

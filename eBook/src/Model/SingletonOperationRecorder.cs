@@ -818,10 +818,12 @@ namespace eBook.Model
                 else
                     XEStepsRecord.LastNode.AddAfterSelf(singleOperationRecord.GetStepsRecordXmlElement().Nodes());
 
+                // A run without action items adds none: the first save then keeps an empty root.
+                XElement stepsWithAction = singleOperationRecord.GetStepsRecordXmlElementWithAction() ?? new XElement("DocumentElement");
                 if (XEStepsRecordwithAction == null)
-                    XEStepsRecordwithAction = singleOperationRecord.GetStepsRecordXmlElementWithAction();
+                    XEStepsRecordwithAction = stepsWithAction;
                 else
-                    XEStepsRecordwithAction.LastNode.AddAfterSelf(singleOperationRecord.GetStepsRecordXmlElementWithAction().Nodes());
+                    XEStepsRecordwithAction.Add(stepsWithAction.Nodes());
 
 
                 // All three files are rewritten in full from the merged elements on each save.
