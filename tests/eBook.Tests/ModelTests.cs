@@ -547,6 +547,29 @@ namespace eBook.Tests
             Assert.Null(recorder.XEStepsRecord);
         }
 
+        // A run whose steps act on nothing on the page is saved with the others; the steps that
+        // act on something, of a later run, are kept apart as well.
+        [Fact]
+        public void ARunWhoseStepsActOnNothingIsSavedAndLaterStepsThatDoAreKeptApart()
+        {
+            DefaultProject project = LoadBook(string.Format(Thing, "HyperLinkObject", "link"));
+            PlayFunction.OperactionState = PlayFunction.OperactionStates.Operacting;
+            SingletonOperationRecorder recorder = SingletonOperationRecorder.Instance;
+            recorder.XEOperationRecord = recorder.XEStepsRecord = recorder.XEStepsRecordwithAction = null;
+            foreach (string answer in new[] { "N", "Y" })
+            {
+                recorder.IsRecording = false;
+                recorder.StartRecording();
+                ((GeneralProcedureSlice)project.ProcedureList.ProcedureSlice[0]).OperationActionLog.StepEvent(new StepArgsOfEachSlice { answer = answer, hasCorelationItem = answer == "Y" });
+                recorder.SaveRecord();
+            }
+
+            recorder.LoadRecord();
+            Assert.Equal(new[] { "N", "Y" }, recorder.XEStepsRecord.Elements().Select(e => e.Element("Answer").Value));
+            Assert.Equal(new[] { "Y" }, recorder.XEStepsRecordwithAction.Elements().Select(e => e.Element("Answer").Value));
+            recorder.ClearOperationRecords();
+        }
+
         // A stroke the reader drew is saved with its page and loads back from that XML as the same
         // object, which saves the same again.
         [Fact]
