@@ -176,8 +176,7 @@ namespace eBook
 
                     if (strEBType.ToLower() == "norecord")
                         SingletonOperationRecorder.Instance.enable = false;
-
-                    if (!string.IsNullOrEmpty(enURL))
+                    else if (!string.IsNullOrEmpty(enURL))
                         SingletonOperationRecorder.Instance.enable = true;
                 }
             }

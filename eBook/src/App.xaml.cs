@@ -393,8 +393,7 @@ namespace eBook
 
                         if (mode.ToLower() == "norecord") //在操作模式底下，記錄功能可以關閉
                             SingletonOperationRecorder.Instance.enable = false;
-
-                        if (!string.IsNullOrEmpty(m_wsURL)) //操作模式要開啟記錄功能
+                        else if (!string.IsNullOrEmpty(m_wsURL)) //操作模式要開啟記錄功能
                             SingletonOperationRecorder.Instance.enable = true;
 
 
