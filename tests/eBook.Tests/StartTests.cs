@@ -164,6 +164,20 @@ namespace eBook.Tests
             Assert.Equal(PlayState.Playing, PlayFunction.playState);
         }
 
+        // In the operating mode (ezo) the page's service for the records (wsURL) turns the
+        // recorder on, unless the page is opened in the norecord mode.
+        [Fact]
+        public void InTheOperatingModeTheNorecordModeKeepsTheRecorderOffThoughAServiceIsGiven()
+        {
+            string service = "&wsURL=" + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("http://host/WebService/SimService.asmx"));
+            foreach (string mode in new[] { "", "&mode=norecord" })
+            {
+                SingletonOperationRecorder.Instance.enable = false;
+                using ReadingScreen reading = new ReadingScreen(page: "SPlayer.html", query: "?lchm=ezo" + service + mode);
+                Assert.Equal(mode == "", SingletonOperationRecorder.Instance.enable);
+            }
+        }
+
         // The integrating start: UseExternalInformation in the reader's settings (with the iPad
         // panel and its return button); the page, once the plug-in has loaded, calls StartLoadXML,
         // answers the request for the reader's information at once and hands over the book it was
