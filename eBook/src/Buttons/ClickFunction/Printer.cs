@@ -195,6 +195,7 @@ namespace eBook.Buttons.ClickFunction
                                     ((DefaultMotherboard)currentProject.ProcedureList.ProcedureSlice[printed].Motherboard).ReleaseMedia();
                                     Debug.WriteLine("d " + printed);
                                 }
+                                this.page = cw.GetPrintImageSlice();
                                 if (((FrameworkElement)currentProject.ProcedureList.ProcedureSlice[page].Motherboard).Width < ((FrameworkElement)currentProject.ProcedureList.ProcedureSlice[page].Motherboard).Height)
                                 {
                                     ts1.ScaleX = printW / ((FrameworkElement)currentProject.ProcedureList.ProcedureSlice[page].Motherboard).Width;
@@ -205,7 +206,6 @@ namespace eBook.Buttons.ClickFunction
                                     ts1.ScaleX = printH / ((FrameworkElement)currentProject.ProcedureList.ProcedureSlice[page].Motherboard).Width;
                                     ts1.ScaleY = printW / ((FrameworkElement)currentProject.ProcedureList.ProcedureSlice[page].Motherboard).Height;
                                 }
-                                this.page = cw.GetPrintImageSlice();
                                 
                                 if (((DefaultMotherboard)currentProject.ProcedureList.ProcedureSlice[page].Motherboard).hasLoadMedia == false)
                                 {
