@@ -441,6 +441,7 @@ namespace eBook.Buttons.ClickFunction
                     }
                     else
                     {
+                        this.page = cw.GetPrintImageSlice();
                         if (((FrameworkElement)currentProject.ProcedureList.ProcedureSlice[page].Motherboard).Width < ((FrameworkElement)currentProject.ProcedureList.ProcedureSlice[page].Motherboard).Height)
                         {
                             ts1.ScaleX = printW / ((FrameworkElement)currentProject.ProcedureList.ProcedureSlice[page].Motherboard).Width;
@@ -452,7 +453,6 @@ namespace eBook.Buttons.ClickFunction
                             ts1.ScaleY = printW / ((FrameworkElement)currentProject.ProcedureList.ProcedureSlice[page].Motherboard).Height;
                         }
 
-                        this.page = cw.GetPrintImageSlice();
                         Config.printedDic.Add(page, "");
 
                         if (((DefaultMotherboard)currentProject.ProcedureList.ProcedureSlice[page].Motherboard).hasLoadMedia == false)
