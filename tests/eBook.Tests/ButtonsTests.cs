@@ -863,6 +863,65 @@ namespace eBook.Tests
             }
         }
 
+        // With the print transform on, each page printed (as a picture, or sent as a JPEG) fills
+        // the paper: a portrait page ticked after a landscape one is scaled by its own size, not
+        // the landscape page's.
+        [Theory]
+        [InlineData("")]
+        public void TheLastTickedPageIsPrintedScaledToThePaperByItsOwnSize(string printerMode)
+        {
+            XDocument book = ReadingScreen.Book("p1", "p2");
+            foreach (XElement section in book.Descendants("MotherboardSectionObject"))
+                section.SetAttributeValue("ImageFileName", "p.png");
+            foreach (XElement sized in book.Descendants("Motherboard").Last().DescendantsAndSelf())
+                foreach (string side in new[] { "Bounds.Size.", "InitialTargetSize.", "InitialBoundaryPoint.Bounds.Size." })
+                    if (sized.Attribute(side + "Width") != null)
+                    {
+                        sized.SetAttributeValue(side + "Width", "600");
+                        sized.SetAttributeValue(side + "Height", "800");
+                    }
+            XDocument settings = ReadingScreen.Settings("Printer");
+            settings.Root.Element("Setting").SetAttributeValue("PrinterMode", printerMode);
+            settings.Root.Element("Setting").SetAttributeValue("UsingTransform", "True");
+            bool transform = Config.PrintUsingTransform;
+            Config.PrintUsingTransform = true;
+            try
+            {
+                using ReadingScreen reading = new ReadingScreen(book, settings);
+                string picture = new Uri(HtmlPage.Document.DocumentUri, "ClientBin/Resource/p.png").LocalPath;
+                Directory.CreateDirectory(Path.GetDirectoryName(picture));
+                using (var image = new SixLabors.ImageSharp.Image<SixLabors.ImageSharp.PixelFormats.Rgba32>(8, 6))
+                    SixLabors.ImageSharp.ImageExtensions.SaveAsPng(image, picture);
+                reading.Click("Printer");
+                PrintPreview preview = ChildWindow.Opened.OfType<PrintPreview>().Single();
+                foreach (ListBoxItem item in ((ListBox)preview.FindName("PageListBox")).Items)
+                    ((CheckBox)((FrameworkElement)item.Content).FindName("printed")).ReportClick();
+                int before = HtmlPage.Window.Invocations.Count;
+
+                ControlTests.Press(preview, "OKButton");
+                DispatcherTimer.TickRunning();
+
+                int[] size;
+                if (printerMode == "ToWPF")
+                {
+                    var jpeg = SixLabors.ImageSharp.Image.Identify(Convert.FromBase64String((string)HtmlPage.Window.Invocations.Skip(before).Last(c => c.Key == "silverlightSendBitmapByteToWPF").Value[1]));
+                    size = new[] { jpeg.Width, jpeg.Height };
+                }
+                else
+                {
+                    var bitmap = (WriteableBitmap)((Image)((DefaultMotherboard)reading.Project.ProcedureList.ProcedureSlice[1].Motherboard).printEvent.PageVisual).Source;
+                    size = new[] { bitmap.PixelWidth, bitmap.PixelHeight };
+                }
+                // 793 x 1122, the width rounded up.
+                Assert.Equal(1122, size[1]);
+                Assert.InRange(size[0], 793, 794);
+            }
+            finally
+            {
+                Config.PrintUsingTransform = transform;
+            }
+        }
+
         // A ticked page not yet loaded is sent to the page's printing once its picture (beside the
         // page) is read as time passes, or once it is found that it can't be read, the page
         // answering each, and then the printing starts.
