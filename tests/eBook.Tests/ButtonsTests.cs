@@ -868,6 +868,7 @@ namespace eBook.Tests
         // the landscape page's.
         [Theory]
         [InlineData("")]
+        [InlineData("ToWPF")]
         public void TheLastTickedPageIsPrintedScaledToThePaperByItsOwnSize(string printerMode)
         {
             XDocument book = ReadingScreen.Book("p1", "p2");
