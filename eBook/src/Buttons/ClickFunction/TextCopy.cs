@@ -12,9 +12,9 @@ namespace eBook.Buttons.ClickFunction
         public void click()
         {
 
-            // The mode follows the pressed state of the button registered under the Erase name;
+            // The mode follows the pressed state of the button registered under the TextCopy name;
             // when that button is not pressed, text copy turns on.
-            switchon = ButtonController.Controller.GetButton(DrawingType.Erase.ToString()).isPressed;
+            switchon = ButtonController.Controller.GetButton(DrawingType.TextCopy.ToString()).isPressed;
             if (!switchon)
             {
                 // Text info is loaded on first use only.
