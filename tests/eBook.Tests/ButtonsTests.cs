@@ -165,6 +165,18 @@ namespace eBook.Tests
             Assert.True(red.isPressed);
         }
 
+        // The text copy button turns its mode on and, clicked again, off, whatever the eraser shows.
+        [Fact]
+        public void TheTextCopyButtonTurnsTextCopyOnAndTheNextClickTurnsItOff()
+        {
+            using ReadingScreen reading = ReadingScreen.OpenBook(2, "TextCopy", "Erase");
+
+            reading.Click("TextCopy");
+            Assert.Equal(DrawingType.TextCopy, PlayFunction.DrawingType);
+            reading.Click("TextCopy");
+            Assert.Equal(DrawingType.None, PlayFunction.DrawingType);
+        }
+
         // The element of the reading screen that takes the reader's presses on the pages.
         static Canvas PageArea(CalvaVo screen)
         {
