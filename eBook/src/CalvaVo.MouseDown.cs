@@ -62,8 +62,8 @@ namespace eBook
                 onDrawingBoard = false; // If this variable is true, it means that the user has clicked on the whiteboard
 
                 // Page hit-testing below runs only when the whiteboard has no children. If it has
-                // children but the click misses it or it is not open, downMotherBoard keeps
-                // its earlier value and is still handed to WhiteboardDrawing further down.
+                // children but the click misses it or it is not open, downMotherBoard is cleared
+                // and null is handed to WhiteboardDrawing further down.
                 if (PlayFunction.DrawingBoard.blackboard.Children.Count > 0)  // Does the whiteboard area/region have any objects on it?
                 {
                     UIElement element = PlayFunction.DrawingBoard.blackboard.Children[0];
@@ -76,6 +76,10 @@ namespace eBook
                         this.downMotherBoard = element as Canvas;
                         this.WhiteboardDrawing.setBoundry((double)this.downMotherBoard.GetValue(Canvas.LeftProperty), (double)this.downMotherBoard.GetValue(Canvas.TopProperty), this.downMotherBoard.Width, this.downMotherBoard.Height);  // Limit drawing to the bounds of the whiteboard
                         this.WhiteboardDrawing.startDraw(e, this.downMotherBoard.RenderTransform, PlayFunction.UILocation(this.CanvasBase, this.downMotherBoard));
+                    }
+                    else
+                    {
+                        downMotherBoard = null;    // The click missed the whiteboard
                     }
                 }
                 else  // Determine which page(s) the user has clicked on
