@@ -1018,6 +1018,35 @@ namespace eBook.Tests
             }
         }
 
+        // While the drawing board is open, a press beside it places nothing: the picture to insert
+        // does not go to the page pressed before the board was opened.
+        [Fact]
+        public void APressBesideTheOpenDrawingBoardPutsNoPictureOnThePagePressedBefore()
+        {
+            string picture = Path.GetFullPath("picked-beside.png");
+            using (Stream file = File.Create(picture))
+                new EditableImage(4, 3).GetStream().CopyTo(file);
+            try
+            {
+                using ReadingScreen reading = OpenCoveredBook(false, "DrawingBoard", "InsertPicture");
+                var screen = (Canvas)typeof(CalvaVo).GetField("CanvasBase", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(reading.Screen);
+                screen.ReportMouseLeftButtonDown(new MouseButtonEventArgs(FromPage(reading.Screen, screen, 100, 120)));
+                screen.ReportMouseLeftButtonUp(new MouseButtonEventArgs(FromPage(reading.Screen, screen, 100, 120)));
+                reading.Click("DrawingBoard");
+                OpenFileDialog.Picked.Enqueue(picture);
+                reading.Click("InsertPicture");
+
+                screen.ReportMouseLeftButtonDown(new MouseButtonEventArgs(new Point(1, 1)));
+                screen.ReportMouseLeftButtonUp(new MouseButtonEventArgs(new Point(1, 1)));
+
+                Assert.Empty(((Canvas)reading.Project.ProcedureList.ProcedureSlice[0].Motherboard).Children.OfType<PictureObjectV2>());
+            }
+            finally
+            {
+                File.Delete(picture);
+            }
+        }
+
         // The insert-object window's Browse takes the file the reader picks as the attachment's
         // path; OK puts the attachment on the page, served from a folder of this machine (its path
         // written with slashes), and closes the window.
