@@ -140,8 +140,8 @@ namespace eBook.Control
             if (version <= 1.6)
             {
                 Security s = new Utility.Security();
-                s.TryDecrypt(eBookDoorLock, password, out decryptPass);
-                decryptPass = s.Decrypt(eBookDoorLock);
+                if (!s.TryDecrypt(eBookDoorLock, password, out decryptPass))
+                    decryptPass = s.Decrypt(eBookDoorLock);
             }
             else
             {
