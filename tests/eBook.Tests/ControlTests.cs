@@ -123,6 +123,40 @@ namespace eBook.Tests
             }
         }
 
+        // A book of version 1.6 or older is locked with its identifier encrypted through the
+        // password as the program's Security encrypts it: a wrong password is refused and the
+        // right one lets the reader in.
+        [Fact]
+        public void AnOlderLockedBookOpensWithItsPassword()
+        {
+            XDocument before = Config.indexXDocument;
+            int shown = MessageBox.Shown.Count;
+            try
+            {
+                Config.indexXDocument = new XDocument(new XElement("Dorsatro.EzSTEP", new XElement("Project", new XAttribute("Identifier", "old-book"),
+                    new XAttribute("Version", "1.6"), new XAttribute("eBookDoorLock", new Security().Encrypt("old-book", "s3same")))));
+                var locked = new eBookPassword();
+                int passed = 0;
+                locked.OnPass += (s, e) => passed++;
+                locked.Initial();
+                var password = (PasswordBox)locked.FindName("tbPw");
+
+                password.Password = "sesame";
+                PressLabelled(locked, "OK");
+                Assert.Equal(0, passed);
+                Assert.Equal("密碼錯誤，請重新輸入！", MessageBox.Shown.Skip(shown).Single().Key);
+
+                password.Password = "s3same";
+                PressLabelled(locked, "OK");
+                Assert.Equal(1, passed);
+                Assert.Equal(Visibility.Collapsed, locked.Visibility);
+            }
+            finally
+            {
+                Config.indexXDocument = before;
+            }
+        }
+
         // The account window (before the note list): a reader already logged in with a password
         // passes at once; otherwise the window asks, and with no checking service the account
         // given is taken as it is.
