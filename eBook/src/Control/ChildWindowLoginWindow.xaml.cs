@@ -222,9 +222,9 @@ namespace eBook.Control
                 {                            
                     try
                     {
-                        uploaded = true;
                         if (ee.Result)
                         {
+                            uploaded = true;
                             MessageBox.Show(eBook.Resources.Localization.UploadRecordIsSuccessed);
                             SingletonOperationRecorder.Instance.SingleOperationRecord = new SingleOperationRecord();
                         }
