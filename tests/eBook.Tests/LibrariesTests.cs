@@ -537,6 +537,26 @@ namespace eBook.Tests
             }
         }
 
+        // A group exam's record that the exam service refused is sent again on the next upload.
+        [Fact]
+        public void AGroupExamRecordTheServiceRefusedIsSentAgain()
+        {
+            using ReadingScreen reading = ReadingScreen.OpenBook("5:00", 2);
+            BookInfoList.BookInfo.ExamInfo.GroupCount = 1;
+            using (var service = new LocalService(new[] { (200, Reply("InsertEbookExam", "false")), (200, Reply("InsertEbookExam", "true")) }))
+            {
+                Config.ExamWebserviceURL = service.Url + "WebService/EbookExamService.asmx";
+                var login = new ChildWindowLoginWindow();
+                login.FinalizeOperactionRecord();
+
+                OnUiThread(login.UploadRecordViaWebSrv);
+                OnUiThread(login.UploadRecordViaWebSrv);
+
+                Assert.Equal(2, service.Count);
+                Assert.Equal(eBook.Resources.Localization.UploadRecordIsSuccessed, MessageBox.Shown.Last().Key);
+            }
+        }
+
         // At the start, the reading record is kept only when the session service beside the
         // application package gives the reader's password hash (App.CheckIfNeedLoginFirst, once
         // the password window lets the reader in); without one it is turned off.
