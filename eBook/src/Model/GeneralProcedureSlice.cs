@@ -847,7 +847,7 @@ namespace eBook.Model
         /// The protected overload replaces objectsDuplication, its backup and hasSequency on each
         /// call. So the two passes are collected in temp and their sequence flags are OR-ed.
         /// Example: interactive rectangles ordered 1,2,3 and no touch rectangles still gives
-        /// hasSequency true. After both passes the backup holds only the second pass.
+        /// hasSequency true. After both passes the backup holds both passes, as the list does.
         /// </summary>
         public virtual void CopyObjectsToList()
         {
@@ -872,6 +872,7 @@ namespace eBook.Model
                 }
             }
             objectsDuplication = temp;
+            objectsDuplicationBackUp = new List<ISequencyRectangle>(temp);
             bool isSeqency2= this.hasSequency;
             this.hasSequency = isSeqency || isSeqency2;
         }
