@@ -404,6 +404,21 @@ namespace eBook.Tests
             Assert.Equal(new[] { "N" }, answers);
         }
 
+        // On a practice page answered in order (the operating mode), as many wrong taps as the
+        // book allows end in the hint: the number of the first object of the order shown.
+        [Fact]
+        public void OnAPageAnsweredInOrderWrongTapsHintTheFirstObjectOfTheOrder()
+        {
+            string ordered = string.Format(Touch, "r1").Replace("Brush=", "RectangleOrderIndex='1' Brush=") +
+                At(string.Format(Touch, "r2").Replace("Brush=", "RectangleOrderIndex='2' Brush="), 200);
+            DefaultProject project = OperateBook(ordered, "<CorelationItems><CorelationItem Identifier='r1'/><CorelationItem Identifier='r2'/></CorelationItems>");
+
+            Tap(project, 0, 500, 500);
+            Tap(project, 0, 500, 500);
+
+            Assert.Equal(Visibility.Visible, Item(project, 0, "r1").Children.OfType<TextBlock>().Single().Visibility);
+        }
+
         // An exam book in the operating mode starts the exam itself: a tap on the first page
         // answers its group; the pages left unanswered are the errors, and each judged tap is
         // recorded as a step of the page being read.
