@@ -46,7 +46,7 @@ namespace eBook.Utility {
             {
                 Log("LoadImageFromUrl OpenReadCompleted...");
                 if (args.Error == null)
-                    bitmapImage = args.Result;
+                    args.Result.CopyTo(bitmapImage);
                 else
                     Log("LoadImageFromUrl Error:" + args.Error.Message);
             };
