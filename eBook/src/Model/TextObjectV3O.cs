@@ -617,10 +617,10 @@ namespace eBook.Model
                 case PositionCorner.Top:    // shrink upward
                     tempHeight = originH - offY;
                     // When a drag would make a side 10 or less, the control is left unchanged and
-                    // the boundary falls back to the current rtf size.
+                    // the boundary falls back to the current rtf size, with the bar's height.
                     if (tempHeight <= minSize)
                     {
-                        _BoundaryPoint.Height = rtf.Height;
+                        _BoundaryPoint.Height = rtf.Height + DragingBarHeight;
                     }
                     else
                     {
@@ -638,7 +638,7 @@ namespace eBook.Model
                     if (tempWidth <= minSize || tempHeight <= minSize)
                     {
                         _BoundaryPoint.Width = rtf.Width;
-                        _BoundaryPoint.Height = rtf.Height;
+                        _BoundaryPoint.Height = rtf.Height + DragingBarHeight;
                     }
                     else
                     {
@@ -679,7 +679,7 @@ namespace eBook.Model
                     if (tempWidth <= minSize || tempHeight <= minSize)
                     {
                         _BoundaryPoint.Width = rtf.Width;
-                        _BoundaryPoint.Height = rtf.Height;
+                        _BoundaryPoint.Height = rtf.Height + DragingBarHeight;
 
                     }
                     else
@@ -706,7 +706,7 @@ namespace eBook.Model
                     if (tempWidth <= minSize || tempHeight <= minSize)
                     {
                         _BoundaryPoint.Width = rtf.Width;
-                        _BoundaryPoint.Height = rtf.Height;
+                        _BoundaryPoint.Height = rtf.Height + DragingBarHeight;
                     }
                     else
                     {
@@ -743,7 +743,7 @@ namespace eBook.Model
                     if (tempWidth <= minSize || tempHeight <= minSize)
                     {
                         _BoundaryPoint.Width = rtf.Width;
-                        _BoundaryPoint.Height = rtf.Height;
+                        _BoundaryPoint.Height = rtf.Height + DragingBarHeight;
                     }
                     else
                     {
@@ -764,7 +764,7 @@ namespace eBook.Model
                     tempHeight = originH + offY;
                     if (tempHeight <= minSize)
                     {
-                        _BoundaryPoint.Height = rtf.Height;
+                        _BoundaryPoint.Height = rtf.Height + DragingBarHeight;
                     }
                     else
                     {
