@@ -244,6 +244,24 @@ namespace eBook.Tests
             Assert.Equal(new Point(230, 160), new Point(Canvas.GetLeft(toolBox), Canvas.GetTop(toolBox)));
         }
 
+        // A text box the reader made with the text tool keeps its size while its bottom edge is
+        // dragged past the smallest size for several moves.
+        [Fact]
+        public void ATextBoxKeepsItsSizeWhileItsBottomEdgeIsDraggedPastTheSmallest()
+        {
+            using ReadingScreen reading = OpenCoveredBook(false, "Text");
+            reading.Click("Text");
+            Drag(reading.Screen, 100, 100, 300, 200);
+            TextObjectV3O textBox = reading.Project.ProcedureList.ProcedureSlice[0].Motherboard.Children.OfType<TextObjectV3O>().Single();
+            textBox.ReportMouseMove(new MouseEventArgs(new Point(100, 125)));
+            textBox.ReportMouseLeftButtonDown(new MouseButtonEventArgs(new Point(100, 125)));
+            textBox.ReportMouseMove(new MouseEventArgs(new Point(100, 5)));
+            textBox.ReportMouseMove(new MouseEventArgs(new Point(100, 5)));
+            textBox.ReportMouseLeftButtonUp(new MouseButtonEventArgs(new Point(100, 5)));
+
+            Assert.Equal(100, textBox.rtf.Height);
+        }
+
         [Fact]
         public void ADisabledButtonIgnoresItsClickAndANameWithoutACaseMakesNoButton()
         {
