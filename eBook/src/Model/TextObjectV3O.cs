@@ -606,7 +606,7 @@ namespace eBook.Model
             // 130.
             double offX = p2.X - p1.X;
             double offY = p2.Y - p1.Y;
-            double minSize = 10; /*Stop when the width or height less than 10*/
+            double minSize = 10; /*Stop when the width or the text area's height less than 10*/
             double tempWidth;
             double tempHeight; 
 
@@ -616,9 +616,10 @@ namespace eBook.Model
 
                 case PositionCorner.Top:    // shrink upward
                     tempHeight = originH - offY;
-                    // When a drag would make a side 10 or less, the control is left unchanged and
-                    // the boundary falls back to the current rtf size, with the bar's height.
-                    if (tempHeight <= minSize)
+                    // When a drag would make the width or the text area's height (the height
+                    // without the bar) 10 or less, the control is left unchanged and the
+                    // boundary falls back to the current rtf size, with the bar's height.
+                    if (tempHeight <= minSize + DragingBarHeight)
                     {
                         _BoundaryPoint.Height = rtf.Height + DragingBarHeight;
                     }
@@ -635,7 +636,7 @@ namespace eBook.Model
                 case PositionCorner.LeftTop:    // shrink upward
                     tempWidth = originW - offX;
                     tempHeight = originH - offY;
-                    if (tempWidth <= minSize || tempHeight <= minSize)
+                    if (tempWidth <= minSize || tempHeight <= minSize + DragingBarHeight)
                     {
                         _BoundaryPoint.Width = rtf.Width;
                         _BoundaryPoint.Height = rtf.Height + DragingBarHeight;
@@ -676,7 +677,7 @@ namespace eBook.Model
                 case PositionCorner.LeftDown:    // shrink
                     tempWidth = originW - offX;
                     tempHeight = originH + offY;
-                    if (tempWidth <= minSize || tempHeight <= minSize)
+                    if (tempWidth <= minSize || tempHeight <= minSize + DragingBarHeight)
                     {
                         _BoundaryPoint.Width = rtf.Width;
                         _BoundaryPoint.Height = rtf.Height + DragingBarHeight;
@@ -703,7 +704,7 @@ namespace eBook.Model
                     tempWidth = originW + offX;
                     tempHeight = originH - offY;
 
-                    if (tempWidth <= minSize || tempHeight <= minSize)
+                    if (tempWidth <= minSize || tempHeight <= minSize + DragingBarHeight)
                     {
                         _BoundaryPoint.Width = rtf.Width;
                         _BoundaryPoint.Height = rtf.Height + DragingBarHeight;
@@ -740,7 +741,7 @@ namespace eBook.Model
                     tempWidth = originW + offX;
                     tempHeight = originH + offY;
 
-                    if (tempWidth <= minSize || tempHeight <= minSize)
+                    if (tempWidth <= minSize || tempHeight <= minSize + DragingBarHeight)
                     {
                         _BoundaryPoint.Width = rtf.Width;
                         _BoundaryPoint.Height = rtf.Height + DragingBarHeight;
@@ -762,7 +763,7 @@ namespace eBook.Model
 
                 case PositionCorner.Bottom:    // expand
                     tempHeight = originH + offY;
-                    if (tempHeight <= minSize)
+                    if (tempHeight <= minSize + DragingBarHeight)
                     {
                         _BoundaryPoint.Height = rtf.Height + DragingBarHeight;
                     }
