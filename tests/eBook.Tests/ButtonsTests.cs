@@ -262,6 +262,23 @@ namespace eBook.Tests
             Assert.Equal(100, textBox.rtf.Height);
         }
 
+        // A text box whose bottom edge is dragged up to leave it 20 high, less than its bar,
+        // keeps its size.
+        [Fact]
+        public void ATextBoxKeepsItsSizeWhenDraggedLowerThanItsBar()
+        {
+            using ReadingScreen reading = OpenCoveredBook(false, "Text");
+            reading.Click("Text");
+            Drag(reading.Screen, 100, 100, 300, 200);
+            TextObjectV3O textBox = reading.Project.ProcedureList.ProcedureSlice[0].Motherboard.Children.OfType<TextObjectV3O>().Single();
+            textBox.ReportMouseMove(new MouseEventArgs(new Point(100, 125)));
+            textBox.ReportMouseLeftButtonDown(new MouseButtonEventArgs(new Point(100, 125)));
+            textBox.ReportMouseMove(new MouseEventArgs(new Point(100, 15)));
+            textBox.ReportMouseLeftButtonUp(new MouseButtonEventArgs(new Point(100, 15)));
+
+            Assert.Equal(100, textBox.rtf.Height);
+        }
+
         [Fact]
         public void ADisabledButtonIgnoresItsClickAndANameWithoutACaseMakesNoButton()
         {
