@@ -143,6 +143,7 @@ namespace eBook.Model
             _LayerIndex = 1;
             _OrderIndex = 1;
             _Visible = "true";
+            obj.BasedImage.Source = img.Source;
             this.Children.Add(obj);
 
             // Removing the handler before adding it keeps the handler from being attached twice if

@@ -47,7 +47,7 @@ namespace eBook.Model
         public System.Windows.Size GifOriginalScaledSize = new System.Windows.Size(0, 0);
         /// <summary>
         /// The file-based constructors and DrawObject replace this instance. The Image constructor
-        /// adds it as it is, with no source set.
+        /// adds it as it is, showing the given image's picture.
         /// </summary>
         GifImageLib.GifImage obj = new GifImageLib.GifImage();
         private string _base64String = null;
@@ -154,6 +154,7 @@ namespace eBook.Model
             _LayerIndex = 1;
             _OrderIndex = 1;
             _Visible = "true";
+            obj.BasedImage.Source = img.Source;
             base.Children.Add(obj);
             // Detaching before attaching keeps each handler attached once if this sequence runs
             // again. Only this constructor wires hover highlighting.
