@@ -102,11 +102,14 @@ namespace eBook.Model
 
 
                 // img is only set when DrawObject found a matching project image. Without one,
-                // this line throws.
-                img.Width = _width;
-                img.Height = _height;
-                img.SetValue(Canvas.LeftProperty, (double)0);
-                img.SetValue(Canvas.TopProperty, (double)0);
+                // there is no background image to size.
+                if (img != null)
+                {
+                    img.Width = _width;
+                    img.Height = _height;
+                    img.SetValue(Canvas.LeftProperty, (double)0);
+                    img.SetValue(Canvas.TopProperty, (double)0);
+                }
                 this.Width = _width;
                 this.Height = _height;
                 this.SetValue(Canvas.LeftProperty, X);
@@ -203,10 +206,13 @@ namespace eBook.Model
                     }
 
 
-                    img.Width = targetWidth;
-                    img.Height = targetHeight;
-                    img.SetValue(Canvas.LeftProperty, (double)0);
-                    img.SetValue(Canvas.TopProperty, (double)0);
+                    if (img != null)
+                    {
+                        img.Width = targetWidth;
+                        img.Height = targetHeight;
+                        img.SetValue(Canvas.LeftProperty, (double)0);
+                        img.SetValue(Canvas.TopProperty, (double)0);
+                    }
 
                     foreach (UIElement ui in this.Children)
                     {

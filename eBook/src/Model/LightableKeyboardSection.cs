@@ -169,7 +169,8 @@ namespace eBook.Model
         /// and the XML bounds in bound2 are used, shifted by the parent DefaultMotherboard's
         /// Offset, so Parent must be a DefaultMotherboard. Otherwise the section is scaled from the
         /// ratios held in _InitialBoundaryPoint and _InitialTargetSize. DrawObject must run first,
-        /// because img and imgHand are set only there.
+        /// because img and imgHand are set only there (img only when the background image
+        /// reference matches a project image).
         /// </summary>
         public virtual void ReScaling(double width, double height, bool hasTextSection, double offsetX, double offsetY)
         {
@@ -190,10 +191,13 @@ namespace eBook.Model
                     ww = 0;
                     hh = 0;
                 }
-                img.Width = ww;
-                img.Height = hh;
-                img.SetValue(Canvas.LeftProperty, 0.00);
-                img.SetValue(Canvas.TopProperty, 0.00);
+                if (img != null)
+                {
+                    img.Width = ww;
+                    img.Height = hh;
+                    img.SetValue(Canvas.LeftProperty, 0.00);
+                    img.SetValue(Canvas.TopProperty, 0.00);
+                }
                 this.Width = ww;
                 this.Height = hh;
                 this.SetValue(Canvas.LeftProperty, leftx);
@@ -271,10 +275,13 @@ namespace eBook.Model
                         ww = 0;
                         hh = 0;
                     }
-                    img.Width = ww;
-                    img.Height = hh;
-                    img.SetValue(Canvas.LeftProperty, 0.00);
-                    img.SetValue(Canvas.TopProperty, 0.00);
+                    if (img != null)
+                    {
+                        img.Width = ww;
+                        img.Height = hh;
+                        img.SetValue(Canvas.LeftProperty, 0.00);
+                        img.SetValue(Canvas.TopProperty, 0.00);
+                    }
 
                     foreach (UIElement obj in Children)
                     {
