@@ -349,6 +349,21 @@ namespace eBook.Tests
             Assert.Equal((300, 200), (shown.PixelWidth, shown.PixelHeight));
         }
 
+        // A keyboard page whose background names no picture of the book opens and turns, its
+        // section laid out without a background picture.
+        [Fact]
+        public void AKeyboardPageWithNoBackgroundPictureOpensAndTurns()
+        {
+            string page = string.Format(Page, "", "", "").Replace("ImageSectionObjectFormatter", "LightableKeyboardSectionObjectFormatter")
+                .Replace("<Whiteboard>", "<Whiteboard FormatterType='W' BackgroundImage=''>");
+            reading = new ReadingScreen(XDocument.Parse(string.Format(Book, page + page + page)));
+
+            reading.Click("NextPage");
+
+            Assert.Equal(1, reading.Project.CurrentSliceIndex);
+            Assert.Equal(Board(reading.Project, 1).Width, Board(reading.Project, 1).Children.OfType<LightableKeyboardSection>().Single().Width);
+        }
+
         // A video's play button plays it, and pressed again pauses it.
         [Fact]
         public void AVideosPlayButtonPlaysItAndPausesIt()
