@@ -611,10 +611,9 @@ namespace eBook.Model
         {
             if (_ImageFileName != "")//影像
             {
-                // Takes exactly four characters from the last dot, so the name must contain a dot
-                // followed by at least three characters, or Substring throws. ".jpeg" becomes
-                // ".jpe" and falls to default, which loads nothing.
-                string sImageType = _ImageFileName.Substring(_ImageFileName.LastIndexOf("."), 4).ToLower();
+                // The extension from the last dot, e.g. ".jpeg". A name with no extension, or one
+                // not listed below, falls to default, which loads nothing.
+                string sImageType = System.IO.Path.GetExtension(_ImageFileName).ToLower();
                 string strURIThumb = "";
                 string strURIOriginal = "";
                 if (Config.IsLoadThumbFirst)
@@ -627,6 +626,7 @@ namespace eBook.Model
                 switch (sImageType)
                 {
                     case ".jpg":
+                    case ".jpeg":
                             if (Config.IsLoadThumbFirst)
                             {
                                 // .jpg reuses the existing Thumb object. .png and .bmp create a
