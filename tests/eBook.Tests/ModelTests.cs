@@ -332,16 +332,19 @@ namespace eBook.Tests
         }
 
         // A reader's own book keeps its pictures beside its page, in the package's folder
-        // (ClientBin/Resource); a page turned to reads its picture from there at its size.
-        [Fact]
-        public void APagesPictureBesideThePageIsReadAtItsSize()
+        // (ClientBin/Resource); a page turned to reads its picture (PNG or JPEG) from there at
+        // its size.
+        [Theory]
+        [InlineData("p.png")]
+        [InlineData("p.jpeg")]
+        public void APagesPictureBesideThePageIsReadAtItsSize(string name)
         {
-            string page = string.Format(Page, "", "", "").Replace("ImageFileName=''", "ImageFileName='p.png'");
+            string page = string.Format(Page, "", "", "").Replace("ImageFileName=''", "ImageFileName='" + name + "'");
             reading = new ReadingScreen(XDocument.Parse(string.Format(Book, page + page + page)));
-            string picture = new Uri(HtmlPage.Document.DocumentUri, "ClientBin/Resource/p.png").LocalPath;
+            string picture = new Uri(HtmlPage.Document.DocumentUri, "ClientBin/Resource/" + name).LocalPath;
             Directory.CreateDirectory(System.IO.Path.GetDirectoryName(picture));
             using (var image = new SixLabors.ImageSharp.Image<SixLabors.ImageSharp.PixelFormats.Rgba32>(300, 200))
-                SixLabors.ImageSharp.ImageExtensions.SaveAsPng(image, picture);
+                SixLabors.ImageSharp.ImageExtensions.Save(image, picture);
 
             reading.Click("NextPage");
 
