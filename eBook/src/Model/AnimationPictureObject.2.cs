@@ -209,6 +209,7 @@ namespace eBook.Model
             _Name = "PictureObject-" + DateTime.Now.ToString();
             _Visible = "true";
 
+            obj.BasedImage.Source = img.Source;
             this.Children.Add(obj);
 
             this.MouseEnter -= new MouseEventHandler(OnMouseEnter);

@@ -181,6 +181,7 @@ namespace eBook.Model
             _OrderIndex = 1;
             _Visible = "true";
 
+            obj.BasedImage.Source = img.Source;
             this.Children.Add(obj);
             // Unsubscribing first keeps the handlers from being attached twice. Only this
             // constructor hooks hover, so the other constructors get no hover highlight.
