@@ -556,6 +556,7 @@ namespace eBook.Model
         /// The object under (x, y) of target's own coordinates: of the whiteboard objects on
         /// target, and one level down inside its image sections, the one with the highest z-index.
         /// A flipped arrow is hit where it is drawn, a full width or height back from its corner.
+        /// Every object hit is kept in SelectedItemList, which a page answered in order reads.
         /// </summary>
         public static UIElement GetSelectedItem(UIElement target, double x, double y)
         {
@@ -565,8 +566,11 @@ namespace eBook.Model
 
             UIElement selected = null;
             int selectedZ = int.MinValue;
+            SelectedItemList.Clear();
             foreach (UIElement child in panel.Children)
             {
+                if (IsHit(child, x, y))
+                    SelectedItemList.Add(child);
                 if (IsHit(child, x, y) && ZIndexOf(child) >= selectedZ)
                 {
                     selected = child;
@@ -577,6 +581,8 @@ namespace eBook.Model
                 {
                     foreach (UIElement inner in (child as ImageSection).Children)
                     {
+                        if (IsHit(inner, x, y))
+                            SelectedItemList.Add(inner);
                         if (IsHit(inner, x, y) && ZIndexOf(inner) >= selectedZ)
                         {
                             selected = inner;
