@@ -423,9 +423,9 @@ namespace eBook.Tests
         }
 
         // On a practice page answered in order (the operating mode), as many wrong taps as the
-        // book allows end in the hint: the number of the first object of the order shown.
+        // book allows end in the hint: the number of the object expected next shown.
         [Fact]
-        public void OnAPageAnsweredInOrderWrongTapsHintTheFirstObjectOfTheOrder()
+        public void OnAPageAnsweredInOrderWrongTapsHintTheObjectExpectedNext()
         {
             string ordered = string.Format(Touch, "r1").Replace("Brush=", "RectangleOrderIndex='1' Brush=") +
                 At(string.Format(Touch, "r2").Replace("Brush=", "RectangleOrderIndex='2' Brush="), 200);
@@ -433,8 +433,13 @@ namespace eBook.Tests
 
             Tap(project, 0, 500, 500);
             Tap(project, 0, 500, 500);
-
             Assert.Equal(Visibility.Visible, Item(project, 0, "r1").Children.OfType<TextBlock>().Single().Visibility);
+
+            // A tap on r1 is right, so two more wrong taps hint r2.
+            Tap(project, 0, 30, 30);
+            Tap(project, 0, 500, 500);
+            Tap(project, 0, 500, 500);
+            Assert.Equal(Visibility.Visible, Item(project, 0, "r2").Children.OfType<TextBlock>().Single().Visibility);
         }
 
         // An exam book in the operating mode starts the exam itself: a tap on the first page
