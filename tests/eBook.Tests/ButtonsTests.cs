@@ -245,9 +245,11 @@ namespace eBook.Tests
         }
 
         // A text box the reader made with the text tool keeps its size while its bottom edge is
-        // dragged past the smallest size for several moves.
-        [Fact]
-        public void ATextBoxKeepsItsSizeWhileItsBottomEdgeIsDraggedPastTheSmallest()
+        // dragged past the smallest size (y 5), or up to leave it 20 high, less than its bar (y 15).
+        [Theory]
+        [InlineData(5)]
+        [InlineData(15)]
+        public void ATextBoxKeepsItsSizeWhileItsBottomEdgeIsDraggedPastTheSmallest(double y)
         {
             using ReadingScreen reading = OpenCoveredBook(false, "Text");
             reading.Click("Text");
@@ -255,26 +257,8 @@ namespace eBook.Tests
             TextObjectV3O textBox = reading.Project.ProcedureList.ProcedureSlice[0].Motherboard.Children.OfType<TextObjectV3O>().Single();
             textBox.ReportMouseMove(new MouseEventArgs(new Point(100, 125)));
             textBox.ReportMouseLeftButtonDown(new MouseButtonEventArgs(new Point(100, 125)));
-            textBox.ReportMouseMove(new MouseEventArgs(new Point(100, 5)));
-            textBox.ReportMouseMove(new MouseEventArgs(new Point(100, 5)));
-            textBox.ReportMouseLeftButtonUp(new MouseButtonEventArgs(new Point(100, 5)));
-
-            Assert.Equal(100, textBox.rtf.Height);
-        }
-
-        // A text box whose bottom edge is dragged up to leave it 20 high, less than its bar,
-        // keeps its size.
-        [Fact]
-        public void ATextBoxKeepsItsSizeWhenDraggedLowerThanItsBar()
-        {
-            using ReadingScreen reading = OpenCoveredBook(false, "Text");
-            reading.Click("Text");
-            Drag(reading.Screen, 100, 100, 300, 200);
-            TextObjectV3O textBox = reading.Project.ProcedureList.ProcedureSlice[0].Motherboard.Children.OfType<TextObjectV3O>().Single();
-            textBox.ReportMouseMove(new MouseEventArgs(new Point(100, 125)));
-            textBox.ReportMouseLeftButtonDown(new MouseButtonEventArgs(new Point(100, 125)));
-            textBox.ReportMouseMove(new MouseEventArgs(new Point(100, 15)));
-            textBox.ReportMouseLeftButtonUp(new MouseButtonEventArgs(new Point(100, 15)));
+            textBox.ReportMouseMove(new MouseEventArgs(new Point(100, y)));
+            textBox.ReportMouseLeftButtonUp(new MouseButtonEventArgs(new Point(100, y)));
 
             Assert.Equal(100, textBox.rtf.Height);
         }

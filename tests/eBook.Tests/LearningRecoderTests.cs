@@ -56,27 +56,19 @@ namespace eBook.Tests
         }
 
         [Fact]
-        public void ALoginIsSentWithItsTimestampAndResultTime()
+        public void ALoginAndALogoutAreSentWithTheirTimestampAndResultTime()
         {
             Recorder("http://host/");
             DateTime at = new DateTime(2020, 1, 2, 3, 4, 5, DateTimeKind.Utc);
             LearningRecoder.SendRecord(new TinCan.Login { timestamp = at, result_time = at.AddSeconds(1) }, "login");
-
-            var json = Json(Assert.Single(Sent()));
-            Assert.Equal("/Date(1577934245000)/", json.GetProperty("timestamp").GetString());
-            Assert.Equal("/Date(1577934246000)/", json.GetProperty("result_time").GetString());
-        }
-
-        [Fact]
-        public void ALogoutIsSentWithItsTimestampAndResultTime()
-        {
-            Recorder("http://host/");
-            DateTime at = new DateTime(2020, 1, 2, 3, 4, 5, DateTimeKind.Utc);
             LearningRecoder.SendRecord(new TinCan.Logout { timestamp = at, result_time = at.AddSeconds(1) }, "logout");
 
-            var json = Json(Assert.Single(Sent()));
-            Assert.Equal("/Date(1577934245000)/", json.GetProperty("timestamp").GetString());
-            Assert.Equal("/Date(1577934246000)/", json.GetProperty("result_time").GetString());
+            Assert.Equal(2, Sent().Count);
+            foreach (var json in Sent().Select(Json))
+            {
+                Assert.Equal("/Date(1577934245000)/", json.GetProperty("timestamp").GetString());
+                Assert.Equal("/Date(1577934246000)/", json.GetProperty("result_time").GetString());
+            }
         }
 
         [Fact]
