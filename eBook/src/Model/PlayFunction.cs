@@ -569,9 +569,10 @@ namespace eBook.Model
             SelectedItemList.Clear();
             foreach (UIElement child in panel.Children)
             {
-                if (IsHit(child, x, y))
+                bool childHit = IsHit(child, x, y);
+                if (childHit)
                     SelectedItemList.Add(child);
-                if (IsHit(child, x, y) && ZIndexOf(child) >= selectedZ)
+                if (childHit && ZIndexOf(child) >= selectedZ)
                 {
                     selected = child;
                     selectedZ = ZIndexOf(child);
@@ -581,9 +582,10 @@ namespace eBook.Model
                 {
                     foreach (UIElement inner in (child as ImageSection).Children)
                     {
-                        if (IsHit(inner, x, y))
+                        bool innerHit = IsHit(inner, x, y);
+                        if (innerHit)
                             SelectedItemList.Add(inner);
-                        if (IsHit(inner, x, y) && ZIndexOf(inner) >= selectedZ)
+                        if (innerHit && ZIndexOf(inner) >= selectedZ)
                         {
                             selected = inner;
                             selectedZ = ZIndexOf(inner);
