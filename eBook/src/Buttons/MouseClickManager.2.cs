@@ -16,6 +16,7 @@ namespace eBook.Buttons
         public event MouseButtonEventHandler Click;
         public event MouseButtonEventHandler DoubleClick;
         private Boolean _clicked;
+        private Object _armedBy;
         private FrameworkElement _control;
         private int _timeout;
         private Boolean Clicked
@@ -56,9 +57,10 @@ namespace eBook.Buttons
             {
                 // The flag is read and written from the UI thread and the reset thread without a
                 // lock.
+                _armedBy = e;
                 Clicked = true;
                 // One thread is started per arming click, so each first click costs a sleeping
-                // thread for Timeout milliseconds.
+                // thread for Timeout milliseconds; it disarms only if no later click armed again.
                 Thread t = new Thread(new ParameterizedThreadStart(ResetThread));
                 t.Start(e);
             }
@@ -69,7 +71,7 @@ namespace eBook.Buttons
             // Timeout is a millisecond count; zero disarms almost at once, and a negative value
             // other than -1 makes Thread.Sleep throw on the reset thread.
             Thread.Sleep(Timeout);
-            if (Clicked)
+            if (Clicked && state == _armedBy)
             {
                 Clicked = false;
             }

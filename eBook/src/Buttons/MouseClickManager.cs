@@ -82,6 +82,7 @@ namespace eBook.Buttons
             }
         }
         private bool clicked;
+        private object armedBy;
         private bool Clicked
         {
             get { return this.clicked; }
@@ -130,9 +131,11 @@ namespace eBook.Buttons
             }
             else
             {
+                this.armedBy = e;
                 this.Clicked = true;
                 // Each arming call starts a new thread that clears the flag after Timeout, which
-                // closes the window if no second call comes.
+                // closes the window if no second call comes; a thread of an earlier arming leaves
+                // a later one armed.
                 ParameterizedThreadStart start1 = new ParameterizedThreadStart(this.ResetThread);
                 Thread thread1 = new Thread(start1);
                 thread1.Start(e);
@@ -145,9 +148,9 @@ namespace eBook.Buttons
         private void ResetThread(object state)
         {
             // Runs off the UI thread; clicked is a plain bool with no lock, shared with
-            // HandleClick.
+            // HandleClick. state is the call that armed it.
             Thread.Sleep(this.Timeout);
-            if (this.Clicked)
+            if (this.Clicked && state == this.armedBy)
             {
                 this.Clicked = false;
             }
