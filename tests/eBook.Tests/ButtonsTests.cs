@@ -109,6 +109,29 @@ namespace eBook.Tests
             Assert.Equal(1, clicks);
         }
 
+        // Two quick clicks on NextPage, the second pressed within the click time (200 ms) of the
+        // first press and let go after it, turn two pages.
+        [Fact]
+        public void TwoQuickClicksOnNextPageTurnTwoPages()
+        {
+            using ReadingScreen reading = ReadingScreen.OpenBook(4, "Presentation", "NextPage");
+            reading.Click("Presentation");
+            UIElement next = PlayFunction.toolBarSetting.Buttons.Single(b => b.state == "NextPage").Button;
+            next.ReportMouseLeftButtonDown(new MouseButtonEventArgs(new Point()));
+            next.ReportMouseLeftButtonUp(new MouseButtonEventArgs(new Point()));
+            System.Threading.Thread.Sleep(300);
+
+            var time = System.Diagnostics.Stopwatch.StartNew();
+            next.ReportMouseLeftButtonDown(new MouseButtonEventArgs(new Point()));
+            next.ReportMouseLeftButtonUp(new MouseButtonEventArgs(new Point()));
+            System.Threading.Thread.Sleep(Math.Max(0, 150 - (int)time.ElapsedMilliseconds));
+            next.ReportMouseLeftButtonDown(new MouseButtonEventArgs(new Point()));
+            System.Threading.Thread.Sleep(Math.Max(0, 260 - (int)time.ElapsedMilliseconds));
+            next.ReportMouseLeftButtonUp(new MouseButtonEventArgs(new Point()));
+
+            Assert.Equal(3, reading.Screen.CurrentProjectSliceIndex);
+        }
+
         // A toolbar as the reading screen holds it: the controller's buttons redrawn through one image control.
         static void NewToolbar()
         {
