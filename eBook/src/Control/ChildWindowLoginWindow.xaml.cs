@@ -53,6 +53,7 @@ namespace eBook.Control
             SingletonOperationRecorder.Instance.SingleOperationRecord.UpdateLoginAccount(strLoginNumber, strLoginName);
             SingletonOperationRecorder.Instance.SaveRecord();
             FinalizeOperactionRecord();
+            this.DialogResult = true;
 
             return;
         }
