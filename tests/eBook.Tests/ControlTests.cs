@@ -291,6 +291,28 @@ namespace eBook.Tests
             Assert.Equal("s01", new Security().Decrypt(run.Element("LoginID").Value));
         }
 
+        // With the login asked before an operation, the login window the record button opens
+        // closes on OK and the run is recorded under the account typed in it.
+        [Fact]
+        public void TheLoginAskedBeforeAnOperationClosesOnOkAndTheRunIsRecordedUnderIt()
+        {
+            XDocument settings = ReadingScreen.Settings("OperactionRecord");
+            settings.Root.Element("Setting").SetAttributeValue("AskLoginBeforeOperation", "1");
+            using ReadingScreen reading = new ReadingScreen(ReadingScreen.Book("p0", "p1"), settings);
+            PlayFunction.PracticingUserID = "";
+            PlayFunction.OperactionState = PlayFunction.OperactionStates.Initial;
+            reading.Click("OperactionRecord");
+            var login = FloatableWindow.Opened.OfType<ChildWindowLoginWindow>().Single();
+
+            ((TextBox)login.FindName("tbLoginNumber")).Text = "s01";
+            Press(login, "OKButton");
+
+            Assert.Empty(FloatableWindow.Opened);
+            Assert.True(SingletonOperationRecorder.Instance.IsRecording);
+            Assert.Equal("s01", SingletonOperationRecorder.Instance.SingleOperationRecord.LoginID);
+            SingletonOperationRecorder.Instance.IsRecording = false;
+        }
+
         // The toolbar's size button steps the bars through their four sizes and back.
         [Fact]
         public void TheButtonSizeButtonStepsTheToolbarThroughItsSizes()
