@@ -28,8 +28,7 @@ namespace eBook.Model
         {
             get
             {
-                // Divides before multiplying, so with 10 points this picks index 6, not 7.
-                return this[(this.Count / 4) * 3];
+                return this[this.Count * 3 / 4];
             }
         }
     }
