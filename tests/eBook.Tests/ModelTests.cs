@@ -367,6 +367,27 @@ namespace eBook.Tests
             Assert.Equal(Board(reading.Project, 1).Width, Board(reading.Project, 1).Children.OfType<LightableKeyboardSection>().Single().Width);
         }
 
+        // A short turn of a knob on a keyboard page, six points from press to release, is judged
+        // by the bend through its quarter, middle and three-quarter points: turned clockwise.
+        [Fact]
+        public void AShortTurnOfAKnobIsJudgedByItsBend()
+        {
+            string knob = string.Format(Thing, "KnobObject2", "k1").Replace("<ImageList/>", "").Replace("Brush='0'",
+                "Description='' BackgroundImage='' Degree='0' Circle.Center.X='25' Circle.Center.Y='25' Circle.Radius='25' " +
+                "MaxDegree='100' MinDegree='0' Direction='Clockwise' Threshold='5' CanShowDegree='True'");
+            string page = string.Format(Page, knob, "", "").Replace("ImageSectionObjectFormatter", "LightableKeyboardSectionObjectFormatter")
+                .Replace("<Whiteboard>", "<Whiteboard FormatterType='W' BackgroundImage=''>");
+            reading = new ReadingScreen(XDocument.Parse(string.Format(Book, page + page + page)));
+            KnobObject2 turned = Board(reading.Project, 0).Children.OfType<LightableKeyboardSection>().Single().Children.OfType<KnobObject2>().Single();
+
+            turned.ReportMouseLeftButtonDown(new MouseButtonEventArgs(new Point(25, 5)));
+            foreach (Point p in new[] { new Point(35, 8), new Point(42, 15), new Point(45, 25), new Point(42, 35) })
+                turned.ReportMouseMove(new MouseEventArgs(p));
+            turned.ReportMouseLeftButtonUp(new MouseButtonEventArgs(new Point(35, 42)));
+
+            Assert.Equal(DrawingTool.KnobDirection.Clockwise, turned.LastMouseDirection);
+        }
+
         // A video's play button plays it, and pressed again pauses it.
         [Fact]
         public void AVideosPlayButtonPlaysItAndPausesIt()
