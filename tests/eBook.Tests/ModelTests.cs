@@ -111,6 +111,13 @@ namespace eBook.Tests
             return thing.Replace("Location.X='10' BoundaryPoint.Bounds.Location.Y='10'", "Location.X='" + x + "' BoundaryPoint.Bounds.Location.Y='" + x + "'");
         }
 
+        // A keyboard page holding the whiteboard objects, its background naming no picture.
+        static string KeyboardPage(string objects)
+        {
+            return string.Format(Page, objects, "", "").Replace("ImageSectionObjectFormatter", "LightableKeyboardSectionObjectFormatter")
+                .Replace("<Whiteboard>", "<Whiteboard FormatterType='W' BackgroundImage=''>");
+        }
+
         // A tap on a page as the reader makes it: the left button pressed and let go at (x, y).
         static void Tap(DefaultProject project, int page, double x, double y)
         {
@@ -357,8 +364,7 @@ namespace eBook.Tests
         [Fact]
         public void AKeyboardPageWithNoBackgroundPictureOpensAndTurns()
         {
-            string page = string.Format(Page, "", "", "").Replace("ImageSectionObjectFormatter", "LightableKeyboardSectionObjectFormatter")
-                .Replace("<Whiteboard>", "<Whiteboard FormatterType='W' BackgroundImage=''>");
+            string page = KeyboardPage("");
             reading = new ReadingScreen(XDocument.Parse(string.Format(Book, page + page + page)));
 
             reading.Click("NextPage");
@@ -375,8 +381,7 @@ namespace eBook.Tests
             string knob = string.Format(Thing, "KnobObject2", "k1").Replace("<ImageList/>", "").Replace("Brush='0'",
                 "Description='' BackgroundImage='' Degree='0' Circle.Center.X='25' Circle.Center.Y='25' Circle.Radius='25' " +
                 "MaxDegree='100' MinDegree='0' Direction='Clockwise' Threshold='5' CanShowDegree='True'");
-            string page = string.Format(Page, knob, "", "").Replace("ImageSectionObjectFormatter", "LightableKeyboardSectionObjectFormatter")
-                .Replace("<Whiteboard>", "<Whiteboard FormatterType='W' BackgroundImage=''>");
+            string page = KeyboardPage(knob);
             reading = new ReadingScreen(XDocument.Parse(string.Format(Book, page + page + page)));
             KnobObject2 turned = Board(reading.Project, 0).Children.OfType<LightableKeyboardSection>().Single().Children.OfType<KnobObject2>().Single();
 
